@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SmartBeat
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class SmartBeatIOSBinding
+    {
+    }
+}

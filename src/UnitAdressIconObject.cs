@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ユニットの拠点アイコンオブジェクト.
+/// </summary>
+public class UnitAdressIconObject : MonoBehaviour 
+{
+}
