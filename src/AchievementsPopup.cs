@@ -1,5 +1,4 @@
 using UnityEngine;
-using ShinobiDefines;
 
 /// <summary>
 /// 実績表示用のポップアップ.

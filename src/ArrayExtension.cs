@@ -21,4 +21,14 @@ public static class ArrayExtension
         }
         return result;
     }
+
+    public static T Find<T>(T[] array, Predicate<T> match)
+    {
+        return Array.Find(array, match);
+    }
+
+    public static bool Containts<T>(T[] array, T value)
+    {
+        return Array.IndexOf(array, value) >= 0;
+    }
 }

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 /// <summary>
 /// Static holder for the step tables of two battle tutorials. Nothing here is cached, so every

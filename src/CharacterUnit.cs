@@ -8,7 +8,7 @@ using BattleCompute;
 using CYSAREX;
 using Gimmick;
 using GameBattle;
-using SpriteUserSettingManager;
+using static SpriteUserSettingManager;
 using static GameBattle.GameUtility;
 
 public class CharacterUnit : CharacterBase, MarkerManager.IMarkerPoint, ICalculateObject, IModuleAccessor, BattleSpeedIcon.IconAccessor
@@ -1633,7 +1633,7 @@ public class CharacterUnit : CharacterBase, MarkerManager.IMarkerPoint, ICalcula
         }
         if (computeResult.isBuff)
         {
-            StringBuilder sb = Utility.getBuilderInstance();
+            StringBuilder sb = CYSAREX.Utility.getBuilderInstance();
             foreach (IBuff es in computeResult.fine.Values)
             {
                 sb.AppendLine(es.label);
@@ -1709,7 +1709,7 @@ public class CharacterUnit : CharacterBase, MarkerManager.IMarkerPoint, ICalcula
         }
         if (computeResult.isDeBuff || lineBack != 0)
         {
-            StringBuilder sb = Utility.getBuilderInstance();
+            StringBuilder sb = CYSAREX.Utility.getBuilderInstance();
             foreach (IBuff es in computeResult.bad.Values)
             {
                 sb.AppendLine(es.label);

@@ -140,13 +140,13 @@ public class CommonFooter : MonoBehaviour
                                 dummy = nm.IsNewProductsExistAtNekobaaShopLimited();
                                 break;
                             case CommonFooterShopObject.BadgeKind.nekobaaLimitedSale:
-                                dummy = nm.IsNekobaaShopLimitedInSale();
+                                dummy = nm.IsNekobaaShopLimitedInSale(0);
                                 break;
                             case CommonFooterShopObject.BadgeKind.nekobaaNew:
-                                dummy = nm.IsNewProductsExistAtNekobaaShop();
+                                dummy = nm.IsNewProductsExistAtNekobaaShop(0);
                                 break;
                             case CommonFooterShopObject.BadgeKind.nekobaaSale:
-                                dummy = nm.IsNekobaaShopInSale();
+                                dummy = nm.IsNekobaaShopInSale(0);
                                 break;
                             default:
                                 dummy = false;

@@ -3,11 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using FieldDungeonResource;
-using FieldResource;
 using UnityEngine;
-using AsyncResource;
-using UnitResource;
 using AssetBundleResource;
 
 public class CommonManager : SingleObject<CommonManager>
@@ -3634,7 +3630,7 @@ public class CommonManager : SingleObject<CommonManager>
                                     // The previous page decides between the enhancement chara list
                                     // and the unit menu.
                                     prevLoadScene = (SingleObject<SceneManager>.instance.tempScene.to == (uint)TransitMode.EnhancementMix_CharaList ?
-                                        SceneList.SceneEnhancementMix : SceneList.SceneUnitMenu);
+                                        SceneList.SceneMix : SceneList.SceneUnitMenu);
 								    prevLoadTransit = (SingleObject<SceneManager>.instance.tempScene.to == (uint)TransitMode.EnhancementMix_CharaList ?
 									    TransitMode.EnhancementMix_CharaList : TransitMode.UnitMenu_Top);
 							    }
@@ -3664,7 +3660,7 @@ public class CommonManager : SingleObject<CommonManager>
 							    prevLoadTransit = (isTutorial ? TransitMode.UnitMenu_LegendMix_Open : TransitMode.UnitMenu_LegendMix_SozaiTop);
 							    break;
 						    case (uint)TransitMode.EnhancementMix_CharaList:
-							    prevLoadScene = (isTutorial ? SceneList.SceneEnhancementMix : SceneList.SceneUnit);
+							    prevLoadScene = (isTutorial ? SceneList.SceneMix : SceneList.SceneUnit);
 							    prevLoadTransit = (isTutorial ? TransitMode.EnhancementMix_CharaList : TransitMode.Mix_Top);
 							    break;
 						    case (uint)TransitMode.Mix_Result:

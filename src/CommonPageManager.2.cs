@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Master;
 /**
  * @brief 共通ページを管理します
  * @note モーダルダイアログ系は、ダイアログのTransformルートにしておいて、PageOoxxx_In_Startに開くたびに削除する設定にすれば、基本的に安定して動くはずなのでそうする。

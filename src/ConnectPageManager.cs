@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Net;
 using ExitGames.Client.MultiplayCode;
-using XUI;
 
 public class ConnectPageManager : ManagerPageBase
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 /// <summary>
 /// Test scene that draws a line through the targets in order, one segment per lerp run.

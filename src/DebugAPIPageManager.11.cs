@@ -1,11 +1,7 @@
-using dallera;
-using Monster;
 using Net;
-using RestData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Profiling;
 
 /// <summary> デバッグ管理用ページマネージャ </summary>
 public partial class DebugAPIPageManager : ManagerPageBase
@@ -20,8 +16,8 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		public PageModChara(ManagerPageBase mpb, Transform root)
 		: base(mpb, root)
 		{
-			pageModCharaParam.unitIconBase = Monster.ResourceManager.CreateObject<UnitIconBase>(pageModCharaParam.unitIconBasePrefab, pageModCharaParam.unitIconParent);
-			pageModCharaParam.unitIconBase.iconTexture = Monster.ResourceManager.CreateObject<UITexture>(pageModCharaParam.unitIconTextruePrefab, pageModCharaParam.unitIconBase.transform);
+			pageModCharaParam.unitIconBase = ResourceManager.CreateObject<UnitIconBase>(pageModCharaParam.unitIconBasePrefab, pageModCharaParam.unitIconParent);
+			pageModCharaParam.unitIconBase.iconTexture = ResourceManager.CreateObject<UITexture>(pageModCharaParam.unitIconTextruePrefab, pageModCharaParam.unitIconBase.transform);
 			pageModCharaParam.nowNo = 0;
 			pageModCharaParam.inputLevel.value = string.Empty;
 			pageModCharaParam.inputAbility.value = string.Empty;
@@ -127,7 +123,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 						Net.CharaData userCharValue = pageModCharaParam.userUnitList[i];
 						// Each unit is built in Normal battle mode, so the stats and skills shown
 						// below are the Normal-mode values.
-						Unit setUnit = mpb.ed.GetUnit(userCharValue.chara_id, Monster.GameConfig.BattleMode.Normal);
+						Unit setUnit = mpb.ed.GetUnit(userCharValue.chara_id, GameConfig.BattleMode.Normal);
 						pageModCharaParam.units.Add(setUnit);
 					}
 
@@ -298,9 +294,9 @@ public partial class DebugAPIPageManager : ManagerPageBase
 				else
 				{
 					//  選択した値の上限を超えていたら引下げ
-					if (work_luckValue > Monster.GameConfig.rareLuckValues[pageModCharaParam.unit.rare])
+					if (work_luckValue > GameConfig.rareLuckValues[pageModCharaParam.unit.rare])
 					{
-						work_luckValue = Monster.GameConfig.rareLuckValues[pageModCharaParam.unit.rare];
+						work_luckValue = GameConfig.rareLuckValues[pageModCharaParam.unit.rare];
 					}
 					pageModCharaParam.inputLuck.value = work_luckValue.ToString();
 				}
@@ -316,9 +312,9 @@ public partial class DebugAPIPageManager : ManagerPageBase
 				else
 				{
 					//  選択した値の上限を超えていたら引下げ
-					if (work_plus_S > Monster.GameConfig.rarePlusSValues[pageModCharaParam.unit.rare])
+					if (work_plus_S > GameConfig.rarePlusSValues[pageModCharaParam.unit.rare])
 					{
-						work_plus_S = Monster.GameConfig.rarePlusSValues[pageModCharaParam.unit.rare];
+						work_plus_S = GameConfig.rarePlusSValues[pageModCharaParam.unit.rare];
 					}
 					pageModCharaParam.inputPlus_s.value = work_plus_S.ToString();
 				}
@@ -333,9 +329,9 @@ public partial class DebugAPIPageManager : ManagerPageBase
 				else
 				{
 					//  選択した値の上限を超えていたら引下げ
-					if (work_plus_A > Monster.GameConfig.rarePlusAValues[pageModCharaParam.unit.rare])
+					if (work_plus_A > GameConfig.rarePlusAValues[pageModCharaParam.unit.rare])
 					{
-						work_plus_A = Monster.GameConfig.rarePlusAValues[pageModCharaParam.unit.rare];
+						work_plus_A = GameConfig.rarePlusAValues[pageModCharaParam.unit.rare];
 					}
 					pageModCharaParam.inputPlus_a.value = work_plus_A.ToString();
 				}
@@ -350,9 +346,9 @@ public partial class DebugAPIPageManager : ManagerPageBase
 				else
 				{
 					//  選択した値の上限を超えていたら引下げ
-					if (work_plus_D > Monster.GameConfig.rarePlusDValues[pageModCharaParam.unit.rare])
+					if (work_plus_D > GameConfig.rarePlusDValues[pageModCharaParam.unit.rare])
 					{
-						work_plus_D = Monster.GameConfig.rarePlusDValues[pageModCharaParam.unit.rare];
+						work_plus_D = GameConfig.rarePlusDValues[pageModCharaParam.unit.rare];
 					}
 					pageModCharaParam.inputPlus_d.value = work_plus_D.ToString();
 				}
@@ -367,9 +363,9 @@ public partial class DebugAPIPageManager : ManagerPageBase
 				else
 				{
 					//  選択した値の上限を超えていたら引下げ
-					if (work_plus_SP > Monster.GameConfig.rarePlusSPValues[pageModCharaParam.unit.rare])
+					if (work_plus_SP > GameConfig.rarePlusSPValues[pageModCharaParam.unit.rare])
 					{
-						work_plus_SP = Monster.GameConfig.rarePlusSPValues[pageModCharaParam.unit.rare];
+						work_plus_SP = GameConfig.rarePlusSPValues[pageModCharaParam.unit.rare];
 					}
 					pageModCharaParam.inputPlus_sp.value = work_plus_SP.ToString();
 				}
@@ -380,7 +376,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 			pageModCharaParam.modeUpdateState = false;
 		}
 
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return TransitMode.Debug_ModChara == transitMode;
 		}
@@ -493,7 +489,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移モード</param>
 		/// <returns>true:遷移モード完全一致 false:遷移モード不整合</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_ModFreeGashaWindow;
 		}
@@ -620,7 +616,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移モード</param>
 		/// <returns>true:遷移モード完全一致 false:遷移モード不整合</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_ModItemInput;
 		}
@@ -722,7 +718,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移モード</param>
 		/// <returns>true:遷移モード完全一致 false:遷移モード不整合</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_ModItemSelect;
 		}
@@ -840,7 +836,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移モード</param>
 		/// <returns>true:遷移モード完全一致 false:遷移モード不整合</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_ModLoginInput;
 		}
@@ -951,7 +947,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移モード</param>
 		/// <returns>true:遷移モード完全一致 false:遷移モード不整合</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_ModMissionIndividual;
 		}
@@ -983,7 +979,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 			base.Update();
 		}
 
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_ModMissionSelect;
 		}
@@ -1069,7 +1065,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移モード</param>
 		/// <returns>true:遷移モード完全一致 false:遷移モード不整合</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_PvPEnergyInput;
 		}
@@ -1181,7 +1177,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移モード</param>
 		/// <returns>true:遷移モード完全一致 false:遷移モード不整合</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_ModPvPPointInput;
 		}
@@ -1310,7 +1306,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移モード</param>
 		/// <returns>true:遷移モード完全一致 false:遷移モード不整合</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_ModPvPWinLoseInput;
 		}
@@ -1423,7 +1419,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移モード</param>
 		/// <returns>true:遷移モード完全一致 false:遷移モード不整合</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_ModStepGashaWindow;
 		}
@@ -1482,7 +1478,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移モード</param>
 		/// <returns>true:遷移モード完全一致 false:遷移モード不整合</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_NekoBaaCoinInputWindow;
 		}
@@ -1559,7 +1555,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移先モード</param>
 		/// <returns>一致しているならtrue 一致していないならfalse</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return transitMode == TransitMode.Debug_NinkaiLockStateWindow;
 		}
@@ -1732,7 +1728,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		/// </summary>
 		/// <param name="transitMode">遷移先モード</param>
 		/// <returns>遷移先モードが一致しているならtrue して一致していないならfalse</returns>
-		public override bool isOnTransitMode(Monster.TransitMode transitMode)
+		public override bool isOnTransitMode(TransitMode transitMode)
 		{
 			return TransitMode.Debug_NinkaiMatchingGroupWindow == transitMode;
 		}
@@ -1740,28 +1736,4 @@ public partial class DebugAPIPageManager : ManagerPageBase
 
 	#endregion
 
-	#region NinkaiRankTitleWinInputWindow
-
-	/// <summary>
-	/// デバッグ用ページ リーグモード戦績変更用データクラス
-	/// </summary>
-	[Serializable]
-	public partial class DataPageNinkaiRankTitleWinInputWindow
-	{
-		// 後半リーグ 称号ポイント
-		public UIInput itemTitlePtInput = null;
-		// 後半リーグ リーグポイント
-		public UIInput itemRankingPtInput = null;
-		// 後半リーグ 勝利総数
-		public UIInput itemWinInput = null;
-		// 後半リーグ 敗北総数
-		public UIInput itemLoseInput = null;
-		// 後半リーグ 引分総数
-		public UIInput itemDrawInput = null;
-		// 後半リーグ 連続進行数
-		public UIInput itemCattackInput = null;
-		// 後半リーグ 連続敗北数
-		public UIInput itemLosesInput = null;
-	}
-	#endregion
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class DebugAPIPageManager : ManagerPageBase {
+public partial class DebugAPIPageManager : ManagerPageBase {
 
 	[System.Serializable]
 	public class DataPageNinkaiRankTitleWinInputWindow {
@@ -1073,31 +1073,11 @@ public class DebugAPIPageManager : ManagerPageBase {
 	}
 
 	[System.Serializable]
-	public class DataPageWinLoseInputWindow {
+	public partial class DataPageWinLoseInputWindow {
 		public UIInput itemWinInput;
 		public UIInput itemLoseInput;
 		public UIInput itemDrawInput;
 		public UIInput itemCattackInput;
-
-		/// <summary>
-		/// These are plain stored strings, not bound to the UIInput fields above, so setting them
-		/// does not change what is shown.
-		/// </summary>
-		public string winInput {
-			get; set;
-		}
-
-		public string loseInput {
-			get; set;
-		}
-
-		public string drawInput {
-			get; set;
-		}
-
-		public string cattackInput {
-			get; set;
-		}
 
 		//--入力退避--
 		public void SetPlayerLeagueData() {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Global;
-using Network_Define;
 using Net;
 
 /// <summary>

@@ -35,6 +35,17 @@ public class DescriptionDisplayData
         Max,
     }
 
+    // Season types as RTPvPChampSeasonData.SeasonType numbers them (seasonType is one); maxTitle
+    // may also name the final-four stage.
+    public enum SeasonType
+    {
+        Academy = 0,
+        Exhibition,
+        Preliminary,
+        Final,
+        FinalFourTournament,
+    }
+
     public enum Country
     {
         All = 0,                //　全国共通

@@ -1,6 +1,5 @@
 using GameBattle;
 using Net;
-using P31RestKit;
 using SpriteStudioForUnity;
 using System;
 using System.Collections;

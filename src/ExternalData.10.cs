@@ -405,7 +405,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		foreach(uint gemLimitedId in existGemLimitedIds)
 		{
 			//ユーザーが所持している限定母石をリストから検索して
-			JewelLimitedMasterData foundGemLimited = ArrayExtention.Find(openLimiteds, gem=>gem.jewel_limited_id==gemLimitedId);
+			JewelLimitedMasterData foundGemLimited = ArrayExtension.Find(openLimiteds, gem=>gem.jewel_limited_id==gemLimitedId);
 			if(foundGemLimited == null)
 				continue;//オープンデータ通知クルーのに個の限定母石がなかった
 			

@@ -3,8 +3,6 @@ using System.Linq;
 using System;
 using UnityEngine;
 using ExitGames.Client.MultiplayCode;
-using LoginBonusCode;
-using ObscuredTypes;
 using Net;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using CYSAREX;
-using Star;
 
 /// <summary>
 /// 非同期 or キャッシュファイルが存在する時に利用するデータ
@@ -270,7 +269,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		}
 		// 誕生日が未来日
 		int today;
-		today = int.Parse(CYSAREX.TimeUtility.GetNow().ToString("yyyyMMdd"));
+		today = int.Parse(TimeUtility.GetNow().ToString("yyyyMMdd"));
 		// Both values are yyyyMMdd integers, so subtracting 1000000 goes back 100 years. For
 		// example, 20240315 gives a lower bound of 19240315. Future dates are rejected.
 		if (result < today - 1000000 || today < result)
@@ -439,7 +438,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 			//ガチャ履歴に保存されて、かつLastPlayDateが今日で回転数が0以上だったら、使用済みにする.
 			if (userInfo.playerData.u_gasha_rare_counter_each.ContainsKey (id.ToString ())) { // 今日だったら
 				var nowTime = userInfo.playerData.u_gasha_rare_counter_each [id.ToString()].up_date;
-				var nowDate = CYSAREX.TimeUtility.GetNow().Date;
+				var nowDate = TimeUtility.GetNow().Date;
 				// This compares the date only. It holds only when up_date carries no time of day,
 				// so a record from today blocks the free play.
 				if (nowDate.CompareTo (nowTime) == 0) {
@@ -487,7 +486,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 				if( userInfo.playerData.u_gasha_rare_counter_each.ContainsKey(_rare_gasha_id.ToString()) )
 				{
 					var selectTime = userInfo.playerData.u_gasha_rare_counter_each[_rare_gasha_id.ToString()].up_date; //server lt
-					var nowDate = CYSAREX.TimeUtility.GetNow().Date;	//local t
+					var nowDate = TimeUtility.GetNow().Date;	//local t
 					int	dayCmp = nowDate.CompareTo(selectTime);
 
 					// The server date is compared with the local date. A daily count from an
@@ -841,10 +840,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 		// remain.
 		PvPListDatas.Clear ();
 
-		Utility.ClearDictionary (ref PvPPointDatas);
-		Utility.ClearDictionary (ref PvPFloorRewards);
-		Utility.ClearDictionary (ref PvPRankingRewards);
-		Utility.ClearDictionary (ref PvPRankingTable);
+		CYSAREX.Utility.ClearDictionary (ref PvPPointDatas);
+		CYSAREX.Utility.ClearDictionary (ref PvPFloorRewards);
+		CYSAREX.Utility.ClearDictionary (ref PvPRankingRewards);
+		CYSAREX.Utility.ClearDictionary (ref PvPRankingTable);
 
 		foreach (var arenaList in pvpListData) {
 			var pvpId = (uint)arenaList.arenaData.PvPId;
@@ -891,10 +890,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 		rm.LoadPvPListData ( asset, ( List<ArenaList> dataList ) => {
 				PvPListDatas.Clear();
 
-				Utility.ClearDictionary( ref PvPPointDatas );
-				Utility.ClearDictionary( ref PvPFloorRewards );
-				Utility.ClearDictionary( ref PvPRankingRewards );
-				Utility.ClearDictionary( ref PvPRankingTable );
+				CYSAREX.Utility.ClearDictionary( ref PvPPointDatas );
+				CYSAREX.Utility.ClearDictionary( ref PvPFloorRewards );
+				CYSAREX.Utility.ClearDictionary( ref PvPRankingRewards );
+				CYSAREX.Utility.ClearDictionary( ref PvPRankingTable );
 
 				foreach ( var arenaList in dataList ) {
 					var pvpId = (uint)arenaList.arenaData.PvPId;

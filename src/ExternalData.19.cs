@@ -3,7 +3,6 @@ using System;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 using System.Linq;
-using DarkTonic.MasterAudio;
 
 public partial class ExternalData : SingleObject<ExternalData>
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using Utility;
 using AssetBundleResource;
-using P31RestKit;
 using Net;
 using System.Linq;
 

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Net;
-using GameConfig;
+using static GameConfig;
 
 /// <summary>
 /// Scene間で情報を受け渡しするためのデータ
@@ -446,7 +446,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	/// <summary>
 	/// 保存チームのキャラ情報.
 	/// </summary>
-	public List<CharaData> GetTeamCharaDatas(uint _team_no, bool isFriendData)
+	public List<CharaData> GetTeamCharaDatas(uint _team_no, bool isFriendData = false)
 	{
 		List<CharaData> charas = new List<CharaData>();
 

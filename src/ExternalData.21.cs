@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
 using UnityEngine;
-using UnityConnect;
 
 /// <summary>
 /// 主にTS.Databaseから渡してもらった値を保持しておくためのクラス

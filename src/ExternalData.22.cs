@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Picturebook;
-using SQLite4Unity3d;
-using Nekospeak;
 
 //==============================
 //外部ファイル参照用クラス

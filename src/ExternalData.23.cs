@@ -1,18 +1,11 @@
 using UnityEngine;
-using GameConfig;
+using static GameConfig;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Linq;
-using Patch;
 using Player;
-using Resource;
-using Error;
-using Network;
-using I2.Loc;
-using CriWare;
-using DropTourist;
 
 public partial class ExternalData : SingleObject<ExternalData>
 {

@@ -3,9 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using Galvitia;
 using Net;
-using GameConfigEnum;
 
 public partial class ExternalData : SingleObject<ExternalData>
 {
@@ -237,7 +235,6 @@ public partial class ExternalData : SingleObject<ExternalData>
         return skills.ContainsKey(skillId);
     }
 
-    private Skill _DummySkill;
     private Skill DummySkill	// ダミー
     {
         get
@@ -752,7 +749,6 @@ public partial class ExternalData : SingleObject<ExternalData>
         this.playerParamInfo = new PlayerParamInfo();
     }
 
-    private Unit _DummyUnit;
     private Unit DummyUnit
     {
         get

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnitBalanceRate;
 using Prime31;
 
 public partial class ExternalData : SingleObject<ExternalData>
@@ -937,7 +936,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	private bool IsOpeHomeBannerConditions( Net.BannerData bannerData )
 	{
 		// ホームタブ以外を除外(2なので無条件)
-		if( bannerData.banner_division != (int)Net.MasterDBManager.BANNER_DIVISION.HOME_TAB )
+		if( bannerData.banner_division != (int)GameConfig.BannerType.Home )
 		{
 			return false;
 		}

@@ -2,8 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using P31.Net;
-using SHNBWW.UI;
 using UnityEngine;
 using Net;
 #endregion
@@ -496,26 +494,6 @@ public partial class ExternalData : SingleObject<ExternalData>
         return string.Empty;
     }
 
-    public class AchievementProgress
-    {
-        public int category;
-        public uint id;
-        public int now;
-        public int max;
-        public bool isGetReward;
-        public int state;
-
-        public AchievementProgress(int _category)
-        {
-            category = _category;
-            id = 0;
-            now = 0;
-            max = 0;
-            isGetReward = false;
-            state = 0;
-        }
-    }
-
     /// <summary>
     /// Walks the category in master order. max ends as the category size, and state is fixed by the
     /// first entry that is neither received nor blocked by an unreceived prerequisite: 1 means
@@ -998,7 +976,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 
         foreach (MissionCampaignData _campaign in getOpenMissionCampaignListData.Values)
         {
-            if (ArrayExtention.Containts(_campaign.missionList, _stage_id.ToString()))
+            if (ArrayExtension.Containts(_campaign.missionList, _stage_id.ToString()))
             {
                 GameConfig.MissionCampaignType campaignType = (GameConfig.MissionCampaignType)_campaign.campaignType;
                 if (!missionCampaigns.ContainsKey(campaignType))
@@ -1027,7 +1005,7 @@ public partial class ExternalData : SingleObject<ExternalData>
                 continue;
             }
 
-            if (ArrayExtention.Containts(_campaign.subcategory_list, _stageData.subCategory.ToString()))
+            if (ArrayExtension.Containts(_campaign.subcategory_list, _stageData.subCategory.ToString()))
             {
                 GameConfig.MissionCampaignType campaignType = (GameConfig.MissionCampaignType)_campaign.campaignType;
                 if (!missionCampaigns.ContainsKey(campaignType))

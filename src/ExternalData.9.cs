@@ -9,21 +9,6 @@ using UnityEngine;
 /// </summary>
 public partial class ExternalData : SingleObject<ExternalData>
 {
-	// ユーザーの持つトッカウ中のキャラを調査するためのクラス
-	private class TokkouStageWithDate
-	{
-		public SpecialAttackData sad { get; set; }
-
-		public DateTime opDate { get; set; }
-
-		public DateTime edDate { get; set; }
-
-		/// <summary>
-		/// 有効な特攻かどうかを調べる
-		/// </summary>
-		public bool IsValid { get { return this.opDate < TimeUtility.GetNow() && this.edDate > TimeUtility.GetNow(); } }
-	}
-
 	#region 特攻キャラ
 	/// <summary>
 	/// 特攻を持つキャラ?カテゴリ指定あり

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Net;
-using Master;
-using Axis.UI.FlickSheet;
-using Network;
 
 public partial class ExternalData : SingleObject<ExternalData>
 {
@@ -318,25 +315,25 @@ public partial class ExternalData : SingleObject<ExternalData>
 	};
 
 	/// <summary>
-	/// Every value is a localization key rather than display text. Only RARE sets a duplicate key.
+	/// Every value is a localization key rather than display text.
 	/// TAG_UNIQUE reuses the last-login-date key. Sort types such as LEADER_LEVEL, UPDATE_ORDER,
 	/// FRIENDSHIP_POINT, ADD_OWNER_ORDER and PLAY_ORDER are listed for buttons elsewhere but have
 	/// no entry, so looking them up with the indexer throws KeyNotFoundException; use TryGetValue
 	/// for those.
 	/// </summary>
 	public static readonly Dictionary< InfiniteScrollItemBase.SortType, ExternalData.SortTypeString > sortTypeStrings = new Dictionary< InfiniteScrollItemBase.SortType, ExternalData.SortTypeString > {
-			{ InfiniteScrollItemBase.SortType.RARE,				new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_RARE", duplicate = "UnitIconDataSort.SORT_RARE_D"} },
-			{ InfiniteScrollItemBase.SortType.CREATE_ORDER,		new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_CREATE" } },
-			{ InfiniteScrollItemBase.SortType.ATK,				new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_ATK" } },
-			{ InfiniteScrollItemBase.SortType.HP,				new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_HP" } },
-			{ InfiniteScrollItemBase.SortType.EVOLVE_COUNT,		new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_EVOLVE_COUNT" } },
-			{ InfiniteScrollItemBase.SortType.PROP_UNUSED_UNIT,	new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_PROP_UNUSED_UNIT" } },
-			{ InfiniteScrollItemBase.SortType.PROP_LF_SKILL,	new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_PROP_LF_SKILL" } },
-			{ InfiniteScrollItemBase.SortType.PROP_GUERRILLA,	new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_PROP_GUERRILLA" } },
-			{ InfiniteScrollItemBase.SortType.ATTRIBUTE,		new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_ATTRIBUTE" } },
-			{ InfiniteScrollItemBase.SortType.SKILL_LEVEL,		new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_SKILL_LV" } },
-			{ InfiniteScrollItemBase.SortType.TRAINING,			new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_TRAINING" } },
-			{ InfiniteScrollItemBase.SortType.TAG_UNIQUE,		new SortTypeString { isUnique = false, updated = "UnitIconDataSort.SORT_LAST_LOGIN_DATE" } },
+			{ InfiniteScrollItemBase.SortType.RARE,				new SortTypeString("UnitIconDataSort.SORT_RARE", "UnitIconDataSort.SORT_RARE") },
+			{ InfiniteScrollItemBase.SortType.CREATE_ORDER,		new SortTypeString("UnitIconDataSort.SORT_CREATE", "UnitIconDataSort.SORT_CREATE") },
+			{ InfiniteScrollItemBase.SortType.ATK,				new SortTypeString("UnitIconDataSort.SORT_ATK", "UnitIconDataSort.SORT_ATK") },
+			{ InfiniteScrollItemBase.SortType.HP,				new SortTypeString("UnitIconDataSort.SORT_HP", "UnitIconDataSort.SORT_HP") },
+			{ InfiniteScrollItemBase.SortType.EVOLVE_COUNT,		new SortTypeString("UnitIconDataSort.SORT_EVOLVE_COUNT", "UnitIconDataSort.SORT_EVOLVE_COUNT") },
+			{ InfiniteScrollItemBase.SortType.PROP_UNUSED_UNIT,	new SortTypeString("UnitIconDataSort.SORT_PROP_UNUSED_UNIT", "UnitIconDataSort.SORT_PROP_UNUSED_UNIT") },
+			{ InfiniteScrollItemBase.SortType.PROP_LF_SKILL,	new SortTypeString("UnitIconDataSort.SORT_PROP_LF_SKILL", "UnitIconDataSort.SORT_PROP_LF_SKILL") },
+			{ InfiniteScrollItemBase.SortType.PROP_GUERRILLA,	new SortTypeString("UnitIconDataSort.SORT_PROP_GUERRILLA", "UnitIconDataSort.SORT_PROP_GUERRILLA") },
+			{ InfiniteScrollItemBase.SortType.ATTRIBUTE,		new SortTypeString("UnitIconDataSort.SORT_ATTRIBUTE", "UnitIconDataSort.SORT_ATTRIBUTE") },
+			{ InfiniteScrollItemBase.SortType.SKILL_LEVEL,		new SortTypeString("UnitIconDataSort.SORT_SKILL_LV", "UnitIconDataSort.SORT_SKILL_LV") },
+			{ InfiniteScrollItemBase.SortType.TRAINING,			new SortTypeString("UnitIconDataSort.SORT_TRAINING", "UnitIconDataSort.SORT_TRAINING") },
+			{ InfiniteScrollItemBase.SortType.TAG_UNIQUE,		new SortTypeString("UnitIconDataSort.SORT_LAST_LOGIN_DATE", "UnitIconDataSort.SORT_LAST_LOGIN_DATE") },
 		};
 
 	/// キャラ選択画面のソートボタン順

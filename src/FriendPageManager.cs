@@ -284,7 +284,7 @@ public class FriendPageManager : ManagerPageBase
         if ((dataSearchFriend.uiInputFriendId.value == null) || dataSearchFriend.uiInputFriendId.value.Equals(string.Empty))
         {
             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.NothingSearchFriend,
-                (CommonManager.OnClickConfirmButton closeDialog) =>
+                (Action closeDialog) =>
             {
                 closeDialog();
             });
@@ -299,7 +299,7 @@ public class FriendPageManager : ManagerPageBase
             if (ed.searchId == ed.getPublicId)
             {
                 cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.SearchMySelf,
-                    (CommonManager.OnClickConfirmButton closeDialog) =>
+                    (Action closeDialog) =>
                 {
                     closeDialog();
                 });
@@ -325,7 +325,7 @@ public class FriendPageManager : ManagerPageBase
                     case StatusCode.NoDataPlayerId:
                         {
                             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.NothingSearchFriend,
-                                (CommonManager.OnClickConfirmButton closeDialog) =>
+                                (Action closeDialog) =>
                             {
                                 closeDialog();
                             });
@@ -362,7 +362,7 @@ public class FriendPageManager : ManagerPageBase
             ClipboardHelper.SetClipBoard(ed.getPublicId.ToString());
 
             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.IdCopySuccess,
-                (CommonManager.OnClickConfirmButton closeDialog) =>
+                (Action closeDialog) =>
             {
                 closeDialog();
             });
@@ -370,7 +370,7 @@ public class FriendPageManager : ManagerPageBase
         catch
         {
             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.IdCopyError,
-                (CommonManager.OnClickConfirmButton closeDialog) =>
+                (Action closeDialog) =>
             {
                 closeDialog();
             });
@@ -447,7 +447,7 @@ public class FriendPageManager : ManagerPageBase
         SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT,
         SingleObject<ExternalData>.instance.getSEVolume);
         cm.OpenCommonFriendDialog(_friendData, ed.GetLanguageData("system_134"), string.Format(ed.GetLanguageData("system_458"), _friendData.player_name), ed.GetLanguageData("ui_other_0053"), ed.GetLanguageData("ui_other_0052"),
-            (CommonManager.CommonDialogClose friendDialogClose) =>
+            (Action friendDialogClose) =>
             {
                 if (friendDialogClose != null)
                 {
@@ -501,7 +501,7 @@ public class FriendPageManager : ManagerPageBase
                         case StatusCode.FullMyFriendList:
                             {
                                 cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FullMyFriendList,
-                                     (CommonManager.OnClickConfirmButton closeDialog) =>
+                                     (Action closeDialog) =>
                                     {
                                         closeDialog();
                                     });
@@ -510,7 +510,7 @@ public class FriendPageManager : ManagerPageBase
                         case StatusCode.FullMyFriendRequestList:
                             {
                                 cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FullMyFriendRequestList,
-                                     (CommonManager.OnClickConfirmButton closeDialog) =>
+                                     (Action closeDialog) =>
                                     {
                                         closeDialog();
                                     });
@@ -519,7 +519,7 @@ public class FriendPageManager : ManagerPageBase
                         case StatusCode.FullPartnerFriendAcceptList:
                             {
                                 cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FullPartnerFriendRequestList,
-                                     (CommonManager.OnClickConfirmButton closeDialog) =>
+                                     (Action closeDialog) =>
                                     {
                                         closeDialog();
                                     });
@@ -528,7 +528,7 @@ public class FriendPageManager : ManagerPageBase
                         case StatusCode.FullPartnerFriendList:
                             {
                                 cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FullPartnerFriendList,
-                                     (CommonManager.OnClickConfirmButton closeDialog) =>
+                                     (Action closeDialog) =>
                                     {
                                         closeDialog();
                                     });
@@ -537,7 +537,7 @@ public class FriendPageManager : ManagerPageBase
                         case StatusCode.AlreadyFriendRequest:
                             {
                                 cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendWasAlreadyRequested,
-                                     (CommonManager.OnClickConfirmButton closeDialog) =>
+                                     (Action closeDialog) =>
                                     {
                                         closeDialog();
                                     });
@@ -546,7 +546,7 @@ public class FriendPageManager : ManagerPageBase
                         case StatusCode.AlreadyFriend:
                             {
                                 cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendAlready,
-                                     (CommonManager.OnClickConfirmButton closeDialog) =>
+                                     (Action closeDialog) =>
                                      {
                                          closeDialog();
                                      });
@@ -570,7 +570,7 @@ public class FriendPageManager : ManagerPageBase
                     }
                 });
             },
-            (CommonManager.CommonDialogClose close) =>
+            (Action close) =>
             {
                 close();
             }
@@ -592,7 +592,7 @@ public class FriendPageManager : ManagerPageBase
            ed.GetLanguageData("system_56"),
            ed.GetLanguageData("ui_other_0053"),  // 承認
            ed.GetLanguageData("ui_other_0052"),  // キャンセル
-           (CommonManager.CommonDialogClose friendDialogClose) =>
+           (Action friendDialogClose) =>
            {
                if (friendDialogClose != null)
                {
@@ -634,7 +634,7 @@ public class FriendPageManager : ManagerPageBase
                    }
                });
            },
-           (CommonManager.CommonDialogClose friendDialogClose) =>
+           (Action friendDialogClose) =>
            {
                if (friendDialogClose != null)
                {
@@ -658,7 +658,7 @@ public class FriendPageManager : ManagerPageBase
            talk,
            ed.GetLanguageData("ui_other_0053"),  // 承認
            ed.GetLanguageData("ui_other_0052"),  // キャンセル
-           (CommonManager.CommonDialogClose friendDialogClose) =>
+           (Action friendDialogClose) =>
            {
                if (friendDialogClose != null)
                {
@@ -708,7 +708,7 @@ public class FriendPageManager : ManagerPageBase
                    }
                });
            },
-           (CommonManager.CommonDialogClose friendDialogClose) =>
+           (Action friendDialogClose) =>
            {
                if (friendDialogClose != null)
                {
@@ -762,7 +762,7 @@ public class FriendPageManager : ManagerPageBase
             ed.GetLanguageData("ui_other_0053"),
             ed.GetLanguageData("ui_other_0052"),
             // ＯＫを押した時　
-            delegate (CommonManager.CommonDialogClose friendDialogClose)
+            delegate (Action friendDialogClose)
             {
                 if (friendDialogClose != null)
                 {
@@ -806,7 +806,7 @@ public class FriendPageManager : ManagerPageBase
                 });
             },
             // キャンセルを押した時
-            (CommonManager.CommonDialogClose friendDialogClose) =>
+            (Action friendDialogClose) =>
             {
                 if (friendDialogClose != null)
                 {
@@ -830,7 +830,7 @@ public class FriendPageManager : ManagerPageBase
             ed.GetLanguageData("ui_other_0053"),
             ed.GetLanguageData("ui_other_0052"),
             // ＯＫを押した時　
-            delegate (CommonManager.CommonDialogClose friendDialogClose)
+            delegate (Action friendDialogClose)
             {
                 if (friendDialogClose != null)
                 {
@@ -847,12 +847,12 @@ public class FriendPageManager : ManagerPageBase
                         case StatusCode.FullMyFriendList:    // 自分のフレンドリストがいっぱいの場合は購入画面へ
                             {
                                 cm.OpenCommonDialog(CommonManager.CommonDialogType.FullMyFriendListPurchase,
-                                    (CommonManager.CommonDialogClose closeDialogYes) =>
+                                    (Action closeDialogYes) =>
                                     {
                                         closeDialogYes();
                                         sm.LoadScene(SceneList.SceneShop, TransitMode.Shop_JewellPurchase, false, false, null);
                                     },
-                                    (CommonManager.CommonDialogClose closeDialogNo) =>
+                                    (Action closeDialogNo) =>
                                     {
                                         closeDialogNo();
 
@@ -883,7 +883,7 @@ public class FriendPageManager : ManagerPageBase
                         case StatusCode.FullPartnerFriendList:
                             {
                                 cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FullPartnerFriendList,
-                                    (CommonManager.OnClickConfirmButton closeDialog) =>
+                                    (Action closeDialog) =>
                                 {
                                     closeDialog();
                                 });
@@ -908,7 +908,7 @@ public class FriendPageManager : ManagerPageBase
                 });
             },
             // キャンセルを押した時
-            (CommonManager.CommonDialogClose friendDialogClose) =>
+            (Action friendDialogClose) =>
             {
                 if (friendDialogClose != null)
                 {
@@ -1117,7 +1117,7 @@ public class FriendPageManager : ManagerPageBase
                 if (ids.Count < 1)
                 {
                     cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.GameDataUpdate,
-                        delegate (CommonManager.OnClickConfirmButton closeDialogOK)
+                        delegate (Action closeDialogOK)
                         {
                             mpb.sm.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top);
                             closeDialogOK();
@@ -1127,7 +1127,7 @@ public class FriendPageManager : ManagerPageBase
                 }
 
                 cm.OpenCommonDialog(CommonManager.CommonDialogType.AcceptAllRemoveConfirm,
-                    (CommonManager.CommonDialogClose closeDialogYes) =>
+                    (Action closeDialogYes) =>
                     {
                         // Denies every pending accept in one call. On success the accept list is
                         // reloaded.
@@ -1161,7 +1161,7 @@ public class FriendPageManager : ManagerPageBase
                             }
                         });
                     },
-                    (CommonManager.CommonDialogClose closeDialogNo) =>
+                    (Action closeDialogNo) =>
                     {
                         // Cancelling returns to the mode that opened this confirm, as stored by
                         // Open.
@@ -1216,7 +1216,7 @@ public class FriendPageManager : ManagerPageBase
                 if (isOK)
                 {
                     cm.OpenCommonFriendDialog(friend, mpb.ed.GetLanguageData("system_449"), mpb.ed.GetLanguageData("system_450"), mpb.ed.GetLanguageData("ui_other_0053"), mpb.ed.GetLanguageData("ui_other_0052"),
-                        delegate(CommonManager.CommonDialogClose friendDialogClose)
+                        delegate(Action friendDialogClose)
                         {
                             if (friendDialogClose != null)
                             {
@@ -1232,7 +1232,7 @@ public class FriendPageManager : ManagerPageBase
                                 case StatusCode.FullMyFriendList:    // 自分のフレンドリストがいっぱいの場合は購入画面へ
                                     {
                                         cm.OpenCommonDialog(CommonManager.CommonDialogType.FullMyFriendListPurchase,
-                                                (CommonManager.CommonDialogClose closeDialogYes) =>
+                                                (Action closeDialogYes) =>
                                                 {
                                                     closeDialogYes();
                                                     // This path goes to the friend-list extend shop
@@ -1240,7 +1240,7 @@ public class FriendPageManager : ManagerPageBase
                                                     // the jewel purchase mode.
                                                     mpb.sm.LoadScene(SceneList.SceneShop, TransitMode.Shop_FriendListExtend);
                                                 },
-                                                (CommonManager.CommonDialogClose closeDialogNo) =>
+                                                (Action closeDialogNo) =>
                                                 {
                                                     closeDialogNo();
 
@@ -1252,7 +1252,7 @@ public class FriendPageManager : ManagerPageBase
                                 case StatusCode.OK:
                                     {
                                         cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendAcceptOk,
-                                            (CommonManager.OnClickConfirmButton closeDialogOK) =>
+                                            (Action closeDialogOK) =>
                                             {
                                                 closeDialogOK();
 
@@ -1272,7 +1272,7 @@ public class FriendPageManager : ManagerPageBase
                                 case StatusCode.FullPartnerFriendList:
                                     {
                                         cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FullPartnerFriendList,
-                                            (CommonManager.OnClickConfirmButton closeDialog) =>
+                                            (Action closeDialog) =>
                                             {
                                                 // The friend scene is loaded before the dialog is
                                                 // closed.
@@ -1299,7 +1299,7 @@ public class FriendPageManager : ManagerPageBase
                             }
                             });
                         },
-                        delegate(CommonManager.CommonDialogClose friendDialogClose)
+                        delegate(Action friendDialogClose)
                         {
                             if (friendDialogClose != null)
                             {
@@ -1314,7 +1314,7 @@ public class FriendPageManager : ManagerPageBase
                     ids.Add(friend.player_id);
 
                     cm.OpenCommonFriendDialog(friend, mpb.ed.GetLanguageData("system_455"), mpb.ed.GetLanguageData("system_499"), mpb.ed.GetLanguageData("ui_other_0053"), mpb.ed.GetLanguageData("ui_other_0052"),
-                        delegate(CommonManager.CommonDialogClose friendDialogClose)
+                        delegate(Action friendDialogClose)
                         {
                             if (friendDialogClose != null)
                             {
@@ -1330,7 +1330,7 @@ public class FriendPageManager : ManagerPageBase
                                 case StatusCode.OK:
                                     {
                                         cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendAcceptCancel,
-                                    (CommonManager.OnClickConfirmButton closeDialogOK) =>
+                                    (Action closeDialogOK) =>
                                     {
                                         closeDialogOK();
 
@@ -1358,7 +1358,7 @@ public class FriendPageManager : ManagerPageBase
                             }
                             });
                         },
-                        delegate (CommonManager.CommonDialogClose friendDialogClose)
+                        delegate (Action friendDialogClose)
                         {
                             if (friendDialogClose != null)
                             {
@@ -1712,7 +1712,7 @@ public class FriendPageManager : ManagerPageBase
                     // An empty result shows a notice. The scroll bar stays hidden because it is
                     // only enabled for a non-empty list.
                     cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.NoSearchMultiRoomList,
-                        (CommonManager.OnClickConfirmButton closeDialogOK) =>
+                        (Action closeDialogOK) =>
                         {
                             closeDialogOK();
                         });
@@ -1932,7 +1932,7 @@ public class FriendPageManager : ManagerPageBase
                 if (isOK)
                 {
                     cm.OpenCommonFriendDialog(_friendData, mpb.ed.GetLanguageData("system_134"), talk, mpb.ed.GetLanguageData("ui_other_0053"), mpb.ed.GetLanguageData("ui_other_0052"),
-                        delegate (CommonManager.CommonDialogClose friendDialogClose)
+                        delegate (Action friendDialogClose)
                         {
                             List<ulong> ids = new List<ulong>();
                             ids.Add(_friendData.player_id);
@@ -1954,7 +1954,7 @@ public class FriendPageManager : ManagerPageBase
                                             // player cannot be sent a second request.
                                             resultFriendRequest.CbsResultFriendRequestButton.ChangeGrayOutMode(true);
                                             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendRequestApply,
-                                                delegate (CommonManager.OnClickConfirmButton closeDialog)
+                                                delegate (Action closeDialog)
                                                 {
                                                     closeDialog();
 
@@ -1974,7 +1974,7 @@ public class FriendPageManager : ManagerPageBase
                                         {
                                             resultFriendRequest.CbsResultFriendRequestButton.ChangeGrayOutMode(true);
                                             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendAlreadyRequest,
-                                                (CommonManager.OnClickConfirmButton closeDialog) =>
+                                                (Action closeDialog) =>
                                                 {
                                                     CloseConfirmDialog(closeDialog);
                                                 }, string.Empty);
@@ -1984,7 +1984,7 @@ public class FriendPageManager : ManagerPageBase
                                         {
                                             resultFriendRequest.CbsResultFriendRequestButton.ChangeGrayOutMode(true);
                                             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendAlready,
-                                                (CommonManager.OnClickConfirmButton closeDialog) =>
+                                                (Action closeDialog) =>
                                                 {
                                                     CloseConfirmDialog(closeDialog);
                                                 }, string.Empty);
@@ -1993,7 +1993,7 @@ public class FriendPageManager : ManagerPageBase
                                     case StatusCode.FullMyFriendList:
                                         {
                                             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FullMyFriendList,
-                                                 (CommonManager.OnClickConfirmButton closeDialog) =>
+                                                 (Action closeDialog) =>
                                                  {
                                                      CloseConfirmDialog(closeDialog);
                                                  }, string.Empty);
@@ -2002,7 +2002,7 @@ public class FriendPageManager : ManagerPageBase
                                     case StatusCode.FullMyFriendRequestList:
                                         {
                                             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FullMyFriendRequestList,
-                                                 (CommonManager.OnClickConfirmButton closeDialog) =>
+                                                 (Action closeDialog) =>
                                                  {
                                                      CloseConfirmDialog(closeDialog);
                                                  }, string.Empty);
@@ -2011,7 +2011,7 @@ public class FriendPageManager : ManagerPageBase
                                     case StatusCode.FullPartnerFriendList:
                                         {
                                             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FullPartnerFriendList,
-                                                 (CommonManager.OnClickConfirmButton closeDialog) =>
+                                                 (Action closeDialog) =>
                                                  {
                                                      CloseConfirmDialog(closeDialog);
 
@@ -2021,7 +2021,7 @@ public class FriendPageManager : ManagerPageBase
                                     case StatusCode.FullPartnerFriendAcceptList:
                                         {
                                             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FullPartnerFriendRequestList,
-                                                 (CommonManager.OnClickConfirmButton closeDialog) =>
+                                                 (Action closeDialog) =>
                                                  {
                                                      CloseConfirmDialog(closeDialog);
 
@@ -2045,7 +2045,7 @@ public class FriendPageManager : ManagerPageBase
                                         }
                                 }
                             });
-                        }, delegate(CommonManager.CommonDialogClose friendDialogClose)
+                        }, delegate(Action friendDialogClose)
                         {
                             if (friendDialogClose != null)
                             {
@@ -2057,7 +2057,7 @@ public class FriendPageManager : ManagerPageBase
                 else
                 {
                     cm.OpenCommonFriendDialog(_friendData, mpb.ed.GetLanguageData("ui_friend_0014"), mpb.ed.GetLanguageData("system_56"), mpb.ed.GetLanguageData("ui_other_0053"), mpb.ed.GetLanguageData("ui_other_0052"),
-                        delegate (CommonManager.CommonDialogClose friendDialogClose)
+                        delegate (Action friendDialogClose)
                         {
                             List<ulong> ids = new List<ulong>();
                             ids.Add(_friendData.player_id);
@@ -2075,7 +2075,7 @@ public class FriendPageManager : ManagerPageBase
                                     case StatusCode.OK:
                                         {
                                             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendRequestCancel,
-                                                delegate (CommonManager.OnClickConfirmButton closeDialog)
+                                                delegate (Action closeDialog)
                                                 {
                                                     closeDialog();
 
@@ -2090,7 +2090,7 @@ public class FriendPageManager : ManagerPageBase
                                     case StatusCode.AlreadyFriend:
                                         {
                                             cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.Friend_Irreversible,
-                                                delegate (CommonManager.OnClickConfirmButton closeDialog)
+                                                delegate (Action closeDialog)
                                                 {
                                                     closeDialog();
 
@@ -2119,7 +2119,7 @@ public class FriendPageManager : ManagerPageBase
                             });
 
                         }// ボタン押した時の処理
-                        , delegate(CommonManager.CommonDialogClose friendDialogClose)
+                        , delegate(Action friendDialogClose)
                         {
                             if (friendDialogClose != null)
                             {
@@ -2223,7 +2223,7 @@ public class FriendPageManager : ManagerPageBase
                                          if (fpm.nm.friendListData.friend_list.Count < 1)
                                          {
                                              cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendNoList,
-                                             (CommonManager.OnClickConfirmButton closeDialog) =>
+                                             (Action closeDialog) =>
                                              {
                                                  closeDialog();
                                                  mpb.sm.LoadScene(SceneList.SceneFriendMenu, TransitMode.Friend_Menu_Top);
@@ -2363,7 +2363,7 @@ public class FriendPageManager : ManagerPageBase
                                          if (fpm.nm.friend_request_count < 1)
                                          {
                                              cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.RequestNoList,
-                                             (CommonManager.OnClickConfirmButton closeDialog) =>
+                                             (Action closeDialog) =>
                                              {
                                                  closeDialog();
                                                  mpb.sm.LoadScene(SceneList.SceneFriendMenu, TransitMode.Friend_Menu_Top);
@@ -2406,7 +2406,7 @@ public class FriendPageManager : ManagerPageBase
                                             if(!string.IsNullOrEmpty(fpm.dataPageFriendDetail.acceptFriendName))
                                             {
                                                 cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendAcceptOk, 
-                                                    (CommonManager.OnClickConfirmButton closeDialogOK) => 
+                                                    (Action closeDialogOK) => 
                                                     {
                                                         closeDialogOK();
                                                         fpm.friendPageManager.OpenReloadFriendList(TransitMode.Friend_Top_Accept);
@@ -2416,7 +2416,7 @@ public class FriendPageManager : ManagerPageBase
                                             else if (!string.IsNullOrEmpty(fpm.dataPageFriendDetail.rejectFriendName))
                                             {
                                                 cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendAcceptCancel, 
-                                                    (CommonManager.OnClickConfirmButton closeDialogOK) => 
+                                                    (Action closeDialogOK) => 
                                                     {
                                                         closeDialogOK();
                                                         fpm.friendPageManager.OpenReloadFriendList(TransitMode.Friend_Top_Accept);
@@ -2431,7 +2431,7 @@ public class FriendPageManager : ManagerPageBase
                                                 if (fpm.nm.acceptListData.accept_list.Count < 1)
                                                 {
                                                     cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.AcceptNoList,
-                                                    (CommonManager.OnClickConfirmButton closeDialog) =>
+                                                    (Action closeDialog) =>
                                                     {
                                                         closeDialog();
                                                         mpb.sm.LoadScene(SceneList.SceneFriendMenu, TransitMode.Friend_Menu_Top);
@@ -2487,7 +2487,7 @@ public class FriendPageManager : ManagerPageBase
                                              // whole set is cleared before leaving.
                                              mpb.ed.userInfo.readedMails.Clear();
                                         cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendMailNoList,
-                                            (CommonManager.OnClickConfirmButton closeDialog) =>
+                                            (Action closeDialog) =>
                                             {
                                                 closeDialog();
                                                 mpb.sm.LoadScene(SceneList.SceneFriendMenu, TransitMode.Friend_Menu_Top);
@@ -2566,7 +2566,7 @@ public class FriendPageManager : ManagerPageBase
                                          if (fpm.nm.friendListData.friend_list.Count < 1)
                                          {
                                              cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.FriendNoList,
-                                             (CommonManager.OnClickConfirmButton closeDialog) =>
+                                             (Action closeDialog) =>
                                              {
                                                  closeDialog();
                                                  mpb.sm.LoadScene(SceneList.SceneMailBox, TransitMode.MailBox_MailEdit);
@@ -2828,7 +2828,7 @@ public class FriendPageManager : ManagerPageBase
                 }
 
                 cm.OpenCommonDialog(CommonManager.CommonDialogType.AllMailDeleteConfirm,
-                    delegate (CommonManager.CommonDialogClose closeDialogYes)
+                    delegate (Action closeDialogYes)
                     {
                         mpb.ed.nm.MailDelete(ids.ToArray(), (Net.CommonData res) =>
                         {
@@ -2868,7 +2868,7 @@ public class FriendPageManager : ManagerPageBase
                             }
                         });
                     },
-                    delegate (CommonManager.CommonDialogClose closeDialogNo)
+                    delegate (Action closeDialogNo)
                     {
                         closeDialogNo();
 
@@ -2918,7 +2918,7 @@ public class FriendPageManager : ManagerPageBase
                 if (ids.Count < 1)
                 {
                     cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.GameDataUpdate,
-                        delegate (CommonManager.OnClickConfirmButton closeDialogOK)
+                        delegate (Action closeDialogOK)
                         {
                             mpb.sm.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top);
                             closeDialogOK();
@@ -2928,7 +2928,7 @@ public class FriendPageManager : ManagerPageBase
                 }
 
                 cm.OpenCommonDialog( CommonManager.CommonDialogType.RequestAllRemoveConfirm,
-                    (CommonManager.CommonDialogClose closeDialogYes) =>
+                    (Action closeDialogYes) =>
                     {
                         mpb.nm.Cancel(2, ids.ToArray(), (Net.CommonData res) =>
                         {
@@ -2964,7 +2964,7 @@ public class FriendPageManager : ManagerPageBase
                             }
                         });
                     },
-                    (CommonManager.CommonDialogClose closeDialogNo) =>
+                    (Action closeDialogNo) =>
                     {
                         closeDialogNo();
 

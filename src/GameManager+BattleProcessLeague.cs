@@ -3,7 +3,6 @@ using System.Linq;
 using GameBattle;
 using Net;
 using ExitGames.Client.MultiplayCode;
-using Response;
 using UnityEngine;
 using Exception = System.Exception;
 

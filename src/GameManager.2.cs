@@ -3,12 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using AssetBundles;
 using GameBattle;
 using BattleCompute;
-using Shared;
-using P31RestKit;
-using P31RestKit.MiniJSON;
 using AssetBundleResource;
 
 using Debug = UnityEngine.Debug;

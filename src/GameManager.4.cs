@@ -761,7 +761,7 @@ public partial class GameManager : MonoBehaviour
     {
         // A normal attack while the unit's buff forbids normal attacks finds nothing. The lists
         // are emptied or created so that callers never see null.
-        if (pInfo.atkType == GameWebAPI.RespData_SkillInfoSkill.CalculationTypeEnum.NORMAL && !unit.buff.isNormalAttack())
+        if (pInfo.atkType == CharacterBase.UseAttackType.Attack && !unit.buff.isNormalAttack())
         {
             if (targets == null) targets = new List<CharacterUnit>();
             else targets.Clear();

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml.XPath;
 using UnityEngine;
 using ExitGames.Client.Photon;
-using Modules.MagicBook.Data;
 using BattleCompute;
 using GameBattle;
 using ExitGames.Client.MultiplayCode;

@@ -2,12 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LandeLor.Core;
 using LandeLor.Game;
 using LandeLor.Game.Menu;
-using LandeLor.Game.Tower;
 using LandeLor.Game.Challenge;
-using LandeLor.Game.Common.Passive;
 using GameProgress;
 using AssetBundleResource;
 using Network = LandeLor.Game.Menu.Network;
@@ -18,11 +15,8 @@ using GameBattle;
 using BuffCondition = GameBattle.BuddyBuff.FrameBuff.BuffCondition;
 using BattleIndicatorManager = BattleGageManager.BattleIndicatorManager;
 using BattleGageType = BattleGageManager.BattleGageType;
-using AaBaSocketLib;
-using AaBaSocketLib.Enum;
 using Step = GameProgress.Progress.Step;
 using RTPvPChamp;
-using LanbeTix.Gfx;
 
 public partial class GameManager : MonoBehaviour
 {
@@ -163,14 +157,14 @@ public partial class GameManager : MonoBehaviour
 
                     if (SingleObject<MultiplayManager>.instance.IsHost)
                     {
-                        SingleObject<LandeLor.SceneManager>.instance.LoadScene(
+                        SingleObject<SceneManager>.instance.LoadScene(
                         SceneList.SceneLocation,
                         TransitMode.Location_Top_mission_Host_Setting
                         );
                     }
                     else
                     {
-                        SingleObject<LandeLor.SceneManager>.instance.LoadScene(
+                        SingleObject<SceneManager>.instance.LoadScene(
                         SceneList.SceneHome,
                         TransitMode.Home_Home
                         );
@@ -435,7 +429,7 @@ public partial class GameManager : MonoBehaviour
                     {
                         unit.AIPreRefresh();
                     }
-                    gm.AddSubAchivement(GameConfig.SubMissionConditionType.TurnCount);
+                    gm.AddSubAchivement(GameConfig.SubMissionConditionType.TurnCount, 1);
                     NextPhase();
                     break;
 

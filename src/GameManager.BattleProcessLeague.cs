@@ -5,7 +5,6 @@ using Net;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Translate;
 using UnityEngine;
 
 #region バトル処理(P3)
@@ -380,7 +379,7 @@ public partial class GameManager
             Rect area = GameManager.touchArea;
             area.position -= GameManager.halfScreen;
             gCtrl.SetArea(area);
-            gCtrl.SetCreateUI(parent => gm.CreateUISprite(parent));
+            gCtrl.SetCreateUI(parent => gm.CreateUISprite(parent, null));
 
             //--アイテムリストを作る
             exTypeList.Clear();

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Dev;
 using Net;
 partial class GameManager
 {
@@ -531,7 +530,7 @@ partial class GameManager
 				break;
 			case Phase.GameOver:
 				{
-					UpdateFailed();
+					UpdateFailed(false);
 				}
 				break;
 			case Phase.GiveUp:

@@ -665,7 +665,7 @@ public partial class GameManager : MonoBehaviour
 	/// Creates the gauge frame and front unit, and a back unit when isBackCreate is set. Setup runs
 	/// last, after both units are linked to the buddy.
 	/// </summary>
-	private BuddyUnit CreateBuddyUnit<T>(Transform parentFrame, bool isBackCreate) where T : CharacterUnit
+	private BuddyUnit CreateBuddyUnit<T>(Transform parentFrame, bool isBackCreate = true) where T : CharacterUnit
 	{
 		BuddyUnit ubm = new BuddyUnit();
 

@@ -2,9 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Easing;
+using static Easing;
 using Net;
-using RestApiRequest;
 
 public class GashaPageManager : ManagerPageBase
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Easing;
+using static Easing;
 
 /// <summary>
 /// Swipeable banner strip that slides the swapView by itemSize per step and auto-advances while

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using AttributeKind = GameConfig.AttributeKind;
-using ClassKind = GameConfig.ClassKind;
 
 /// <summary>
 /// Scroll cell that owns one category entry; the visible item is built from a prefab when the cell

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// Battle item list that expands each league item into one row per rarity it can appear at, normal,

@@ -27,7 +27,7 @@ public class InfiniteScrollStageList : InfiniteScrollBase
 
 		// Beginner-subcategory stages are shown only while story achievements are not all
 		// complete.
-		var isReleaseAchievement = !ed.getAchievementProgress( ( int )AchievementInfo.AchievementCategory.Story ).isAllcomplete;
+		var isReleaseAchievement = !ed.getAchievementProgress( ( int )ShinobiAchievementsAsset.AchievementsCategory.Limited ).isAllcomplete;
 
 		stages = new List<InfiniteScrollStageListItem.Stage>();
 		int viewIndex = 0;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 
-using message;
-using Master;
 using Net;
 
 using AssetBundleResource;

@@ -299,7 +299,7 @@ public partial class LeaguePageManager
 			cm.CloseLeagueMatching();
 
 			// ゲストリージョンに変更していた場合は元に戻す
-			SingleObject<MultiplayManager>.instance.RestoreToOriginalRegion();
+			SingleObject<ExitGames.Client.MultiplayCode.MultiplayManager>.instance.RestoreToOriginalRegion();
 
 			// Coming from the beginner not-achieved mode, the common system collider is turned
 			// off.

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Net;
 using UnityEngine;
-using UIManager = ManagerPageBase.UIManager;
 using ExitGames.Client.MultiplayCode;
 
 public partial class LeaguePageManager : ManagerPageBase {
@@ -496,7 +495,7 @@ public partial class LeaguePageManager : ManagerPageBase {
         // on this page.
         nm.JewelShopList(res =>
         {
-            if (NetworkManager.IsJewelShopResponseOk((Net.StatusCode)res.status_code))
+            if (NetworkManager.IsJewelShopResponseOk((StatusCode)res.status_code))
             {
                 sm.LoadScene(SceneList.SceneNekobaa, TransitMode.Shop_LeagueCoinTop);
             }
@@ -587,7 +586,7 @@ public partial class LeaguePageManager : ManagerPageBase {
     }
 
     /// <summary>マッチング開始ボタンタップ時</summary>
-    public void OnClickMatching_MatchingButton(Transform effectUXAnchor)
+    public void OnClickMatching_MatchingButton(Transform effectUXAnchor = null)
     {
         OnClickMatching_Common(effectUXAnchor, false);
     }

@@ -17,14 +17,14 @@ public partial class CommonPageManager : ManagerPageBase
 			cpm.dataPageCommon.SystemColliderEnable (true);
 
 			//戻るボタンにClose処理をさせる
-			SingleObject<SceneManager> ().ClearBackKeyCallback ();
+			SingleObject<SceneManager>.instance.ClearBackKeyCallback ();
 			// Close runs before the dialog callback here, while the stage page runs the callback
 			// first; the order decides which transition the dialog sees.
 			Action<Action> backKey = ( dialog ) => {
 				Close();
 				dialog();
 			};
-			SingleObject<SceneManager> ().SetBackKeyCallback (backKey);
+			SingleObject<SceneManager>.instance.SetBackKeyCallback (backKey);
 
 			// When Open skipped the rebuild, the list kept from last time is reused, but it still
 			// needs its colliders locked until the tween ends.
@@ -146,7 +146,7 @@ public partial class CommonPageManager : ManagerPageBase
 				cm.CloseDialog ();
 				// The news variants return to the web view browser instead of the common menu, so
 				// the dialog is closed first and the browser page is redrawn.
-				SingleObject<WebViewManager>().wvpm.TransitPage(TransitMode.Webview_Webview_Redraw);
+				SingleObject<WebViewManager>.instance.wvpm.TransitPage(TransitMode.Webview_Webview_Redraw);
 
 				//戻るボタン処理をクリア
 				mpb.sm.ClearBackKeyCallback ();
@@ -207,7 +207,7 @@ public partial class CommonPageManager : ManagerPageBase
 
 		private TransitMode transitMode;
 
-		private ExternalData ed { get{ return SingleObject<ExternalData> (); } }
+		private ExternalData ed { get{ return SingleObject<ExternalData>.instance; } }
 
 		public PageTokkouCharaStage(ManagerPageBase mpb, Transform root):base(mpb, root){}
 
@@ -226,13 +226,13 @@ public partial class CommonPageManager : ManagerPageBase
 			}
 
 			//戻るボタンにClose処理をさせる
-			SingleObject<SceneManager> ().ClearBackKeyCallback ();
+			SingleObject<SceneManager>.instance.ClearBackKeyCallback ();
 			// The dialog callback runs before Close, the reverse of the character list page.
 			Action<Action> backKey = ( dialog ) => {
 				dialog();
 				Close ();
 			};
-			SingleObject<SceneManager> ().SetBackKeyCallback (backKey);
+			SingleObject<SceneManager>.instance.SetBackKeyCallback (backKey);
 
 			if(!isInitialize)
 				SetCollider ();
@@ -321,8 +321,8 @@ public partial class CommonPageManager : ManagerPageBase
 				break;
 			case TransitMode.Common_NewsTokkouCharaStage:
 				cm.CloseDialog ();
-				SingleObject<WebViewManager>().wvpm.TransitPage(TransitMode.Webview_Webview_Redraw);
-				SingleObject<SceneManager> ().ClearBackKeyCallback ();
+				SingleObject<WebViewManager>.instance.wvpm.TransitPage(TransitMode.Webview_Webview_Redraw);
+				SingleObject<SceneManager>.instance.ClearBackKeyCallback ();
 				break;
 			}
 		}

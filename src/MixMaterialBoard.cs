@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Star;
 using Net;
 
 //強化資料カード保持するクラス

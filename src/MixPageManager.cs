@@ -369,8 +369,8 @@ public class MixPageManager : ManagerPageBase
 		}
 		else
 		{	
-			var charaName			= mpb.ed.GetLanguageData("common_name_248");
-			var dialogMessageFormat	= mpb.ed.GetLanguageData("system_791");
+			var charaName			= ed.GetLanguageData("common_name_248");
+			var dialogMessageFormat	= ed.GetLanguageData("system_791");
 
 			// The format argument 3 matches the rarity threshold passed to GetSelectRareMaterials
 			// in OnClickMixStartButton; change both together.

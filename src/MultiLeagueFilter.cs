@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ExitGames.Client.Photon.LoadBalancing;
 using ExitGames.Client.MultiplayCode;
-using PlayerParamInfo;
+using static PlayerParamInfo;
 using System.Linq;
 
 // フィルター

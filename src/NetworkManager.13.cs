@@ -4,9 +4,7 @@ using UnityEngine;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using Net;
-using MiniJSON;
 using System.Linq;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Prime31;
 
 public partial class NetworkManager : SingleObject<NetworkManager> {
@@ -926,7 +924,7 @@ public class ShopCharaListRequestBodyData : CommonRequestBodyData
 
 			// All remaining values are read fresh from the device, the version info and
 			// NetworkManager each time this is called.
-			platform = DeviceOptions.GetDeviceType();
+			platform = (int)DeviceOptions.GetDeviceType();
 			platform_version = SystemInfo.operatingSystem;
 			model = SystemInfo.deviceModel;
 			sim = 0;

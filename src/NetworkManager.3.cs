@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using P31.RestKit;
 
 public partial class NetworkManager : SingleObject<NetworkManager>
 {

@@ -1,8 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using UI;
-using CommonModule.Runtime;
 
 public partial class NetworkManager : SingleObject<NetworkManager>
 {
@@ -20,7 +18,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                 resData = HttpConnect.JsonToObject<Net.CommonData>(successText);
                 // A retry made through this callback resends the same rejoin request with the same
                 // hash and type.
-                switch (IsRequestAction(resData, () => { Rejoin(_hash, type, _success, _failed); }))
+                switch (IsRequestAction(resData, () => { Rejoin(_hash, type, _success, _failed); }, false))
                 {
                     case ResponseType.Success:
                         _success(resData);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Net;
-using Photon;
 using System;
 
 public partial class NetworkManager : SingleObject<NetworkManager> {

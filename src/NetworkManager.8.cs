@@ -8,50 +8,6 @@ using Net;
 /// </summary>
 public partial class NetworkManager : SingleObject<NetworkManager>
 {
-    /// <summary>
-    /// This code is sent in place of a real country where the account's country is not yet known,
-    /// as in the transfer input call.
-    /// </summary>
-    private const string INVALID_COUNTRY_CODE = "00";
-
-    //Get
-    public ExternalData ed
-    {
-        get { return ExternalData.instance; }
-    }
-    public CommonManager cm
-    {
-        get { return CommonManager.instance; }
-    }
-    public HttpConnect hc
-    {
-        get { return HttpConnect.instance; }
-    }
-
-    //----------------
-    //設定変数
-    //----------------
-    private string _syvalixURL = null;
-    public string syvalixURL
-    {
-        get
-        {
-            return _syvalixURL;
-        }
-        set
-        {
-            _syvalixURL = value;
-        }
-    }
-
-    //購入時に設定される値
-	public uint purchase_price = 0;
-	/// <summary>
-	/// box_hash and box_count are overwritten by every purchase or verify response and hold only
-	/// the latest result.
-	/// </summary>
-	public string box_hash = null;
-	public uint box_count = 0;
 	/// <summary>
 	/// android商品情報のベリファイ
 	/// </summary>

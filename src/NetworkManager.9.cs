@@ -1106,6 +1106,11 @@ public partial class NetworkManager : SingleObject<NetworkManager>
     /// <summary>
     /// Every check through here overwrites prevResponseType, which IsFailed reads.
     /// </summary>
+    public ResponseType IsRequestOK(object _data)
+    {
+        return IsRequestOK(_data, () => { });
+    }
+
     public ResponseType IsRequestOK(object _data, Action authCallback, bool is_update_revision = false)
     {
         prevResponseType = IsRequestAction(_data, authCallback, () => { }, is_update_revision, ResponseWindowAction.Dialog);

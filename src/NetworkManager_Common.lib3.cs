@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Network;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class NetworkManager : SingleObject<NetworkManager> {
 	[Serializable]

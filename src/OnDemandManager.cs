@@ -1121,7 +1121,7 @@ public class OnDemandManager
         foreach (var dropCompleteEventData in dropCompleteEventData_List)
         {
             // Only rewards that are units have a card to show; other special rewards are skipped.
-            if (dropCompleteEventData.boxData.type != (uint)Net.DropItemCategory.Unit) continue;
+            if (dropCompleteEventData.boxData.type != (uint)GameConfig.PresentItemType.Charactor) continue;
 
             var textureAssetName = GetUnitCardTextureAssetPath(dropCompleteEventData.unit.cardImageId);
 

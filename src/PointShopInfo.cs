@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using Net;
 using System;
-using DownloaderUtility;
 
 public class PointShopInfo : MonoBehaviour
 {

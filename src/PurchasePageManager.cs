@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using Prime31;
-using SP;
-using Almerel;
 
 public class PurchasePageManager : ManagerPageBase 
 {

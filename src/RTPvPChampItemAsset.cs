@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 [System.Serializable]
 public class RTPvPChampItemInfo : LeagueItemInfo

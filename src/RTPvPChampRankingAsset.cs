@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 [Serializable]
 public class RTPvPChampRankingAsset : MonoBehaviour

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 /// <summary>
 /// One ranking frame. regionId matches RTPvPChampItemAsset.RegionId, so Japan is 1.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 /// <summary>
 /// Groups the ranking rows that share one rankingId.

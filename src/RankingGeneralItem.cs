@@ -1,4 +1,3 @@
-using CommonLogic;
 using Net;
 using System;
 using System.Collections.Generic;

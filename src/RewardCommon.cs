@@ -319,7 +319,7 @@ public class RewardCommon
 	public bool	IsSafeCheck()
 	{
 		// Fails when any unit has an id but a count of 0.
-		RewardCommon.Unit unit = ArrayExtention.Find(units, unit_ => (unit_.unitId != 0 && unit_.unitNum == 0));
+		RewardCommon.Unit unit = ArrayExtension.Find(units, unit_ => (unit_.unitId != 0 && unit_.unitNum == 0));
 
 		// 無かったらOK
 		return unit == null;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngineInternal;
 
 /// <summary>
 /// Variant of the ring menu that adds a Z axis and orders UIPanel depths so larger items draw above

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using KoganeUnityLib;
 
 /// <summary>
 /// 画面ごとのシーンラベル(タイトル・色・戻り先・ヘルプ)を返すデータ

@@ -1701,7 +1701,7 @@ public class SceneManager : SingleObject<SceneManager>
               case GameConfig.BattleMode.League:
                 // Any friend-battle matching mode other than the default uses the academy BGM,
                 // whatever the season type.
-                if (SingleObject<UIManager>.instance.friendBattleMatchingMode != default(GameConfig.FriendBattleMatchingMode))
+                if (SingleObject<UIManager>.instance.friendBattleMatchingMode != default(UIManager.FrienfBattleMatchingMode))
                 {
                   am.BGMPlay("BGM_014_battle_butou", ed.getBgmVolume);
                 }

@@ -1,5 +1,4 @@
 using GameBattle;
-using Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using P31RestKit;
 using UnityEngine;
 
 public class SplitedAssetBundleManager

@@ -1,5 +1,4 @@
 using Effect;
-using SPEC;
 using SpriteStudioForUnity;
 using System;
 using System.Linq;

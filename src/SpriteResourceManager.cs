@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using SpriteStudioForUnity;
 using AssetBundleResource;
-using Enviroment;
 
 // スプライト画像管理クラス
 public class SpriteResourceManager : SingleObject<SpriteResourceManager>

@@ -1,8 +1,4 @@
 using System;
-using DeviceKit;
-using DeviceKit.Generic;
-using DeviceKit.NetworkKit.PhotonKit;
-using DeviceKit.TypeKit;
 using AssetBundleResource;
 using UnityEngine;
 /// <summary>

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DeviceKit;
-using DeviceKit.Generic;
-using DeviceKit.TypeKit;
 using AssetBundleResource;
 using UnityEngine;
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using P31RestKit;
 using Net;
-using Star;
 
 
 /// <summary>

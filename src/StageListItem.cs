@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Star;
 
 /// <summary>
 /// ミッション選択内のリストアイテム.

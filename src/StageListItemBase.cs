@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using P31RestKit;
 using Net;
-using Star;
 
 public class StageListItemBase : LanguageUtil
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Net;
-using Star;
 
 public class StageRewardJewelObject : MonoBehaviour
 {

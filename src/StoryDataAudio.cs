@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DownloaderUtility;
 using UnityEngine;
 
 [System.Serializable]

@@ -333,7 +333,7 @@ public class TutorialPageManager : ManagerPageBase
 				return;
 			}
 			ShinobiAchievementsData achievementData = mpb.ed.achievementsDataList.Find(data => data.id == achievemnt.achievement_id);
-			if (achievementData == null || achievementData.category == (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementCategory.BeginnerTrial)
+			if (achievementData == null || achievementData.category == (int)ShinobiAchievementsAsset.AchievementsCategory.Tutorial)
 			{
 				return;
 			}
@@ -524,7 +524,7 @@ public class TutorialPageManager : ManagerPageBase
 			// Non-daily achievements use the all-zero date as their key. Daily ones use today's
 			// date.
 			string category_daily_date = "0000-00-00";
-			if (achievementData.category == (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementCategory.Daily)
+			if (achievementData.category == (int)ShinobiAchievementsAsset.AchievementsCategory.Daily)
 			{
 				category_daily_date = TimeUtility.GetNow().ToString("yyyy-MM-dd");
 			}
@@ -727,7 +727,7 @@ public class TutorialPageManager : ManagerPageBase
 		{
 			// Requires achievementData to be set, which OpenAchievement and
 			// OpenRankAchievementWindow do.
-			isBeginnerTrial = dataBeginnerAchievement.achievementData.category == (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementCategory.BeginnerTrial;
+			isBeginnerTrial = dataBeginnerAchievement.achievementData.category == (int)ShinobiAchievementsAsset.AchievementsCategory.Tutorial;
 			isComplete = false;
 			uint achieveId = (uint)dataBeginnerAchievement.achievementData.id;
 			buttonNumber = 1;
@@ -748,7 +748,7 @@ public class TutorialPageManager : ManagerPageBase
 				Net.AchievementKeyData keyData = dataBeginnerAchievement.achievementKeyData;
 				if (keyData == null)
 				{
-					bool isDaily = (dataBeginnerAchievement.achievementData.category == (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementCategory.Daily);
+					bool isDaily = (dataBeginnerAchievement.achievementData.category == (int)ShinobiAchievementsAsset.AchievementsCategory.Daily);
 					keyData = new Net.AchievementKeyData((uint)dataBeginnerAchievement.achievementData.id, isDaily);
 				}
 
@@ -793,7 +793,7 @@ public class TutorialPageManager : ManagerPageBase
 			{
 				List<Net.AchievementData> achievement = mpb.ed.u_achievementList;
 				Net.AchievementData responceData = new Net.AchievementData();
-				if (dataBeginnerAchievement.achievementData.category == (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementCategory.Daily)
+				if (dataBeginnerAchievement.achievementData.category == (int)ShinobiAchievementsAsset.AchievementsCategory.Daily)
 				{
 					responceData = achievement.Find(
 						data => (long)data.achievement_id == dataBeginnerAchievement.achievementData.id && data.daily_date == dataBeginnerAchievement.achievementKeyData.daily_date);
@@ -3826,7 +3826,7 @@ public class TutorialPageManager : ManagerPageBase
 		dataPageBeginnerAchievement.achievementData = new ShinobiAchievementsData();
 		dataPageBeginnerAchievement.achievementData.category = _achievemtCategory;
 
-		if (rankAchievementProgress.now <= 1 && rankAchievementProgress.state == (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementState.New)
+		if (rankAchievementProgress.now <= 1 && rankAchievementProgress.state == (int)ExternalData.AchievementProgress.progressState.before)
 		{
 			string descriptionID = ed.GetAchievementDescriptionId(_achievemtCategory);
 			pageBeginnerDescription.OpenAchievementDescription(descriptionID, 2);
@@ -4066,7 +4066,7 @@ public class TutorialPageManager : ManagerPageBase
 	{
 		PageBeginnerDescription closePage = GetBeginnerAchievementPage();
 		// ビギナー以外はSE鳴らす
-		if (dataPageBeginnerAchievement.achievementData != null && dataPageBeginnerAchievement.achievementData.category != (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementCategory.BeginnerTrial)
+		if (dataPageBeginnerAchievement.achievementData != null && dataPageBeginnerAchievement.achievementData.category != (int)ShinobiAchievementsAsset.AchievementsCategory.Tutorial)
 		{
 			SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
 			if (closePage == pageBeginnerDescription)
@@ -4085,7 +4085,7 @@ public class TutorialPageManager : ManagerPageBase
 
 		// For beginner trials, a completed state claims the reward and then opens the next rank. A
 		// new state opens the next rank straight away.
-		if (rankAchievementProgress != null && rankAchievementProgress.state == (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementState.Complete)
+		if (rankAchievementProgress != null && rankAchievementProgress.state == (int)ExternalData.AchievementProgress.progressState.complete)
 		{
 			SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
 		}
@@ -4101,7 +4101,7 @@ public class TutorialPageManager : ManagerPageBase
 	   }
 		if (rankAchievementProgress != null)
 		{
-			if (rankAchievementProgress.state == (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementState.Complete)
+			if (rankAchievementProgress.state == (int)ExternalData.AchievementProgress.progressState.complete)
 			{
 				ed.GetClearAchievementReward(rankAchievementProgress.id, () =>	{
 					OpenNextRankAchievement();
@@ -4112,7 +4112,7 @@ public class TutorialPageManager : ManagerPageBase
 					}
 				});
 			}
-			else if (rankAchievementProgress.state == (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementState.New)
+			else if (rankAchievementProgress.state == (int)ExternalData.AchievementProgress.progressState.before)
 			{
 				OpenNextRankAchievement();
 			}
@@ -4232,7 +4232,7 @@ public class TutorialPageManager : ManagerPageBase
 				PageBeginnerDescription achievePage = GetBeginnerAchievementPage();
 				if (achievePage != null)
 				{
-					if (dataPageBeginnerAchievement.achievementData.category != (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementCategory.BeginnerTrial)
+					if (dataPageBeginnerAchievement.achievementData.category != (int)ShinobiAchievementsAsset.AchievementsCategory.Tutorial)
 					{
 						string labelText = achievePage.rewardString + ed.GetLanguageData("system_564");// 「を入手！」;
 
@@ -4357,7 +4357,7 @@ public class TutorialPageManager : ManagerPageBase
         // A beginner item at the head opens the beginner popup unless the scene blocks it. When it
         // is blocked, the first non-beginner entry after it is shown instead, and the beginner
         // item stays queued.
-        if (isTopAchievementsData.category == (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementCategory.BeginnerTrial)
+        if (isTopAchievementsData.category == (int)ShinobiAchievementsAsset.AchievementsCategory.Tutorial)
         {
             if (ed.transitParam.scene == SceneList.SceneBattleResult.ToString()) 
 			{
@@ -4384,7 +4384,7 @@ public class TutorialPageManager : ManagerPageBase
             for (int i = 1; i < reserveAchievementTelop.Count; i++)
             {
                 ShinobiAchievementsData achievementsData = ed.achievementsDataList.Find(data => data.id == reserveAchievementTelop[i].achievement_id);
-                if (achievementsData.category != (int)GameWebAPI.RespDataMA_GetAchievementCategoryMstList.AchievementCategory.BeginnerTrial)
+                if (achievementsData.category != (int)ShinobiAchievementsAsset.AchievementsCategory.Tutorial)
                 {
                     pageAchievementTelop.Open(reserveAchievementTelop[i]);
                     reserveAchievementTelop.RemoveAt(i);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MsgPack.Serialization;
 
 /// <summary>
 /// Level block variant that adds the remaining limit-break count under the normal level display.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MsgPack.Serialization;
 using System.Collections.Generic;
 using System.Linq;
 

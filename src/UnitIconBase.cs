@@ -5,10 +5,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Cute;
 using ExitGames.Client.MultiplayCode;
 using Net;
-using Star;
 using UnityEngine;
 using MIROVIA.NGUI.Effect;
 using Debug = UnityEngine.Debug;

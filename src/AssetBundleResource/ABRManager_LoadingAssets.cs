@@ -193,7 +193,7 @@ namespace AssetBundleResource
         /// The map entry is keyed by map id inside a shared packed bundle. A decode or JSON error
         /// is reported as success with null.
         /// </summary>
-        public IEnumerator LoadMapInfo(uint mapId, Action<MapInfo> succeeded, Action<string> failed)
+        public IEnumerator LoadMapInfo(uint mapId, Action<MapInfo> succeeded, Action<string> failed = null)
         {
             string assetPath = MapInfo.GetPackingBinPath();
             string assetName = MapInfo.GetPackingBinName();
@@ -1237,6 +1237,11 @@ namespace AssetBundleResource
             {
                 succeeded();
             }
+        }
+
+        public IEnumerator LoadCommonTextureCoroutine(ABR.TextureId textureId, Action<Texture2D> succeeded, bool isCache = true)
+        {
+            return LoadCommonTextureCoroutine((int)textureId, succeeded, isCache);
         }
 
         public IEnumerator LoadCommonTextureCoroutine(int imageId, Action<Texture2D> succeeded, bool isCache = true)

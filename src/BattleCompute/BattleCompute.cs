@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Database;
-using BattleState;
-using ExternalData;
-using BattleDbManager;
+using static ExternalData;
 using UnityEngine;
-using PartyData;
 using Random = System.Random;
 
 namespace BattleCompute

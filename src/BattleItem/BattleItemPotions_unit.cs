@@ -3,9 +3,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using BattleParticle;
+using static BattleParticle;
 using GameBattle;
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 namespace BattleItem
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
-using BattleParticle;
+using static BattleParticle;
 using GameBattle;
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 namespace BattleItem
 {

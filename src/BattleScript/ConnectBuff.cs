@@ -9,7 +9,7 @@ namespace BattleScript
 	/// Bonus a character holds only while at least one matching ally is in its party; its values
 	/// switch between two fixed sets depending on that.
 	/// </summary>
-	public class ConnectBuff : BaseBuff
+	public class ConnectBuff : BaseBuff, BattleConnectManager.IConnectLabelAccessor
 	{
 		public class Buff
 		{

@@ -1,5 +1,5 @@
 using BattleCompute;
-using BattleCompute.CharacterUnitCompute;
+using static BattleCompute.CharacterUnitCompute;
 using System.Text;
 using CYSAREX;
 using UnityEngine;
@@ -211,7 +211,7 @@ namespace BattleScript
 		{
 			get
 			{
-				StringBuilder sb = Utility.getBuilderInstance();
+				StringBuilder sb = CYSAREX.Utility.getBuilderInstance();
 				// Builds one "{i}倍" placeholder per table value, e.g. length 3 gives "{0}倍 {1}倍
 				// {2}倍 の順に3連撃する".
 				for (int i = 0; i < length; i++)

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ComHitType = BattleCompute.ComBuff.ComHit.Type;
+using ComHitType = BattleScript.ComHitType;
 using System;
 
 namespace BattleScript

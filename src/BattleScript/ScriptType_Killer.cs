@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-using ComHitType = BattleCompute.ComBuff.ComHit.Type;
+using ComHitType = BattleScript.ComHitType;
 
 namespace BattleScript
 {

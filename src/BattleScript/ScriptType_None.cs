@@ -13,7 +13,7 @@ namespace BattleScript
 	/// </summary>
 	public abstract class ScriptType_None : DetailScript
 	{
-		public override BattleCompute.ComBuff.ComHit.Type hitType { get { return BattleCompute.ComBuff.ComHit.Type.None; } }
+		public override ComHitType hitType { get { return ComHitType.None; } }
 		public override bool support { get { return true; } }
 		public override bool isChain { get { return (false); } }
 		public override bool isShare { get { return false; } }

@@ -3,6 +3,7 @@ using UnityEngine;
 using BattleDisplay = BattleStateManager.BattleDisplay;
 using ComVital = BattleCompute.CharacterUnitCompute.Vital;
 using VitalInfo = BattleCompute.CharacterUnitCompute.DamageInfo.VitalInfo;
+using DebuffType = BattleCompute.BuffType;
 
 namespace BattleScript
 {

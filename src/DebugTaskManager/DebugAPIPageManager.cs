@@ -1,23 +1,9 @@
-using CommonLogic;
-using Gsc.App.GachaScene;
-using Gsc.AssetBundle;
-using Gsc.Network;
-using Gsc.Purchase;
 using Net;
 using Net.Object;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Text_enm;
-using Text_Assets;
-using CommonProtocol;
-using SM;
-using MultiBattleResult.Scripts.Data;
 using DebugTaskManager;
-using MultiBattleResult.Scripts.Web;
-using MultiBattleResult;
-using Gsc.App;
-using Network;
 
 public partial class DebugAPIPageManager : ManagerPageBase
 {

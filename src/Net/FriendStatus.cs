@@ -1,4 +1,3 @@
-using Battle;
 using ExitGames.Client.Photon.LoadBalancing;
 using Net;
 using UnityEngine;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine;
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 namespace RTPvPChamp
 {

@@ -5,6 +5,7 @@ using ExitGames.Client.Photon.LoadBalancing;
 using UnityEngine;
 
 namespace ExitGames.Client.MultiplayCode {
+    using StatusCode = ExitGames.Client.Photon.StatusCode; // the global game enum StatusCode would hide Photon's
     public class MultiplayClient : LoadBalancingClient {
 
         public enum LeaveCause : byte {

@@ -1040,7 +1040,7 @@ namespace ExitGames.Client.MultiplayCode
         /// <summary>クライアント作成</summary>
         public MultiplayClient CreateClient(string appId, string version, string serverUrl,
             string userId, string playerName,
-            Action<MultiplayClient, object> onUpdate, int updateInterval, bool isCloud = false)
+            Action<MultiplayClient, object> onUpdate = null, int updateInterval = 1000, bool isCloud = false)
         {
             // The arguments are kept in static fields so ReConnect can build an identical client
             // later, with only the server URL changeable.

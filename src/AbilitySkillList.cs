@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// アビリティスキル一覧のアセット
+/// </summary>
+public class AbilitySkillList : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// アセットバンドルのダウンローダー(ResourceManager に付くコンポーネント)
+/// </summary>
+public class AssetBundleDownloader : MonoBehaviour
+{
+}

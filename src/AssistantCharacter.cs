@@ -1,0 +1,7 @@
+/// <summary>
+/// 助っ人キャラ
+/// </summary>
+[System.Serializable]
+public class AssistantCharacter
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// アトラス1枚のスプライト情報
+/// </summary>
+[System.Serializable]
+public class AtlasSpriteData
+{
+}

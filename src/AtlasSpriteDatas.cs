@@ -1,0 +1,7 @@
+/// <summary>
+/// アトラスのスプライト情報一覧
+/// </summary>
+[System.Serializable]
+public class AtlasSpriteDatas
+{
+}

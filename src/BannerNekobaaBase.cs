@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ネコババ限定バナー
+/// </summary>
+public class BannerNekobaaBase : MonoBehaviour
+{
+}

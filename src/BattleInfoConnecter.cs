@@ -1,0 +1,2 @@
+using UnityEngine;
+public class BattleInfoConnecter { public struct ConnectInfo {} public struct NextInfo {} }

@@ -1,0 +1,7 @@
+/// <summary>
+/// カードのトリミング情報一覧
+/// </summary>
+[System.Serializable]
+public class CardTrimmingController
+{
+}

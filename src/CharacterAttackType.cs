@@ -1,0 +1,2 @@
+using UnityEngine;
+public class CharacterAttackType { public enum CauseType { Attack } }

@@ -1,0 +1,7 @@
+/// <summary>
+/// ミッションIDとミッション情報
+/// </summary>
+[System.Serializable]
+public class CombinedMissionData
+{
+}

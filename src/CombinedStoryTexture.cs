@@ -1,0 +1,7 @@
+/// <summary>
+/// ストーリーのテクスチャ
+/// </summary>
+[System.Serializable]
+public class CombinedStoryTexture
+{
+}

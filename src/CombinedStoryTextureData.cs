@@ -1,0 +1,7 @@
+/// <summary>
+/// ストーリーごとのテクスチャ一覧
+/// </summary>
+[System.Serializable]
+public class CombinedStoryTextureData
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// カードのトリミング情報
+/// </summary>
+[System.Serializable]
+public class DataCardTrimming
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// アプリ内初回バトルのデータ
+/// </summary>
+[System.Serializable]
+public class InAppGameData
+{
+}

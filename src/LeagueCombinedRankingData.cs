@@ -1,0 +1,7 @@
+/// <summary>
+/// リーグランキングデータ(結合)
+/// </summary>
+[System.Serializable]
+public class LeagueCombinedRankingData
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// リーグデータのアセット
+/// </summary>
+public class LeagueLeagueAsset : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// リーグデータ
+/// </summary>
+[System.Serializable]
+public class LeagueLeagueData
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// リーグランキングデータのアセット
+/// </summary>
+public class LeagueRankingAsset : MonoBehaviour
+{
+}

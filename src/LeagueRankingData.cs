@@ -1,0 +1,7 @@
+/// <summary>
+/// リーグランキングデータ
+/// </summary>
+[System.Serializable]
+public class LeagueRankingData
+{
+}

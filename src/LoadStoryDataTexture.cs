@@ -1,0 +1,7 @@
+/// <summary>
+/// ストーリー用テクスチャ
+/// </summary>
+[System.Serializable]
+public class LoadStoryDataTexture
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// ミッションデータ一覧
+/// </summary>
+[System.Serializable]
+public class MissionDataList
+{
+}

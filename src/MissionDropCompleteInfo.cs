@@ -1,0 +1,7 @@
+/// <summary>
+/// ミッションのドロップコンプリート情報
+/// </summary>
+[System.Serializable]
+public class MissionDropCompleteInfo
+{
+}

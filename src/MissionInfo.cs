@@ -1,0 +1,7 @@
+/// <summary>
+/// ミッション情報
+/// </summary>
+[System.Serializable]
+public class MissionInfo
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 表示済みヘルプ番号
+/// </summary>
+[System.Serializable]
+public class PlayHelpNumbers
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// プレゼントアイテムの表示
+/// </summary>
+public class PresentItem : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 結晶報酬
+/// </summary>
+[System.Serializable]
+public class RewardJewelData
+{
+}

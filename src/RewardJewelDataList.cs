@@ -1,0 +1,7 @@
+/// <summary>
+/// 結晶報酬一覧
+/// </summary>
+[System.Serializable]
+public class RewardJewelDataList
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ストーリー再生
+/// </summary>
+public class StoryManager : MonoBehaviour
+{
+}

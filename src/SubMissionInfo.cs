@@ -1,0 +1,7 @@
+/// <summary>
+/// サブミッション情報
+/// </summary>
+[System.Serializable]
+public class SubMissionInfo
+{
+}

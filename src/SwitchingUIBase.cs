@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 切り替え表示するUI
+/// </summary>
+public class SwitchingUIBase : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 複数のテクスチャをまとめたアトラス
+/// </summary>
+public class TextureCombiner : MonoBehaviour
+{
+}

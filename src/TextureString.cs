@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// テクスチャで表示する文字列
+/// </summary>
+public class TextureString : MonoBehaviour
+{
+}

@@ -1,0 +1,2 @@
+using UnityEngine;
+public abstract class TrailEffect : MonoBehaviour {}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// チュートリアル中のタッチ判定
+/// </summary>
+public class TutorialCollider : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// チュートリアルのカーソル
+/// </summary>
+public class TutorialCursor : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// チュートリアルの1ステップ
+/// </summary>
+[System.Serializable]
+public class TutorialData
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// チュートリアルのフォーカス枠
+/// </summary>
+public class TutorialFocus : MonoBehaviour
+{
+}

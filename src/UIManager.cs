@@ -1,0 +1,635 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using ExitGames.Client.MultiplayCode;
+
+/// <summary> 画面をまたぐボタン操作と画面遷移の窓口 (メニュー選択、バナー、ミッション開始、ポップアップの順番待ち、マルチの状態) </summary>
+public class UIManager : SingleObject< UIManager >
+{
+	/// <summary> 好敵手対戦での役割 </summary>
+	public enum FrienfBattleMatchingMode
+	{
+		None,
+		Host,
+		Guest,
+	}
+
+	/// <summary> 隊メニューの項目 (メニューID) </summary>
+	public enum UnitMenuType
+	{
+		Location = 0,
+		Mix = 1,
+		Evolve = 2,
+		ExceedLimit = 3,
+		Sell = 4,
+		CharaList = 5,
+		Album = 6,
+		Material = 7,
+		TokkouChara = 8,
+	}
+
+	/// <summary> ショップメニューの項目 (メニューID) </summary>
+	public enum ShopMenuType
+	{
+		JewelShop = 0,
+		StaminaRecovery = 1,
+		ArenaPointRecovery = 2,
+		UnitListExtend = 3,
+		FriendListExtend = 4,
+		NekobaaShop = 5,
+		LimitedCoinShop = 8,
+	}
+
+	///===========================================================================
+
+	#region マルチ・リーグの状態
+
+	public bool isInRoom;
+	public bool isMatchingFinished;
+	public bool isMatchingCpu;
+	public bool isStartMatchingCpu;
+	public bool isCPUTimeOut;
+	public bool forceCPUBattle;
+	public bool isClickStandbyOk;
+	public bool notFountTargetRoom;
+	public bool isChangePlayerList;
+	public bool isInitializedPageFriendMulti;
+	public bool isFinishLeagueResultFriendRequest;
+	public bool isReceiveTokkouStartTime;
+	/// <summary> 好敵手対戦の役割 </summary>
+	public FrienfBattleMatchingMode friendBattleMatchingMode = FrienfBattleMatchingMode.None;
+	/// <summary> 好敵手対戦の合言葉 (入力されたもの) </summary>
+	public string originalPW = string.Empty;
+	/// <summary> 部屋から外された時の画面 </summary>
+	public TransitMode atKicked = TransitMode.Transit_NONE;
+	/// <summary> リーグの部屋検索の条件 </summary>
+	public MultiLeagueFilter leaguefilter = new MultiLeagueFilter();
+	/// <summary> マッチングの回数 (1回目か) </summary>
+	private bool isMatching1stTime = true;
+
+	#endregion
+
+	///===========================================================================
+
+	#region ポップアップ
+
+	/// <summary> ホームのポップアップを出し終えたか </summary>
+	public bool isEndHomePopupAction { get; private set; }
+	/// <summary> 順番待ちのポップアップ (出し終えたら次を呼ぶ) </summary>
+	private Queue< Action > popupQueue = new Queue< Action >();
+	/// <summary> 出しているポップアップの閉じる処理 </summary>
+	private Action popupClose;
+
+	#endregion
+
+	/// <summary> 隊メニューのスクロールの作り直し (隊メニューが設定する) </summary>
+	public Action ResetUnitMenuScroll;
+
+	/// <summary> ホームのリールで最後に選んだボタン </summary>
+	public int getHomeReelButtonIndex { get; set; }
+
+	public ExternalData ed { get { return SingleObject< ExternalData >.instance; } }
+	private SceneManager sm { get { return SingleObject< SceneManager >.instance; } }
+	private CommonManager cm { get { return SingleObject< CommonManager >.instance; } }
+	private NetworkManager nm { get { return SingleObject< NetworkManager >.instance; } }
+	private MultiplayManager mm { get { return SingleObject< MultiplayManager >.instance; } }
+
+	///===========================================================================
+
+	#region 画面遷移
+
+	/// <summary> 遷移情報のシーンへ。シーンが無ければ errorCallback </summary>
+	public void LoadSceneFromTransitParam( TransitParam _param, bool isSetLod = false, Action sucessCallback = null, Action errorCallback = null )
+	{
+		if( _param == null || string.IsNullOrEmpty( _param.scene ) )
+		{
+			if( errorCallback != null ){ errorCallback(); }
+			return;
+		}
+		if( isSetLod ){ ed.transitParam = _param; }
+		sm.LoadScene( _param, false, false );
+		if( sucessCallback != null ){ sucessCallback(); }
+	}
+
+	/// <summary> "...?scene=SceneX&amp;to=N" 形式の文字列のシーンへ </summary>
+	public void LoadSceneFromString( string _text )
+	{
+		LoadSceneFromTransitParam( string.IsNullOrEmpty( _text ) ? null : TransitParam.GetSceneJumpParam( _text ) );
+	}
+
+	/// <summary> バナー: 遷移先があればそのシーン、URLがあればブラウザ </summary>
+	public void OnClickHomeBanner( Net.BannerData _data )
+	{
+		if( !string.IsNullOrEmpty( _data.scene ) ){ LoadSceneFromString( _data.scene ); }
+		else if( !string.IsNullOrEmpty( _data.url ) ){ DescriptionClickURL.UrlWorkFromString( _data.url ); }
+	}
+
+	/// <summary> お知らせのバナー </summary>
+	public void OnClickHomeBanner( ushort _newsId )
+	{
+		SingleObject< WebViewManager >.instance.wvpm.OpenNewsDetailWebview( _newsId );
+	}
+
+	/// <summary> 復帰・プレゼントのお知らせ </summary>
+	public void OnClickComebackBanner( ushort _newsId )
+	{
+		OnClickHomeBanner( _newsId );
+	}
+
+	public void OnClickLeague()
+	{
+		sm.LoadScene( SceneList.SceneLeague, TransitMode.League_Top );
+	}
+
+	public void OnClickArena()
+	{
+		sm.LoadScene( SceneList.SceneArena, TransitMode.Arena_Top );
+	}
+
+	public void OnClickTower()
+	{
+		sm.LoadScene( SceneList.SceneTower, TransitMode.Tower_Top );
+	}
+
+	public void OnClickFriendGasha()
+	{
+		sm.TransitTo( TransitMode.Gasha_FriendGashaConfirm );
+	}
+
+	/// <summary> その他メニュー (メニューID、12～17はメニュー内のボタン) </summary>
+	public void OnClickSelectOtherMenu( int _menuId )
+	{
+		switch( _menuId )
+		{
+			case 0: cm.pageManager.TransitPage( TransitMode.Common_OtherMenu_Setting ); break;
+			case 1: Application.OpenURL( ed.getSupportURL ); break;
+			case 2: sm.TransitTo( TransitMode.OtherMenu_HelpMain ); break;
+			case 3: sm.TransitTo( TransitMode.OtherMenu_JewelConfirm ); break;
+			case 4: sm.TransitTo( TransitMode.OtherMenu_LoginConfirm ); break;
+			case 5: sm.TransitTo( TransitMode.OtherMenu_Rename ); break;
+			case 6: sm.TransitTo( TransitMode.OtherMenu_Inherit_Top ); break;
+			case 7: sm.TransitTo( TransitMode.OtherMenu_Agreement_Top ); break;
+			case 8: sm.TransitTo( TransitMode.OtherMenu_PrivacyPolicy ); break;
+			case 9: sm.TransitTo( TransitMode.OtherMenu_CopyRight ); break;
+			case 10: sm.TransitTo( TransitMode.OtherMenu_RightsExpression ); break;
+			case 11: sm.TransitTo( TransitMode.OtherMenu_GoToTitle ); break;
+			case 12: sm.TransitTo( TransitMode.OtherMenu_HelpSub ); break;
+			case 13: sm.TransitTo( TransitMode.OtherMenu_HelpDescription ); break;
+			case 14: sm.TransitTo( TransitMode.OtherMenu_AgreementConfirm ); break;
+			case 15: sm.TransitTo( TransitMode.OtherMenu_BithDayConfirm ); break;
+			case 16:
+			case 17: sm.TransitTo( TransitMode.OtherMenu_ClipBoardCopy ); break;
+			case 18: Application.OpenURL( ed.GetGDPRPrivacyOptionsURL() ); break;
+		}
+	}
+
+	/// <summary> ショップメニュー </summary>
+	public void OnClickSelectShopMenu( int _menuId )
+	{
+		switch( (ShopMenuType)_menuId )
+		{
+			case ShopMenuType.JewelShop: sm.TransitTo( TransitMode.Shop_CheckJewellPurchase ); break;
+			case ShopMenuType.StaminaRecovery: sm.TransitTo( TransitMode.Shop_StaminaRecovery ); break;
+			case ShopMenuType.ArenaPointRecovery: sm.TransitTo( TransitMode.Shop_RecoverArenaPoint ); break;
+			case ShopMenuType.UnitListExtend: sm.TransitTo( TransitMode.Shop_UnitListExtend ); break;
+			case ShopMenuType.FriendListExtend: sm.TransitTo( TransitMode.Shop_FriendListExtend ); break;
+			case ShopMenuType.NekobaaShop: sm.LoadScene( SceneList.SceneNekobaa, TransitMode.Shop_NekobaaTop ); break;
+			case ShopMenuType.LimitedCoinShop: sm.LoadScene( SceneList.SceneNekobaa, TransitMode.Shop_LimitedCoinFirst ); break;
+		}
+	}
+
+	/// <summary> 隊メニュー (処理の後に _callback(メニューID)) </summary>
+	public void OnClickSelectUnitMenu( int _menuId, Action< int > _callback )
+	{
+		switch( (UnitMenuType)_menuId )
+		{
+			case UnitMenuType.Location: sm.LoadScene( SceneList.SceneLocation, TransitMode.Location_Top ); break;
+			case UnitMenuType.Mix: sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_MixSelect ); break;
+			case UnitMenuType.Evolve: sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_EvolveSelect ); break;
+			case UnitMenuType.ExceedLimit: sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_ExceedLimitSelect ); break;
+			case UnitMenuType.Sell: sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_SellAddMulti ); break;
+			case UnitMenuType.CharaList: sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_Top ); break;
+			case UnitMenuType.Album: sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_Album_Top ); break;
+			case UnitMenuType.Material: sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_Material ); break;
+			case UnitMenuType.TokkouChara: cm.OpenTokkouCharaListWithDetail(); break;
+		}
+		if( _callback != null ){ _callback( _menuId ); }
+	}
+
+	/// <summary> フレンドメニュー </summary>
+	public void OnClickSelectFriendMenu( int _menuId )
+	{
+		switch( _menuId )
+		{
+			case 0: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top ); break;
+			case 1: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_HelperSetting ); break;
+			case 2: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_SearchFriend ); break;
+			case 3: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_MailBox ); break;
+			case 4: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Accept ); break;
+			case 5: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Request ); break;
+		}
+	}
+
+	/// <summary> ジュエル購入へ (年齢未登録なら年齢確認から) </summary>
+	public void ToJewelPurchase()
+	{
+		bool isBattle = sm.nowScene.scene == SceneList.SceneBattle.ToStringFromEnum();
+		if( ed.getBirthdayCondition == ExternalData.BirthdayCondition.None )
+		{
+			sm.TransitTo( isBattle ? TransitMode.Battle_Shop_AgeConfirm : TransitMode.Shop_AgeConfirm );
+		}
+		else
+		{
+			sm.TransitTo( isBattle ? TransitMode.Battle_Shop_JewellPurchase : TransitMode.Shop_JewellPurchase );
+		}
+	}
+
+	/// <summary> ジュエル不足の確認。はいでジュエル購入、いいえで _callback </summary>
+	public void CheckJewellPurchaseDialog( CommonManager.CommonDialogType _type, Action _callback )
+	{
+		cm.OpenCommonDialog( _type, ( Action close ) => {
+			close();
+			sm.LoadScene( SceneList.SceneShop, TransitMode.Shop_CheckJewellPurchase );
+		}, ( Action close ) => {
+			close();
+			if( _callback != null ){ _callback(); }
+		} );
+	}
+
+	/// <summary> ジュエルの商品を買う (ストアから買えないので購入は起きない) </summary>
+	public void OnClickSelectPurchase( string _productId )
+	{
+		cm.OpenConfirmDialog( CommonManager.ConfirmDialogType.NoGoogleAccount, ( Action close ) => { close(); } );
+	}
+
+	/// <summary> キャラ一覧が満杯なら満杯ダイアログを出してtrue (閉じたら _callback) </summary>
+	public bool CheckCharaListFull( Action _callback = null )
+	{
+		if( ed.userCharas.Count < ed.getCharaListMax ){ return false; }
+		cm.OpenCharaListFullDialog(
+			() => sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_SellAddMulti ),
+			() => sm.LoadScene( SceneList.SceneShop, TransitMode.Shop_UnitListExtend ),
+			() => sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_MixSelect ),
+			_callback );
+		return true;
+	}
+
+	public void OnClickStartSkillViewer()
+	{
+		ed.skillViewerUnitData = null;
+		ed.skillViewerMode = TransitMode.SkillViewer_PageSkillView;
+		sm.LoadScene( SceneList.SceneSkillViewer, TransitMode.SkillViewer_PageSkillView );
+	}
+
+	/// <summary> 奥義ビューワー (_unit が null なら詳細のユニット) </summary>
+	public void OnClickStartSSkillViewer( Unit _unit )
+	{
+		ed.skillViewerUnitData = _unit;
+		ed.skillViewerMode = TransitMode.SkillViewer_PageSSkillView;
+		sm.LoadScene( SceneList.SceneSkillViewer, TransitMode.SkillViewer_PageSSkillView );
+	}
+
+	/// <summary> ステータス比較 (ミッション) </summary>
+	public void OnClickMissionStatusButton( Net.CharaData[] _charas )
+	{
+		ed.paramMode = GameConfig.BattleMode.Normal;
+	}
+
+	/// <summary> ステータス比較 (リーグ) </summary>
+	public void OnClickLeagueStatusButton( Net.CharaData[] _charas )
+	{
+		ed.paramMode = GameConfig.BattleMode.League;
+	}
+
+	/// <summary> ガシャ結果から抜ける (ガシャトップへ) </summary>
+	public void ExitGashaEvent()
+	{
+		sm.LoadScene( SceneList.SceneGacha, TransitMode.Gasha_Top );
+	}
+
+	/// <summary> 特効キャラ一覧 (ステージ付き) を開き直す </summary>
+	public void ReopenTokkouCharaListWithStage()
+	{
+		cm.OpenTokkouCharaListWithStage( false );
+	}
+
+	/// <summary> ユニット一覧を今の並びで作り直す </summary>
+	public void RefreshUnitList( SceneList _scene )
+	{
+		ManagerPageBase mpb = sm.GetSceneCache( _scene );
+		if( mpb != null ){ mpb.TransitPage( mpb.transitMode ); }
+	}
+
+	/// <summary> 極限Lvの隊の一覧を作り直す </summary>
+	public void RefreshUnitTowerList( SceneList _scene )
+	{
+		RefreshUnitList( _scene );
+	}
+
+	#endregion
+
+	///===========================================================================
+
+	#region ミッション
+
+	/// <summary> ステージを選ぶ </summary>
+	public void SetSelectStageData( int _index, StageData _stageData, Action _callback )
+	{
+		ed.userInfo.stageIndex = _index;
+		ed.userInfo.stageId = _stageData.id;
+		ed.userInfo.stagePublicId = _stageData.publicID;
+		ed.userInfo.selectMissionData.SetStageData( _stageData.id, _stageData.publicID, ed.GetLanguageData( "STAGE" ) + _stageData.publicID,
+			ed.GetLanguageData( _stageData.langStageNameId ), ed.GetStageCategoryId( _stageData.id ) );
+		if( _callback != null ){ _callback(); }
+	}
+
+	/// <summary> ミッションを選ぶ </summary>
+	public void SetSelectMissionData( uint _missionId, Action _callback )
+	{
+		MissionInfo missionInfo = ed.GetMissionInfo( _missionId );
+		ed.userInfo.missionId = _missionId;
+		ed.userInfo.selectMissionData.SetMissionData( (int)_missionId, ed.IsMissionClear( _missionId ), missionInfo.publicID,
+			ed.GetLanguageData( missionInfo.langMissionTitleId ), ed.GetSubMissionProgress( _missionId ), false );
+		ed.userInfo.Save();
+		if( _callback != null ){ _callback(); }
+	}
+
+	public void OnClickSoloMode()
+	{
+		ed.SetMissionPlayMode( ExternalData.MissionPlayMode.Solo );
+		sm.LoadScene( SceneList.SceneLocation, TransitMode.Location_Top_mission_Solo_Setting );
+	}
+
+	public void OnClickMultiMode()
+	{
+		ed.SetMissionPlayMode( ExternalData.MissionPlayMode.MultiHost );
+		sm.LoadScene( SceneList.SceneLocation, TransitMode.Location_Top_mission_Host_Setting );
+	}
+
+	public void OnClickMultiGuestMode()
+	{
+		ed.SetMissionPlayMode( ExternalData.MissionPlayMode.MultiGuest );
+		sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_MultiTop );
+	}
+
+	/// <summary> ソロでミッション開始 (選んだ助っ人で startsolo、成功でバトルへ) </summary>
+	public void OnClickSelectMissionStageSolo()
+	{
+		Net.FriendData support = ed.selectFriendData ?? new Net.FriendData();
+		uint missionId = (uint)ed.userInfo.selectMissionData.mission_id;
+		nm.StartSolo( missionId, new ushort[0], support.player_id, support.chara_id, support.chara_level, support.skill_level,
+			support.ability_count, support.luck, 0u, ( res ) => {
+				if( NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) )
+				{
+					sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+				}
+			} );
+	}
+
+	/// <summary> マルチ (親) でミッション開始 </summary>
+	public void OnClickSelectMissionStageMultiHost()
+	{
+		uint missionId = (uint)ed.userInfo.selectMissionData.mission_id;
+		nm.StartMultiHost( missionId, new ushort[0], new ulong[0], ( res ) => {
+			sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+		}, ( res ) => {} );
+	}
+
+	/// <summary> マルチ (子) でミッション開始 </summary>
+	public void OnClickSelectMissionStageMultiGuest()
+	{
+		nm.StartMultiGuest( ( res ) => {
+			sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+		}, ( res ) => {} );
+	}
+
+	/// <summary> 極限Lvのバトル開始 </summary>
+	public void StartTowerBattle()
+	{
+		sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+	}
+
+	/// <summary> アリーナの対戦相手を選んでバトルへ </summary>
+	public void OnClickArenaConfirm_StartBattleButton( Net.PvPOopponentData _opponentData )
+	{
+		sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+	}
+
+	#endregion
+
+	///===========================================================================
+
+	#region キャラ選択
+
+	/// <summary> ユニット選択 (選択を切り替え、選ばれたらtrue) </summary>
+	public bool OnClickSelectChara( UnitIconBase _icon, int _index )
+	{
+		if( ed.IsExistSelectChara( _icon ) )
+		{
+			ed.RemoveSelectChara( _icon );
+			return false;
+		}
+		ed.AddSelectCharaData( _icon, _index );
+		return true;
+	}
+
+	public void OnClickAddMultiCommit() { sm.LoadScene(); }
+	public void OnClickPvPAddMultiCommit() { sm.LoadScene(); }
+	public void OnClickMixAddMultiCommit() { sm.LoadScene(); }
+	public void OnClickSellAddMultiCommit() { sm.TransitTo( TransitMode.Unit_SellConfirm ); }
+	public void OnClickTowerAddMultiCommit() { sm.LoadScene(); }
+	public void OnClickLeagueAddMultiCommit() { sm.LoadScene(); }
+
+	/// <summary> 選択を全部外して _callback (表示の更新) </summary>
+	public void OnClickAddMultiUnitsClear( Action _callback ) { ed.ClearAllSelectCharaData(); _callback(); }
+	public void OnClickMixAddMultiUnitsClear( Action _callback ) { ed.ClearAllSelectCharaData(); _callback(); }
+	public void OnClickSellAddMultiUnitsClear( Action _callback ) { ed.ClearAllSelectCharaData(); _callback(); }
+	public void OnClickAddMultiTowerUnitsClear( Action _callback ) { ed.ClearAllSelectCharaData(); _callback(); }
+	public void OnClickAddMultiLeagueUnitsClear( Action _callback ) { ed.ClearAllSelectCharaData(); _callback(); }
+
+	/// <summary> 隊をまとめて入れ替え (ユニット一覧へ) </summary>
+	public void OnClickUnitMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LocationAddMulti ); }
+	public void OnClickUnitTowerMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_TowerAddMulti ); }
+	public void OnClickUnitLeagueMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LeagueAddMulti ); }
+
+	/// <summary> プレゼントを受け取る (_receive を呼ぶ) </summary>
+	public void OnClickSelectPresent( InfiniteScrollPresentBoxList _list, Action _receive )
+	{
+		_receive();
+	}
+
+	#endregion
+
+	///===========================================================================
+
+	#region ビギナー
+
+	/// <summary> ビギナーアイコンを親の位置に置く (ランクが対象外なら置かない) </summary>
+	public GameObject CreateBeginnerIcon( Transform _parent, Vector3 _position, int _rank, CommonParameters _param, GameObject _prefab, GameConfig.ObjectLayer _layer )
+	{
+		if( _prefab == null || _rank >= _param.beginnerMaxPlayerRank ){ return null; }
+		GameObject icon = NGUITools.AddChild( _parent.gameObject, _prefab );
+		icon.transform.localPosition = _position;
+		icon.layer = (int)_layer;
+		return icon;
+	}
+
+	/// <summary> ミッション一覧の行にビギナーアイコン </summary>
+	public void CreateMissionListBeginnerIcon( int _stageId, int _rank, GameObject _parent, List< BeginnerSignData > _signs, CommonParameters _param, InfiniteScrollEventMissionListItem.Mission _mission, GameObject _prefab )
+	{
+		CreateBeginnerIcon( _parent.transform, Vector3.zero, _rank, _param, _prefab, GameConfig.ObjectLayer.AppMainLayer );
+	}
+
+	/// <summary> ステージ一覧の行にビギナーマーク </summary>
+	public void CreateStageBeginnerMark( StageData _stageData, List< BeginnerSignData > _signs, CommonParameters _param, Transform _parent, int _rank, GameObject _prefab )
+	{
+		CreateBeginnerIcon( _parent, Vector3.zero, _rank, _param, _prefab, GameConfig.ObjectLayer.AppMainLayer );
+	}
+
+	/// <summary> ビギナーアチーブメントを開く </summary>
+	public void OpenBeginnerAchievement()
+	{
+		sm.LoadScene( SceneList.SceneAchievements, TransitMode.Achievements_PageTopMenu );
+	}
+
+	#endregion
+
+	///===========================================================================
+
+	#region ポップアップ
+
+	/// <summary> シーンが変わる時に順番待ちを空にする </summary>
+	public void InitializePOPUP()
+	{
+		popupQueue.Clear();
+		popupClose = null;
+	}
+
+	/// <summary> ポップアップを順番待ちに入れる </summary>
+	public void EnqueuePOPUP_Action( Action _open )
+	{
+		popupQueue.Enqueue( _open );
+	}
+
+	/// <summary> 今のポップアップを閉じて、次のを出す (無ければホームのポップアップは終わり) </summary>
+	public void DequeuePOPUP_Action( Action _close = null )
+	{
+		if( _close != null ){ _close(); }
+		popupClose = null;
+		if( popupQueue.Count > 0 ){ popupQueue.Dequeue()(); }
+		else { isEndHomePopupAction = true; }
+	}
+
+	/// <summary> ホームのポップアップを出し始める </summary>
+	public void POPUP_StartQueues()
+	{
+		isEndHomePopupAction = false;
+		DequeuePOPUP_Action();
+	}
+
+	public void POPUP_StartLeagueQueues() { POPUP_StartQueues(); }
+	public void POPUP_StartAchievementQueues() { POPUP_StartQueues(); }
+
+	public void ResetEndHomePopupAction()
+	{
+		isEndHomePopupAction = false;
+	}
+
+	#endregion
+
+	///===========================================================================
+
+	#region マルチ
+
+	/// <summary> マルチの接続が切れていれば _callback で抜けてfalse </summary>
+	public bool CheckConnectMulti( Action _callback = null, bool _isDialog = true )
+	{
+		if( !mm.isFailed ){ return true; }
+		if( _callback != null ){ _callback(); }
+		return false;
+	}
+
+	/// <summary> 部屋一覧を取れなければ _callback で抜けてfalse </summary>
+	public bool CheckRoomList( Action _callback )
+	{
+		if( !mm.isFailed ){ return true; }
+		if( _callback != null ){ _callback(); }
+		return false;
+	}
+
+	/// <summary> 部屋IDでロビーにつなぐ </summary>
+	public bool ConnectMultiGuest( string _roomId )
+	{
+		return mm.ConnectStart( _roomId );
+	}
+
+	/// <summary> リーグのロビーにつなぐ </summary>
+	public void ConnectMultiLeague( string _lobbyId )
+	{
+		mm.ConnectStart( _lobbyId );
+	}
+
+	/// <summary> 部屋に入れなかった (一覧の更新を _callback) </summary>
+	public void FailedJoinRoom( MultiplayClient.LeaveCause _cause, Action _callback = null )
+	{
+		isInRoom = false;
+		notFountTargetRoom = ( _cause == MultiplayClient.LeaveCause.NotExist );
+		if( _callback != null ){ _callback(); }
+	}
+
+	/// <summary> 部屋を作れなかった </summary>
+	public void FailedCreateRoom()
+	{
+		isInRoom = false;
+	}
+
+	/// <summary> 子として待機画面へ移るか (部屋に入っていれば) </summary>
+	public bool IsTransitToGuestStandby()
+	{
+		return isInRoom;
+	}
+
+	/// <summary> 子がミッション情報を受け取ったか </summary>
+	public bool CheckReceiveMissionDataGuest()
+	{
+		return isInRoom && isClickStandbyOk && ed.userInfo.selectMissionData.mission_id > 0;
+	}
+
+	/// <summary> 準備OK (待機画面へ) </summary>
+	public void SetupBattleOkMulti()
+	{
+		isClickStandbyOk = true;
+		sm.TransitTo( TransitMode.Location_Top_mission_Host_standby );
+	}
+
+	/// <summary> 子が本当の対戦相手か (部屋に相手がいれば対戦終了の合図) </summary>
+	public void CheckGuestTrueOpponent()
+	{
+		isMatchingFinished = isInRoom && mm.PlayerCountInRoom > 1;
+	}
+
+	public bool IsMatching1stTime() { return isMatching1stTime; }
+	public void SetMatching1stTime() { isMatching1stTime = true; }
+	public void SetMatching2ndTime() { isMatching1stTime = false; }
+
+	/// <summary> 表示用の合言葉 </summary>
+	public string GetDisplayPW()
+	{
+		return ed.userInfo.friendBattleRoomId;
+	}
+
+	/// <summary> 入力された合言葉 </summary>
+	public string GetOriginalPW()
+	{
+		return ed.userInfo.friendBattleRoomId;
+	}
+
+	/// <summary> 特効の開始時刻を合わせる (受け取り済みにする) </summary>
+	public void SendTokkouStartTime()
+	{
+		ed.userInfo.specialAttackStartTime = TimeUtility.GetNow();
+		isReceiveTokkouStartTime = true;
+	}
+
+	#endregion
+}

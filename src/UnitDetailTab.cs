@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ユニット詳細のタブ
+/// </summary>
+public class UnitDetailTab : MonoBehaviour
+{
+}

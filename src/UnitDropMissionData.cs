@@ -1,0 +1,7 @@
+/// <summary>
+/// ユニットをドロップするミッション一覧
+/// </summary>
+[System.Serializable]
+public class UnitDropMissionData
+{
+}

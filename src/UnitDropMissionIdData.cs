@@ -1,0 +1,7 @@
+/// <summary>
+/// ユニットをドロップするミッションID
+/// </summary>
+[System.Serializable]
+public class UnitDropMissionIdData
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ユニットカードのパーティクル
+/// </summary>
+public class UnitParticle : MonoBehaviour
+{
+}

@@ -1,0 +1,194 @@
+// Stands in for the game's server: the answers to api/<group>/<name>.json, by group, from each player's state, which
+// the calls change as they ask. The answers are the game's own response classes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using Net;
+
+namespace GameServer
+{
+    class Handlers
+    {
+        /// <summary>One player's state.</summary>
+        public class Account
+        {
+            public string uuid;
+            public ulong player_id;
+            public string ssid;
+            /// <summary>Name, units, items, stamina (u_status), missions: what api/base/player.json answers.</summary>
+            public NetworkManager.ResPlayer player;
+            public Dictionary<string, Dictionary<string, AchievementData>> u_achievement = new Dictionary<string, Dictionary<string, AchievementData>>();
+            public Dictionary<string, FriendData> friend = new Dictionary<string, FriendData>();
+            public Dictionary<string, MailData> mail = new Dictionary<string, MailData>();
+            public Dictionary<string, BoxData> box = new Dictionary<string, BoxData>();
+            public uint login_total_count;
+            public uint login_continuity_count;
+            public DateTime last_login;
+            public NetworkManager.ResPublish publish;
+        }
+
+        readonly string assetBundleUrl, newPlayer, statePath;
+        /// <summary>uuid (the device's consume key) → account.</summary>
+        readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+        readonly Dictionary<string, Func<JsonElement, Account, CommonData>> calls;
+
+        /// <param name="newPlayer">The JSON of the ResPlayer that a registration starts from.</param>
+        /// <param name="statePath">The file the accounts are kept in between runs; null keeps them in memory only.</param>
+        public Handlers(string assetBundleUrl, string newPlayer, string statePath)
+        {
+            this.assetBundleUrl = assetBundleUrl;
+            this.newPlayer = newPlayer;
+            this.statePath = statePath;
+            if (!string.IsNullOrEmpty(statePath) && File.Exists(statePath))
+                accounts = StringUtil.Deserialize<Dictionary<string, Account>>(File.ReadAllText(statePath), true);
+            calls = new Dictionary<string, Func<JsonElement, Account, CommonData>>
+            {
+                ["base/player.json"] = Player,
+                ["base/date.json"] = Date,
+                ["base/mail.json"] = Mail,
+                ["achievement/list.json"] = AchievementList,
+                ["transfer/publish.json"] = Publish,
+                ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
+            };
+        }
+
+        /// <summary>The answer to api/{call}, or null for a call this server does not know.</summary>
+        public CommonData Answer(string call, JsonElement request)
+        {
+            CommonData answer;
+            if (call == "base/startup.json") answer = StartUp();
+            else if (call == "base/auth.json") answer = Auth(request);
+            else if (call == "player/regist.json") answer = Regist(request);
+            else if (!calls.TryGetValue(call, out var handler))
+            {
+                Console.Error.WriteLine($"[server] no answer for api/{call}");
+                return null;
+            }
+            else
+            {
+                // The game leaves out a field that is null, e.g. the ssid before the first auth.
+                var id = request.TryGetProperty("player_id", out var p) ? p.GetUInt64() : 0;
+                var ssid = request.TryGetProperty("ssid", out var s) ? s.GetString() : null;
+                var account = accounts.Values.FirstOrDefault(a => a.player_id == id && a.ssid == ssid);
+                answer = account == null ? new CommonData { status_code = (int)StatusCode.Unauthorized } : handler(request, account);
+            }
+            if (answer.status_code == 0) answer.status_code = (int)StatusCode.OK;
+            answer.date = DateTime.Now;
+            if (!string.IsNullOrEmpty(statePath)) File.WriteAllText(statePath, StringUtil.Serialize(accounts, true));
+            return answer;
+        }
+
+        // --- base ---
+
+        /// <summary>The tables the game's ResStartUp leaves null are sent empty, so that the game never meets a null.</summary>
+        CommonData StartUp() => new NetworkManager.ResStartUp
+        {
+            base_url_assetbundle = assetBundleUrl,
+            m_camp_rtpvp2 = new Dictionary<string, RtPvP2CampData>(),
+            m_rtpvp2_open = new Dictionary<string, RtPvP2OpenData>(),
+        };
+
+        /// <summary>A device without a player gets RequiredPlayerInfo, which sends the game to registration.</summary>
+        CommonData Auth(JsonElement request)
+        {
+            if (!accounts.TryGetValue(request.GetProperty("uuid").GetString(), out var a))
+                return new CommonData { status_code = (int)StatusCode.RequiredPlayerInfo };
+            a.ssid = Guid.NewGuid().ToString("N");
+            return new NetworkManager.ResAuth
+            {
+                player_id = a.player_id,
+                ssid = a.ssid,
+                box_hash = Hash(a.box),
+                box_count = (uint)a.box.Values.Count(b => b.pflag == 0),
+                friend_new_count = (uint)a.friend.Values.Count(f => f.friend_status == (int)FriendStatus.Not_Friend),
+                friend_accept_count = (uint)a.friend.Values.Count(f => f.friend_status == (int)FriendStatus.Accept_Friend),
+                present_info = new PresentInfoData[0],
+            };
+        }
+
+        CommonData Player(JsonElement request, Account a)
+        {
+            a.player.box_hash = Hash(a.box);
+            a.player.box_count = (uint)a.box.Values.Count(b => b.pflag == 0);
+            return a.player;
+        }
+
+        /// <summary>The login of the day: counts the days the player came (no login bonus is set up).</summary>
+        CommonData Date(JsonElement request, Account a)
+        {
+            var today = DateTime.Now.Date;
+            if (a.last_login.Date != today)
+            {
+                a.login_continuity_count = a.last_login.Date == today.AddDays(-1) ? a.login_continuity_count + 1 : 1;
+                a.login_total_count++;
+                a.last_login = DateTime.Now;
+            }
+            return new NetworkManager.ResDate
+            {
+                login_total_count = a.login_total_count,
+                login_continuity_count = a.login_continuity_count,
+                box_hash = Hash(a.box),
+                box_count = (uint)a.box.Values.Count(b => b.pflag == 0),
+                u_status = a.player.u_status,
+            };
+        }
+
+        CommonData Mail(JsonElement request, Account a) => new NetworkManager.ResMail
+        {
+            mail_hash = Hash(a.mail),
+            mail_new_count = (ushort)a.mail.Values.Count(m => m.new_flag != 0),
+        };
+
+        // --- player ---
+
+        /// <summary>Makes the device's player with the name typed in (the game has checked it).</summary>
+        CommonData Regist(JsonElement request)
+        {
+            var uuid = request.GetProperty("uuid").GetString();
+            var id = accounts.Count == 0 ? 1 : accounts.Values.Max(x => x.player_id) + 1;
+            var player = StringUtil.Deserialize<NetworkManager.ResPlayer>(newPlayer, true);
+            player.player_name = request.GetProperty("player_name").GetString();
+            player.public_id = 100000000 + id;
+            accounts[uuid] = new Account { uuid = uuid, player_id = id, player = player };
+            return new CommonData();
+        }
+
+        // --- achievement ---
+
+        CommonData AchievementList(JsonElement request, Account a) => new NetworkManager.ResAchievementList { u_achievement = a.u_achievement };
+
+        // --- transfer ---
+
+        /// <summary>The transfer code: a new one once the old one may be published again.</summary>
+        CommonData Publish(JsonElement request, Account a)
+        {
+            if (a.publish == null || DateTime.Now >= a.publish.republish_date)
+            {
+                const string letters = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
+                a.publish = new NetworkManager.ResPublish
+                {
+                    transfer_code = new string(Enumerable.Range(0, 8).Select(_ => letters[RandomNumberGenerator.GetInt32(letters.Length)]).ToArray()),
+                    republish_date = DateTime.Now.AddDays(1),
+                    expired = DateTime.Now.AddDays(30),
+                };
+            }
+            return new NetworkManager.ResPublish { transfer_code = a.publish.transfer_code, republish_date = a.publish.republish_date, expired = a.publish.expired };
+        }
+
+        // --- rtpvp2 ---
+
+        /// <summary>No league season has ended for this player, so no title reward is put in the box.</summary>
+        CommonData CheckTitleReward(JsonElement request, Account a) => new NetworkManager.ResRtPvP2CheckTitleReward
+        {
+            box_hash = Hash(a.box),
+            box_count = (ushort)a.box.Values.Count(b => b.pflag == 0),
+        };
+
+        /// <summary>A hash of a table, so that the game sees when its contents change.</summary>
+        static string Hash(object table) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(StringUtil.Serialize(table, true)))).ToLowerInvariant();
+    }
+}

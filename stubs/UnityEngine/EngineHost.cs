@@ -1,0 +1,28 @@
+// Stands in for Unity's player: the part of the engine that a host program drives. The host names, for each
+// scene and prefab path, the game classes on its root by type name; it runs the player loop frame by frame.
+using System;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        /// <summary>Scene name → types of the components on its root object; null for a scene the host does not know.</summary>
+        public static Func<string, Type[]> SceneTable;
+
+        /// <summary>Prefab path (as given to Resources.Load) → types of the components on its root; null if unknown.</summary>
+        public static Func<string, Type[]> PrefabTable;
+
+        /// <summary>Called after each scene load with the scene's name.</summary>
+        public static Action<string> SceneLoaded;
+
+        /// <summary>Called with each scene or prefab root the engine builds (placeholders filled), before its Awake.</summary>
+        public static Action<GameObject> Built;
+
+        /// <summary>The number of frames run so far.</summary>
+        public static int frameCount => Loop.frame;
+
+        /// <summary>Runs one frame of the player loop: Start for new behaviours, Update, coroutines, LateUpdate, then
+        /// the destruction of the objects Destroy()ed in it.</summary>
+        public static void Frame() => Loop.Frame();
+    }
+}

@@ -1,0 +1,150 @@
+// Stands in for Unity's GameObject: components, active state, the GetComponent family, AddComponent, SendMessage.
+// A placeholder (an object the engine built for a scene or prefab, see Placeholders.cs) answers GetComponent<T>() and
+// GetComponentInChildren<T>() with a blank T made on the spot.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool m_Active = true;
+        internal bool isAsset;      // a template outside the scene (a loaded prefab): never active in the hierarchy
+        internal bool placeholder;
+        Transform m_Transform;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+        internal GameObject(string name, bool asset)
+        {
+            m_Name = name;
+            isAsset = asset;
+            m_Transform = new Transform();
+            Attach(m_Transform);
+            Loop.Live.Add(this);
+        }
+
+        public Transform transform => m_Transform;
+        public GameObject gameObject => this;
+        public int layer { get; set; }
+        public bool activeSelf => m_Active;
+        public bool activeInHierarchy => !destroyed && ActiveChain && !m_Transform.Root.gameObject.isAsset;
+        internal bool ActiveChain => m_Active && (m_Transform.parent is Transform p ? p.gameObject.ActiveChain : true);
+
+        public void SetActive(bool value)
+        {
+            if (m_Active == value || destroyed) return;
+            m_Active = value;
+            Loop.Refresh(this);
+        }
+
+        internal void Attach(Component c)
+        {
+            c.m_GameObject = this;
+            components.Add(c);
+        }
+
+        // A RectTransform takes the place of the Transform, keeping its place in the hierarchy.
+        internal void ReplaceTransform(RectTransform rt)
+        {
+            rt.CopyFrom(m_Transform);
+            components[components.IndexOf(m_Transform)] = rt;
+            rt.m_GameObject = this;
+            m_Transform.destroyed = true;
+            m_Transform = rt;
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type componentType) => AddComponent(componentType, false);
+
+        internal Component AddComponent(Type type, bool fill)
+        {
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                if (type == typeof(RectTransform) && !(m_Transform is RectTransform)) ReplaceTransform(new RectTransform());
+                return m_Transform;
+            }
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var t in new[] { req.m_Type0, req.m_Type1 })
+                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t, fill);
+            var c = (Component)Activator.CreateInstance(type, true);
+            Attach(c);
+            if (fill) Placeholders.Fill(c, this);
+            if (c is MonoBehaviour mb) Loop.Refresh(mb);
+            return c;
+        }
+
+        // A blank component for a placeholder that is asked for one it lacks (null if T cannot be made).
+        internal Component Blank(Type type) =>
+            placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour)
+                ? AddComponent(type, true) : null;
+
+        internal Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType) ?? Blank(type);
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+
+        IEnumerable<GameObject> Tree(bool includeInactive)
+        {
+            if (!includeInactive && !ActiveChain) yield break;
+            yield return this;
+            foreach (var child in m_Transform.children.ToList())
+                foreach (var go in child.gameObject.Tree(includeInactive)) yield return go;
+        }
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        internal T GetComponentInChildren<T>(bool includeInactive)
+        {
+            var found = Tree(includeInactive).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+            return found != null ? found : (T)(object)Blank(typeof(T));
+        }
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();
+
+        internal T GetComponentInParent<T>()
+        {
+            for (var t = m_Transform; t != null; t = t.parent)
+                if (t.gameObject.activeInHierarchy && t.gameObject.components.OfType<T>().FirstOrDefault() is T found) return found;
+            return default;
+        }
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
+        // Calls the method on every MonoBehaviour of an active object; an error if none has it, as Unity's RequireReceiver.
+        public void SendMessage(string methodName, object value)
+        {
+            if (!activeInHierarchy) return;
+            bool received = false;
+            foreach (var mb in components.OfType<MonoBehaviour>().ToList())
+            {
+                for (var t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length <= 1 && (value == null || x.GetParameters().Length == 1));
+                    if (m == null) continue;
+                    received = true;
+                    Loop.Invoke(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
+                    break;
+                }
+            }
+            if (!received) Debug.LogError($"SendMessage {methodName} has no receiver!");
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains('/'))
+            {
+                var parts = name.TrimStart('/').Split('/', 2);
+                foreach (var root in Loop.Live.Where(g => g.activeInHierarchy && g.transform.parent == null && g.m_Name == parts[0]))
+                    if (root.transform.FindExisting(parts[1]) is Transform t && t.gameObject.activeInHierarchy) return t.gameObject;
+                return null;
+            }
+            return Loop.Live.FirstOrDefault(g => g.activeInHierarchy && g.m_Name == name);
+        }
+    }
+}

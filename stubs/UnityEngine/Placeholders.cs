@@ -1,0 +1,204 @@
+// Stands in for what Unity's scenes and prefabs would hold, and for Instantiate's copy. The scenes and prefabs are not
+// written: an object the engine builds has each serialized field that holds no value filled with a blank placeholder
+// (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
+// plain class; an empty list, array or string). Instantiate copies the tree and its components' serialized fields,
+// pointing references inside the copied tree at the copies.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    internal static class Serialized
+    {
+        static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
+        static readonly Dictionary<Type, FieldInfo[]> copied = new Dictionary<Type, FieldInfo[]>();
+        static readonly Assembly engine = typeof(Object).Assembly;
+        static readonly Type[] engineOwn = { typeof(Object), typeof(Component), typeof(MonoBehaviour), typeof(Transform), typeof(ScriptableObject) };
+
+        // A plain class or struct of the game's that Unity serializes in place ([Serializable], not a library type).
+        internal static bool IsPlain(Type t) =>
+            t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !t.IsPrimitive && !t.IsEnum && t != typeof(string)
+            && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
+
+        internal static bool CanSerialize(Type t, bool element = false)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || IsPlain(t)) return true;
+            if (t.IsValueType && t.Assembly == engine) return true;
+            if (element) return false;
+            if (t.IsArray) return t.GetArrayRank() == 1 && CanSerialize(t.GetElementType(), true);
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && CanSerialize(t.GetGenericArguments()[0], true);
+        }
+
+        // A new plain object: through its parameterless constructor if it has one.
+        internal static object New(Type t) =>
+            t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+
+        static bool IsSerialized(FieldInfo f) =>
+            !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute))
+            && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && CanSerialize(f.FieldType);
+
+        static IEnumerable<FieldInfo> Declared(Type type)
+        {
+            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    yield return f;
+        }
+
+        // The fields that Unity serializes, of the game's own types (what placeholders and JsonUtility fill).
+        internal static FieldInfo[] Of(Type type)
+        {
+            if (!fields.TryGetValue(type, out var list))
+                fields[type] = list = Declared(type).Where(f => f.DeclaringType.Assembly != engine && IsSerialized(f)).ToArray();
+            return list;
+        }
+
+        // The fields that Instantiate copies: the serialized ones and auto-property backing fields of the game's types,
+        // and the state of the engine's own state holders.
+        internal static FieldInfo[] Copied(Type type)
+        {
+            if (!copied.TryGetValue(type, out var list))
+                copied[type] = list = Declared(type).Where(f => f.DeclaringType.Assembly == engine
+                    ? !engineOwn.Contains(f.DeclaringType) && !f.IsInitOnly
+                    : !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && CanSerialize(f.FieldType)
+                      && (IsSerialized(f) || f.Name.EndsWith(">k__BackingField"))).ToArray();
+            return list;
+        }
+    }
+
+    internal static class Placeholders
+    {
+        static readonly List<Type> chain = new List<Type>();   // the types being filled, to stop at a cycle
+
+        internal static GameObject Build(string name, Type[] types, bool asset)
+        {
+            var go = new GameObject(name, true) { placeholder = true };
+            foreach (var t in types) go.AddComponent(t, true);
+            EngineHost.Built?.Invoke(go);
+            if (!asset)
+            {
+                go.isAsset = false;
+                Loop.Refresh(go);
+            }
+            return go;
+        }
+
+        internal static GameObject Child(GameObject parent, string name)
+        {
+            var go = new GameObject(name) { placeholder = true };
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        internal static void Fill(object target, GameObject owner)
+        {
+            if (chain.Count > 12) return;
+            chain.Add(target.GetType());
+            try
+            {
+                foreach (var f in Serialized.Of(target.GetType()))
+                {
+                    var v = f.GetValue(target);
+                    if (v != null && !(v is Object o && !o)) continue;
+                    var t = f.FieldType;
+                    object blank = null;
+                    if (t == typeof(string)) blank = "";
+                    else if (t.IsArray) blank = Array.CreateInstance(t.GetElementType(), 0);
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) blank = Activator.CreateInstance(t);
+                    else if (t == typeof(GameObject)) blank = Child(owner, f.Name);
+                    else if (t == typeof(Transform)) blank = Child(owner, f.Name).transform;
+                    else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !chain.Contains(t)) blank = Child(owner, f.Name).AddComponent(t, true);
+                    else if (Serialized.IsPlain(t) && !t.IsValueType && !chain.Contains(t))
+                    {
+                        blank = Serialized.New(t);
+                        Fill(blank, owner);
+                    }
+                    if (blank != null) f.SetValue(target, blank);
+                }
+            }
+            finally { chain.RemoveAt(chain.Count - 1); }
+        }
+    }
+
+    internal static class Clone
+    {
+        internal static Object Instantiate(Object original, Transform parent, bool world, (Vector3 pos, Quaternion rot)? pose)
+        {
+            if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
+            var source = original as GameObject ?? (original as Component)?.gameObject;
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            if (source == null)
+            {
+                var copy = original.ShallowCopy();
+                if (original is ScriptableObject)   // its serialized lists and plain classes are its own
+                    foreach (var f in Serialized.Copied(original.GetType())) f.SetValue(copy, Map(f.GetValue(original), map, 0));
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            var root = CopyTree(source, null, map);
+            foreach (var pair in map.ToList())
+                if (pair.Key is Component from)
+                    foreach (var f in Serialized.Copied(from.GetType())) f.SetValue(pair.Value, Map(f.GetValue(from), map, 0));
+            root.name = source.name + "(Clone)";
+            if (pose != null)
+            {
+                root.transform.localPosition = pose.Value.pos;
+                root.transform.localRotation = pose.Value.rot;
+            }
+            if (parent != null) root.transform.SetParent(parent, world);
+            root.isAsset = false;
+            Loop.Refresh(root);
+            return (Object)map[original];
+        }
+
+        static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map)
+        {
+            var go = new GameObject(source.name, parent == null) { placeholder = source.placeholder, layer = source.layer, m_Active = source.m_Active };
+            if (source.transform is RectTransform) go.ReplaceTransform(new RectTransform());
+            var t = go.transform;
+            t.localPosition = source.transform.localPosition;
+            t.localRotation = source.transform.localRotation;
+            t.localScale = source.transform.localScale;
+            if (parent != null) t.SetParent(parent, false);
+            map[source] = go;
+            map[source.transform] = t;
+            foreach (var c in source.components)
+            {
+                if (c is Transform) continue;
+                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                go.Attach(copy);
+                map[c] = copy;
+            }
+            foreach (var child in source.transform.children) CopyTree(child.gameObject, t, map);
+            return go;
+        }
+
+        static object Map(object v, Dictionary<object, object> map, int depth)
+        {
+            switch (v)
+            {
+                case null: return null;
+                case Object o: return map.TryGetValue(o, out var copy) ? copy : o;
+                case string _: return v;
+                case Array a:
+                    var array = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                    for (int i = 0; i < a.Length; i++) array.SetValue(Map(a.GetValue(i), map, depth), i);
+                    return array;
+                case IList list when v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>):
+                    var newList = (IList)Activator.CreateInstance(v.GetType());
+                    foreach (var item in list) newList.Add(Map(item, map, depth));
+                    return newList;
+            }
+            var type = v.GetType();
+            if (type.IsValueType || !Serialized.IsPlain(type)) return v;
+            if (depth >= 10) return null;
+            var plain = Serialized.New(type);
+            foreach (var f in Serialized.Of(type)) f.SetValue(plain, Map(f.GetValue(v), map, depth + 1));
+            return plain;
+        }
+    }
+}

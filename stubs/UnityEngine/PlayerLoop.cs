@@ -1,0 +1,198 @@
+// Stands in for Unity's player loop and Time: the life-cycle calls (Awake, OnEnable, Start, Update, LateUpdate,
+// OnDisable, OnDestroy), the coroutine steps and the end-of-frame destruction, with a fixed step of 1/30 s a frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        internal const float Step = 1f / 30f;
+        public static float timeScale { get; set; } = 1f;
+        public static float deltaTime => Step * timeScale;
+        public static float time { get; internal set; }
+        public static float realtimeSinceStartup { get; internal set; }
+    }
+
+    internal static class Loop
+    {
+        internal static readonly List<GameObject> Live = new List<GameObject>();
+        internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
+        static readonly List<Object> pending = new List<Object>();
+        static readonly List<(float at, Object obj)> timed = new List<(float, Object)>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        internal static int frame;
+
+        // The parameterless method of that name, of any access, declared on the type or a base (the nearest wins).
+        static MethodInfo Find(Type type, string name)
+        {
+            if (methods.TryGetValue((type, name), out var m)) return m;
+            for (var t = type; t != null && t.Assembly != typeof(Loop).Assembly; t = t.BaseType)
+                if ((m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null)) != null) break;
+            return methods[(type, name)] = m;
+        }
+
+        internal static object Invoke(object target, MethodInfo m, object[] args)
+        {
+            try { return m.Invoke(target, args); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
+        }
+
+        internal static object Call(object target, string name)
+        {
+            var m = Find(target.GetType(), name);
+            return m == null ? null : Invoke(target, m, null);
+        }
+
+        // Brings the behaviour's Awake/OnEnable/OnDisable state in line with its object's active state.
+        internal static void Refresh(MonoBehaviour mb)
+        {
+            if (mb.destroyed) return;
+            if (mb.gameObject.activeInHierarchy)
+            {
+                if (!mb.awoken)
+                {
+                    mb.awoken = true;
+                    Call(mb, "Awake");
+                    if (mb.destroyed || !mb.gameObject.activeInHierarchy) return;
+                }
+                if (mb.enabled && !mb.onEnabled) { mb.onEnabled = true; Call(mb, "OnEnable"); }
+                else if (!mb.enabled && mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
+            }
+            else
+            {
+                if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
+                mb.StopAllCoroutines();
+            }
+        }
+
+        internal static void Refresh(GameObject go)
+        {
+            foreach (var c in go.components.ToList()) if (c is MonoBehaviour mb) Refresh(mb);
+            foreach (var child in go.transform.children.ToList()) Refresh(child.gameObject);
+        }
+
+        internal static void Destroy(Object obj, float t)
+        {
+            if ((object)obj == null) return;
+            if (t > 0f) timed.Add((Time.time + t, obj)); else pending.Add(obj);
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if ((object)obj == null || obj.destroyed) return;
+            switch (obj)
+            {
+                case GameObject go:
+                    var tree = go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToList();
+                    var mbs = tree.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+                    foreach (var mb in mbs) if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
+                    foreach (var mb in mbs) { mb.StopAllCoroutines(); if (mb.awoken) Call(mb, "OnDestroy"); }
+                    go.transform.parent?.children.Remove(go.transform);
+                    foreach (var g in tree)
+                    {
+                        foreach (var c in g.components) c.destroyed = true;
+                        g.destroyed = true;
+                        Live.Remove(g);
+                    }
+                    break;
+                case Transform _:
+                    Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                    break;
+                case Component c:
+                    if (c is MonoBehaviour b)
+                    {
+                        if (b.onEnabled) { b.onEnabled = false; Call(b, "OnDisable"); }
+                        b.StopAllCoroutines();
+                        if (b.awoken) Call(b, "OnDestroy");
+                    }
+                    c.gameObject.components.Remove(c);
+                    c.destroyed = true;
+                    break;
+                default:
+                    obj.destroyed = true;
+                    break;
+            }
+        }
+
+        // Runs the coroutine until its next yield; an IEnumerator yielded runs nested, to its end, in its place.
+        internal static void Step(Coroutine co)
+        {
+            co.lastFrame = frame;
+            co.waitingOn = null;
+            while (!co.done)
+            {
+                var top = co.stack.Peek();
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); co.done = true; return; }
+                if (co.done) return;
+                if (!more)
+                {
+                    co.stack.Pop();
+                    if (co.stack.Count == 0) co.done = true;
+                    continue;
+                }
+                switch (top.Current)
+                {
+                    case IEnumerator nested: co.stack.Push(nested); continue;
+                    case Coroutine other when other.done: continue;
+                    case WaitForSeconds w: co.resumeAt = Time.time + w.seconds; co.waitingOn = w; return;
+                    default: co.waitingOn = top.Current; return;
+                }
+            }
+        }
+
+        static bool Ready(Coroutine co) => co.waitingOn switch
+        {
+            Coroutine other => other.done,
+            WaitForSeconds _ => Time.time >= co.resumeAt,
+            _ => true,
+        };
+
+        static List<MonoBehaviour> Running() =>
+            Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.isActiveAndEnabled).ToList();
+
+        static void Each(List<MonoBehaviour> list, string name, bool needStarted)
+        {
+            foreach (var mb in list)
+                if (!mb.destroyed && mb.isActiveAndEnabled && (!needStarted || mb.started)) Call(mb, name);
+        }
+
+        internal static void Frame()
+        {
+            frame++;
+            Time.time += Time.deltaTime;
+            Time.realtimeSinceStartup += Time.Step;
+            SceneManagement.SceneManager.LoadPending();
+
+            foreach (var mb in Running())
+            {
+                if (mb.started || mb.destroyed || !mb.isActiveAndEnabled) continue;
+                mb.started = true;
+                if (Call(mb, "Start") is IEnumerator routine && mb.isActiveAndEnabled) mb.StartCoroutine(routine);
+            }
+            var list = Running();
+            Each(list, "Update", true);
+            foreach (var co in Coroutines.ToList())
+            {
+                if (co.done) continue;
+                if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
+                if (co.lastFrame != frame && Ready(co)) Step(co);
+            }
+            Coroutines.RemoveAll(c => c.done);
+            foreach (var a in Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animation>()).ToList())
+                if (a.enabled && !a.destroyed) a.Advance(Time.deltaTime);
+            Each(list, "LateUpdate", true);
+
+            var due = timed.Where(x => x.at <= Time.time).ToList();
+            timed.RemoveAll(x => x.at <= Time.time);
+            var now = pending.ToList();
+            pending.Clear();
+            foreach (var o in due.Select(x => x.obj).Concat(now)) DestroyNow(o);
+        }
+    }
+}
