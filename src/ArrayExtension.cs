@@ -27,7 +27,7 @@ public static class ArrayExtension
         return Array.Find(array, match);
     }
 
-    public static bool Containts<T>(T[] array, T value)
+    public static bool Containts<T>(this T[] array, T value)
     {
         return Array.IndexOf(array, value) >= 0;
     }

@@ -50,6 +50,14 @@ public class BattleHelpMessage : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A tutorial hint: it stays until the next message.
+	/// </summary>
+	public void ViewMessage(string text)
+	{
+		FreeWord(text, false);
+	}
+
+	/// <summary>
 	/// Shows any text; it closes by itself only when autoClose is set.
 	/// </summary>
 	public void FreeWord(string text, bool autoClose)

@@ -1,2 +1,204 @@
+using System;
 using UnityEngine;
-public class BattleInfoConnecter { public struct ConnectInfo {} public struct NextInfo {} }
+using ExitGames.Client.MultiplayCode;
+
+/// <summary>
+/// Keeps a network battle in step through MultiplayManager: sends this player's actions and
+/// turn ends, and hands on what the other players send. After SendNext the battle waits
+/// (isSync false) until every other player has sent its turn end too. ExitMulti turns it into
+/// a local battle in which nothing is sent and nothing is waited for.
+/// </summary>
+public class BattleInfoConnecter
+{
+	/// <summary>
+	/// One player's action: where it touched, the attack (0 is a normal attack) and its buddy
+	/// change flag.
+	/// </summary>
+	public struct ConnectInfo
+	{
+		public string userId;
+		public int turn;
+		public float px;
+		public float py;
+		public byte action;
+		public bool change;
+
+		public void SetVector2(ref Vector2 point)
+		{
+			point.x = px;
+			point.y = py;
+		}
+	}
+
+	/// <summary>
+	/// A player's turn end.
+	/// </summary>
+	public struct NextInfo
+	{
+		public string userId;
+		public int turn;
+	}
+
+	private readonly Action<ConnectInfo> receiveInfo;
+	private readonly Action receiveNext;
+	private bool isMulti = true;
+	private bool isPause;
+	private bool isWaitNext;
+	private int nextCount;
+	private int selectorIndex;
+
+	public BattleInfoConnecter(Action<ConnectInfo> receiveInfo, Action receiveNext, Action receiveGiveUp, Action receiveGiveUpCall, Action receiveContinue)
+	{
+		this.receiveInfo = receiveInfo;
+		this.receiveNext = receiveNext;
+		manager.SetReceiveInfoCallback(ReceiveInfo, ReceiveNext, receiveGiveUp, receiveContinue, null, receiveGiveUpCall);
+	}
+
+	private static MultiplayManager manager { get { return SingleObject<MultiplayManager>.instance; } }
+
+	public bool isSync { get { return !isMulti || (!isPause && !isWaitNext); } }
+
+	/// <summary>
+	/// This player's place in the room order; 0 in a local battle.
+	/// </summary>
+	public int currentIndex
+	{
+		get
+		{
+			if (!isMulti)
+			{
+				return 0;
+			}
+			for (int i = 0; i < manager.PlayerCountInRoom; ++i)
+			{
+				if (manager.GetPlayerByIndex(i) == manager.LocalPlayer)
+				{
+					return i;
+				}
+			}
+			return 0;
+		}
+	}
+
+	/// <summary>
+	/// Records who chooses now and answers whether that is this player.
+	/// </summary>
+	public bool SetSelectorIndex(int index)
+	{
+		selectorIndex = index;
+		return selectorIndex == currentIndex;
+	}
+
+	public void ExitMulti()
+	{
+		isMulti = false;
+		isWaitNext = false;
+	}
+
+	public void SyncPause()
+	{
+		isPause = true;
+	}
+
+	public void SyncRestart()
+	{
+		isPause = false;
+	}
+
+	public void SendInfo(ConnectInfo info)
+	{
+		if (!isMulti)
+		{
+			receiveInfo(info);
+			return;
+		}
+		manager.SendInfo(info);
+		receiveInfo(info);
+	}
+
+	/// <summary>
+	/// In a local battle the turn end goes on at once.
+	/// </summary>
+	public void SendNext()
+	{
+		if (!isMulti)
+		{
+			receiveNext();
+			return;
+		}
+		if (isWaitNext)
+		{
+			return;
+		}
+		isWaitNext = true;
+		NextInfo info = new NextInfo();
+		info.turn = GameManager.instance.getTurn;
+		manager.SendNext(info);
+		DisconnectNextCheck();
+	}
+
+	public void SendGiveUp()
+	{
+		if (isMulti)
+		{
+			manager.SendGiveup();
+		}
+	}
+
+	public void SendPoint(Vector2 point)
+	{
+		if (isMulti)
+		{
+			manager.SendPoint(point);
+		}
+	}
+
+	public void SendStamp(int stampId)
+	{
+		if (isMulti)
+		{
+			manager.SendStamp(stampId);
+		}
+	}
+
+	/// <summary>
+	/// Ends the wait for turn ends when the players still in the room have all sent theirs,
+	/// which may already be so after one has left.
+	/// </summary>
+	public void DisconnectNextCheck()
+	{
+		if (isWaitNext && Mathf.Max(0, manager.PlayerCountInRoom - 1) <= nextCount)
+		{
+			isWaitNext = false;
+			nextCount = 0;
+			receiveNext();
+		}
+	}
+
+	/// <summary>
+	/// Hands on one received event a frame while the battle runs.
+	/// </summary>
+	public void MultiUpdate(bool battle)
+	{
+		if (isMulti && battle && !isPause)
+		{
+			manager.PopCachedReceiveInfo();
+		}
+	}
+
+	public void LeagueUpdate(bool battle)
+	{
+		MultiUpdate(battle);
+	}
+
+	private void ReceiveInfo(ConnectInfo info)
+	{
+		receiveInfo(info);
+	}
+
+	private void ReceiveNext(NextInfo info)
+	{
+		++nextCount;
+		DisconnectNextCheck();
+	}
+}

@@ -23,9 +23,9 @@ public class BattleSpeedIcon : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Frame of the last goal sound; icons reaching the goal on the same frame play it once.
+	/// Time of the last goal sound; icons reaching the goal on the same frame play it once.
 	/// </summary>
-	private static int goalSEFrame = -1;
+	private static float goalSETime = -1f;
 
 	public UITexture iconTexture;
 	public UISprite iconSprite;
@@ -45,7 +45,7 @@ public class BattleSpeedIcon : MonoBehaviour
 
 	public static void Reset()
 	{
-		goalSEFrame = -1;
+		goalSETime = -1f;
 	}
 
 	public void Initialize()
@@ -129,11 +129,11 @@ public class BattleSpeedIcon : MonoBehaviour
 
 	public void PlayGoalSE()
 	{
-		if (string.IsNullOrEmpty(goalSE) || goalSEFrame == Time.frameCount)
+		if (string.IsNullOrEmpty(goalSE) || goalSETime == Time.time)
 		{
 			return;
 		}
-		goalSEFrame = Time.frameCount;
+		goalSETime = Time.time;
 		SingleObject<AudioManager>.instance.SEPlay(goalSE, SingleObject<ExternalData>.instance.getSEVolume);
 	}
 

@@ -119,7 +119,7 @@ public class BattleTouchManager : RoutineManagerBase {
 			var attackInfo = paramInfo;
 			// Outside skills, the item range mode applies only while the front is skill-bound;
 			// then the front's own attack circle is the fallback instead of paramInfo's.
-			if (paramInfo.atkType != CharacterUnit.AttackParamType.Skill) {
+			if (paramInfo.atkType != CharacterBase.UseAttackType.Skill) {
 				if (currentBuddy.front.gRes.skillBind) {
 					attackInfo = currentBuddy.front.attackInfo;
 				} else {

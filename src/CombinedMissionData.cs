@@ -4,4 +4,6 @@
 [System.Serializable]
 public class CombinedMissionData
 {
+	public uint missionId;
+	public MissionInfo missionInfo;
 }

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Linq;
-using Player;
 
 public partial class ExternalData : SingleObject<ExternalData>
 {

@@ -757,7 +757,7 @@ public partial class GameManager : MonoBehaviour
         var trans = new TransitParam();
         #region 変更 issue2945 !!battle2945
 
-        trans.scene = SceneList.SceneBattle;
+        trans.scene = SceneList.SceneBattle.ToStringFromEnum();
 
         SingleObject<SceneManager>.instance.PlayBattleSceneBGM(trans);
 

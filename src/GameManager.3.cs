@@ -70,7 +70,7 @@ public partial class GameManager : MonoBehaviour
 					type = BattleHelpMessage.MessageType.SkillBindPoint;
 
 				if( unit.buff.isRestrictAttack()
-						&& info.atkType == CharacterAttackType.CauseType.Attack
+						&& info.atkType == CharacterBase.UseAttackType.Attack
 						)
 					type = BattleHelpMessage.MessageType.RestrictAttack;
 

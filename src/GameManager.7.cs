@@ -2,20 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LandeLor.Game;
-using LandeLor.Game.Menu;
-using LandeLor.Game.Challenge;
-using GameProgress;
 using AssetBundleResource;
-using Network = LandeLor.Game.Menu.Network;
 using ExitGames.Client.MultiplayCode;
 
-using ChallengeData = LandeLor.Game.Challenge.EntityManager.ChallengeData;
 using GameBattle;
-using BuffCondition = GameBattle.BuddyBuff.FrameBuff.BuffCondition;
 using BattleIndicatorManager = BattleGageManager.BattleIndicatorManager;
 using BattleGageType = BattleGageManager.BattleGageType;
-using Step = GameProgress.Progress.Step;
 using RTPvPChamp;
 
 public partial class GameManager : MonoBehaviour

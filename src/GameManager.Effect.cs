@@ -151,6 +151,11 @@ public partial class GameManager : MonoBehaviour
 	public SpriteEffectController CreatePlateSecretMaxEffect() { return CreatePlateEffect(EfPlateSecretMax); }
 	public SpriteEffectController CreateConnectPlateEffect() { return CreatePlateEffect(EfConnectPlate); }
 
+	/// <summary>
+	/// An ex item's own effect, over the HUD or on the field.
+	/// </summary>
+	public SpriteEffectController CreateExItemEffect(string name, bool isHud = false) { return isHud ? CreateHudEffect(name) : CreateFieldEffect(name); }
+
 	public SpriteEffectController CreateArrivalEffect_Player(BattleSpeedIcon icon) { return CreateSystemEffect(EfArrivalPlayer, icon.cachedTransform, icon.startingRenderQueue + 1); }
 	public SpriteEffectController CreateArrivalEffect_Enemy(BattleSpeedIcon icon) { return CreateSystemEffect(EfArrivalEnemy, icon.cachedTransform, icon.startingRenderQueue + 1); }
 	public SpriteEffectController CreateOnSpeedGaugeEffect(BattleSpeedIcon icon) { return CreateSystemEffect(EfOnSpeedGauge, icon.cachedTransform, icon.startingRenderQueue + 1); }

@@ -46,7 +46,7 @@ public class GameReferenceContainer : MonoBehaviour
 
 	// HUD
 	public LifeGaugeAnimator lifeGauge;
-	public LifeGaugeAnimator vsLifeGauge;
+	public BattleVSGaugeModule vsLifeGauge;
 	public TextureString autoIcon;
 	public UISprite speedIcon;
 	public BattleAddBlend SpeedBlender;

@@ -4,4 +4,8 @@
 [System.Serializable]
 public class LeagueLeagueData
 {
+	public LeagueLeagueData Clone()
+	{
+		return (LeagueLeagueData)MemberwiseClone();
+	}
 }

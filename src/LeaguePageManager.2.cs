@@ -10,6 +10,8 @@ public partial class LeaguePageManager : ManagerPageBase {
 	/// リーグチーム編成画面ページ
 	/// </summary>
 	public partial class PageLeagueChangeTeamPosition : PageBase {
+		public PageLeagueChangeTeamPosition(ManagerPageBase mpb, Transform root) : base(mpb, root) {}
+		DataPageLeagueBrigadeTeam dataPageLeagueBrigadeTeam { get { return lgpm.dataPageLeagueBrigadeTeam; } }
 
 		/// <summary>
 		/// 終了.

@@ -4,4 +4,8 @@
 [System.Serializable]
 public class LeagueRankingData
 {
+	public LeagueRankingData Clone()
+	{
+		return (LeagueRankingData)MemberwiseClone();
+	}
 }

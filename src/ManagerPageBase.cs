@@ -73,6 +73,8 @@ public class ManagerPageBase : MonoBehaviour
 	public PurchaseManager pm { get { return SingleObject< PurchaseManager >.instance; } }
 	/// <summary> チュートリアル </summary>
 	public TutorialManager tutorial { get { return SingleObject< TutorialManager >.instance; } }
+	/// <summary> 言語 (システム表示) </summary>
+	public SystemTextManager stm { get { return SingleObject< SystemTextManager >.instance; } }
 
 	/// <summary> 各シーンのマネージャー (そのシーンでなければnull) </summary>
 	public LeaguePageManager leaguePageManager { get { return this as LeaguePageManager; } }

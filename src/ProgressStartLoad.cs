@@ -1,2 +1,6 @@
-using UnityEngine;
-public class ProgressStartLoad {}
+/// <summary>
+/// Steps of the battle's first load, for the loading progress (19 steps).
+/// </summary>
+public enum ProgressStartLoad
+{
+}

@@ -1,11 +1,11 @@
 /// <summary>
-/// レアリティ(低い順)
+/// レアリティの値(低い順)
 /// </summary>
-public enum Rare
+public static class Rare
 {
-	N = 1,
-	R,
-	SR,
-	SSR,
-	EM_AMDIS,
+	public const int N = 1;
+	public const int R = 2;
+	public const int SR = 3;
+	public const int SSR = 4;
+	public const int EM_AMDIS = 5;
 }

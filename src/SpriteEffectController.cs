@@ -1,4 +1,3 @@
-using Effect;
 using SpriteStudioForUnity;
 using System;
 using System.Linq;

@@ -1,16 +1,26 @@
 using UnityEngine;
 
-/// <summary> バトルのキャラ詳細のスキルタブ (選択中のタブが手前に来る) </summary>
+/// <summary>
+/// A skill tab of the battle character detail; the chosen tab is drawn on top of the others.
+/// </summary>
 public class TabItemBattle : MonoBehaviour
 {
 	public UILabel label;
 	public UISprite closeSprite;
 
-	/// <summary> 選択状態と奥行きを設定 (非選択の時だけ閉じたタブの絵を出す) </summary>
-	public void SetActive( bool _isActive, int _labelDepth, int _closeSpriteDepth )
+	/// <summary>
+	/// The close sprite shows on the tabs that are not chosen.
+	/// </summary>
+	public void SetActive(bool active, int labelDepth, int closeSpriteDepth)
 	{
-		label.depth = _labelDepth;
-		closeSprite.depth = _closeSpriteDepth;
-		closeSprite.enabled = !_isActive;
+		if (label)
+		{
+			label.depth = labelDepth;
+		}
+		if (closeSprite)
+		{
+			closeSprite.depth = closeSpriteDepth;
+			closeSprite.enabled = !active;
+		}
 	}
 }

@@ -156,12 +156,12 @@ public class UIManager : SingleObject< UIManager >
 		sm.TransitTo( TransitMode.Gasha_FriendGashaConfirm );
 	}
 
-	/// <summary> その他メニュー (メニューID、12～17はメニュー内のボタン) </summary>
+	/// <summary> その他メニュー (メニューID。12,13はヘルプ一覧、14,15はメニュー内のボタン。16,17の行き先は分からないので何もしない) </summary>
 	public void OnClickSelectOtherMenu( int _menuId )
 	{
 		switch( _menuId )
 		{
-			case 0: cm.pageManager.TransitPage( TransitMode.Common_OtherMenu_Setting ); break;
+			case 0: sm.TransitTo( TransitMode.OtherMenu_Setting ); break;
 			case 1: Application.OpenURL( ed.getSupportURL ); break;
 			case 2: sm.TransitTo( TransitMode.OtherMenu_HelpMain ); break;
 			case 3: sm.TransitTo( TransitMode.OtherMenu_JewelConfirm ); break;
@@ -172,13 +172,11 @@ public class UIManager : SingleObject< UIManager >
 			case 8: sm.TransitTo( TransitMode.OtherMenu_PrivacyPolicy ); break;
 			case 9: sm.TransitTo( TransitMode.OtherMenu_CopyRight ); break;
 			case 10: sm.TransitTo( TransitMode.OtherMenu_RightsExpression ); break;
-			case 11: sm.TransitTo( TransitMode.OtherMenu_GoToTitle ); break;
+			case 11: sm.LoadScene( SceneList.SceneTitle, TransitMode.Title_Title ); break;
 			case 12: sm.TransitTo( TransitMode.OtherMenu_HelpSub ); break;
 			case 13: sm.TransitTo( TransitMode.OtherMenu_HelpDescription ); break;
-			case 14: sm.TransitTo( TransitMode.OtherMenu_AgreementConfirm ); break;
+			case 14: Application.OpenURL( ed.agreementURL ); break;
 			case 15: sm.TransitTo( TransitMode.OtherMenu_BithDayConfirm ); break;
-			case 16:
-			case 17: sm.TransitTo( TransitMode.OtherMenu_ClipBoardCopy ); break;
 			case 18: Application.OpenURL( ed.GetGDPRPrivacyOptionsURL() ); break;
 		}
 	}
@@ -453,7 +451,7 @@ public class UIManager : SingleObject< UIManager >
 	public void OnClickUnitLeagueMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LeagueAddMulti ); }
 
 	/// <summary> プレゼントを受け取る (_receive を呼ぶ) </summary>
-	public void OnClickSelectPresent( InfiniteScrollPresentBoxList _list, Action _receive )
+	public void OnClickSelectPresent( InfiniteScrollPresentBoxListItem _item, Action _receive )
 	{
 		_receive();
 	}
@@ -465,7 +463,7 @@ public class UIManager : SingleObject< UIManager >
 	#region ビギナー
 
 	/// <summary> ビギナーアイコンを親の位置に置く (ランクが対象外なら置かない) </summary>
-	public GameObject CreateBeginnerIcon( Transform _parent, Vector3 _position, int _rank, CommonParameters _param, GameObject _prefab, GameConfig.ObjectLayer _layer )
+	public GameObject CreateBeginnerIcon( Transform _parent, Vector3 _position, uint _rank, CommonParameters _param, GameObject _prefab, GameConfig.ObjectLayer _layer )
 	{
 		if( _prefab == null || _rank >= _param.beginnerMaxPlayerRank ){ return null; }
 		GameObject icon = NGUITools.AddChild( _parent.gameObject, _prefab );
@@ -475,13 +473,13 @@ public class UIManager : SingleObject< UIManager >
 	}
 
 	/// <summary> ミッション一覧の行にビギナーアイコン </summary>
-	public void CreateMissionListBeginnerIcon( int _stageId, int _rank, GameObject _parent, List< BeginnerSignData > _signs, CommonParameters _param, InfiniteScrollEventMissionListItem.Mission _mission, GameObject _prefab )
+	public void CreateMissionListBeginnerIcon( int _stageId, uint _rank, GameObject _parent, List< BeginnerSignData > _signs, CommonParameters _param, InfiniteScrollEventMissionListItem.Mission _mission, GameObject _prefab )
 	{
 		CreateBeginnerIcon( _parent.transform, Vector3.zero, _rank, _param, _prefab, GameConfig.ObjectLayer.AppMainLayer );
 	}
 
 	/// <summary> ステージ一覧の行にビギナーマーク </summary>
-	public void CreateStageBeginnerMark( StageData _stageData, List< BeginnerSignData > _signs, CommonParameters _param, Transform _parent, int _rank, GameObject _prefab )
+	public void CreateStageBeginnerMark( StageData _stageData, List< BeginnerSignData > _signs, CommonParameters _param, Transform _parent, uint _rank, GameObject _prefab )
 	{
 		CreateBeginnerIcon( _parent, Vector3.zero, _rank, _param, _prefab, GameConfig.ObjectLayer.AppMainLayer );
 	}

@@ -419,7 +419,7 @@ public partial class UnitDetailPageManager : ManagerPageBase
 			{
 				// Opening from the league scene forces league stats; a page jump keeps the current
 				// mode, and every other entry resets to normal.
-				case SceneList.SceneLeague:
+				case "SceneLeague":
 					if(mpb.ed.paramMode != GameConfig.BattleMode.League) mpb.ed.paramMode = GameConfig.BattleMode.League;
 					break;
 				default://それ以外

@@ -4,4 +4,5 @@
 [System.Serializable]
 public class UnitDropMissionIdData
 {
+	public uint missionId;
 }

@@ -25,7 +25,7 @@ public class WebviewPageManager : ManagerPageBase
 
 	public Transform rootPageWebview;
 
-	public WebviewCommonData wcd;
+	public WebviewCommonData wcd = new WebviewCommonData();
 
 	/// <summary> 開いている種類 (読み込み完了時に設定) </summary>
 	private WebviewType openType = WebviewType.None;

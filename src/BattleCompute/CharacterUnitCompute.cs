@@ -10,6 +10,9 @@ namespace BattleCompute
 	//実際に計算する処理はこっち
 	public class CharacterUnitCompute
 	{
+		// 体力の区分 (the battle scripts name it as ComVital)
+		public class Vital { }
+
 		private enum ComputeType
 		{
 			Normal,
@@ -42,6 +45,9 @@ namespace BattleCompute
 		//計算したダメージのデータ
 		public class DamageInfo : BuffParam
 		{
+			// 体力情報 (named by the battle scripts as VitalInfo)
+			public class VitalInfo { }
+
 			public float?						dmgRate;		//攻撃力倍率
 			public float[]						dmgBox;			//攻撃力倍率分割　技で攻撃力倍率が多段の物
 			public int?							dmgFix;			//固定ダメージ

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ComDesignTables = CharacterStateControl.ComDesignTables;
 
 using BattleDisplay = BattleStateManager.BattleDisplay;
 

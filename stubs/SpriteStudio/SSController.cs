@@ -29,6 +29,9 @@ namespace SpriteStudioForUnity
         public void SetLayer(int layer) { gameObject.SetLayerRecursively(layer); }
 
         // Drawing only: the renderer is not rebuilt.
+        public Vector3 setOffset { set { } }
+        public void SetColorAndAddition(Vector4 color, Vector4 addition) { }
+        public void SetTextureUV(int index, int part, Vector2 offset) { }
         public void SetTextureScale(int index, Vector2 scale) { }
         public void SetRenderQueue(int renderQueue) { }
         public void SetSortingOrder(int sortingOrder) { }

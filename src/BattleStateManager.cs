@@ -1,0 +1,9 @@
+/// <summary>
+/// Battle display states, named by the battle scripts (BattleDisplay).
+/// </summary>
+public static class BattleStateManager
+{
+	public enum BattleDisplay
+	{
+	}
+}

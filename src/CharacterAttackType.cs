@@ -1,2 +1,0 @@
-using UnityEngine;
-public class CharacterAttackType { public enum CauseType { Attack } }

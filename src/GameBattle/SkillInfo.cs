@@ -1,0 +1,29 @@
+namespace GameBattle {
+	/// <summary>
+	/// スキル攻撃
+	/// </summary>
+	public class SkillInfo : AttackInfo {
+		protected override CharacterBase.UseAttackType atkType { get { return CharacterBase.UseAttackType.Skill; } }
+	}
+
+	/// <summary>
+	/// 秘奥義攻撃
+	/// </summary>
+	public class SecretInfo : AttackInfo {
+		protected override CharacterBase.UseAttackType atkType { get { return CharacterBase.UseAttackType.Secret; } }
+	}
+
+	/// <summary>
+	/// 応撃スキル: a skill sent back as a counter, which spends no chakra of its own.
+	/// </summary>
+	public class ExCounterInfo_Skill : SkillInfo {
+		protected override bool IsExCounterMode { get { return true; } }
+	}
+
+	/// <summary>
+	/// 応撃秘奥義
+	/// </summary>
+	public class ExCounterInfo_Secret : SecretInfo {
+		protected override bool IsExCounterMode { get { return true; } }
+	}
+}
