@@ -12,6 +12,7 @@ public class BattleItemChakra : BattleItemPotion
 	protected override string cRareImage { get { return "06_chakura_recovery_m"; } }
 	protected override string cSRareImage { get { return "06_chakura_recovery_l"; } }
 	protected override BattleParticle.TextureType getParticleTex { get { return BattleParticle.TextureType.Chakra; } }
+	public override BattleItemManager.PotionType potionType { get { return BattleItemManager.PotionType.Chakra; } }
 
 	/// <summary>
 	/// Does nothing until a result callback is assigned. Otherwise it passes status, level and the

@@ -62,7 +62,7 @@ public static class EnumExtensions
         throw new InvalidOperationException();
     }
 
-    public static SceneList ToEnumFromString(string value)
+    public static SceneList ToEnumFromString(this string value)
     {
         if (_table == null)
         {

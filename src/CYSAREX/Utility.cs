@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
-using CYSAREX.Debugger;
 
 public static class Vector2Extensions
 {

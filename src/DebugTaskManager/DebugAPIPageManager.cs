@@ -1,5 +1,4 @@
 using Net;
-using Net.Object;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

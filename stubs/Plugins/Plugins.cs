@@ -1,5 +1,5 @@
 // Stands in for the small plugins: SmartBeat (crash reports), GrowthPush (push), Agasper's LocalNotification, the
-// Kogarasi WebView callback, Unity Standard Assets' Blur and DOTween's Tween. Nothing is sent, scheduled or drawn.
+// Kogarasi WebView callback, Unity Standard Assets' Blur, DOTween's Tween and the UI particle renderer. Nothing is sent, scheduled or drawn.
 using System;
 using UnityEngine;
 
@@ -56,4 +56,9 @@ namespace DG.Tweening
     public class Tween
     {
     }
+}
+
+/// <summary>The UI particle renderer that TextureToParticles keeps a reference to.</summary>
+public class UIParticleRenderer : MonoBehaviour
+{
 }
