@@ -67,7 +67,7 @@ public class ArenaPlayerDeck : LanguageUtil
             {
                 if (unitIconBases[0].charaNo != _teamData.member1_chara_no)
                 {
-                    unitIconBases[0].EditUnitData(true, true, false, ed.GetPlayerCharaData(_teamData.member1_chara_no));
+                    unitIconBases[0].EditUnitData(true, true, false, ed.GetPlayerCharaData(_teamData.member1_chara_no), false);
                 }
             }else{
                 unitIconBases[0].SetEject(false,-1);
@@ -79,7 +79,7 @@ public class ArenaPlayerDeck : LanguageUtil
             {
                 if (unitIconBases[1].charaNo != _teamData.member2_chara_no)
                 {
-                    unitIconBases[1].EditUnitData(true, true, false, ed.GetPlayerCharaData(_teamData.member2_chara_no));
+                    unitIconBases[1].EditUnitData(true, true, false, ed.GetPlayerCharaData(_teamData.member2_chara_no), false);
                 }
             }else{
                 unitIconBases[1].SetEject(false,-1);
@@ -91,7 +91,7 @@ public class ArenaPlayerDeck : LanguageUtil
             {
                 if (unitIconBases[2].charaNo != _teamData.member3_chara_no)
                 {
-                    unitIconBases[2].EditUnitData(true, true, false, ed.GetPlayerCharaData(_teamData.member3_chara_no));
+                    unitIconBases[2].EditUnitData(true, true, false, ed.GetPlayerCharaData(_teamData.member3_chara_no), false);
                 }
             }else{
                 unitIconBases[2].SetEject(false,-1);

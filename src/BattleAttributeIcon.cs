@@ -63,7 +63,7 @@ public class BattleAttributeIcon : MonoBehaviour {
         if(!effect)
         {
             effect = new GameObject( "add" , typeof( UITexture )).GetComponent<UITexture>();
-            GameUtility.SetAddTextureChild( icon , effect );
+            GameUtility.SetAddTextureChild( icon , effect , null );
             effect.enabled = false;
         }
     }

@@ -59,8 +59,8 @@ public class BattleComboSphere
 			Catch(val);
 			bp = null;
 		});
-		bp.Play();
-		bp.SetPlayEndDestroy(Destroy: true);
+		bp.Play(false);
+		bp.SetPlayEndDestroy(true);
 		// Turns the owner's world position into the particle's point space; the same conversion
 		// runs every frame in Update.
 		v2 = owner.cacheTrans.position * gm.ScreenHeight * 0.5f;
@@ -80,8 +80,8 @@ public class BattleComboSphere
 	{
 		BattleParticle battleParticle = Create();
 		battleParticle.emitPoint = emitPoint;
-		battleParticle.Play();
-		battleParticle.SetPlayEndDestroy(Destroy: true);
+		battleParticle.Play(false);
+		battleParticle.SetPlayEndDestroy(true);
 	}
 
 	private BattleParticle Create()

@@ -94,6 +94,12 @@ public class BattleItemManager : RoutineManagerBase, IEnumerable<BattleItemPotio
 		Bind,				// 視線移動禁止
 	}
 
+	// 成長段階数(GrowthStageの戻り値)
+	public enum GrowthType { Drug, BigDrug, Syrup, TabletShape }
+
+	// リーグ魔法薬のランク指定でItemLevelTypeに続く値(ランダムで決まる)
+	public enum ItemUseType { Overlap = (int)GameBattle.GameUtility.ItemLevelType.Max, Bonus, Possibility, Super }
+
 	//==============================================================================
 	// リソース
 	//==============================================================================

@@ -693,7 +693,7 @@ public class BattleTouchManager : RoutineManagerBase {
 				marker.AddPoint(selectPos);
 				marker.color = Color.white;
 				marker.blockTexType = !selectParam.isSecretSkill || currentBuddy.front.gRes.skillBind ?
-					BattleRangeBlock.TextureType.Normal : BattleRangeBlock.TextureType.Texture;
+					BattleRangeBlock.TextureType.Normal : BattleRangeBlock.TextureType.Enemy;
 				marker.AddRangeCircle_Custom(searchPos + G.cCenterOffset, searchRot, paramInfo, range);
 				marker.blockTexType = BattleRangeBlock.TextureType.Sub;
 			}
@@ -853,7 +853,7 @@ public class BattleTouchManager : RoutineManagerBase {
 				// Forcing time to 1 runs the fade toward its end value.
 				blockT.time = 1f;
 				marker.blockTexType = !selectParam.isSecretSkill && front.isPlayerControl ?
-					BattleRangeBlock.TextureType.Normal : BattleRangeBlock.TextureType.Texture;
+					BattleRangeBlock.TextureType.Normal : BattleRangeBlock.TextureType.Enemy;
 				AddCircleMarker(front, selectParam, blockT);
 			}
 			if (selectUnit == null) {
@@ -868,7 +868,7 @@ public class BattleTouchManager : RoutineManagerBase {
 				return;
 			}
 			subBlockT.time = 1f;
-			marker.blockTexType = selectUnit.isEnemy ? BattleRangeBlock.TextureType.Texture : BattleRangeBlock.TextureType.Sub;
+			marker.blockTexType = selectUnit.isEnemy ? BattleRangeBlock.TextureType.Enemy : BattleRangeBlock.TextureType.Sub;
 			AddCircleMarker(selectUnit, paramInfo, subBlockT);
 		}
 	}

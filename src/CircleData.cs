@@ -4,6 +4,8 @@ using System;
 [Serializable]
 public class CircleData {
 	
+	public enum RangeType { Circle, Box, Cross, Hole }
+
 	public uint id;
 	public int type;
 	public string name = "_";

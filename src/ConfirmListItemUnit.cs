@@ -31,7 +31,7 @@ public class ConfirmListItemUnit : ListItemUnitBase
 		bool isPossessed = ed.IsExsistCharaData( _charaData.chara_no );
 		bool isLongPress = _isLongPress;
 
-		unit = unitIconBase.EditUnitData(isPossessed, isLongPress, _isChangePosition, _charaData);
+		unit = unitIconBase.EditUnitData(isPossessed, isLongPress, _isChangePosition, _charaData, false);
 
 		if( unit == null ){ return; }
 	}

@@ -533,7 +533,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 				{
 					// The return page follows the page the request was made from, so the
 					// extra-limit screen returns to itself.
-					TransitMode backTo = (this.ed.transitParam.to != TransitMode.Debug_AddExLimitChara) ? TransitMode.Debug_AddChara : TransitMode.Debug_AddExLimitChara;
+					TransitMode backTo = (this.ed.transitParam.to != (uint)TransitMode.Debug_AddExLimitChara) ? TransitMode.Debug_AddChara : TransitMode.Debug_AddExLimitChara;
 					StatusCode status_code = (StatusCode)res.status_code;
 					if (status_code != StatusCode.OK)
 					{
@@ -583,7 +583,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 			case 0u:
 				this.nm.ModCharaMaterial(dictionary2, true, delegate(Net.CommonData res)
 				{
-					TransitMode backTo = (this.ed.transitParam.to != TransitMode.Debug_AddExLimitChara) ? TransitMode.Debug_AddChara : TransitMode.Debug_AddExLimitChara;
+					TransitMode backTo = (this.ed.transitParam.to != (uint)TransitMode.Debug_AddExLimitChara) ? TransitMode.Debug_AddChara : TransitMode.Debug_AddExLimitChara;
 					StatusCode status_code = (StatusCode)res.status_code;
 					if (status_code != StatusCode.OK)
 					{

@@ -161,16 +161,16 @@ public partial class DebugAPIPageManager : ManagerPageBase {
             return;
         }
         nm.ModRtPvP(
-            id: rtpvp_id,
-            win: win_count,
-            lose: lose_count,
-            draw: draw_count,
-            wins: wins_count,
-            title_pt: title_pt,
-            title_id: title_id,
-            raking_pt: ranking_pt,
-            loses: loses_count,
-            initial_break_count: initial_break_count, 
+            _rtpvp_id: rtpvp_id,
+            _win_count: win_count,
+            _lose_count: lose_count,
+            _draw_count: draw_count,
+            _wins_count: wins_count,
+            _title_pt: title_pt,
+            _title_id: title_id,
+            _ranking_pt: ranking_pt,
+            _loses_count: loses_count,
+            _benefit_flag: initial_break_count, 
             (res) => {
                 if(NetworkManager.IsLeagueResponseOk((StatusCode)res.status_code)) {
                     OpenConfirmDialog(
@@ -229,16 +229,16 @@ public partial class DebugAPIPageManager : ManagerPageBase {
             return;
         }
         nm.ModRtPvP2(
-            id: rtpvp2_id,
-            win: win_count,
-            lose: lose_count,
-            draw: draw_count,
-            wins: wins_count,
-            loses: loses_count,
-            title_pt: title_pt,
-            title_id: title_id,
-            raking_pt: ranking_pt,
-            initial_break_count: initial_break_count, 
+            _rtpvp_id: rtpvp2_id,
+            _win_count: win_count,
+            _lose_count: lose_count,
+            _draw_count: draw_count,
+            _wins_count: wins_count,
+            _loses_count: loses_count,
+            _title_pt: title_pt,
+            _title_id: title_id,
+            _ranking_pt: ranking_pt,
+            _rtpvp2_final_status: initial_break_count, 
             (res) => {
                 if(NetworkManager.IsLeagueResponseOk((StatusCode)res.status_code)) {
                     // The player data is fetched again after the update so the input window
@@ -378,16 +378,16 @@ public partial class DebugAPIPageManager : ManagerPageBase {
                 return;
             }
             nm.ModRtPvP2(
-                id: rtpvp2_id,
-                win: win_count,
-                lose: lose_count,
-                draw: draw_count,
-                wins: wins_count,
-                loses: loses_count,
-                title_pt: title_pt,
-                title_id: title_id,
-                raking_pt: ranking_pt,
-                initial_break_count: initial_break_count, 
+                _rtpvp_id: rtpvp2_id,
+                _win_count: win_count,
+                _lose_count: lose_count,
+                _draw_count: draw_count,
+                _wins_count: wins_count,
+                _loses_count: loses_count,
+                _title_pt: title_pt,
+                _title_id: title_id,
+                _ranking_pt: ranking_pt,
+                _rtpvp2_final_status: initial_break_count, 
                 (res) => {
                     if(NetworkManager.IsLeagueResponseOk((StatusCode)res.status_code)) {
                         nm.RtPvP2Top(rtpvp2_id, true, (res2) => {
@@ -640,15 +640,15 @@ public partial class DebugAPIPageManager : ManagerPageBase {
                     support_chara.rtpvp2_title_id = ed.playerParamInfo.tutorialSupportCharaTitleId[useTutorialSupportCharaTitleIdIndex];
 
                     nm.StartSolo(
-                        mission_id: _missionId, 
-                        used_units: new ushort[0], 
-                        friend_player_id: support_chara.player_id,
-                        chara: support_chara.chara_id,
-                        chara_lv: support_chara.chara_level,
-                        skill_lv: support_chara.skill_level,
-                        used_abilities: support_chara.ability_count,
-                        chara_luck: support_chara.luck + 1,
-                        invited: 0u, (resStartSolo)=>{
+                        _mission_id: _missionId, 
+                        _camp_mission_ids: new ushort[0], 
+                        _support_player_id: support_chara.player_id,
+                        _support_chara_id: support_chara.chara_id,
+                        _support_chara_level: support_chara.chara_level,
+                        _support_skill_level: support_chara.skill_level,
+                        _support_ability_count: support_chara.ability_count,
+                        _support_luck: support_chara.luck + 1,
+                        _add_friend_point: 0u, (resStartSolo)=>{
 #region ResultSolo
                             if(NetworkManager.IsMissionResponseOk((StatusCode)resStartSolo.status_code)) {
                                 NetworkManager.ResStartSolo res = (NetworkManager.ResStartSolo)resStartSolo;

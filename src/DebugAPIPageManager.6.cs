@@ -719,7 +719,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
     {
         dataPageAddCharaParam.nameFilterErrorLabel.enabled = false;
         SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
-        if (ed.transitParam.to != TransitMode.Debug_AddChara_Ex2UnlockedLimitBreak)
+        if (ed.transitParam.to != (uint)TransitMode.Debug_AddExLimitChara)
         {
             int now = dataPageAddCharaParam.now;
             int rareMask = pageAddChara.rareMask;
@@ -841,7 +841,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
         dataPageAddCharaParam.nameFilterErrorLabel.enabled = false;
         SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
         // キャラ送りタイプごとに処理に移る
-        if (ed.transitParam.to != TransitMode.Debug_AddChara_Ex2UnlockedLimitBreak)
+        if (ed.transitParam.to != (uint)TransitMode.Debug_AddExLimitChara)
         {
             int now = dataPageAddCharaParam.now;
             int rareMask = pageAddChara.rareMask;

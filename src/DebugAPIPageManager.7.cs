@@ -305,8 +305,8 @@ public partial class DebugAPIPageManager : ManagerPageBase
         // The mask is toggled with XOR, so pressing the same filter button twice restores the
         // previous state.
         int num = pageAddChara.rareMask = pageAddChara.rareMask ^ mask;
-        // The filter buttons are hidden whenever the transition target is Debug_Search.
-        bool active = this.ed.transitParam.to != TransitMode.Debug_Search;
+        // The filter buttons are hidden on the ex-limit page, as Start hides the attribute ones.
+        bool active = this.ed.transitParam.to != (uint)TransitMode.Debug_AddExLimitChara;
         int index = this.dataPageAddCharaParam.rareMask.Length;
         while (0 < index)
         {
@@ -373,7 +373,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
     {
         DebugAPIPageManager.PageAddChara pageAddChara = this.pageAddChara;
         int num = pageAddChara.attrMask = pageAddChara.attrMask ^ mask;
-        bool active = this.ed.transitParam.to != TransitMode.Debug_Search;
+        bool active = this.ed.transitParam.to != (uint)TransitMode.Debug_AddExLimitChara;
         int index = this.dataPageAddCharaParam.attrMask.Length;
         while (0 < index)
         {

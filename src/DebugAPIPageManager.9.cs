@@ -335,7 +335,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 
 						// The icon is redrawn from the entered data, replacing the maximum-value
 						// preview shown earlier.
-						this.pageAddCharaParam.unitIconBase.EditUnitData(this.pageAddCharaParam.addCharaData, isEvolutionText: true);
+						this.pageAddCharaParam.unitIconBase.EditUnitData(this.pageAddCharaParam.addCharaData, true);
 					}
 
 
@@ -472,7 +472,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 				this.pageAddCharaParam.inputGrade.value = this.pageAddCharaParam.addCharaData.grade.ToString();
 
 				//進化フラグも書き換える
-				this.pageAddCharaParam.unitIconBase.EditUnitData(this.pageAddCharaParam.addCharaData, isEvolutionText: true);
+				this.pageAddCharaParam.unitIconBase.EditUnitData(this.pageAddCharaParam.addCharaData, true);
 			}
 
 			// Changing exlimit_count changes the level cap. The level field and its maximum label

@@ -677,4 +677,29 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		// Same coroutine as the single-friend button, with a count of 3.
 		base.StartCoroutine(this.AutoAddFriends(3));
 	}
+
+	private IEnumerator AutoAddFriends(int num)
+	{
+		int count = 0;
+		bool success = true;
+		bool doConnect = true;
+		while (count < num && success)
+		{
+			if (doConnect)
+			{
+				doConnect = false;
+				this.nm.AddFriendRequest(delegate(CommonData res)
+				{
+					success = (StatusCode)res.status_code == StatusCode.OK;
+					doConnect = true;
+					count++;
+				});
+			}
+			yield return null;
+		}
+		this.OpenConfirmDialog(string.Empty, success ? "承認待ちダミーフレンドを追加しました" : "承認待ちダミーフレンド追加に失敗しました", delegate()
+		{
+			this.sm.TransitTo(TransitMode.Debug_FriendAPI, false, false);
+		}, false);
+	}
 }

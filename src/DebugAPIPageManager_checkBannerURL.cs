@@ -110,7 +110,7 @@ public partial class DebugAPIPageManager : ManagerPageBase {
             // into the query string.
             var p = GameStateXML.EncryptRJ128(s, "YOUR_KEY_16CHARS", "YOUR_IV_16_CHARS");
             var urlWithParams = string.Format("{0}{1}.html?p={2}&news_division={3}",
-                mpb.nm.bneURL,
+                mpb.nm.syvalixURL,
                 url,
                 WWW.EscapeURL(p),
                 0u

@@ -1492,7 +1492,7 @@ public class DropCompleteController : MonoBehaviour
 		{
 			foreach (DropCompleteIcon complete in icons)
 			{
-				if (icon.Key != complete.unitIcon.unitData.chararData.chara_id)
+				if (icon.Key != complete.unitIcon.charaData.chara_id)
 				{
 					continue;
 				}
@@ -1500,7 +1500,7 @@ public class DropCompleteController : MonoBehaviour
 				//! 画像オフにしてパーティクル展開.
 				complete.SetIcon(true);
 
-				GetDropUxObject(dropUnits[complete.unitIcon.unitData.chararData.chara_id]);
+				GetDropUxObject(dropUnits[complete.unitIcon.charaData.chara_id]);
 
 				DropCompleteParticle particleStart = GetDropCompleteParticle(ParticleType.Start);
 				particleStart.particle.transform.position = icon.Value.position;

@@ -395,7 +395,7 @@ public class DropViewController : MonoBehaviour
 				closeFade = true;
 				if (SingleObject<CommonManager>.isInstance)
 				{
-					SingleObject<CommonManager>.instance.pageManager.dataPageCommon.FooterColliderEnable(flag: false);
+					SingleObject<CommonManager>.instance.pageManager.dataPageCommon.FooterColliderEnable(false);
 				}
 				if ((bool)tapLabelObject)
 				{
@@ -1015,7 +1015,7 @@ public class DropViewController : MonoBehaviour
 			{
 				if (SingleObject<CommonManager>.isInstance)
 				{
-					SingleObject<CommonManager>.instance.pageManager.dataPageCommon.FooterColliderEnable(flag: false);
+					SingleObject<CommonManager>.instance.pageManager.dataPageCommon.FooterColliderEnable(false);
 				}
 				if (exitCallback != null)
 				{

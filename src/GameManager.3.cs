@@ -1184,7 +1184,7 @@ public partial class GameManager : MonoBehaviour
 	/// When flipY is set, y is negated before converting and negated back after, so the caller
 	/// keeps its own y sign.
 	/// </summary>
-	public void SafeFollowConvertToPoint( ref Vector2 point, bool flipY )
+	public void SafeFollowConvertToPoint( ref Vector2 point, bool flipY = false )
 	{
 		if( flipY )
 			point.y = -point.y;

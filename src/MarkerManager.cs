@@ -239,7 +239,7 @@ public class MarkerManager : RoutineManagerBase {
 			data.len	= scale;
 		}
 		//--------------------------------------------------
-		public void AddRangeCircle_Custom( Vector2 point, float rot, CharacterUnit.AttackParamInfo paramInfo, CircleData circle, float scale )
+		public void AddRangeCircle_Custom( Vector2 point, float rot, CharacterUnit.AttackParamInfo paramInfo, CircleData circle = null, float scale = 1f )
 		{
 		    // Gimmick lists are drawn in side view, and the centre offset is removed only in that
 		    // case.
@@ -252,10 +252,10 @@ public class MarkerManager : RoutineManagerBase {
 		{
 			switch( circle.type )
 			{
-			case CircleData.Type.Circle: AddPreset( LineType.Circle, point, rot, circle.width, circle.param, scale );	break;
-			case CircleData.Type.Box:	 AddPreset( LineType.Box,    point, rot, circle.width, circle.param, scale );	break;
-			case CircleData.Type.Cross:	 AddPreset( LineType.Cross,	 point, rot, circle.width, circle.param, scale );	break;
-			case CircleData.Type.Hole:	 AddPreset( LineType.Hole,	 point, rot, circle.width, circle.param, scale );	break;
+			case (int)CircleData.RangeType.Circle: AddPreset( LineType.Circle, point, rot, circle.width, circle.param, scale );	break;
+			case (int)CircleData.RangeType.Box:	 AddPreset( LineType.Box,    point, rot, circle.width, circle.param, scale );	break;
+			case (int)CircleData.RangeType.Cross:	 AddPreset( LineType.Cross,	 point, rot, circle.width, circle.param, scale );	break;
+			case (int)CircleData.RangeType.Hole:	 AddPreset( LineType.Hole,	 point, rot, circle.width, circle.param, scale );	break;
 			}
 		}
 		//--------------------------------------------------
@@ -280,10 +280,10 @@ public class MarkerManager : RoutineManagerBase {
 			point.y -= circle.circleOffsetY;
 			switch( circle.type )
 			{
-			case CircleData.Type.Circle: AddPreset( LineType.Circle, point, circle.circleAngle, circle.width, circle.param, scale );	break;
-			case CircleData.Type.Box:	 AddPreset( LineType.Box,	  point, circle.circleAngle, circle.width, circle.param, scale );	break;
-			case CircleData.Type.Cross:	 AddPreset( LineType.Cross,	  point, circle.circleAngle, circle.width, circle.param, scale );	break;
-			case CircleData.Type.Hole:	 AddPreset( LineType.Hole,	  point, circle.circleAngle, circle.width, circle.param, scale );	break;
+			case (int)CircleData.RangeType.Circle: AddPreset( LineType.Circle, point, circle.circleAngle, circle.width, circle.param, scale );	break;
+			case (int)CircleData.RangeType.Box:	 AddPreset( LineType.Box,	  point, circle.circleAngle, circle.width, circle.param, scale );	break;
+			case (int)CircleData.RangeType.Cross:	 AddPreset( LineType.Cross,	  point, circle.circleAngle, circle.width, circle.param, scale );	break;
+			case (int)CircleData.RangeType.Hole:	 AddPreset( LineType.Hole,	  point, circle.circleAngle, circle.width, circle.param, scale );	break;
 			}
 		}
 		//--------------------------------------------------

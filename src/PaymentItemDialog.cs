@@ -125,7 +125,7 @@ public class PaymentItemDialog : MonoBehaviour
 				{
 					unitIconBaseList[i].transform.parent = IconGridObject.transform;
 					unitIconBaseList[i].gameObject.SetActive(value: true);
-					Unit unit = unitIconBaseList[i].EditUnitData(isPossessIcon: false, isMasterGrade: false, isModelDisplay: false, boxData, isSelectIcon: false, isTextureDisplay: true, InfiniteScrollItemBase.SortType.None);
+					Unit unit = unitIconBaseList[i].EditUnitData(false, false, false, boxData, false, true, InfiniteScrollItemBase.SortType.None);
 					// Line reads as the two unit names, then the multiplier text and the count.
 					BonusLabel.text += $"{_ed.GetLanguageData(unit.langId)} {_ed.GetLanguageData(unit.langId2)} {calcStr}{boxData.num}";
 					break;

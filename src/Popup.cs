@@ -28,7 +28,7 @@ public class Popup : LanguageUtil
 	}
 
 	public void Initialize(string _title, string _text,
-		Vector3 pos, float width, float height)
+		Vector3 pos, float width = 0, float height = 0)
 	{
 		if (Bg == null ||
 			Title == null ||

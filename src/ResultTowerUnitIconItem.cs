@@ -47,13 +47,13 @@ public class ResultTowerUnitIconItem : LanguageUtil
         // chara_no 0 marks an empty slot; it shows the empty icon and never plays effects.
         if (beforeCharaData.chara_no == 0)
         {
-            unitIcon.SetEject(isUnitUse: true, notDrawIconNum: -1);
+            unitIcon.SetEject(true, -1);
             this.isLevelUp = false;
             this.isLevelMax = false;
         }
         else
         {
-            unitIcon.EditUnitData(isFooterDraw: true, isSetProperty: true, isFriend: false, charaData: beforeCharaData);
+            unitIcon.EditUnitData(true, true, false, beforeCharaData, false);
             expObject.SetActive(true);
             this.isLevelUp = afterCharaData.chara_level > beforeCharaData.chara_level;
             this.isLevelMax = beforeCharaData.chara_level >= this.charaUnit.GetMaxLevel(beforeCharaData);
@@ -116,14 +116,14 @@ public class ResultTowerUnitIconItem : LanguageUtil
 			StartLevelUpEffect();
 			beforeCharaData.chara_level++;
 			beforeCharaData.chara_exp = 0;
-            unitIcon.LevelUpEditUnitData(isFooterDraw: true, isSetProperty: true, isFriend: false, charaData: beforeCharaData);
+            unitIcon.LevelUpEditUnitData(true, true, false, beforeCharaData, false, true);
 			StartExpUpEffect();
 		}
 		else
 		{
 			beforeCharaData.chara_level = afterCharaData.chara_level;
 			beforeCharaData.chara_exp = afterCharaData.chara_exp;
-            unitIcon.LevelUpEditUnitData(isFooterDraw: true, isSetProperty: true, isFriend: false, charaData: afterCharaData);
+            unitIcon.LevelUpEditUnitData(true, true, false, afterCharaData, false, true);
 			// On reaching max level the gauge stays full and isLevelUp is cleared.
 			if (beforeCharaData.chara_level >= this.charaUnit.GetMaxLevel(beforeCharaData))
 			{

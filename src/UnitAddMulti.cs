@@ -61,7 +61,7 @@ public class UnitAddMulti : MonoBehaviour
             // location_id is 1-based, so slot index 0 matches location_id 1.
             if (ed.selectCharaList.Exists(p => p.location_id == _index + 1))
             {
-                this.iconBaseList[_index].EditUnitData(false, false, false, ed.GetPlayerCharaData(ed.selectCharaList.Find(p => p.location_id == _index + 1).chara_no));
+                this.iconBaseList[_index].EditUnitData(false, false, false, ed.GetPlayerCharaData(ed.selectCharaList.Find(p => p.location_id == _index + 1).chara_no), false);
             }
             else
             {

@@ -58,7 +58,7 @@ public class UnitLeagueAddMulti : MonoBehaviour
             // is found. Otherwise it shows the add icon.
             if (charaData != null && ed.selectCharaList.Exists(p => p.location_id == _index + 1))
             {
-                this.iconBaseList[_index].EditUnitData(false, false, false, charaData);
+                this.iconBaseList[_index].EditUnitData(false, false, false, charaData, false);
             }
             else
             {

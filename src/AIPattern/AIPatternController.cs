@@ -329,7 +329,7 @@ namespace AIPattern
 				}
 				
 				// ステート切り替えは無視
-				if( pattern.m_SubStateType.m_AISubStateType == (int)AISubStateType.Type.ChangeState )
+				if( pattern.m_SubStateType.m_AISubStateType == (int)AISubStateType.Type.Transit )
 				{
 					continue;
 				}
@@ -421,7 +421,7 @@ namespace AIPattern
 				}
 				
 				// 中断の時だけ考えるようにする
-				if( pattern.m_SubStateType.m_AISubStateType != (int)AISubStateType.Type.ChangeState ) {
+				if( pattern.m_SubStateType.m_AISubStateType != (int)AISubStateType.Type.Transit ) {
 					continue;
 				}
 				

@@ -147,7 +147,7 @@ namespace GameBattle {
 				// 攻撃コストの消費
 				unit.ChakraConsumption(paramInfo, IsExCounterMode);
 				marker.color = Color.white;
-				marker.blockTexType = (!unit.isEnemy && atkType != CharacterBase.UseAttackType.Secret) ? BattleRangeBlock.TextureType.Skill : BattleRangeBlock.TextureType.Sickle;
+				marker.blockTexType = (!unit.isEnemy && atkType != CharacterBase.UseAttackType.Secret) ? BattleRangeBlock.TextureType.Normal : BattleRangeBlock.TextureType.Enemy;
 				marker.AddRangeCircle_Custom(searchPos + GameUtility.cCenterOffset, searchRot, paramInfo);
 				// 攻撃のリザルトを組む
 				Compute();

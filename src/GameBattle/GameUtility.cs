@@ -1411,6 +1411,24 @@ namespace GameBattle
 			return result;
 		}
 
+		// 対象範囲取得(mapTargetがnullなら対象のみ)
+		public static void GetTargetArea<T>(out Vector2 min, out Vector2 max, T mapTarget, IEnumerable<T> targets)
+			where T : IModuleAccessor
+		{
+			min = new Vector2(float.MaxValue, float.MaxValue);
+			max = new Vector2(float.MinValue, float.MinValue);
+			if (mapTarget != null)
+			{
+				min = max = mapTarget.mapPosition;
+			}
+			foreach (var t in targets)
+			{
+				var p = t.mapPosition;
+				min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
+				max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
+			}
+		}
+
 		// カーソル中心座標取得
 		public static Vector2 GetAveragePoint<T>(T mapTarget, IEnumerable<T> targets)
 			where T : IModuleAccessor
@@ -3347,6 +3365,7 @@ namespace GameBattle
 			Normal  = 0,
 			Rare    = 1,
 			SRare   = 2,
+			Max,
 		}
 		
 		// モーションタイプ取得

@@ -3,7 +3,6 @@
 // UICenterOnChild (springs the nearest or a given child to the view's centre and reports it) and UIWrapContent (lays
 // the children in a row that wraps around as the panel moves).
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 [RequireComponent(typeof(UIPanel))]

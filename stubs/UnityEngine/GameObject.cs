@@ -125,7 +125,7 @@ namespace UnityEngine
                 for (var t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 {
                     var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length <= 1 && (value == null || x.GetParameters().Length == 1));
+                        .Where(x => x.Name == methodName && x.GetParameters().Length <= 1).OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
                     if (m == null) continue;
                     received = true;
                     Loop.Invoke(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
