@@ -134,7 +134,7 @@ public partial class AchievementsPageManager : ManagerPageBase {
 			}
 			
 			bool isActiveNotAchieved 			= (ampm.ed.transitParam.to == (uint)TransitMode.Achievements_PageListNotAchieved);
-			dataListAchieved.notAchieveButtom.SetButtonType((isActiveNotAchieved ? CommonButtonSetting.ButtonType.UP7 : CommonButtonSetting.ButtonType.GREEN_BIG1), isActiveNotAchieved);
+			dataListAchieved.notAchieveButtom.SetButtonType((isActiveNotAchieved ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff), isActiveNotAchieved);
 			
 			if(nowAchieveCategory == (int)ShinobiAchievementsAsset.AchievementsCategory.Tutorial || 
 				nowAchieveCategory == (int)ShinobiAchievementsAsset.AchievementsCategory.DeliveryAchievements){
@@ -143,7 +143,7 @@ public partial class AchievementsPageManager : ManagerPageBase {
 			}else{
 				dataListAchieved.notAchieveObject.SetActive(true);
 				dataListAchieved.achieveObject.SetActive(true);
-				dataListAchieved.achieveButtom.SetButtonType((isActiveNotAchieved ? CommonButtonSetting.ButtonType.GREEN_BIG1 : CommonButtonSetting.ButtonType.UP7), !isActiveNotAchieved, false);
+				dataListAchieved.achieveButtom.SetButtonType((isActiveNotAchieved ? CommonButtonSetting.ButtonType.panelOff : CommonButtonSetting.ButtonType.panelOn), !isActiveNotAchieved, false);
 			}
 		}
 		

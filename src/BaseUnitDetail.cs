@@ -188,7 +188,7 @@ public class BaseUnitDetail : MonoBehaviour
 				}
 			}
 
-			uint addAbilityCount	= ed.GetAbilityLevelUpCount(_unit, _list);
+			uint addAbilityCount	= ed.GetAbilityLevelUpCount(_unit, _list.Select(_material => new Net.CharaMaterialData(_material.chara_id, 1)).ToList());
 
 			// Caps the gain at the abilities still locked. Example: abilityCount 5 and
 			// ability_count 3 allow at most 2. Both values are unsigned, so ability_count must not

@@ -41,6 +41,10 @@ public abstract class BattleItemPotion : BattleFieldItem
 
     protected BattleItemPotion() {}
 
+    protected BattleItemPotion(UISprite image, UIPanel panel, SpriteEffectController shadow, Func<BattleParticle> particleCall) {
+        SetResource(image, panel, shadow, particleCall);
+    }
+
     public void SetGrowthStage(int stage) {
         this.growthStage = stage;
     }

@@ -131,6 +131,10 @@ public class BattleTutorialManager : SingleObject<BattleTutorialManager>
 		//---
 		FieldAttack = FieldTouch|Attack,
 		Free = FieldTouch|BuddyChange|SkillChange|Attack,
+		FreeExceptBuddy = FieldTouch|SkillChange|Attack,
+		// 目標への攻撃操作(FieldAttackと同じ許可)
+		ExAttack20 = FieldAttack,
+		FriendAttack = FieldAttack,
 	}
 
 	public enum CursorType
@@ -466,7 +470,7 @@ public class BattleTutorialManager : SingleObject<BattleTutorialManager>
 			{
 				// A null rate means the pair has no affinity and is skipped. Only a rate above 1.0
 				// counts as an advantage.
-				rate = GameUtility.AttributeConflict(unit.attribute, target.attribute);
+				rate = GameUtility.AttributeConflict(unit.attribute, target.attribute, 1f, false);
 
 				if( ! rate.HasValue )
 					continue;
@@ -564,7 +568,7 @@ public class BattleTutorialManager : SingleObject<BattleTutorialManager>
 	void AddFocus(float x, float y, float w, float h, Transform parent)
 	{
 		GameObject obj = new GameObject("Focus");
-		obj.layer = (int)GameConfig.ObjectLayer.Top;
+		obj.layer = (int)GameConfig.ObjectLayer.AppTopLayer;
 		this.TransIdentity(obj.transform, x, y, parent);
 		TutorialFocus focus = obj.AddComponent<TutorialFocus>();
 		focus.SetFocus(new Rect(0,0,w,h), this.cachedCommonAtlas, 35f);

@@ -293,10 +293,7 @@ public class BattleVSResultManager : RoutineManagerBase
 			{
 				// The bone is looked up once by label and cached; if the lookup fails it is tried
 				// again on the next update.
-				this.node = this.effect.GetBoneNode(new string[]
-				{
-					this.label
-				});
+				this.node = this.effect.GetBoneNode(this.label);
 			}
 			return true;
 		}

@@ -134,31 +134,31 @@ public class BossUnit : BossBase
 	private void PlayAnim_Appear()
 	{
 		if (bossMapObj)
-			bossMapObj.spriteController.PlayEffect("AppearStart", "AppearEnd", loopCount: 1, isReload: false);
+			bossMapObj.spriteController.PlayEffect("AppearStart", "AppearEnd", 1, false);
 	}
 
 	private void PlayAnim_Idle()
 	{
 		if (bossMapObj)
-			bossMapObj.spriteController.PlayEffect("IdleStart", "IdleEnd", loopCount: 0, isReload: false);
+			bossMapObj.spriteController.PlayEffect("IdleStart", "IdleEnd", 0, false);
 	}
 
 	private void PlayAnim_Warning()
 	{
 		if (bossMapObj)
-			bossMapObj.spriteController.PlayEffect("WarningStart", "WarningEnd", loopCount: 0, isReload: false);
+			bossMapObj.spriteController.PlayEffect("WarningStart", "WarningEnd", 0, false);
 	}
 		
 	private void PlayAnim_Danger()
 	{
 		if (bossMapObj)
-			bossMapObj.spriteController.PlayEffect("DangerStart", "DangerEnd", loopCount: 0, isReload: false);
+			bossMapObj.spriteController.PlayEffect("DangerStart", "DangerEnd", 0, false);
 	}
 
 	private void PlayAnim_Dead()
 	{
 		if (bossMapObj)
-			bossMapObj.spriteController.PlayEffect("DeadStart", "DeadEnd", loopCount: 1, isReload: false);
+			bossMapObj.spriteController.PlayEffect("DeadStart", "DeadEnd", 1, false);
 	}
 
 	public void Enable(bool enable)
@@ -175,7 +175,7 @@ public class BossUnit : BossBase
 			var sp = bossMapObj.spriteController;
 			sp.SetSyncPlayer(parent);
 			
-			sp.PlayEffect(startLabel, endLabel, loopCount: 1, isReload: false);
+			sp.PlayEffect(startLabel, endLabel, 1, false);
 			ChangePhase(Phase.Sync);
 		}
 	}

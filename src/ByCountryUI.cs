@@ -45,7 +45,7 @@ public class ByCountryUI : MonoBehaviour{
 		}
 
 		int current	= SystemConfig.getRomId;
-		int bitID	= CountryRomId.IndexOf(current);
+		int bitID	= System.Array.IndexOf(CountryRomId, current);
 		// On a ROM id that is not in the table, the object keeps whatever active state it already
 		// has.
 		if( bitID==-1 )

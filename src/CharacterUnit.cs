@@ -3441,11 +3441,11 @@ public class CharacterUnit : CharacterBase, MarkerManager.IMarkerPoint, ICalcula
     {
         _attackInfo.UpdateChangeCircle(status.buff);
     }
-    public void SetBossHPGauge(BattleVSGaugeModule bvgm, int aliveBoss, int bossCount, bool isSkip)
+    public void SetBossHPGauge(BattleVSGaugeModule bvgm, int aliveBoss, int bossCount, bool isSimulate = false)
     {
         bvgm.SetLife(info.hp, info.maxHp, aliveBoss - 1, bossCount);
         bvgm.SetAttribute(attribute);
-        if (isSkip)
+        if (isSimulate)
         {
             bvgm.SetSkip();
         }

@@ -26,6 +26,24 @@ public class EnvEffect : MonoBehaviour
 	private Vector3 position;
 	private Vector3 originalLocalPosition;
 
+	// MapLoaderが設定する表示とアニメーションの値(EnvEffから)
+	public EnvEffectTexture tex;
+	public Vector2 mapPosition;
+	public int startFrame;
+	public int endFrame;
+	public int moveFrame;
+	public int animeMoveX;
+	public int mapStartPosX;
+	public int mapEndPosX;
+	public int animeMoveY;
+	public int mapStartPosY;
+	public int mapEndPosY;
+	public float radianT;
+	public float degreeR;
+	public float alphaT;
+	public float degreeA;
+	public Color color;
+
     public EnvEff envEff
 	{
 		get

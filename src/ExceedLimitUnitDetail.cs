@@ -36,7 +36,7 @@ public class ExceedLimitUnitDetail : BaseUnitDetail
 		//　覚醒数の+をつくる
 		Net.CharaData exceedLimitData = new Net.CharaData(_beforeCharaData);
 		// One raise ahead, so the max level and gauge show the raised cap.
-		exceedLimitData.exlimit_count = exceedLimitData.exlimit_count + 1;
+		exceedLimitData.exlimit_count = (ushort)(exceedLimitData.exlimit_count + 1);
 
 		unitChakuraGauge.Initialize( exceedLimitData, null );
 		// Stats stay at the current level; only the cap changes.

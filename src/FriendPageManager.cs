@@ -982,8 +982,8 @@ public class FriendPageManager : ManagerPageBase
         // restores it the next time the list opens.
         state.Keep();
 
-        // フレンド管理者情報の部分セーブ
-        ed.userInfo.Save(ExternalData.DataType.FriendManager);
+        // フレンド管理者情報のセーブ
+        ed.userInfo.Save();
     }
     // 全受信削除ボタンを選択した時
     public void OnClickAllRequestCancelButton()
@@ -1617,11 +1617,10 @@ public class FriendPageManager : ManagerPageBase
 
         public void UpdateMulti()
         {
-            // Room polling applies only while the transit target is one of the three guest-standby
-            // modes. Any other target leaves the page idle.
-            if (this.fpm.ed.transitParam.to == (uint)TransitMode.Friend_MultiWaitStandby_duel ||
-                this.fpm.ed.transitParam.to == (uint)TransitMode.Friend_MultiWaitStandby_desert ||
-                this.fpm.ed.transitParam.to == (uint)TransitMode.Friend_MultiWaitStandby_newworld)
+            // Room polling applies only while the transit target is one of the two guest room
+            // lists. Any other target leaves the page idle.
+            if (this.fpm.ed.transitParam.to == (uint)TransitMode.Friend_MultiTop_mode ||
+                this.fpm.ed.transitParam.to == (uint)TransitMode.Friend_MultiTop)
             {
 
                 if (!this.mpb.um.CheckConnectMulti(() => this.SetScrollRoomList(), false))
@@ -1670,13 +1669,13 @@ public class FriendPageManager : ManagerPageBase
                     return;
                 }
 
-                // Only the duel standby goes to the duel guest mode. The desert and newworld
-                // standbys both go to the location guest mode.
+                // The play-mode room list goes to the play-mode guest standby, the other to the
+                // plain guest standby (the reverse of SceneLabelContentsData's back targets).
                 if (this.mpb.um.IsTransitToGuestStandby())
                 {
                     // 探索画面へ遷移
-                    TransitMode mode = this.fpm.ed.transitParam.to == (uint)TransitMode.Friend_MultiWaitStandby_duel 
-                        ? TransitMode.Friend_MultiWaitStandby_Guest_duel : TransitMode.Friend_MultiWaitStandby_Guest_location;
+                    TransitMode mode = this.fpm.ed.transitParam.to == (uint)TransitMode.Friend_MultiTop_mode 
+                        ? TransitMode.Location_Top_mission_Guest_mode_standby : TransitMode.Location_Top_mission_Guest_standby;
                     this.mpb.sm.LoadScene(SceneList.SceneLocation, mode);
                 }
             }
@@ -2847,7 +2846,7 @@ public class FriendPageManager : ManagerPageBase
                                         {
                                             mpb.ed.userInfo.readedMails.Remove(id);
                                         }
-                                        mpb.ed.userInfo.Save(ExternalData.DataType.FriendManager);
+                                        mpb.ed.userInfo.Save();
                                         break;
                                     }
                                 default:

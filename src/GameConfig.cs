@@ -1422,6 +1422,7 @@ public class GameConfig
 		/// Max marks the end of the range and is not a condition. New conditions go before it.
 		/// </summary>
 		Max,
+		BossAttack,	// ボスへの攻撃種別(Maxの値を変えないためMaxの後)
 	}
 	//サブミッションの条件演算子タイプ　※各、条件タイプ毎で指定できる演算子が異なる
 	public enum SubMissionSignType
@@ -1469,5 +1470,32 @@ public class GameConfig
 		AppObjectTopLayer = 27 ,
 		WebviewLayer = 28 ,//webviewレイヤー					
 		WipeLayer = 29 ,//Wipeレイヤー					
+	}
+
+	// デバッグ機能キャラクターメニューのmenuId (PlayerParamInfo.m_debugCharaList)
+	public enum UnitMenu
+	{
+		ALL_CHARA = 0 ,
+		RET_CHARA ,
+		ALL_CHARA_ONE_PIECE ,
+		ALL_CHARA_ONE_PIECE_TOKKOU_MAX ,
+		ONE_CHARA_TOKKOU_MAX ,
+		ONE_CHARA_CHARA_LV_RANDOM ,
+		MOD_CHARA ,
+		MOD_CHARA_BOOK ,
+	}
+
+	// デバッグ機能ダイアログメニューのmenuId (PlayerParamInfo.m_debugDialogList)
+	public enum DialogIndex
+	{
+		Normal_MedalLottery = 0 ,
+		SelectionFrameWindow ,
+		LeagueResetWindow ,
+		Seanson_Home ,
+		Seanson_Update ,
+		Seanson_UpdateAppStart ,
+		League_ResetExplanWindow ,
+		League_SeasonResultYetWindow ,
+		League_SeasonReward ,
 	}
 }

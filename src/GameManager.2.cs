@@ -514,7 +514,7 @@ public partial class GameManager : MonoBehaviour
         }
         else
         {
-            enemy.SetHpBar(process.CreateHpBar);
+            enemy.SetHpBar(process.CreateHpBar, -1);
         }
 
         return enemy;
@@ -689,7 +689,7 @@ public partial class GameManager : MonoBehaviour
 
         if (SingleObject<BossBattleManager>.instance.IsValidBoss(enemy) == true)
         {
-            SingleObject<BossBattleManager>.instance.CreateBoss(camp: BossBase.Camp.Foe, aUnit: enemy, isWaveSkip: waveMng.waveSkip);
+            SingleObject<BossBattleManager>.instance.CreateBoss(camp: BossBase.Camp.Foe, unit: enemy, apperSkip: waveMng.waveSkip);
         }
 
         process.IsWaveTurn();
@@ -916,7 +916,7 @@ public partial class GameManager : MonoBehaviour
             eaq = delegate() { return; };
         }
 
-        extData.SetMissionStoryMode(extData.missionId, GameConfig.StoryMode.OnlyThisTime, callBack, eaq);
+        extData.SetMissionStoryMode(extData.missionId, GameConfig.StoryMode.Talk, callBack, eaq);
     }
 
     void UpdateReset()
@@ -1057,7 +1057,7 @@ public partial class GameManager : MonoBehaviour
             finishEffect.Pause(actionMng.IsEffectUpdate());
             updateLost = updateItem = updateChara = updateSync = false;
 
-            markerMng.Update(force_: true);
+            markerMng.Update(true);
         }
         else if (floorEffect != null)
         {

@@ -1016,7 +1016,7 @@ public partial class GameManager : MonoBehaviour
 			label.renderQueue = renderQueue_unitPanel + 350;
 		}
 		
-		labelMng.AddLabel( label, 60, isUsePanel:true, gravity:false, isHud:!isMount );
+		labelMng.AddLabel( label, 60, true, false, !isMount );
 	}
 	/// <summary>
 	/// 一撃用の固有IDを持つダメージ表示
@@ -1035,7 +1035,7 @@ public partial class GameManager : MonoBehaviour
 		label.labelP = position;
 		label.uniqueId = uniqueId;
 		
-		labelMng.AddLabel( label, 90, isUsePanel:true, gravity:false );
+		labelMng.AddLabel( label, 90, true, false );
 	}
 	/// <summary>
 	/// クリティカル用の固有IDを持つダメージ表示
@@ -1053,7 +1053,7 @@ public partial class GameManager : MonoBehaviour
 		label.labelP = position;
 		label.uniqueId = uniqueId;
 		
-		labelMng.AddLabel( label, 60, isUsePanel:true, gravity:false, ip_scale:true, isFountain:false, gravityStartIndex:-1 );
+		labelMng.AddLabel( label, 60, true, false, true, false, -1 );
 	}
 	/// <summary>
 	/// 複合属性用サブ固有IDを持つダメージ表示
@@ -1072,7 +1072,7 @@ public partial class GameManager : MonoBehaviour
 		label.labelP = new Vector2( position.x + 50, position.y -50 );
 		label.uniqueId = uniqueId;
 		
-		labelMng.AddLabel( label, 90, isUsePanel:true, gravity:false );
+		labelMng.AddLabel( label, 90, true, false );
 	}
 	/// <summary>
 	/// 複合属性用クリティカル用サブ固有IDを持つダメージ表示
@@ -1091,7 +1091,7 @@ public partial class GameManager : MonoBehaviour
 		label.labelP = new Vector2( position.x + 50, position.y -50 );
 		label.uniqueId = uniqueId;
 		
-		labelMng.AddLabel( label, 60, isUsePanel:true, gravity:false );
+		labelMng.AddLabel( label, 60, true, false );
 	}
 	private void CreateHealLabel( int uniqueId, int healValue, int damageValue, Vector2 position, bool labelHud, int queue )
 	{
@@ -1102,7 +1102,7 @@ public partial class GameManager : MonoBehaviour
 		label.labelP		= position;
 		label.renderQueue	= queue;
 		label.uniqueId		= uniqueId;
-		labelMng.AddLabel( label, 60, isUsePanel:true, gravity:false, isHud:labelHud );
+		labelMng.AddLabel( label, 60, true, false, labelHud );
 	}
 
 	private void CreateMissLabel( Vector2 position )
@@ -1111,7 +1111,7 @@ public partial class GameManager : MonoBehaviour
 		label.toUp = 100f;
 		label.labelP = position;
 
-		labelMng.AddLabel( label, 60, isUsePanel:true, gravity:false );
+		labelMng.AddLabel( label, 60, true, false );
 	}
 	
 	private void CreateHitsLabel( int hitsValue, Vector2 position, Vector2 labelPos )
@@ -1121,7 +1121,7 @@ public partial class GameManager : MonoBehaviour
 		label.labelP = labelPos;
 		label.spriteP = position;
 
-		labelMng.AddLabel( label, 60, isUsePanel:true, gravity:false, isHud:true, isHudOrto:true, gravityStartIndex:-1 );
+		labelMng.AddLabel( label, 60, true, false, true, true, -1 );
 	}
 
 	private void ClearHits()
@@ -1145,7 +1145,7 @@ public partial class GameManager : MonoBehaviour
 		label.labelP = position;
 		label.text = text;
 
-		labelMng.AddLabel( label, 60, isUsePanel:true, gravity:false );
+		labelMng.AddLabel( label, 60, true, false );
 	}
 	
 	private void CreateBuddyLabel( string text, Vector2 position )

@@ -778,7 +778,7 @@ public partial class GameManager : MonoBehaviour
         if (pInfo.isSingle)
         {
             var unitTarget = GameUtility.GetNearTarget(selectP, targets, unit);
-            var gimTarget = GameUtility.GetNearTarget(selectP, gimmicks);
+            var gimTarget = GameUtility.GetNearTarget(selectP, gimmicks, null);
 
             // A player unit cannot pick itself as its single target.
             if (unitTarget == unit && unit.isPlayer)

@@ -85,7 +85,7 @@ public partial class GameManager : MonoBehaviour
         return bossBattleManager.GetBossUnit(camp);
     }
 
-    public void BossEnable(bool enable, CharacterUnit target)
+    public void BossEnable(bool enable, CharacterUnit target = null)
     {
         // Enabling only proceeds when the target is a boss part or when there is no target;
         // disabling always reaches both bosses.

@@ -151,11 +151,11 @@ public partial class GameManager : MonoBehaviour
 				{
 					if(unit.buff.AddBoostBarrier(barrier, turn))
 					{
-						unit.SetStatusEffect(GameUtility.BarrierLabel);
+						unit.SetStatusEffect(GameUtility.BarrierLabel, null);
 					}
 					else
 					{
-						unit.SetStatusEffect(GameUtility.IneffLabel);
+						unit.SetStatusEffect(GameUtility.IneffLabel, null);
 					}
 				}
 			}
@@ -582,7 +582,7 @@ public partial class GameManager : MonoBehaviour
 			targetAttack.selectPos = attacker.CalcCheckTargetPosition(new Vector2(info.px, info.py));
 			targetAttack.targetDeck = !attacker.isAttacker ? gm.GetMyTargetDeck(attacker, paramInfo.targetType) : gm.GetEnemyTargetDeck(attacker, paramInfo.targetType);
 			targetAttack.paramInfo = paramInfo;
-			paramInfo.GetSearchPointRot(targetAttack.targetDeck, targetAttack.selectPos, out targetAttack.searchPos, out targetAttack.searchRot);
+			paramInfo.GetSearchPointRot(targetAttack.targetDeck, targetAttack.selectPos, out targetAttack.searchPos, out targetAttack.searchRot, null);
 			return targetAttack;
 		}
 

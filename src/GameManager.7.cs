@@ -51,7 +51,7 @@ public partial class GameManager : MonoBehaviour
                 unit = isFront
                     ? _deck[deckIndex].front
                     : _deck[deckIndex].back;
-                unit = SetUnitData(unit, data, GameConfig.BattleMode.Multi);
+                unit = SetUnitData(unit, data, GameConfig.BattleMode.Multi, false);
                 LoadUnit(unit);
             }
 
@@ -179,7 +179,7 @@ public partial class GameManager : MonoBehaviour
             else
             {
                 if (manager.LeftPlayerCount == 0) return false;
-                if (ed.transitParam.to == (uint)TransitMode.Location_Tower_Top)
+                if (ed.transitParam.to == (uint)TransitMode.Tower_Top)
                 {
                     gm.bpMng.sm.TransitTo(TransitMode.Battle_Menu);
                     return false;
@@ -210,12 +210,12 @@ public partial class GameManager : MonoBehaviour
                 gm.isDialog = true;
                 SingleObject<CommonManager>.instance.pageManager.pageConfirmDialogWindow.Open(
                 /*title*/       string.Empty,
-                    body: string.Format(
+                    _body: string.Format(
                         GameUtility.DisconnectUser,
                         stringUsers
                         ),
-                    buttonText: base.ed.GetLanguageData("common_name_372"),
-                    close: (closeDialog) =>
+                    yesButton: base.ed.GetLanguageData("common_name_372"),
+                    _okCallback: (closeDialog) =>
                     {
                         closeDialog();
                         gm.connecter.SyncRestart();
@@ -225,8 +225,8 @@ public partial class GameManager : MonoBehaviour
                         // drop-outs queued meanwhile are reported in turn.
                         DisconnectCheck();
                     },
-                    tourVisible: false,
-                    buttonType: CommonButtonSetting.ButtonType.orange
+                    _isCloseNowPage: false,
+                    _buttonType: CommonButtonSetting.ButtonType.orange
                 );
             }
 
@@ -861,7 +861,7 @@ public partial class GameManager : MonoBehaviour
 
             gm.container.vsLifeGauge.SetPvPMode(true, PvPEnemyPlayerName);
             gm.container.vsLifeGauge.cachedGameObject.SetActive(true);
-            gm.container.vsLifeGauge.SetLife(pvpEmHP, pvpEmMaxHP);
+            gm.container.vsLifeGauge.SetLife(pvpEmHP, pvpEmMaxHP, 0, 0);
             netTimer = gm.container.networkTimer;
             netTimer.cachedGameObject.SetActive(true);
             netTimer.ChangeClockLayout();
@@ -915,7 +915,7 @@ public partial class GameManager : MonoBehaviour
                 unit = isFront
                     ? _deck[dIndex].front
                     : _deck[dIndex].back;
-                unit = SetUnitData(unit, data, GameConfig.BattleMode.PvP);
+                unit = SetUnitData(unit, data, GameConfig.BattleMode.PvP, false);
                 LoadUnit(unit);
                 // Saved state is applied only to buddies the interrupted data covers. If the saved
                 // deck is shorter than the current team, the extra units keep their freshly loaded

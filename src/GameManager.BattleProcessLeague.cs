@@ -819,7 +819,7 @@ public partial class GameManager
         private void OpenDisconnectWindow(bool isWin)
         {
             // Overlay menus are closed first so the dialog shows over the main battle screen.
-            switch (ed.transitParam.to)
+            switch ((TransitMode)ed.transitParam.to)
             {
                 case TransitMode.Battle_Menu:
                 case TransitMode.Battle_GiveUpConfirm:
@@ -837,10 +837,10 @@ public partial class GameManager
                 _resultCode |= gm.call_giveup ? ResultCode.Lose : ResultCode.Disconnect;
                 // リーグ戦果データ
                 ed.SetLeagueResultData(
-                    resultType: (uint)GameConfig.LeagueResultType.Win,
-                    getPoint: 0,
-                    turn: (uint)gm.getTurn,
-                    comboNum: (uint)gm.getMaxCombo);
+                    _type: (uint)GameConfig.LeagueResultType.Win,
+                    _giveup: 0,
+                    _turn: (uint)gm.getTurn,
+                    _combo: (uint)gm.getMaxCombo);
                 ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Win);
             }
             else
@@ -849,10 +849,10 @@ public partial class GameManager
                 _resultCode |= ResultCode.EnemyDisconnect;
                 // リーグ戦果データ
                 ed.SetLeagueResultData(
-                    resultType: (uint)GameConfig.LeagueResultType.Lose,
-                    getPoint: 2,
-                    turn: (uint)gm.getTurn,
-                    comboNum: (uint)gm.getMaxCombo);
+                    _type: (uint)GameConfig.LeagueResultType.Lose,
+                    _giveup: 2,
+                    _turn: (uint)gm.getTurn,
+                    _combo: (uint)gm.getMaxCombo);
                 ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Lose);
             }
             // isDialog stays set until the button is pressed, which suspends DisconnectCheck and

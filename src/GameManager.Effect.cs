@@ -278,10 +278,10 @@ public partial class GameManager : MonoBehaviour
 	/// <summary>
 	/// Instantiates an HP bar under the label root, where callers place it by world position.
 	/// </summary>
-	public HpBar CreateHpBar(HpBar prefab)
+	public HpBar CreateHpBar(HpBar prefab, Transform parent = null)
 	{
 		HpBar bar = UnityEngine.Object.Instantiate<HpBar>(prefab);
-		GameUtility.SetTransIdentity(bar.cachedTransform, container.panelRoot);
+		GameUtility.SetTransIdentity(bar.cachedTransform, parent ? parent : container.panelRoot);
 		bar.cachedGameObject.SetLayerRecursively(viewLayer);
 		return bar;
 	}

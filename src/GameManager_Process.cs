@@ -239,7 +239,7 @@ public partial class GameManager
                     break;
                 case GameUtility.ItemLevelType.Rare:
                 case GameUtility.ItemLevelType.SRare:
-                    using (var e = (!currentBuddy.front.isDefender ? guestDeck : hostDeck).GetEnumerator())
+                    using (var e = ((IEnumerable<BuddyUnit>)(!currentBuddy.front.isDefender ? guestDeck : hostDeck)).GetEnumerator())
                     {
                         while (e.MoveNext())
                         {
@@ -264,13 +264,13 @@ public partial class GameManager
             switch (itemLevel)
             {
                 case GameUtility.ItemLevelType.Normal:
-                    chara.GetItemStatusAttackUp().SetValue(liStatus, aurValue);
-                    chara.GetItemStatusSpeedUp().SetValue(liStatus, sdueValue);
+                    chara.GetItemStatusAttackUp().SetValue(liStatus, aurValue, (int)itemLevel + 1);
+                    chara.GetItemStatusSpeedUp().SetValue(liStatus, sdueValue, (int)itemLevel + 1);
                     units.Add(chara);
                     break;
                 case GameUtility.ItemLevelType.Rare:
                 case GameUtility.ItemLevelType.SRare:
-                    using (var e = (!currentBuddy.front.isDefender ? guestDeck : hostDeck).GetEnumerator())
+                    using (var e = ((IEnumerable<BuddyUnit>)(!currentBuddy.front.isDefender ? guestDeck : hostDeck)).GetEnumerator())
                     {
                         while (e.MoveNext())
                         {
@@ -278,8 +278,8 @@ public partial class GameManager
                             // Only buddies with a front character receive the bonus and are
                             // tracked for the timer.
                             if (!buddy.isFront) continue;
-                            buddy.front.GetItemStatusAttackUp().SetValue(liStatus, aurValue);
-                            buddy.front.GetItemStatusSpeedUp().SetValue(liStatus, sdueValue);
+                            buddy.front.GetItemStatusAttackUp().SetValue(liStatus, aurValue, (int)itemLevel + 1);
+                            buddy.front.GetItemStatusSpeedUp().SetValue(liStatus, sdueValue, (int)itemLevel + 1);
                             units.Add(buddy.front);
                         }
                     }
@@ -336,7 +336,7 @@ public partial class GameManager
                     break;
                 case GameUtility.ItemLevelType.Rare:
                 case GameUtility.ItemLevelType.SRare:
-                    using (var e = (!currentBuddy.front.isDefender ? guestDeck : hostDeck).GetEnumerator())
+                    using (var e = ((IEnumerable<BuddyUnit>)(!currentBuddy.front.isDefender ? guestDeck : hostDeck)).GetEnumerator())
                     {
                         while (e.MoveNext())
                         {
@@ -761,8 +761,8 @@ public partial class GameManager
             public void Final()
             {
                 // Final destroys both objects, so the label never outlives its effect.
-                if (target) Destroy(target.cachedGameObject);
-                if (label) Destroy(label.cachedGameObject);
+                if (target) UnityEngine.Object.Destroy(target.cachedGameObject);
+                if (label) UnityEngine.Object.Destroy(label.cachedGameObject);
                 node = null;
             }
         }

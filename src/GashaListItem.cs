@@ -665,7 +665,7 @@ public class GashaListItem : LanguageUtil
 
         //x10
         button = ResourceManager.CreateObject<GashaButton>(RareGashaButtonPrefab, JewelButton);
-        button.InitializeFriendGasha(_data.gasha_friend_id, 10, 0, 0, 10 * _data.once_consume_num);
+        button.InitializeFriendGasha(_data.gasha_friend_id, 10, 0, 0, 10u * _data.once_consume_num);
         button.scroller = GetComponentInParent<UIScrollView>();
 
         rollListAdviser.leftArrow = leftArrow;

@@ -679,7 +679,7 @@ public class GashaPageManager : ManagerPageBase
 			ed.selectGashaData.play_count,
 			ed.selectGashaData.used, 
 			(res) => {
-				if (NetworkManager.IsGashaResponseOk(res.status_code, true)) {
+				if (NetworkManager.IsGashaResponseOk((StatusCode)res.status_code, true)) {
 					// オブジェクト切り替え時に音を鳴らさないので(ここでならす)
 					SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_MODE_CHANGE_AUDIO, SingleObject<ExternalData>.instance.getSEVolume);
 					sm.LoadScene(SceneList.SceneGashaView, TransitMode.GashaView_Top);
@@ -711,7 +711,7 @@ public class GashaPageManager : ManagerPageBase
 				TicketGashaDatastate = ticketData ? TicketGashaDataState.True_TicketData : TicketGashaDataState.False_TicketData;
 				// イベントガチャのチケットが利用できない時間の為、取得が出来ないのでガチャは開きません
 				// eventガチャデータがない場合は.チケットガシャに戻す
-				if (NetworkManager.IsGashaResponseOk(res.status_code, !ticketData)) {
+				if (NetworkManager.IsGashaResponseOk((StatusCode)res.status_code, !ticketData)) {
 					// オブジェクト切り替え時に音を鳴らさないので(ここでならす)
 					SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_MODE_CHANGE_AUDIO, SingleObject<ExternalData>.instance.getSEVolume);
 					sm.LoadScene(SceneList.SceneGashaView, TransitMode.GashaView_Top);
@@ -745,7 +745,7 @@ public class GashaPageManager : ManagerPageBase
 			ed.selectGashaData.play_count,
 			ed.selectGashaData.used,
 			(res) => {
-				if (NetworkManager.IsGashaResponseOk(res.status_code, true)) {
+				if (NetworkManager.IsGashaResponseOk((StatusCode)res.status_code, true)) {
 					// Only a successful draw clears the first-free count for this id.
 					ed.deletefirstFreeGashaCount(ed.selectGashaData.gasha_id);
 					// オブジェクト切り替え時に音を鳴らさないので(ここでならす)
@@ -765,7 +765,7 @@ public class GashaPageManager : ManagerPageBase
 			ed.selectGashaData.play_count,
 			ed.selectGashaData.used,
 			(res) => {
-				if (NetworkManager.IsGashaResponseOk(res.status_code, true)) {
+				if (NetworkManager.IsGashaResponseOk((StatusCode)res.status_code, true)) {
 					ed.deletefirstFreeGashaCount(ed.selectGashaData.gasha_id);
 					// オブジェクト切り替え時に音を鳴らさないので(ここでならす)
 					SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_MODE_CHANGE_AUDIO, SingleObject<ExternalData>.instance.getSEVolume);
@@ -783,7 +783,7 @@ public class GashaPageManager : ManagerPageBase
 			ed.selectGashaData.play_count,
 			ed.selectGashaData.used,
 			(res) => {
-				if (NetworkManager.IsGashaResponseOk(res.status_code, true)) {
+				if (NetworkManager.IsGashaResponseOk((StatusCode)res.status_code, true)) {
 					ed.deletefirstFreeGashaCount(ed.selectGashaData.gasha_id);
 					// オブジェクト切り替え時に音を鳴らさないので(ここでならす)
 					SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_MODE_CHANGE_AUDIO, SingleObject<ExternalData>.instance.getSEVolume);
@@ -802,7 +802,7 @@ public class GashaPageManager : ManagerPageBase
 			ed.selectGashaData.used,
 			(res) =>
 			{
-				if (NetworkManager.IsGashaResponseOk(res.status_code, true))
+				if (NetworkManager.IsGashaResponseOk((StatusCode)res.status_code, true))
 				{
 					ed.deletefirstFreeGashaCount(ed.selectGashaData.gasha_id);
 					// オブジェクト切り替え時に音を鳴らさないので(ここでならす)
@@ -822,7 +822,7 @@ public class GashaPageManager : ManagerPageBase
 			ed.selectGashaData.play_count,
 			ed.selectGashaData.used,
 			(res) => {
-				if (NetworkManager.IsGashaResponseOk(res.status_code, true)) {
+				if (NetworkManager.IsGashaResponseOk((StatusCode)res.status_code, true)) {
 					ed.deletefirstFreeGashaCount(ed.selectGashaData.gasha_id);
 					// オブジェクト切り替え時に音を鳴らさないので(ここでならす)
 					SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_MODE_CHANGE_AUDIO, SingleObject<ExternalData>.instance.getSEVolume);
@@ -840,7 +840,7 @@ public class GashaPageManager : ManagerPageBase
 			ed.selectGashaData.gasha_id,
 			(res) =>
 			{
-				if (NetworkManager.IsGashaResponseOk(res.status_code, true))
+				if (NetworkManager.IsGashaResponseOk((StatusCode)res.status_code, true))
 				{
 					ed.deletefirstFreeGashaCount(ed.selectGashaData.gasha_id);
 					// オブジェクト切り替え時に音を鳴らさないので(ここでならす)

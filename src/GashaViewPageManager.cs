@@ -69,7 +69,7 @@ public class GashaViewPageManager : ManagerPageBase
 		/// The manager is looked up on first use and then cached. The Unity null check fetches it
 		/// again if the cached object was destroyed.
 		/// </summary>
-		private GashaUXManager	gasha	{ get{ if(!_gasha){ _gasha = gvpm.gashaViewPageManager.gashaUXManager;}return _gasha;} }
+		private GashaUXManager	gasha	{ get{ if(!_gasha){ _gasha = gvpm.gashaUXManager;}return _gasha;} }
         public override void Start()
         {
             base.Start();

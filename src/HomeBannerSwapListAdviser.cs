@@ -114,7 +114,7 @@ public class HomeBannerSwapListAdviser : MonoBehaviour
 			item.gameObject.SetActive(false);
 		}
 		bannerHomes[target].gameObject.SetActive(true);
-		StartCoroutine(uiOperator.Close());
+		StartCoroutine(uiOperator.Close(null));
 	}
 
 	public void Start()

@@ -143,9 +143,9 @@ public class HomeListItemLeague : HomeListItem
 	// 開催期間のキャンペーンを作成
 	private void CreateCampaign ()
 	{
-        // Free seasons show no badge, and an existing controller is reused, so calling this every
-        // frame creates at most one.
-        if (campaignController == null && seasonType != RTPvPChampSeasonData.SeasonType.Free)
+        // The free (exhibition) season shows no badge, and an existing controller is reused, so
+        // calling this every frame creates at most one.
+        if (campaignController == null && seasonType != RTPvPChampSeasonData.SeasonType.Exhibition)
 		{
             hm.cm.campaignUIManager.CreateCampainItem (ref campaignController, CampaignUIManager.CampaignType.RTPvP2, campainParent.transform);
 		}

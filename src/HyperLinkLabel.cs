@@ -27,7 +27,7 @@ public class HyperLinkLabel : MonoBehaviour {
 
 			// The title scene is reloaded in a transit mode rather than opening the dialog over
 			// it.
-			switch(sceanName){
+			switch(sceanName.ToEnumFromString()){
 			case SceneList.SceneTitle:
 				SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneTitle, TransitMode.Title_StartAgreementJewelConfirm);
 				break;

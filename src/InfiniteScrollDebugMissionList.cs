@@ -193,7 +193,7 @@ public class InfiniteScrollDebugMissionList : InfiniteScrollBase
         //スクロールリスト内に存在するアイテムを全てチェック
         InfiniteScrollDebugMissionListItem[] listItems = table.GetComponentsInChildren<InfiniteScrollDebugMissionListItem>();
         bool exist = false;
-        InfiniteScrollDebugMissionListItem item = listItems.Find(i => i.item.menuId == menuId);
+        InfiniteScrollDebugMissionListItem item = System.Array.Find(listItems, i => i.item.menuId == menuId);
     }
 
     public void SetStage( int stageId)

@@ -178,7 +178,7 @@ public class InfiniteScrollDebugStageList : InfiniteScrollBase
         //スクロールリスト内に存在するアイテムを全てチェック
         InfiniteScrollDebugStageListItem[] listItems = table.GetComponentsInChildren<InfiniteScrollDebugStageListItem>();
         bool exist = false;
-        InfiniteScrollDebugStageListItem item = listItems.Find(i => i.item.menuId == menuId);
+        InfiniteScrollDebugStageListItem item = System.Array.Find(listItems, i => i.item.menuId == menuId);
     }
 
 

@@ -215,7 +215,7 @@ public class InfiniteScrollDebugStoryList : InfiniteScrollBase
         //スクロールリスト内に存在するアイテムを全てチェック
         InfiniteScrollDebugStoryListItem[] listItems = table.GetComponentsInChildren<InfiniteScrollDebugStoryListItem>();
         bool exist = false;
-        InfiniteScrollDebugStoryListItem item = listItems.Find(i => i.item.menuId == menuId);
+        InfiniteScrollDebugStoryListItem item = System.Array.Find(listItems, i => i.item.menuId == menuId);
     }
 
     /// <summary>

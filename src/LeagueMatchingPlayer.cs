@@ -147,14 +147,14 @@ public class LeagueMatchingPlayer : MonoBehaviour {
 			{
 				// ユニットデータ作成
 				unitIcons[i].EditUnitData(
-				        isNew: false,
-				        isShowNoticeIcon: false,
-				        isLock: false,
-				        charaData: charaData,
-				        isShowGetBadge: false,
-				        isShowDecorationBack: true,
-				        Sort_Type: InfiniteScrollItemBase.SortType.None,
-				        friendData: null);
+				        false,
+				        false,
+				        false,
+				        charaData,
+				        false,
+				        true,
+				        InfiniteScrollItemBase.SortType.None,
+				        null);
 			}
 			else
 			{
@@ -398,7 +398,8 @@ public class LeagueMatchingPlayer : MonoBehaviour {
 				// battles.
 				if (textureString != null && ed.isFriendBattle)
 				{
-					textureString.SetTexture(FriendBattleTextureName);
+					textureString.fileName = FriendBattleTextureName;
+					textureString.SetTexture(ResourceManager.ShaderFormat.RGBA);
 				}
 			}
 			tween.ResetToBeginning();

@@ -616,11 +616,11 @@ public partial class LeaguePageManager : ManagerPageBase
             mpb.ed.opponentPlayerData = mpb.ed.GetOpponentPlayerData();
             if (mm.IsHost)
             {
-                MultiplayManager.instance.Client.SetRequestSyncSingle("Rpg", MultiplayPlayer.ActionStateCode.Battle0);
+                MultiplayManager.instance.Client.SetRequestSyncSingle("Rpg", MultiplayPlayer.ActionStateCode.Prepare);
             }
             else
             {
-                MultiplayManager.instance.Client.SetRequestSyncSingle("Rpr", MultiplayPlayer.ActionStateCode.Battle0);
+                MultiplayManager.instance.Client.SetRequestSyncSingle("Rpr", MultiplayPlayer.ActionStateCode.Prepare);
             }
         }
 

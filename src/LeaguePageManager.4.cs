@@ -128,9 +128,9 @@ public partial class LeaguePageManager : ManagerPageBase {
 		/// </summary>
 		public void SetLeagueRankingTitleHeader(TransitMode transitMode) {
 			var isSelectTotal = TransitMode.League_RankingTitleTotal == transitMode;
-			dataPageLeagueRankingTitleHeader.rankingTotalButton.SetButtonType(isSelectTotal ? CommonButtonSetting.ButtonType.blue_select : CommonButtonSetting.ButtonType.gray_select, isSelectTotal);
+			dataPageLeagueRankingTitleHeader.rankingTotalButton.SetButtonType(isSelectTotal ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff, isSelectTotal);
 			var isSelectMy = TransitMode.League_RankingTitleMy == transitMode;
-			dataPageLeagueRankingTitleHeader.rankingMyButton.SetButtonType(isSelectMy ? CommonButtonSetting.ButtonType.blue_select : CommonButtonSetting.ButtonType.gray_select, isSelectMy);
+			dataPageLeagueRankingTitleHeader.rankingMyButton.SetButtonType(isSelectMy ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff, isSelectMy);
 		}
 	}
 	[Serializable]
@@ -234,9 +234,9 @@ public partial class LeaguePageManager : ManagerPageBase {
 
 		public void SetLeagueRecordHeader(TransitMode transitMode) {
 			var isSelectRecordMatching = TransitMode.League_RecordMatching == transitMode;
-			dataPageLeagueRecordHeader.recordMatchingButton.SetButtonType(isSelectRecordMatching ? CommonButtonSetting.ButtonType.blue_select :  CommonButtonSetting.ButtonType.gray_select, isSelectRecordMatching);
+			dataPageLeagueRecordHeader.recordMatchingButton.SetButtonType(isSelectRecordMatching ? CommonButtonSetting.ButtonType.panelOn :  CommonButtonSetting.ButtonType.panelOff, isSelectRecordMatching);
 			var isSelectFriendBattleRecordMatching = TransitMode.League_FriendBattleRecordMatching == transitMode; 
-			dataPageLeagueRecordHeader.friendBattleRecordMatchingButton.SetButtonType(isSelectFriendBattleRecordMatching ? CommonButtonSetting.ButtonType.blue_select :  CommonButtonSetting.ButtonType.gray_select, isSelectFriendBattleRecordMatching);
+			dataPageLeagueRecordHeader.friendBattleRecordMatchingButton.SetButtonType(isSelectFriendBattleRecordMatching ? CommonButtonSetting.ButtonType.panelOn :  CommonButtonSetting.ButtonType.panelOff, isSelectFriendBattleRecordMatching);
 		}
 	}
 

@@ -303,7 +303,7 @@ public partial class LeaguePageManager
 
 			// Coming from the beginner not-achieved mode, the common system collider is turned
 			// off.
-			if (mpb.ed.transitParam.to == (uint)TransitMode.League_NotAchievementBeginner)
+			if (mpb.ed.transitParam.to == (uint)TransitMode.League_TopNotAchieved)
 			{
 				cm.pageManager.dataPageCommon.SystemColliderEnable(false);
 			}
@@ -369,9 +369,9 @@ public partial class LeaguePageManager
 			isInitialized = true;
 			// League queue popups are skipped when arriving at a matching mode, so they don't
 			// cover matching that is under way.
-			if (mpb.ed.transitParam.to != (uint)TransitMode.League_MatchingRecord &&
+			if (mpb.ed.transitParam.to != (uint)TransitMode.League_RecordMatching &&
 				mpb.ed.transitParam.to != (uint)TransitMode.League_MatchingFriendBattle &&
-				mpb.ed.transitParam.to != (uint)TransitMode.League_MatchingFriendBattleQueue)
+				mpb.ed.transitParam.to != (uint)TransitMode.League_FriendBattleRecordMatching)
 			{
 				mpb.um.POPUP_StartLeagueQueues();
 			}

@@ -10,7 +10,7 @@ public class LeagueRankingFrameBadge : LanguageUtil
 	/// </summary>
 	public void OnClickLeagueFrameBadge ()
 	{
-		cm.OpenConfirmFrameWindow (CommonManager.ConfirmFrameWindowType.FrameBadgeConfirm, (Action<Action> close) => {
+		cm.OpenConfirmFrameWindow (CommonManager.ConfirmFrameWindowType.FrameBadgeConfirm, (Action close) => {
 			close.Invoke ();
 		});
 	}

@@ -249,10 +249,10 @@ public class LeagueResultPageManager : ManagerPageBase
 				SingleObject<TutorialManager>.instance.tpm.OpenDescriptionWindow(new TransitParam(SceneList.SceneLeague, TransitMode.LeagueResult_ResultAdvice));
 				// The back key first closes the description. It then rebinds itself to this
 				// handler, so a second back press continues out of the page.
-				sm.SetBackKeyCallback(delegate
+				sm.SetBackKeyCallback(delegate()
 				{
 					SingleObject<TutorialManager>.instance.tpm.OnClickDescriptionEvent();
-					sm.SetBackKeyCallback(delegate
+					sm.SetBackKeyCallback(delegate()
 					{
 						OnClickRewardNextButton();
 					});
@@ -331,7 +331,7 @@ public class LeagueResultPageManager : ManagerPageBase
 		if (pageLeagueFriendBattleResult.isSelectingRematch)
 		{
 			SingleObject<MultiplayManager>.instance.ConnectStop();
-			pageLeagueFriendBattleResult.EndRematch(CommonManager.ConfirmDialogType.NONE);
+			pageLeagueFriendBattleResult.EndRematch(CommonManager.ConfirmDialogType.None);
 		}
 		sm.TransitTo(TransitMode.LeagueResult_FriendBattleFriendRequest);
 	}
@@ -621,7 +621,7 @@ public class LeagueResultPageManager : ManagerPageBase
 			else
 			{
 				dataFriendBattleLeagueResult.remainCount.text = string.Empty;
-				dataFriendBattleLeagueResult.finishButton.ChangeGrayOutMode();
+				dataFriendBattleLeagueResult.finishButton.ChangeGrayOutMode(true);
 			}
 			dataFriendBattleLeagueResult.rematchButton.SetDisableCollider();
 			dataFriendBattleLeagueResult.finishButton.gameObject.SetActive(true);
@@ -673,7 +673,7 @@ public class LeagueResultPageManager : ManagerPageBase
 			switch (mm.CurrentPlayerState)
 			{
 			// No connection state means the rematch cannot go on.
-			case MultiplayPlayer.ActionStateCode.None:
+			case MultiplayPlayer.ActionStateCode.Disconnect:
 				EndRematch(CommonManager.ConfirmDialogType.LeagueFriendBattleCannotRematch);
 				break;
 			// Back in the lobby after the opponent was seen means the room was left.
@@ -731,14 +731,14 @@ public class LeagueResultPageManager : ManagerPageBase
 							}
 							break;
 						// Only the host reacts to "Rpg". It marks the opponent ready and, if its
-						// own player accepted, moves on to "Frr" with the StandBy state.
+						// own player accepted, moves on to "Frr" with the Prepare state.
 						case "Rpg":
 							if (mm.IsHost)
 							{
 								SetOpponentRematchReadyState(true);
 								if (isAcceptedRematch)
 								{
-									SingleObject<MultiplayManager>.instance.Client.SetRequestSyncSingle("Frr", MultiplayPlayer.ActionStateCode.StandBy);
+									SingleObject<MultiplayManager>.instance.Client.SetRequestSyncSingle("Frr", MultiplayPlayer.ActionStateCode.Prepare);
 								}
 							}
 							break;
@@ -749,7 +749,7 @@ public class LeagueResultPageManager : ManagerPageBase
 								SetOpponentRematchReadyState(true);
 								if (isAcceptedRematch)
 								{
-									SingleObject<MultiplayManager>.instance.Client.SetRequestSyncSingle("Frr", MultiplayPlayer.ActionStateCode.StandBy);
+									SingleObject<MultiplayManager>.instance.Client.SetRequestSyncSingle("Frr", MultiplayPlayer.ActionStateCode.Prepare);
 								}
 							}
 							break;
@@ -758,7 +758,7 @@ public class LeagueResultPageManager : ManagerPageBase
 						case "Frr":
 							if (endTick.HasValue)
 							{
-								dataFriendBattleLeagueResult.finishButton.ChangeGrayOutMode();
+								dataFriendBattleLeagueResult.finishButton.ChangeGrayOutMode(true);
 								StartMyMatching();
 								if (mm.IsHost)
 								{
@@ -821,7 +821,7 @@ public class LeagueResultPageManager : ManagerPageBase
 			mm.ConnectStop();
 			isSelectingRematch = false;
 			endTick = null;
-			if (_dialogType != CommonManager.ConfirmDialogType.NONE)
+			if (_dialogType != CommonManager.ConfirmDialogType.None)
 			{
 				cm.OpenConfirmDialog(_dialogType, delegate(Action closeDialogOK)
 				{
@@ -1109,7 +1109,7 @@ public class LeagueResultPageManager : ManagerPageBase
 				}
 				opponentLeagueRecordItem = listItem.getLeagueMatchingRecordItem;
 				opponentLeagueRecordItem.SetMatchingRecordItem(opponentData, mpb.ed.otherLeagueTeam.titlePoint);
-				listItem.SetBoxCollider();
+				listItem.SetBoxCollider(true);
 			}
 			isInitialized = true;
 		}
@@ -2448,7 +2448,7 @@ public class LeagueResultPageManager : ManagerPageBase
 		public override void Start()
 		{
 			base.Start();
-			cm.pageManager.dataPageCommon.SystemColliderEnable();
+			cm.pageManager.dataPageCommon.SystemColliderEnable(true);
 			dataLeagueResultRewardDetail.pageTitle.text = mpb.ed.GetLanguageData(titleLngId[lrpm.detailMode]);
 			dataLeagueResultRewardDetail.totalTitle.text = mpb.ed.GetLanguageData(totalLngId[lrpm.detailMode]);
 			switch (lrpm.detailMode)

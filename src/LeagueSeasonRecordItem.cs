@@ -71,11 +71,11 @@ public class LeagueSeasonRecordItem : LanguageUtil
 			// empty slot instead of a unit icon.
 			if (charaData.chara_id > 0)
 			{
-				unitIconBases[i].EditUnitData(false, false, false, charaData.Clone);
+				unitIconBases[i].EditUnitData(false, false, false, charaData.Clone, false);
 			}
 			else
 			{
-				unitIconBases[i].SetEject();
+				unitIconBases[i].SetEject(false);
 			}
 		}
 	}

@@ -188,7 +188,7 @@ public class LocationListItem : LanguageUtil
 				{
 					// A guest in a guest-setting mode with no active connect caller never gets
 					// bonus marks on its own team.
-					if ((this._mpb.transitMode == TransitMode.Location_Top_mission_Guest_Setting || this._mpb.transitMode == TransitMode.Location_Top_ChangePosition_mission_Guest_Setting) && SingleObject<MultiplayManager>.instance.connectCaller == MultiplayManager.CallerType.None)
+					if ((this._mpb.transitMode == TransitMode.Location_Top_mission_Guest_Setting || this._mpb.transitMode == TransitMode.Location_Top_ChangePosition_mission_Guest_Setting) && SingleObject<MultiplayManager>.instance.connectCaller == MultiplayManager.CallerType.Default)
 					{
 						this.itemUnits[i].unitIconBase.SetTokkouIcon(false);
 						continue;

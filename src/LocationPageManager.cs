@@ -1095,7 +1095,7 @@ public class LocationPageManager : ManagerPageBase {
 		}
 
 		public bool CheckDisconnect() {
-			if (SingleObject<MultiplayManager>.instance.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Idle) {
+			if (SingleObject<MultiplayManager>.instance.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Disconnect) {
 				// Zero marks "not currently timing". The moment idle is first seen becomes the
 				// start point, and line 1002 resets it as soon as the state leaves Idle.
 				if (disconnectTick == 0) {
@@ -1119,7 +1119,7 @@ public class LocationPageManager : ManagerPageBase {
 			// Nothing is checked after isFailed is set, so once a failure page has been opened it
 			// is not opened again on later frames.
 			if (!SingleObject<MultiplayManager>.instance.isFailed && SingleObject<MultiplayManager>.instance.CurrentPlayerState != MultiplayPlayer.ActionStateCode.Entered) {
-				if (SingleObject<MultiplayManager>.instance.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Idle
+				if (SingleObject<MultiplayManager>.instance.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Disconnect
 					|| SingleObject<MultiplayManager>.instance.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Connecting
 					|| SingleObject<MultiplayManager>.instance.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entering) {
 					// A leave caused by the player's own action is not treated as a connection
@@ -1504,7 +1504,7 @@ public class LocationPageManager : ManagerPageBase {
 		if (ed.ModifiedCharaTeamMissionData()) {
 			StartCoroutine(dataPageLocationTop.rollListAdviser.SetTeamOffsetIndex(()=>{
 				nm.TeamMission(ed.userInfo.playerData.u_chara_team_mission, (res) => {
-					if(NetworkManager.IsTeamMissionCostResponseOk(res.status_code))
+					if(NetworkManager.IsTeamMissionCostResponseOk((StatusCode)res.status_code))
 					{
 						ed.CacheCharaTeamMissionData();
 						ed.userInfo.Save();
@@ -1555,7 +1555,7 @@ public class LocationPageManager : ManagerPageBase {
 		if (ed.ModifiedCharaTeamMissionData()) {
 			StartCoroutine(dataPageLocationTop.rollListAdviser.SetTeamOffsetIndex(()=>{
 				nm.TeamMission(ed.userInfo.playerData.u_chara_team_mission, (res) => {
-					if(NetworkManager.IsTeamMissionCostResponseOk(res.status_code))
+					if(NetworkManager.IsTeamMissionCostResponseOk((StatusCode)res.status_code))
 					{
 						ed.CacheCharaTeamMissionData();
 						ed.userInfo.Save();

@@ -1073,7 +1073,7 @@ public class MapManager
 	{
 		MapObjSort sort = null;
 
-		MapObj.Layer layer = (camp == BossBase.Camp.Enemy ? MapObj.Layer.EmRear : MapObj.Layer.MyUpper);
+		MapObj.Layer layer = (camp == BossBase.Camp.Foe ? MapObj.Layer.EmRear : MapObj.Layer.MyUpper);
 		foreach (MapObjSort _sort in mapObjSorts) {
 			if (_sort.layer == layer) {
 				sort = _sort;

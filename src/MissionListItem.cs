@@ -381,7 +381,7 @@ public class MissionListItem : LanguageUtil
         if (hasNormalDrop)
         {
             dropCompleteNormalLabel.text = string.Format("{0}/{1}", normalClearCount, normalDropCount);
-            dropNormalCheckSprite.spriteName = GameConfig.dropCompleteSpriteName[((!isNormalComplete) ? GameConfig.DropCompleteSpriteType.DROP_COMPLETE_MARK_2 : GameConfig.DropCompleteSpriteType.DROP_COMPLETE_MARK_1)];
+            dropNormalCheckSprite.spriteName = GameConfig.dropCompleteSpriteName[((!isNormalComplete) ? GameConfig.DropCompleteSpriteType.NormalMissionUncheck : GameConfig.DropCompleteSpriteType.NormalMissionCheck)];
             // The sprite is swapped between complete and incomplete art, so the widget is resized
             // to the new sprite's native size.
             dropNormalCheckSprite.MakePixelPerfect();
@@ -389,7 +389,7 @@ public class MissionListItem : LanguageUtil
         if (hasLuckDrop)
         {
             dropCompleteLuckLabel.text = string.Format("{0}/1", luckClearCount);
-            dropLuckCheckSprite.spriteName = GameConfig.dropCompleteSpriteName[((!isLuckComplete) ? GameConfig.DropCompleteSpriteType.LUCK_COMPLETE_MARK_2 : GameConfig.DropCompleteSpriteType.LUCK_COMPLETE_MARK_1)];
+            dropLuckCheckSprite.spriteName = GameConfig.dropCompleteSpriteName[((!isLuckComplete) ? GameConfig.DropCompleteSpriteType.LuckUncheck : GameConfig.DropCompleteSpriteType.LuckCheck)];
             dropLuckCheckSprite.MakePixelPerfect();
         }
         dropCompletePerfect.SetActive(active);

@@ -179,6 +179,12 @@ public class MissionPageManager : ManagerPageBase
 
 	#region -Public Method
 
+	/// <summary> 指定レイヤーのUIカメラの有効切り替え </summary>
+	public void SetEnableLayerUICamera( int _layer , bool _enable )
+	{
+		foreach( Camera camera in GetComponentsInChildren<Camera>( true ) ){ if( camera.gameObject.layer == _layer ){ camera.enabled = _enable; } }
+	}
+
 	/// <summary>
 	/// オブジェクト：story_btnのクリックイベント
 	/// </summary>
@@ -1448,12 +1454,12 @@ public class MissionPageManager : ManagerPageBase
 			base.Update();
 
 			//外伝HARDをオープン状態にする処理
-			if( isOnChanged == true && isOn == true && mpb.ed.userInfo.gaidenMissionState == UserInfo.HardMissionState.Normal )
+			if( isOnChanged == true && isOn == true && mpb.ed.userInfo.gaidenMissionState == UserInfo.HardMissionState.NotOpen )
 			{
 				// When side story HARD is opened for the first time it passes through OpenNow, and
 				// SetGaidenMissionState then stores IsOpen at once, so this check runs only while
-				// the state is still Normal.
-				mpb.ed.userInfo.gaidenMissionState =  mpb.ed.CheckClearSideStoryStage() ? UserInfo.HardMissionState.OpenNow : UserInfo.HardMissionState.Normal;
+				// the state is still NotOpen.
+				mpb.ed.userInfo.gaidenMissionState =  mpb.ed.CheckClearSideStoryStage() ? UserInfo.HardMissionState.OpenNow : UserInfo.HardMissionState.NotOpen;
 				if ( mpb.ed.userInfo.gaidenMissionState == UserInfo.HardMissionState.OpenNow )
 				{
 					mpb.ed.userInfo.SetGaidenMissionState( UserInfo.HardMissionState.IsOpen );

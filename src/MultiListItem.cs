@@ -43,6 +43,11 @@ public class MultiListItem : LanguageUtil
 
 	private uint missionId;
 
+	// Stage categories of another version that GameConfig.StageCategory lacks (growing it would change its Enum.GetValues
+	// loops that index stageInfo.stages): values no stage of this version has, so these cases stay unused here.
+	private const GameConfig.StageCategory Boss = (GameConfig.StageCategory)100, Request = (GameConfig.StageCategory)101,
+		Challenge = (GameConfig.StageCategory)102, BattleStone = (GameConfig.StageCategory)103, Place = (GameConfig.StageCategory)104;
+
 	public void SetFrame(uint _frameId = 0)
 	{
 		leagueRankingFrame.SetFrame(_frameId);
@@ -69,14 +74,14 @@ public class MultiListItem : LanguageUtil
 
 		// ユニットアイコンをセット
 		unitIconBase.EditUnitData(
-			isLeaderUnit: true,
-			isNewIcon: true,
-			isSelected: false,
-			charaData: sd,
-			isMyList: false,
-			toBase: false,
-			selectSortType: InfiniteScrollItemBase.SortType.Level,
-			friendData: _friendData
+			_isCollider: true,
+			_isLongPress: true,
+			_isChangePosition: false,
+			_charaData: sd,
+			_isSelecter: false,
+			_isGetUnitData: false,
+			_sortType: InfiniteScrollItemBase.SortType.Level,
+			_friendData: _friendData
 		);
 
 		//ステージ種別表示をオフにする
@@ -90,27 +95,27 @@ public class MultiListItem : LanguageUtil
 		{
 		// Each category turns on two badges: a frame from slots 3 or 4 and a mark from slots 0 or
 		// 1. Place and Event use slot 2 only.
-		case GameConfig.StageCategory.Boss:
+		case Boss:
 			//DLC緊急依頼時
 			stageType[3].enabled = true;
 			stageType[0].enabled = true;
 			break;
-		case GameConfig.StageCategory.Request:
+		case Request:
 			//依頼時
 			stageType[3].enabled = true;
 			stageType[1].enabled = true;
 			break;
-		case GameConfig.StageCategory.Challenge:
+		case Challenge:
 			//DLCチャレンジ時
 			stageType[4].enabled = true;
 			stageType[0].enabled = true;
 			break;
-		case GameConfig.StageCategory.BattleStone:
+		case BattleStone:
 			//DLC対戦石化時
 			stageType[4].enabled = true;
 			stageType[1].enabled = true;
 			break;
-		case GameConfig.StageCategory.Place:
+		case Place:
 			//フィールド時
 		case GameConfig.StageCategory.Event:
 			//フィールド時
@@ -134,8 +139,8 @@ public class MultiListItem : LanguageUtil
 			switch ((GameConfig.StageCategory)s.category)
 			{
 			//DLC
-			case GameConfig.StageCategory.Challenge:
-			case GameConfig.StageCategory.BattleStone:
+			case Challenge:
+			case BattleStone:
 				stageLabel.enabled = true;
 				stateNum.enabled = true;
 				this.eventBanner.transform.gameObject.SetActive(false);
@@ -145,7 +150,7 @@ public class MultiListItem : LanguageUtil
 				this.stateNum.text = String.Format("    {0}", mission.publicID);
 				break;
 				//イベント系
-			case GameConfig.StageCategory.Place:
+			case Place:
 			case GameConfig.StageCategory.Event:
 				stageLabel.enabled = false;
 				stateNum.enabled = false;

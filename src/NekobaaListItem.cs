@@ -194,7 +194,7 @@ public class NekobaaListItem : LanguageUtil
             }
 
             unitIconAnchor.SetActive(true);
-            unitIconBase.EditUnitData(true, true, false, _product.getItemData);
+            unitIconBase.EditUnitData(true, true, false, _product.getItemData, false);
             presentItemIconAnchor.SetActive(false);
         }
         else

@@ -387,7 +387,7 @@ public class PlayerController : MonoBehaviour {
         label.toUp = 100.0f;
         label.labelP = position;
         label.uniqueId = 0;
-        labelMng.AddLabel(label, 60, true, false,true,false);
+        labelMng.AddLabel(label, 60, true, false,true,false, -1);
     }
 
     void EmitSubDamageLabel(int fromDamage, int toDamage, Vector2 position)
@@ -421,7 +421,7 @@ public class PlayerController : MonoBehaviour {
         label.heal = healValue;
         label.toUp = 100.0f;
         label.labelP = position;
-        labelMng.AddLabel(label, 60);
+        labelMng.AddLabel(label, 60, true, false);
     }
 
     void EmitMissLabel(Vector2 position)
@@ -429,7 +429,7 @@ public class PlayerController : MonoBehaviour {
         BattleLabelManager.MissLabel label = new BattleLabelManager.MissLabel();
         label.toUp = 100.0f;
         label.labelP = position;
-        labelMng.AddLabel(label, 60);
+        labelMng.AddLabel(label, 60, true, false);
     }
 
     void EmitHitsLabel(int hitsValue,Vector2 position)

@@ -350,7 +350,7 @@ public class SkillViewerManager : MonoBehaviour
 		ControllerSetUp(controller, true);
 		ControllerSetUp(hitCtrl, false);
 		controller.SetExIndex(0, false);
-		controller.SetTarget(hitCtrl);
+		controller.SetTarget(new SpriteUserSettingManager.ICallObject[] { hitCtrl });
 		if (hitCtrl) {
 			hitCtrl.parentLink = controller;
 			hitCtrl.SetHitCallBack((CharacterUnit u, SpriteUserSettingManager.HitType hit, string end, bool last) => HitCallback(hit, end, last));
@@ -477,7 +477,7 @@ public class SkillViewerManager : MonoBehaviour
 			toPoint += GameUtility.cCenterOffset;
 			var lm = markerMng.GetMarker();
 			lm.topView = true;
-			lm.blockTexType = ex1 == null ? BattleRangeBlock.TextureType.Normal : BattleRangeBlock.TextureType.End;
+			lm.blockTexType = ex1 == null ? BattleRangeBlock.TextureType.Normal : BattleRangeBlock.TextureType.Enemy;
 			lm.AddRangeCircle_Simple(toPoint, range, 1f, !isGimmick);
 			if (0 < range.width) {
 				lm.StartFadeOut();

@@ -274,7 +274,10 @@ public abstract class SpriteController : MonoBehaviour, ICallObject
 
 	public void SetTarget(ICallObject[] targets) { this.targets = targets; }
 	public void SetOtherTarget(ICallObject[] targets) { otherTargets = targets; }
-	public void SetVoice(string voice) { this.voice = voice; }
+	/// <summary>
+	/// One of the given voices, picked at random, plays at the voice event; none clears it.
+	/// </summary>
+	public void SetVoice(string[] voices) { voice = voices.Length == 0 ? string.Empty : voices[UnityEngine.Random.Range(0, voices.Length)]; }
 
 	public bool isRare() { return rare; }
 

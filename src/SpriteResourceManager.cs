@@ -418,13 +418,13 @@ public class SpriteResourceManager : SingleObject<SpriteResourceManager>
 				if( ModuleType == animationType ) {
 					subPath	= ABRManager.GetAnimationAssetBundleName( assetName );
 				} else if( ModuleType == cutinType ) {
-					// Cut-ins and effects use the 256 size path and gimmicks use 128. The type
-					// suffix is appended so each kind gets its own pack.
-					subPath	= ABRManager.GetSpriteAssetBundlePath( assetName, ABRManager.TextureSize.NATIVE_256 ) + cAddCutInName;
+					// Cut-ins and effects take the first 5 characters of the name and gimmicks 4, as
+					// in OnDemandManager. The type suffix is appended so each kind gets its own pack.
+					subPath	= ABRManager.GetSpriteAssetBundlePath( assetName, 5 ) + cAddCutInName;
 				} else if( ModuleType == effectType ) {
-					subPath	= ABRManager.GetSpriteAssetBundlePath( assetName, ABRManager.TextureSize.NATIVE_256 ) + cAddEfName;
+					subPath	= ABRManager.GetSpriteAssetBundlePath( assetName, 5 ) + cAddEfName;
 				} else if( ModuleType == gimmickType ) {
-					subPath	= ABRManager.GetSpriteAssetBundlePath( assetName, ABRManager.TextureSize.NATIVE_128 ) + cAddGimmickName;
+					subPath	= ABRManager.GetSpriteAssetBundlePath( assetName, 4 ) + cAddGimmickName;
 				}
 				// Bundle paths and asset names are lowercased before lookup. Keys in the cache
 				// keep their original case.

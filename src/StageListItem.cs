@@ -53,7 +53,7 @@ public class StageListItem : StageListItemBase
 		    {
                 if (sideStoryBanner != null)
 		        {
-                    this.sideStoryBanner.LoadIconTexture(GameConfig.StageCategory.SideStory, _stage.stageData.imageId);
+                    this.sideStoryBanner.LoadIconTexture(GameConfig.StageCategory.SideStory, _stage.stageData.imageId, () => { });
 		        }
 		    }
             else

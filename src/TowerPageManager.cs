@@ -203,7 +203,7 @@ public class TowerPageManager : ManagerPageBase
 	{
 		if (ed.GetSelectUnitIconBases.Count > 0)
 		{
-			if (im.Action != InputManager.TouchAction.Begin && im.Action != InputManager.TouchAction.End)
+			if (im.Action != InputManager.TouchAction.Touch && im.Action != InputManager.TouchAction.End)
 			{
 				ed.GetSelectUnitIconBases[0].transform.localPosition += new Vector3(im.Move.x, -im.Move.y);
 				var position = ed.GetSelectUnitIconBases[0].transform.position;
@@ -1696,19 +1696,19 @@ public class TowerPageManager : ManagerPageBase
 			// TransitMode.Tower_RewardComplete
 			{
 				bool isCompleteActive = TransitMode.Tower_RewardComplete == transitMode;
-				// The button for the current tab gets Normal and the others get Select, with the
+				// The button for the current tab gets panelOn and the others panelOff, with the
 				// flag passed alongside.
-				dataPageTowerRewardHeader.rewardCompleteButton.SetButtonType((isCompleteActive) ? CommonButtonSetting.ButtonType.Normal : CommonButtonSetting.ButtonType.Select, isCompleteActive);
+				dataPageTowerRewardHeader.rewardCompleteButton.SetButtonType((isCompleteActive) ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff, isCompleteActive);
 			}
 			// TransitMode.Tower_RewardMap
 			{
 				bool isMapActive = TransitMode.Tower_RewardMap == transitMode;
-				dataPageTowerRewardHeader.rewardMapButton.SetButtonType((isMapActive) ? CommonButtonSetting.ButtonType.Normal : CommonButtonSetting.ButtonType.Select, isMapActive);
+				dataPageTowerRewardHeader.rewardMapButton.SetButtonType((isMapActive) ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff, isMapActive);
 			}
 			// TransitMode.Tower_RewardFirstClear
 			{
 				bool isFirstClearActive = TransitMode.Tower_RewardFirstClear == transitMode;
-				dataPageTowerRewardHeader.rewardFirstClearButton.SetButtonType((isFirstClearActive) ? CommonButtonSetting.ButtonType.Normal : CommonButtonSetting.ButtonType.Select, isFirstClearActive);
+				dataPageTowerRewardHeader.rewardFirstClearButton.SetButtonType((isFirstClearActive) ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff, isFirstClearActive);
 			}
 		}
 	}

@@ -92,7 +92,7 @@ public class UnitAddMulti : MonoBehaviour
         // "35/60". num4 keeps the total because num2 is then overwritten with the maximum.
         String format = "{0}/{1}";
         Int32 num4 = num2;
-        num2 = this.ed.getMaxTeamCost;
+        num2 = (int)this.ed.getMaxTeamCost;
         totalCostMax.text = String.Format(format, num4, num2);
     }
 

@@ -123,8 +123,8 @@ public class UnitBattleGuage : MonoBehaviour
 		if(!charaIcon) { return; }
 
 		SingleObject<AssetBundleResource.ABRManager>.instance.LoadUnitThumbnailTexture(
-			assetBundleName: _unit.GetIconImageId(_quality),
-			onComplete: textures =>
+			imageId: _unit.GetIconImageId(_quality),
+			succeeded: textures =>
 		{
 			// The additive copy shares the same texture and only swaps the shader, so it can be
 			// faded over the base icon.

@@ -188,7 +188,7 @@ public class UnitDetail : MonoBehaviour
 			loadTexture = texture;
 
 			//　画像が読み込まれてたらそのテクスチャを表示
-			unitCardBase.Initialize(texture, unitData.id, unitData.cardImageId);
+			unitCardBase.Initialize(texture, unitData.id, unitData.cardImageId, false);
 			unitCardBase.MakePixelPerfect();
 		}
 		else

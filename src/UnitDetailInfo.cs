@@ -784,7 +784,7 @@ public class UnitDetailInfo : MonoBehaviour
         SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
 
         //ゲーム時モード参照変更
-        ed.paramMode = ed.paramMode == GameConfig.BattleMode.League ? GameConfig.BattleMode.Mission : GameConfig.BattleMode.League;
+        ed.paramMode = ed.paramMode == GameConfig.BattleMode.League ? GameConfig.BattleMode.Normal : GameConfig.BattleMode.League;
         //表示値変更
         ChangeStatusDisplay();
 

@@ -80,7 +80,7 @@ public class UnitExp : MonoBehaviour
 		}
 	}
 
-	public IEnumerator ExpStartSync (int _from, int _to, int _max, System.Action _endCallback) 
+	public IEnumerator ExpStartSync (int _from, int _to, int _max, System.Action _endCallback = null) 
 	{
 		bar.gameObject.SetActive (true);
 

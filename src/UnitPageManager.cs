@@ -1189,13 +1189,13 @@ public class UnitPageManager : ManagerPageBase
             // Only the button that matches the category is drawn as on; a disabled button is also
             // tinted gray.
             CommonButtonSetting.ButtonType charaStatus = category == ExternalData.UnitListCategory.Chara ? 
-                                                    CommonButtonSetting.ButtonType.Care_on : CommonButtonSetting.ButtonType.Care_off;
+                                                    CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff;
             dataPageTop.charaButton.buttonSetting.SetButtonType(charaStatus, mpb.ed.isCharaButton, (!isCharacterEnable));
             dataPageTop.charaButton.iconSprite.color = isCharacterEnable ? UnityEngine.Color.white : UnityEngine.Color.gray;
             dataPageTop.charaButton.labelTexture.color = isCharacterEnable ? UnityEngine.Color.white : UnityEngine.Color.gray;
 
             CommonButtonSetting.ButtonType materialStatus = category == ExternalData.UnitListCategory.Material ?
-                                        CommonButtonSetting.ButtonType.Care_on : CommonButtonSetting.ButtonType.Care_off;
+                                        CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff;
             dataPageTop.materialButton.buttonSetting.SetButtonType(materialStatus, mpb.ed.isMaterialButton, (!isMaterialEnabel));
             dataPageTop.materialButton.iconSprite.color = isMaterialEnabel ? UnityEngine.Color.white : UnityEngine.Color.gray;
             dataPageTop.materialButton.labelTexture.color = isMaterialEnabel ? UnityEngine.Color.white : UnityEngine.Color.gray;

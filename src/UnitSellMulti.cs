@@ -15,8 +15,8 @@ public class UnitSellMulti : MonoBehaviour
 	{
 		var num = ed.GetSelectCharaCount();
 		// Shows the selection as "count/limit", with the limit taken from
-		// GameConfig.SELECT_CHARA_NUM.
-		UnitSelectNumLabel.text = num.ToString()+"/"+GameConfig.SELECT_CHARA_NUM;
+		// GameConfig.UNIT_MATERIAL_SELECT_MAX.
+		UnitSelectNumLabel.text = num.ToString()+"/"+GameConfig.UNIT_MATERIAL_SELECT_MAX;
 		GetCoinLabel.text = ed.getSellCoin.ToString();
 
 		// OK and Clear are greyed out together while nothing is selected.

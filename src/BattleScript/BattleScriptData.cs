@@ -282,5 +282,6 @@ namespace BattleScript
 		Ability			= 1 << 2,
 		Connect			= 1 << 3,
 		Full			= 0xFF,
+		Menber			= 1 << 4,
 	}
 }

@@ -13,7 +13,7 @@ namespace BattleScript
 		{
 			// Value 0 is the attribute and value 1 is the rank, so the rate uses Fix(1). The turn
 			// placeholder {2} stays unformatted for later substitution.
-			return "^(?=.*{2}ターン)" + string.Format("(?=.*{0}属性)(?=.*{1}%)", attrText, this.Fix(1).gGetAttrKillerRate() * 100f - 100f);
+			return "^(?=.*{2}ターン)" + string.Format("(?=.*{0}属性)(?=.*{1}%)", attrText, BattleCompute.BuffStatus.gGetAttrKillerRate(this.Fix(1)) * 100f - 100f);
 		}
 
 		/// <summary>

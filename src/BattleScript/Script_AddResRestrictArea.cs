@@ -14,7 +14,7 @@ namespace BattleScript
 			// Only the trailing part goes through string.Format, so "{1}ターン" stays a literal
 			// placeholder for the turn value to be filled in later, while {0} here becomes the
 			// resist rate times 100.
-			return "^(?=.*移動距離制限)(?=.*{1}ターン)" + string.Format("(?=.*{0}%)", this.Fix(0).gGetResistRate() * 100f);
+			return "^(?=.*移動距離制限)(?=.*{1}ターン)" + string.Format("(?=.*{0}%)", BattleCompute.BuffStatus.gGetResistRate(this.Fix(0)) * 100f);
 		}
 
 		public override bool CalculateInfo(ICalculateObject target, CharacterUnitCompute.DamageInfo info)

@@ -13,7 +13,7 @@ namespace BattleScript
 		{
 			// The multiplier becomes a percentage of the increase, so a rate of 1.2 gives 1.2 *
 			// 100 - 100 = 20, and the pattern expects "20%".
-			return "^(?=.*有利属性)(?=.*{1}ターン)" + string.Format("(?=.*{0}%)", this.Fix(0).gGetAdvUpRate() * 100f - 100f);
+			return "^(?=.*有利属性)(?=.*{1}ターン)" + string.Format("(?=.*{0}%)", BattleCompute.BuffStatus.gGetAdvUpRate(this.Fix(0)) * 100f - 100f);
 		}
 
 		public override bool CalculateInfo(ICalculateObject target, CharacterUnitCompute.DamageInfo info)

@@ -161,8 +161,7 @@ namespace BattleScript
 
 		public override void PassiveUpdate(PassiveType type, PassiveStatus passive)
 		{
-			// The rule name says ChangeBind, but the resist slot written is BuffType.NotChange.
-			passive.resist[(int)BuffType.NotChange] += Rate(0);
+			passive.resist[(int)BuffType.ChangeBind] += Rate(0);
 		}
 
 		public override string DumpFormat()
@@ -266,8 +265,8 @@ namespace BattleScript
 
 		public override void PassiveUpdate(PassiveType type, PassiveStatus passive)
 		{
-			// The slot written is BuffType.ResRestrictAtk.
-			passive.resist[(int)BuffType.ResRestrictAtk] += Rate(0);
+			// The slot written is BuffType.ResRestrictAttack.
+			passive.resist[(int)BuffType.ResRestrictAttack] += Rate(0);
 		}
 
 		public override string DumpFormat()

@@ -61,7 +61,7 @@ namespace GameBattle
     {
       var ai = unit.attackInfo;
       targets = new List<CharacterUnit>();
-      foreach (var target in unit.computeResult.counterList)
+      foreach (CharacterUnit target in unit.computeResult.counterList)
       {
         if (target.isAlive)
         {

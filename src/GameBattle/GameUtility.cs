@@ -2029,7 +2029,7 @@ namespace GameBattle
 		}
 
 		// Transform
-		public static void SetTransIdentity(Transform child, Transform parent)
+		public static void SetTransIdentity(this Transform child, Transform parent)
 		{
 			if (!child || !parent)
 			{

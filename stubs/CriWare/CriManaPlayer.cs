@@ -21,8 +21,8 @@ public class CriManaPlayer : MonoBehaviour
     public Material movieMaterial;
     public MovieInfo movieInfo { get; private set; }
     public Status status { get; private set; }
-    public int width { get { return movieInfo == null ? 0 : (int)movieInfo.disp_width; } }
-    public int height { get { return movieInfo == null ? 0 : (int)movieInfo.disp_height; } }
+    public uint width { get { return movieInfo == null ? 0 : movieInfo.disp_width; } }
+    public uint height { get { return movieInfo == null ? 0 : movieInfo.disp_height; } }
 
     bool playRequested;
     bool paused;

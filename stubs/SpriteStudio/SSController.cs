@@ -37,8 +37,8 @@ namespace SpriteStudioForUnity
         public void SetSortingOrder(int sortingOrder) { }
         public void PartsInit() { }
 
-        /// <summary>The child sprite plays in step with this one.</summary>
-        public void AttachPartPlay(SSController child)
+        /// <summary>The child sprite plays in step with this one (the given parts would be drawn with it; nothing is drawn).</summary>
+        public void AttachPartPlay(SSController child, SSPart[] parts = null)
         {
             child.cachedSSTRPlayer.SetSyncParent(cachedSSTRPlayer);
         }

@@ -46,6 +46,13 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) pixels[y * m_Width + x] = color; }
         public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
         public Color[] GetPixels() => (Color[])pixels.Clone();
+        // The block row by row from its bottom-left corner (x, y).
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            var block = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++) Array.Copy(pixels, (y + j) * m_Width + x, block, j * blockWidth, blockWidth);
+            return block;
+        }
         public void Apply() { }
         // Nothing is rendered: the pixels read from the screen are blank.
         public void ReadPixels(Rect source, int destX, int destY) { }

@@ -353,7 +353,7 @@ namespace ExitGames.Client.MultiplayCode {
             bool isChangeMemberState = false;
             foreach (MultiplayPlayer player in CurrentRoom.Players.Values) {
                 if( player.ID != LocalPlayer.ID ) {
-                    if(	player.ActionState >= MultiplayPlayer.ActionStateCode.WaitingStart && player.ActionState < MultiplayPlayer.ActionStateCode.Missing) {
+                    if(	player.ActionState >= MultiplayPlayer.ActionStateCode.Entered && player.ActionState < MultiplayPlayer.ActionStateCode.Missing) {
                         if( now - player.LastUpdate > 15000 ) {
                             player.ActionState = MultiplayPlayer.ActionStateCode.Missing;
                             isChangeMemberState = true;
@@ -378,8 +378,8 @@ namespace ExitGames.Client.MultiplayCode {
             if(atEndAction) {
                 paramTable.Add(MultiplayManager.MultiPlayEventKey.PosX, sendmsg.posX);
                 paramTable.Add(MultiplayManager.MultiPlayEventKey.PosY, sendmsg.posY);
-                paramTable.Add(MultiplayManager.MultiPlayEventKey.Direction, sendmsg.isChange );
-                paramTable.Add(MultiplayManager.MultiPlayEventKey.ActionCode, sendmsg.action);
+                paramTable.Add(MultiplayManager.PlayerDataKey.isChange, sendmsg.isChange );
+                paramTable.Add(MultiplayManager.PlayerDataKey.action, sendmsg.action);
             }
             SendPlayerParameters( sendmsg, paramTable, true );
         }
@@ -400,7 +400,7 @@ namespace ExitGames.Client.MultiplayCode {
         /// プレイヤーに対する情報を送信する
         /// </summary>
         public void SendInfoData(Hashtable paramTable, bool isSendReliable) {
-            loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.ActionState, paramTable, isSendReliable, null);
+            loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.SendInfo, paramTable, isSendReliable, null);
         }
         public void SetInfoData(Hashtable paramTable, MultiplayPlayer.ActionStateCode myState, MultiplayPlayer.ActionStateCode otherState) {
             paramTable.Add(MultiplayManager.MultiPlayEventKey.TargetID, LocalPlayer.ID);
@@ -431,7 +431,7 @@ namespace ExitGames.Client.MultiplayCode {
 
             ParamLog("<SendParameters>", paramTable);
             paramTable[MultiplayManager.MultiPlayEventKey.TargetID] = targetPlayer.ID;
-            loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.Motion, paramTable, isSendReliable, null);
+            loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.SendParameters, paramTable, isSendReliable, null);
         }
 
         /// <summary>
@@ -439,8 +439,8 @@ namespace ExitGames.Client.MultiplayCode {
         /// </summary>
         public void SendParametersForAllPlayers(Hashtable paramTable, bool isSendReliable) {
             ParamLog("<SendParameters for All>", paramTable);
-            paramTable[MultiplayManager.MultiPlayEventKey.TargetID] = MultiplayManager.MultiPlayEventKey.AllTarget;
-            loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.Motion, paramTable, isSendReliable, null);
+            paramTable[MultiplayManager.MultiPlayEventKey.TargetID] = MultiplayPlayer.ALL_PLAYER_IN_ROOM;
+            loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.SendParameters, paramTable, isSendReliable, null);
         }
 
         /// <summary>
@@ -450,20 +450,20 @@ namespace ExitGames.Client.MultiplayCode {
 
             Hashtable customRoomProp = new Hashtable();
 
-            customRoomProp.Add(MultiplayManager.RoomKey.Name, PlayerName);
+            customRoomProp.Add(MultiplayManager.RoomsCustomPropaties.playerName, PlayerName);
 
             if (roomPass == null) { roomPass = string.Empty; }
-            customRoomProp.Add(MultiplayManager.RoomKey.Password, roomPass);
+            customRoomProp.Add(MultiplayManager.RoomsCustomPropaties.password, roomPass);
 
             if (comment == null) { comment = string.Empty; }
-            customRoomProp.Add(MultiplayManager.RoomKey.Comment, comment);
+            customRoomProp.Add(MultiplayManager.RoomsCustomPropaties.comment, comment);
 
             LastLeaveCause = LeaveCause.None;
             CreateRoomResponse = null;
 
             LocalMultiPlayer.ActionState = MultiplayPlayer.ActionStateCode.Entering;
 
-            string[] customRoomPropForLobby = new string[] { MultiplayManager.RoomKey.Name, MultiplayManager.RoomKey.Password, MultiplayManager.RoomKey.Comment };
+            string[] customRoomPropForLobby = new string[] { MultiplayManager.RoomsCustomPropaties.playerName, MultiplayManager.RoomsCustomPropaties.password, MultiplayManager.RoomsCustomPropaties.comment };
 
             RoomOptions opRoomProp = new RoomOptions {
                 MaxPlayers = (byte)maxPlayers,
@@ -486,7 +486,7 @@ namespace ExitGames.Client.MultiplayCode {
         public bool SetJoinRoom(RoomInfo targetRoom, string inputPass) {
 
             string pass = string.Empty;
-            string key = MultiplayManager.RoomKey.Password;
+            string key = MultiplayManager.RoomsCustomPropaties.password;
             if (targetRoom.CustomProperties.ContainsKey(key)) {
                 pass = (string)targetRoom.CustomProperties[key];
             }
@@ -503,10 +503,10 @@ namespace ExitGames.Client.MultiplayCode {
             return OpJoinRoom(targetRoom.Name);
         }
 
-        public bool SetLeaveRoom(bool forceLeave = false) {
+        public bool SetLeaveRoom(bool close = false) {
             if (!IsLocalPlayerExist) { return false; }
             if (CurrentRoom == null) { return false; }
-            if (!forceLeave) {
+            if (!close) {
                 LastLeaveCause = LeaveCause.MySelf;
             }
             SendLeaveRoom();
@@ -515,7 +515,7 @@ namespace ExitGames.Client.MultiplayCode {
         }
 
         public bool SetDeleteRoom() {
-            if (SetRequestKick(MultiplayManager.MultiPlayEventKey.AllTarget)) {
+            if (SetRequestKick(MultiplayPlayer.ALL_PLAYER_IN_ROOM)) {
                 LastLeaveCause = LeaveCause.Deleted;
                 SendLeaveRoom();
                 return true;
@@ -529,7 +529,7 @@ namespace ExitGames.Client.MultiplayCode {
         }
 
         private void SendLeaveRoom() {
-            if (LocalMultiPlayer.ActionState != MultiplayPlayer.ActionStateCode.Unactive) {
+            if (LocalMultiPlayer.ActionState != MultiplayPlayer.ActionStateCode.Disconnect) {
                 LocalMultiPlayer.ActionState = MultiplayPlayer.ActionStateCode.InLobby;
             }
             CleanPlayerInfo();
@@ -649,7 +649,7 @@ namespace ExitGames.Client.MultiplayCode {
                 Hashtable paramTable = new Hashtable {
                     {MultiplayManager.MultiPlayEventKey.OrderList,OrderedIds }
                 };
-                loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.Motion, paramTable, false, null);
+                loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.SendParameters, paramTable, false, null);
             }
             return true;
         }
@@ -696,7 +696,7 @@ namespace ExitGames.Client.MultiplayCode {
             if (receiveState != null) {
                 paramTable.Add(MultiplayManager.MultiPlayEventKey.OtherState, receiveState);
             }
-            loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.Sync, paramTable, true, null);
+            loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.RequestSync, paramTable, true, null);
         }
 
         public bool SetRequestSync(
@@ -737,32 +737,32 @@ namespace ExitGames.Client.MultiplayCode {
         }
         private void ReceiveRequestSync(int actorNr, Hashtable eventParams) {
             string syncKey = string.Empty;
-            if (eventParams.ContainsKey(MultiplayManager.PlayerDataKey.SyncKey)) {
-                syncKey = (string)eventParams[MultiplayManager.PlayerDataKey.SyncKey];
+            if (eventParams.ContainsKey((byte)MultiplayManager.PlayerDataKey.SyncKey)) {
+                syncKey = (string)eventParams[(byte)MultiplayManager.PlayerDataKey.SyncKey];
             }
             if (syncKey == string.Empty) { return; }
 
-            if (!eventParams.ContainsKey(MultiplayManager.MultiPlayEventKey.TargetID)) {
+            if (!eventParams.ContainsKey((byte)MultiplayManager.MultiPlayEventKey.TargetID)) {
                 LocalMultiPlayer.SyncKey = syncKey;
 
                 Hashtable paramTable = new Hashtable {
                     { MultiplayManager.MultiPlayEventKey.TargetID, actorNr },
                     { MultiplayManager.PlayerDataKey.SyncKey, syncKey }
                 };
-                if (eventParams.ContainsKey(MultiplayManager.MultiPlayEventKey.TargetState)) {
-                    paramTable.Add(MultiplayManager.MultiPlayEventKey.TargetState, eventParams[MultiplayManager.MultiPlayEventKey.TargetState]);
+                if (eventParams.ContainsKey((byte)MultiplayManager.MultiPlayEventKey.TargetState)) {
+                    paramTable.Add(MultiplayManager.MultiPlayEventKey.TargetState, eventParams[(byte)MultiplayManager.MultiPlayEventKey.TargetState]);
                 }
-                loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.Sync, paramTable, true, null);
+                loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.RequestSync, paramTable, true, null);
 
-                if (eventParams.ContainsKey(MultiplayManager.MultiPlayEventKey.OtherState)) {
-                    LocalMultiPlayer.ActionState = (MultiplayPlayer.ActionStateCode)eventParams[MultiplayManager.MultiPlayEventKey.OtherState];
+                if (eventParams.ContainsKey((byte)MultiplayManager.MultiPlayEventKey.OtherState)) {
+                    LocalMultiPlayer.ActionState = (MultiplayPlayer.ActionStateCode)eventParams[(byte)MultiplayManager.MultiPlayEventKey.OtherState];
                 }
 
                 if (OnReceiveSync != null) {
                     OnReceiveSync(syncKey);
                 }
 
-            } else if (LocalPlayer.ID == (int)eventParams[MultiplayManager.MultiPlayEventKey.TargetID]) {
+            } else if (LocalPlayer.ID == (int)eventParams[(byte)MultiplayManager.MultiPlayEventKey.TargetID]) {
                 MultiplayPlayer tempPlayer = (MultiplayPlayer)CurrentRoom.GetPlayer(actorNr);
                 tempPlayer.SyncKey = syncKey;
 
@@ -774,9 +774,9 @@ namespace ExitGames.Client.MultiplayCode {
                     }
                 }
                 if (isGameStart) {
-                    if(eventParams.ContainsKey(MultiplayManager.MultiPlayEventKey.TargetState)) {
+                    if(eventParams.ContainsKey((byte)MultiplayManager.MultiPlayEventKey.TargetState)) {
                         // targetStateは「相手が実行する状態」のことだが、ここでは「全体の状態」になる
-                        MultiplayPlayer.ActionStateCode syncState = (MultiplayPlayer.ActionStateCode)eventParams[MultiplayManager.MultiPlayEventKey.TargetState];
+                        MultiplayPlayer.ActionStateCode syncState = (MultiplayPlayer.ActionStateCode)eventParams[(byte)MultiplayManager.MultiPlayEventKey.TargetState];
                         Hashtable paramTable = new Hashtable {
                             {MultiplayManager.MultiPlayEventKey.TargetState  ,syncState },
                         };
@@ -807,9 +807,9 @@ namespace ExitGames.Client.MultiplayCode {
 
         public void SendChatSymbol(MultiplayManager.ChatSymbol symbol) {
             Hashtable paramTable = new Hashtable {
-                {MultiplayManager.MultiPlayEventKey.Symbol, (symbol) }
+                {MultiplayManager.PlayerDataKey.ChatSymbol, (symbol) }
             };
-            loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.Chat, paramTable, true, null);
+            loadBalancingPeer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.SymbolChat, paramTable, true, null);
             AddSymbolChatLog(LocalPlayer.ID, symbol);
         }
 
@@ -933,7 +933,7 @@ namespace ExitGames.Client.MultiplayCode {
                                 LastLeaveCause = LeaveCause.NotExist;
                                 break;
                         }
-                        if(LocalMultiPlayer.ActionState != MultiplayPlayer.ActionStateCode.Unactive ) {
+                        if(LocalMultiPlayer.ActionState != MultiplayPlayer.ActionStateCode.Disconnect ) {
                             LocalMultiPlayer.ActionState = MultiplayPlayer.ActionStateCode.InLobby;
                         }
                     } else {
@@ -959,7 +959,7 @@ namespace ExitGames.Client.MultiplayCode {
                 case OperationCode.CreateGame:
                     CreateRoomResponse = operationResponse.ReturnCode;
                     if (operationResponse.ReturnCode != 0) {
-                        if(LocalMultiPlayer.ActionState != MultiplayPlayer.ActionStateCode.Unactive ) {
+                        if(LocalMultiPlayer.ActionState != MultiplayPlayer.ActionStateCode.Disconnect ) {
                             LocalMultiPlayer.ActionState = MultiplayPlayer.ActionStateCode.InLobby;
                         }
                     } else {
@@ -984,8 +984,8 @@ namespace ExitGames.Client.MultiplayCode {
                 return null;
             };
             System.Func<Hashtable, MultiplayPlayer> getTargetPlayer = (paramsTable) => {
-                if (paramsTable.ContainsKey(MultiplayManager.MultiPlayEventKey.TargetID) && (int)paramsTable[MultiplayManager.MultiPlayEventKey.TargetID] != MultiplayManager.MultiPlayEventKey.AllTarget) {
-                    return CurrentRoom.GetPlayer((int)paramsTable[MultiplayManager.MultiPlayEventKey.TargetID]) as MultiplayPlayer;
+                if (paramsTable.ContainsKey((byte)MultiplayManager.MultiPlayEventKey.TargetID) && (int)paramsTable[(byte)MultiplayManager.MultiPlayEventKey.TargetID] != MultiplayPlayer.ALL_PLAYER_IN_ROOM) {
+                    return CurrentRoom.GetPlayer((int)paramsTable[(byte)MultiplayManager.MultiPlayEventKey.TargetID]) as MultiplayPlayer;
                 }
                 return null;
             };
@@ -994,7 +994,7 @@ namespace ExitGames.Client.MultiplayCode {
             int targetPlayerID;
 
             //送信者の最終更新時間を記録する
-            int actorID = photonEvent.Parameters.ContainsKey(ParameterCode.ActorNr) ? (int)photonEvent[ParameterCode.ActorNr] : MultiplayManager.MultiPlayEventKey.AllTarget;
+            int actorID = photonEvent.Parameters.ContainsKey(ParameterCode.ActorNr) ? (int)photonEvent[ParameterCode.ActorNr] : MultiplayPlayer.ALL_PLAYER_IN_ROOM;
             if(actorID > 0 && CurrentRoom != null ) {
                 MultiplayPlayer alive = CurrentRoom.GetPlayer(actorID) as MultiplayPlayer;
                 if ( alive != null ) {
@@ -1008,14 +1008,14 @@ namespace ExitGames.Client.MultiplayCode {
 
             switch ( (MultiplayManager.MultiPlayEventCode)photonEvent.Code ) {
 
-                case MultiplayManager.MultiPlayEventCode.Motion:
+                case MultiplayManager.MultiPlayEventCode.SendParameters:
                     eventHashtable = getParamHashtable();
-                    targetPlayerID = MultiplayManager.MultiPlayEventKey.AllTarget;
-                    if (eventHashtable.ContainsKey(MultiplayManager.MultiPlayEventKey.TargetID)) {
-                        targetPlayerID = (int)eventHashtable[MultiplayManager.MultiPlayEventKey.TargetID];
+                    targetPlayerID = MultiplayPlayer.ALL_PLAYER_IN_ROOM;
+                    if (eventHashtable.ContainsKey((byte)MultiplayManager.MultiPlayEventKey.TargetID)) {
+                        targetPlayerID = (int)eventHashtable[(byte)MultiplayManager.MultiPlayEventKey.TargetID];
                     }
-                    if ( targetPlayerID != MultiplayManager.MultiPlayEventKey.AllTarget ) {
-                        targetPlayer = CurrentRoom.GetPlayer((int)eventHashtable[MultiplayManager.MultiPlayEventKey.TargetID]) as MultiplayPlayer;
+                    if ( targetPlayerID != MultiplayPlayer.ALL_PLAYER_IN_ROOM ) {
+                        targetPlayer = CurrentRoom.GetPlayer((int)eventHashtable[(byte)MultiplayManager.MultiPlayEventKey.TargetID]) as MultiplayPlayer;
                         if (targetPlayer != null) {
                             targetPlayer.SetParameters(eventHashtable);
                         }
@@ -1025,21 +1025,21 @@ namespace ExitGames.Client.MultiplayCode {
                         }
                     }
 
-                    if (eventHashtable.ContainsKey(MultiplayManager.MultiPlayEventKey.RandomSeed)) {
-                        string seedStr = (string)eventHashtable[MultiplayManager.MultiPlayEventKey.RandomSeed];
+                    if (eventHashtable.ContainsKey((byte)MultiplayManager.MultiPlayEventKey.RandomSeed)) {
+                        string seedStr = (string)eventHashtable[(byte)MultiplayManager.MultiPlayEventKey.RandomSeed];
                         uint seed = 0;
                         uint.TryParse(seedStr, out seed);
                         randomSeed = seed;
                     }
-                    if (eventHashtable.ContainsKey(MultiplayManager.MultiPlayEventKey.OrderList)) {
-                        string[] receive = (string[])eventHashtable[MultiplayManager.MultiPlayEventKey.OrderList];
+                    if (eventHashtable.ContainsKey((byte)MultiplayManager.MultiPlayEventKey.OrderList)) {
+                        string[] receive = (string[])eventHashtable[(byte)MultiplayManager.MultiPlayEventKey.OrderList];
                         OrderedIds = new string[receive.Length];
                         receive.CopyTo(OrderedIds, 0);
                     }
                     break;
-                case MultiplayManager.MultiPlayEventCode.ChangeRoom: // リストから削除する
-                    int kickId = (int)getParamHashtable()[MultiplayManager.MultiPlayEventKey.TargetID];
-                    if ( kickId == LocalPlayer.ID || kickId == MultiplayManager.MultiPlayEventKey.AllTarget ) {
+                case MultiplayManager.MultiPlayEventCode.RequestLeave: // リストから削除する
+                    int kickId = (int)getParamHashtable()[(byte)MultiplayManager.MultiPlayEventKey.TargetID];
+                    if ( kickId == LocalPlayer.ID || kickId == MultiplayPlayer.ALL_PLAYER_IN_ROOM ) {
                         if (kickId == LocalPlayer.ID) {
                             LastLeaveCause = LeaveCause.Kicked;
                         } else {
@@ -1049,17 +1049,17 @@ namespace ExitGames.Client.MultiplayCode {
                     }
                     break;
 
-                case MultiplayManager.MultiPlayEventCode.Chat: eventHashtable = getParamHashtable();
-                    MultiplayManager.ChatSymbol symbol = (MultiplayManager.ChatSymbol)eventHashtable[MultiplayManager.MultiPlayEventKey.Symbol];
+                case MultiplayManager.MultiPlayEventCode.SymbolChat: eventHashtable = getParamHashtable();
+                    MultiplayManager.ChatSymbol symbol = (MultiplayManager.ChatSymbol)eventHashtable[(byte)MultiplayManager.PlayerDataKey.ChatSymbol];
                     AddSymbolChatLog(actorID, symbol);
                     break;
 
-                case MultiplayManager.MultiPlayEventCode.Sync:
+                case MultiplayManager.MultiPlayEventCode.RequestSync:
                     eventHashtable = getParamHashtable();
                     ReceiveRequestSync(actorID, eventHashtable);
                     break;
 
-                case MultiplayManager.MultiPlayEventCode.ActionState:
+                case MultiplayManager.MultiPlayEventCode.SendInfo:
                     eventHashtable = getParamHashtable();
                     targetPlayer = getTargetPlayer(eventHashtable);
                     if(targetPlayer != null) {
@@ -1067,7 +1067,7 @@ namespace ExitGames.Client.MultiplayCode {
                         if( eventHashtable.ContainsKey( MultiplayManager.MultiPlayEventKey.OtherState ) ) {
                             foreach ( MultiplayPlayer other in CurrentRoom.Players.Values) {
                                 if( other.ID != targetPlayer.ID) {
-                                    other.ActionState = (MultiplayPlayer.ActionStateCode)(eventHashtable[MultiplayManager.MultiPlayEventKey.OtherState]);
+                                    other.ActionState = (MultiplayPlayer.ActionStateCode)(eventHashtable[(byte)MultiplayManager.MultiPlayEventKey.OtherState]);
                                 }
                             }
                         }

@@ -659,10 +659,9 @@ namespace ExitGames.Client.MultiplayCode
             {
                 if (Client.LocalPlayer != null && !LocalPlayer.IsMasterClient)
                 {
-                    // This relies on the enum order of ActionStateCode. Any state declared from
-                    // BattleStart through Prepare counts as ready. The master client is always
-                    // excluded.
-                    if (LocalPlayer.ActionState >= MultiplayPlayer.ActionStateCode.BattleStart &&
+                    // The battle start sync (SendBattleReadySync) leaves the players in Prepare,
+                    // so only that state counts as ready. The master client is always excluded.
+                    if (LocalPlayer.ActionState >= MultiplayPlayer.ActionStateCode.Prepare &&
                         LocalPlayer.ActionState <= MultiplayPlayer.ActionStateCode.Prepare)
                     {
                         return true;
@@ -1771,31 +1770,31 @@ namespace ExitGames.Client.MultiplayCode
         /// <summary>バトル状態へ移行したいことを送信する</summary>
         public bool SendBattleReadySync(Action syncCallback)
         {
-            return this.Client.SetRequestSync(SyncKeyString.BattleStart, syncCallback, MultiplayPlayer.ActionStateCode.BattleStart);
+            return this.Client.SetRequestSync(SyncKeyString.BattleStart, syncCallback, MultiplayPlayer.ActionStateCode.Prepare);
         }
 
         /// <summary>ゲーム同期キー『ギブアップ』を送信</summary>
         public bool SendGiveup()
         {
-            return this.Client.SetRequestSyncSingle(SyncKeyString.GiveUp, MultiplayPlayer.ActionStateCode.GameReturn);
+            return this.Client.SetRequestSyncSingle(SyncKeyString.GiveUp, MultiplayPlayer.ActionStateCode.GiveUp);
         }
     
         /// <summary>ゲーム同期キー『コンティニュー』を送信</summary>
         public bool SendContinue()
         {
-            return this.Client.SetRequestSyncSingle(SyncKeyString.Continue, MultiplayPlayer.ActionStateCode.GameProceed);
+            return this.Client.SetRequestSyncSingle(SyncKeyString.Continue, MultiplayPlayer.ActionStateCode.Continue);
         }
         
         /// <summary>ゲーム同期キー『ゲームオーバー』を送信</summary>
         public bool SendGameOver()
         {
-            return this.Client.SetRequestSyncSingle(SyncKeyString.GameOver, MultiplayPlayer.ActionStateCode.LobbyRejoin);
+            return this.Client.SetRequestSyncSingle(SyncKeyString.GameOver, MultiplayPlayer.ActionStateCode.GameOver);
         }
 
         /// <summary>ゲーム同期キー『ゲーム終了』を送信</summary>
         public bool SendGameExit()
         {
-            return this.Client.SetRequestSyncSingle(SyncKeyString.GameExit, MultiplayPlayer.ActionStateCode.LobbyRejoin);
+            return this.Client.SetRequestSyncSingle(SyncKeyString.GameExit, MultiplayPlayer.ActionStateCode.GameOver);
         }
         #endregion UpdateParam
 

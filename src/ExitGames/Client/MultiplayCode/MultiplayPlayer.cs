@@ -258,8 +258,8 @@ namespace ExitGames.Client.MultiplayCode
             if (targetPlayerID == ID) return false;
 
             Hashtable content;
-            content = new Hashtable { { (byte)MultiplayManager.MultiPlayEventKey.Kick, (int)targetPlayerID } };
-            peer.OpRaiseEvent((byte)MultiplayManager.PhotonEvents.EventHangUp, content, true, null);
+            content = new Hashtable { { (byte)MultiplayManager.MultiPlayEventKey.TargetID, (int)targetPlayerID } };
+            peer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.RequestLeave, content, true, null);
 
             return true;
         }
