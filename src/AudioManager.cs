@@ -73,6 +73,12 @@ public class AudioManager : SingleObject< AudioManager >
 		if( cri != null && !pauses.Contains( CriAudioManager.AudioCategory.SE ) ){ cri.PlaySE( name ); }
 	}
 
+	/// <summary> 効果音 (ピッチ指定、CRIの窓口にはピッチが無いので通常の再生) </summary>
+	public void SEPlay( string name, float volume, float pitch )
+	{
+		SEPlay( name, volume );
+	}
+
 	public void VoicePlay( string name, float volume, bool isLoop = false )
 	{
 		if( cri != null && !pauses.Contains( CriAudioManager.AudioCategory.VOICE ) ){ cri.PlayVOICE( name ); }

@@ -158,9 +158,9 @@ public partial class CommonPageManager : ManagerPageBase {
 				// userCharas is keyed by the string form of the id. An id with no owned character
 				// gets an eject (empty) icon.
 				if(ed.userCharas.ContainsKey(charaId))
-					unitIcon.EditUnitData (true, true, false, ed.userCharas[charaId]);
+					unitIcon.EditUnitData (true, true, false, ed.userCharas[charaId], false);
 				else
-					unitIcon.SetEject();
+					unitIcon.SetEject(false);
 
 				// Icons are shrunk to 0.9 so they fit the grid cells.
 				unitIcon.transform.localScale = new Vector3 (0.9f, 0.9f);
@@ -177,12 +177,12 @@ public partial class CommonPageManager : ManagerPageBase {
 					// master chara_id instead. A null entry gives an eject icon.
 					Net.CharaData characterdata = ed.GetPlayerCharaData(material.chara_no);
 					if(characterdata != null)
-						unitIcon.EditUnitData (true, true, false, characterdata);
+						unitIcon.EditUnitData (true, true, false, characterdata, false);
 					else
-						unitIcon.EditUnitData (true, true, false, new Net.CharaData(material.chara_id));
+						unitIcon.EditUnitData (true, true, false, new Net.CharaData(material.chara_id), false);
 				}
 				else
-					unitIcon.SetEject();
+					unitIcon.SetEject(false);
 
 				unitIcon.transform.localScale = new Vector3 (0.9f, 0.9f);
 			}

@@ -515,7 +515,7 @@ public partial class CommonPageManager : ManagerPageBase {
 				// NONE. If the type is not found, order ends as the count of non-NONE values.
 				int order = 0;
 				foreach(GameConfig.UNIT_ATTRIBUTE type in Enum.GetValues(typeof(GameConfig.UNIT_ATTRIBUTE))){
-					if (type == GameConfig.UNIT_ATTRIBUTE.NONE) {
+					if (type == GameConfig.UNIT_ATTRIBUTE.UNIT_ATTRIBUTE_NONE) {
 						continue;
 					}
 					if (type == attributeType) {

@@ -158,11 +158,11 @@ public partial class CommonPageManager : ManagerPageBase
         case TransitMode.Unit_PvPAddMulti:
         case TransitMode.Unit_TowerSelectOne:
         case TransitMode.Unit_TowerAddMulti:
-          // A guest joining a location mission while the multiplay connection caller is Profile
+          // A guest joining a location mission while the multiplay connection caller is Mail
           // gets its own disable list. Every other mission, PvP or tower selection uses the
           // general mission list.
           if ( (transit == TransitMode.Unit_LocationAddMulti_Mission_Guest || transit == TransitMode.Unit_LocationSelectOne_Mission_Guest ) &&
-            (byte)SingleObject<ExitGames.Client.MultiplayCode.MultiplayManager>.instance.connectCaller == (byte)ConnectionCaller.Profile )
+            (byte)SingleObject<ExitGames.Client.MultiplayCode.MultiplayManager>.instance.connectCaller == (byte)ExitGames.Client.MultiplayCode.MultiplayManager.CallerType.Mail )
           {
             return ExternalData.disableButtonsAtMissionGuest;
           }
@@ -259,10 +259,10 @@ public partial class CommonPageManager : ManagerPageBase
       var changeUp = ( order == InfiniteScrollItemBase.SortOrder.up );
 
       var upbutton = dataSortFilterWindow.sortOrderUpObj.GetComponent<CommonButtonSetting>();
-      if ( upbutton != null ) { upbutton.SetButtonType( (changeUp ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.short_normal), changeUp, null ); }
+      if ( upbutton != null ) { upbutton.SetButtonType( (changeUp ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff), changeUp, null ); }
 
       var downbutton = dataSortFilterWindow.sortOrderDownObj.GetComponent<CommonButtonSetting>();
-      if ( downbutton != null ) { downbutton.SetButtonType( (!changeUp ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.short_normal), !changeUp, null ); }
+      if ( downbutton != null ) { downbutton.SetButtonType( (!changeUp ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff), !changeUp, null ); }
     }
 
     //ソートの種類の切り替え（ocカテゴリ
@@ -480,7 +480,7 @@ public partial class CommonPageManager : ManagerPageBase
       //AutoScrollだったらウィンドウの種類を変更する
       DataPageConfirmDialogWindow data = pageConfirmDialogWindow;
       // Auto-scroll requests rebuild the window as a scroll window unless one already exists.
-      // Other requests rebuild it unless it is already of type Min.
+      // Other requests rebuild it unless it is already of type Normal.
       if ( data.isAutoScrollWindow )
       {
         if ( data.type != CommonDialogSetting.WindowType.Scroll )
@@ -493,7 +493,7 @@ public partial class CommonPageManager : ManagerPageBase
         }
       }
       //TYPE_MIN以外だった更新
-      else if ( data.type != CommonDialogSetting.WindowType.Min )
+      else if ( data.type != CommonDialogSetting.WindowType.Normal )
       {
         if ( data.window != null ) { data.DestoryWindow(); }//破棄
 
@@ -848,7 +848,7 @@ public partial class CommonPageManager : ManagerPageBase
         }
       }
       //TYPE_MIN以外だった更新
-      else if ( data.type != CommonDialogSetting.WindowType.Min )
+      else if ( data.type != CommonDialogSetting.WindowType.Normal )
       {
         if ( data.window != null ) { data.DestoryWindow(); }//破棄
 

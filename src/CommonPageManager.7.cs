@@ -1032,8 +1032,8 @@ public partial class CommonPageManager : ManagerPageBase
         {
             // Exactly one button of each pair is orange and enabled. The other is grey and
             // disabled.
-            onButton.SetButtonType(isStateOn ? CommonButtonSetting.ButtonType.orange : CommonButtonSetting.ButtonType.purpleGray3, isStateOn);
-            offButton.SetButtonType(isStateOn ? CommonButtonSetting.ButtonType.purpleGray3 : CommonButtonSetting.ButtonType.orange, !isStateOn);
+            onButton.SetButtonType(isStateOn ? CommonButtonSetting.ButtonType.orange : CommonButtonSetting.ButtonType.blueGray, isStateOn);
+            offButton.SetButtonType(isStateOn ? CommonButtonSetting.ButtonType.blueGray : CommonButtonSetting.ButtonType.orange, !isStateOn);
         }
 
         //言語設定変更時のダイアログを開く前にマスク用のコライダをOn

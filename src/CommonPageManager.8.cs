@@ -425,12 +425,12 @@ public partial class CommonPageManager : ManagerPageBase
 		void SetCategory(ExternalData.LeagueItemCategory category, bool isItemEnable = true, bool isFieldEnable = true)
 		{
 			pageCategory = category;
-			CommonButtonSetting.ButtonType itemButtonType = category == ExternalData.LeagueItemCategory.Item ? CommonButtonSetting.ButtonType.MIDDLE : CommonButtonSetting.ButtonType.LOW;
+			CommonButtonSetting.ButtonType itemButtonType = category == ExternalData.LeagueItemCategory.Item ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff;
 			dataItem.itemButton.buttonSetting.SetButtonType(
 				itemButtonType,
 				category == ExternalData.LeagueItemCategory.Item ? true : false, !isItemEnable);
 
-			CommonButtonSetting.ButtonType fieldButtonType = category == ExternalData.LeagueItemCategory.Field ? CommonButtonSetting.ButtonType.MIDDLE : CommonButtonSetting.ButtonType.LOW;
+			CommonButtonSetting.ButtonType fieldButtonType = category == ExternalData.LeagueItemCategory.Field ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff;
 			dataItem.fieldButton.buttonSetting.SetButtonType(
 				fieldButtonType,
 				category == ExternalData.LeagueItemCategory.Field ? true : false, !isFieldEnable);
@@ -646,8 +646,8 @@ public partial class CommonPageManager : ManagerPageBase
 		public void SetRommIdState( bool isOn ) {
 			pageRoomSettingWindow.isRoomIdEnabele = isOn;
 
-			pageRoomSettingWindow.roomIdOnButton.SetButtonType(isOn ? CommonButtonSetting.ButtonType.HIGH : CommonButtonSetting.ButtonType.LOW, isOn);
-			pageRoomSettingWindow.roomIdOffButton.SetButtonType(!isOn ? CommonButtonSetting.ButtonType.HIGH : CommonButtonSetting.ButtonType.LOW, !isOn);
+			pageRoomSettingWindow.roomIdOnButton.SetButtonType(isOn ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff, isOn);
+			pageRoomSettingWindow.roomIdOffButton.SetButtonType(!isOn ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff, !isOn);
 
 			pageRoomSettingWindow.roomIdInput.label.enabled = isOn;
 			bool b = pageRoomSettingWindow.SetIdDisabeleLabel();
@@ -669,8 +669,8 @@ public partial class CommonPageManager : ManagerPageBase
 		//対戦のパスワードをかけるか、かけないか設定
 		public void SetPasswordState( bool isOn ) {
 			pageRoomSettingWindow.isPasswordEnabele = isOn;
-			pageRoomSettingWindow.passwordOnButton.SetButtonType(isOn ? CommonButtonSetting.ButtonType.HIGH : CommonButtonSetting.ButtonType.LOW, isOn);
-			pageRoomSettingWindow.passwordOffButton.SetButtonType(!isOn ? CommonButtonSetting.ButtonType.HIGH : CommonButtonSetting.ButtonType.LOW, !isOn);
+			pageRoomSettingWindow.passwordOnButton.SetButtonType(isOn ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff, isOn);
+			pageRoomSettingWindow.passwordOffButton.SetButtonType(!isOn ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff, !isOn);
 
 			bool b = pageRoomSettingWindow.SetPasswordDisabeleLabel();
 			pageRoomSettingWindow.passwordInput.label.enabled = isOn ? true : b;

@@ -33,6 +33,8 @@ public class DescriptionDisplayData
         LeagueSpecialRule,			 // リーグ特別ルールに違反したか
         Single,						 // 個別情報
         Max,
+        // After Max, so Max still counts the sub states that the inspector lists.
+        DailyOnce,
     }
 
     // Season types as RTPvPChampSeasonData.SeasonType numbers them (seasonType is one); maxTitle

@@ -1213,8 +1213,8 @@ public class DownLoaderPageManager : ManagerPageBase {
 						} else {
 							cm.OpenCommonDialog(
                 mpb.ed.isDownload1st ?
-                  CommonManager.CommonDialogType.DownloadRequestFirst1 :
-                  CommonManager.CommonDialogType.DownloadRequestFirst2,
+                  CommonManager.CommonDialogType.DownloadSizeConfirm1st :
+                  CommonManager.CommonDialogType.DownloadSizeConfirm2nd,
 								delegate (System.Action dialogYes) {
 									dialogYes();
 									mpb.ed.SaveDownload1st();

@@ -149,7 +149,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 			{
 				if(TutorialPageManager.IsOpenDescriptionState2(data, transitParamTo, isExpertSkipEnable, isJumpPoint))
 				{
-					if(data.subState == (int)TutorialPageManager.State2.SEASON_TYPE)
+					if(data.subState == (int)DescriptionDisplayData.SubState.LeagueSeasonType)
 					{
 						return data;
 					}

@@ -1056,11 +1056,11 @@ public partial class ExternalData : SingleObject<ExternalData>
                         {
                             int index = 0;
 
-                            // Every rarity at or above Special is gathered into the Special
+                            // Every rarity at or above SSR is gathered into the SSR
                             // bucket.
-                            if (unit.rare >= (int)CharaData.RareType.Special)
+                            if (unit.rare >= Rare.SSR)
                             {
-                                index = (int)CharaData.RareType.Special;
+                                index = Rare.SSR;
                             }
                             else
                             {

@@ -335,10 +335,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 		if(_rareGashaData == null )
 			return false;
 
-		// Only pickup and step-up types have a total play limit. Every other type can always be
-		// played here.
-		if( _rareGashaData.gasha_rare_type != (ushort)SelectGashaData.GashaType.PickupOneTime &&
-			_rareGashaData.gasha_rare_type != (ushort)SelectGashaData.GashaType.PickupNineEven && 
+		// Only single, event one-multi and step-up types have a total play limit. Every other type
+		// can always be played here.
+		if( _rareGashaData.gasha_rare_type != (ushort)SelectGashaData.GashaType.Single &&
+			_rareGashaData.gasha_rare_type != (ushort)SelectGashaData.GashaType.EventOneMulti && 
 				_rareGashaData.gasha_rare_type != (ushort)SelectGashaData.GashaType.Stepup ){
 			return true;
 		}

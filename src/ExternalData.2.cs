@@ -956,6 +956,7 @@ public partial class ExternalData : SingleObject<ExternalData> {
 
     public Dictionary<uint, DroppedCompleteData> currentDroppedCompleteDatas = new Dictionary<uint, DroppedCompleteData>();
     public List<DropCompleteEventData> currentDropLuckRewards = new List<DropCompleteEventData>();
+    public int currentDropNormalRewardsNum = 0;
     public List<DropCompleteEventData> currentDropCompleteRewards = new List<DropCompleteEventData>();
 
     public LimitedNekobaaDropData limitedNekobaaDropDatas = new LimitedNekobaaDropData();

@@ -31,7 +31,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 				Unit unit = GetUnit ((uint)chara.chara_id, BattleMode.Normal);
 				uint level = chara.chara_level;
-				hp += unit.GetHpWithPlusAndAbility (level, chara);
+				hp += UnitBase.GetHpWithPlusAndAbility (unit, level, chara);
 			}
 
 			if(userInfo.isFriendData)
@@ -48,7 +48,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 					var unit = GetUnit((uint)userInfo.friendData.GetCharaData().chara_id, paramMode);
 					var chara = userInfo.friendData.GetCharaData();
 					uint level = chara.chara_level;
-					hp += unit.GetHpWithPlusAndAbility(level,chara);
+					hp += UnitBase.GetHpWithPlusAndAbility(unit, level, chara);
 				}
 			}
 

@@ -22,6 +22,7 @@ public partial class ExternalData : SingleObject<ExternalData> {
         LeagueFriendBattleMatcing,  // リーグフレンドバトルマッチング
         LeagueFriendBattleResult,   // リーグフレンドバトルリザルト
         LeagueFriendBattleResultFriendRequest,   // リーグフレンドバトルリザルトフレンド申請
+		INVALID,					// 未選択
 	};
 
 	/// <summary>
@@ -822,7 +823,8 @@ public partial class ExternalData : SingleObject<ExternalData> {
 
     public enum ArenaDeckType {
         Location,
-        Ohter
+        Ohter,
+        INVALID
     };
 
 	public enum StateTypeRange {
@@ -869,26 +871,26 @@ public partial class ExternalData : SingleObject<ExternalData> {
         CSkill3,
 		CSkill4,
 		CSkill5,
-		MAX
+		Num
     }
     public enum RewardTokkouType {
         NekobaaCoin,
         LeagueCoin,
         TrialCoin,
         RareMap,
-        MAX
+        Num
     }
     public enum PointTokkouType {
         PVPPoint,
         TitlePoint,
         rankPoint,
-        MAX
+        Num
     }
     public enum TokkouType {
 		Status,
         Reward,
         Point,
-		MAX
+		Num
     }
 
     public class RankingTableData {
@@ -1111,11 +1113,13 @@ public partial class ExternalData : SingleObject<ExternalData> {
 
 	public enum TowerResultType {
 		Clear,
-		Giveup
+		Giveup,
+		INVALID
 	}
 
 	public enum TowerReturnTransitMode {
 		Top,
-		Confirm
+		Confirm,
+		INVALID
 	}
 }

@@ -653,9 +653,8 @@ public partial class ExternalData : SingleObject<ExternalData>
             if (limitedData != null)
             {
                 var rewardTypes = limitedData.rewardData.GetRewardItemTypes();
-                // This checks for Gold rewards whatever _presentItemType is passed, and compares
-                // the reward value with _value.
-                var finds = rewardTypes.FindAll(data2 => data2.itemType == (int)GameConfig.PresentItemType.Gold);
+                // Rewards of _presentItemType whose value equals _value.
+                var finds = rewardTypes.FindAll(data2 => data2.itemType == (int)_presentItemType);
                 if (finds.Exists(data3 => data3.value == _value))
                 {
                     return true;

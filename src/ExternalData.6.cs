@@ -1063,7 +1063,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 					case GameConfig.CharaType.GrowthCharaType:
                     case GameConfig.CharaType.LuckUp:
 						break;
-					case GameConfig.CharaType.Normal:
+					case GameConfig.CharaType.Chara:
 						//特殊配合素材で同じ系統でなければ、選択できない
 						if(!materialUnit.IsSpecialMixEnabled || baseUnit.sameId != materialUnit.sameId )
 						{

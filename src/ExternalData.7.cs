@@ -773,7 +773,7 @@ public partial class ExternalData : SingleObject<ExternalData> {
                 var exLimitRecipe = unit.GetExLimitRecipe(data);
                 var materials = exLimitRecipe.Where(id => id != 0).Select(id => this.GetUnit(id)).Where(mat => mat != null && mat.IsExLimitMaterial()).ToArray();
 
-                var maxLevel = unit.GetMaxLevel(data.exlimit_count + 1);
+                var maxLevel = unit.GetMaxLevel((uint)(data.exlimit_count + 1));
 				var price = this.CalcExlimitMaterialPrice(materials);
                 // The cost is the max level after one more limit break, times rarity, times the
                 // summed material price. Max level 80 at rare 5 with a price of 30 gives 12000.

@@ -799,6 +799,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		}
 		return list;
 	}
+	private static System.Comparison<SpecialAttackInputParam> kby;
 	private List<ExternalData.TokkouStageWithDate> GetTokkouChara(System.Predicate<SpecialAttackData> match, List<ExternalData.TokkouStageWithDate> _tokkouData)
 	{
 		List<ExternalData.TokkouStageWithDate> list = new List<ExternalData.TokkouStageWithDate>();

@@ -1238,7 +1238,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	/// </summary>
 	public Net.GashaTicketOpenData[] GetOpenTicketGasha(DateTime now)
 	{
-		return this.nm.startUpData.GetGashaTicketOpenDatas().FindAll((ticket) =>
+		return Array.FindAll(this.nm.startUpData.GetGashaTicketOpenDatas(), (ticket) =>
 		{
 			return IsOpenDateTime(ticket.op_date, ticket.ed_date, now);
 		});
@@ -1272,7 +1272,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	/// </summary>
 	public uint GetGashaTicketPossess(uint gasha_ticket_id)
 	{
-		Net.GashaTicketPossessData possessData = this.userInfo.playerData.GetGashaTicketPossessDatas().Find(gasha => gasha.g_ticket_id == gasha_ticket_id);
+		Net.GashaTicketPossessData possessData = Array.Find(this.userInfo.playerData.GetGashaTicketPossessDatas(), gasha => gasha.g_ticket_id == gasha_ticket_id);
 
 		// A ticket with no possession record reports 0.
 		return possessData == null ? 0 : possessData.g_ticket_num;
@@ -1301,7 +1301,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		foreach (uint gasha_ticket_id in alert_gasha_ids)
 		{
 			//期限が登録されている所持しているチケットを取得
-			var expireData = ticketExpireDatas.Find(gasha => gasha.g_ticket_id == gasha_ticket_id);
+			var expireData = Array.Find(ticketExpireDatas, gasha => gasha.g_ticket_id == gasha_ticket_id);
 
 			// Held tickets with no expiry record are skipped rather than treated as expiring.
 			if (expireData == null)

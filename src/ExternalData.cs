@@ -10,7 +10,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	/// </summary>
 	public FriendListType _friendListType		= FriendListType.INVALID												;
 
-	public PresentIconType _presentIconType		= PresentIconType.NONE													;
+	public PresentIconType _presentIconType		= PresentIconType.Default													;
 
 	/// <summary>
 	/// INVALID means no arena deck type has been chosen yet.
@@ -18,13 +18,13 @@ public partial class ExternalData : SingleObject<ExternalData>
 	public ArenaDeckType _arenaDeckType			= ArenaDeckType.INVALID													;
 
 	/// <summary>
-	/// Starts on the mission tab until another tab location is set.
+	/// Starts on the parameter tab until another tab location is set.
 	/// </summary>
-	public TabItemTypeLocation _tabItemTypeLocation		= TabItemTypeLocation.MISSION										;
+	public TabItemTypeLocation _tabItemTypeLocation		= TabItemTypeLocation.Parameter										;
 	/// <summary>
-	/// Starts on the league tab until another PvP tab location is set.
+	/// Starts on the parameter tab until another PvP tab location is set.
 	/// </summary>
-	public TabItemTypePvPLocation _tabItemTypePvPLocation	= TabItemTypePvPLocation.LEAGUE									;
+	public TabItemTypePvPLocation _tabItemTypePvPLocation	= TabItemTypePvPLocation.Parameter									;
 	/// <summary>
 	/// Starts true, so the first webview opened in a session counts as the first open.
 	/// </summary>
@@ -122,10 +122,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 	public uint			selectDetailCharaId				= 0;
 	public ulong		selectDetailCharaNo				= 0;
 	/// <summary>
-	/// Holds where the skill viewer was opened from. It defaults to CharaParameter when nothing
+	/// Holds where the skill viewer was opened from. It defaults to Transit_NONE when nothing
 	/// sets it.
 	/// </summary>
-	public TransitMode skillViewerMode					= TransitMode.CharaParameter;			///< スキルビューワー自身の遷移元を保持する
+	public TransitMode skillViewerMode					= TransitMode.Transit_NONE;			///< スキルビューワー自身の遷移元を保持する
 	public Unit			skillViewerUnitData				= null;
 	public bool isViewSSkillAfterEvo;															//アウェイクで必殺が公開されたユニットを見たか
 
@@ -203,11 +203,11 @@ public partial class ExternalData : SingleObject<ExternalData>
 	public uint selectedLeagueStageId					= 0;
 	public uint selectedSeasonId							= 0;
 	public uint selectedCycleId						= 0;
-	public RTPvPChampSeasonData.SeasonType selectedSeasonType = RTPvPChampSeasonData.SeasonType.NORMAL;
+	public RTPvPChampSeasonData.SeasonType selectedSeasonType = RTPvPChampSeasonData.SeasonType.Academy;
 	public uint selectedTitleRankingLeagueId			= 0;
 	public uint selectedTitleRankingTitleId			= 0;
-	public LeagueRankingPlateType selectedRankingPlateType = LeagueRankingPlateType.SELECT;
-	public LeagueRankingRecordType selectedRankingRecordType = LeagueRankingRecordType.WINRATE;
+	public LeagueRankingPlateType selectedRankingPlateType = LeagueRankingPlateType.League;
+	public LeagueRankingRecordType selectedRankingRecordType = LeagueRankingRecordType.Off;
 	public bool isFriendBattle						= false;							// フレンド召喚ON
 
 	/// <summary>
@@ -405,26 +405,25 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 	#region フィルタ
 	/// <summary>
-	/// Entries keep this order, and only these six attributes get a filter button.
+	/// Entries keep this order, and only these five attributes get a filter button.
 	/// </summary>
 	public static readonly List<GameConfig.UNIT_ATTRIBUTE> filterAttributeButtonTypes = new List<GameConfig.UNIT_ATTRIBUTE> {
-		GameConfig.UNIT_ATTRIBUTE.FIRE,
-		GameConfig.UNIT_ATTRIBUTE.WATER,
-		GameConfig.UNIT_ATTRIBUTE.EARTH,
-		GameConfig.UNIT_ATTRIBUTE.THUNDER,
-		GameConfig.UNIT_ATTRIBUTE.LIGHT,
-		GameConfig.UNIT_ATTRIBUTE.DARK,
+		GameConfig.UNIT_ATTRIBUTE.UNIT_ATTRIBUTE_SHIN,
+		GameConfig.UNIT_ATTRIBUTE.UNIT_ATTRIBUTE_GI,
+		GameConfig.UNIT_ATTRIBUTE.UNIT_ATTRIBUTE_TAI,
+		GameConfig.UNIT_ATTRIBUTE.UNIT_ATTRIBUTE_YU,
+		GameConfig.UNIT_ATTRIBUTE.UNIT_ATTRIBUTE_CHI,
 	};
 
 	/// <summary>
-	/// Ordered from highest rarity to lowest, each with its display label written inline.
+	/// Ordered from highest rarity to lowest, all of the normal rarity type.
 	/// </summary>
 	public static readonly List<RareButtonInfo> filterRareButtonInfos = new List<RareButtonInfo> {
-		new RareButtonInfo( Rare.EM_AMDIS,		"電子的" ),
-		new RareButtonInfo( Rare.SSR,				"激レア" ),
-		new RareButtonInfo( Rare.SR,				"超レア" ),
-		new RareButtonInfo( Rare.R,				"レア" ),
-		new RareButtonInfo( Rare.N,				"ノーマル" ),
+		new RareButtonInfo( Rare.EM_AMDIS,		GameConfig.RareType.Rare ),
+		new RareButtonInfo( Rare.SSR,				GameConfig.RareType.Rare ),
+		new RareButtonInfo( Rare.SR,				GameConfig.RareType.Rare ),
+		new RareButtonInfo( Rare.R,				GameConfig.RareType.Rare ),
+		new RareButtonInfo( Rare.N,				GameConfig.RareType.Rare ),
 	};
 	#endregion
 

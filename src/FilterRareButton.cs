@@ -27,7 +27,7 @@ public class FilterRareButton : MonoBehaviour
 		this.commonButton.callback = callback;
 		// Non-normal rarity types read from the blazing name table; normal ones from the rare
 		// table.
-		Dictionary<int, string> dictionary = (this.rareType != GameConfig.RareType.NORMAL) ? GameConfig.filterBlazingTextNameList : GameConfig.filterRareTextNameList;
+		Dictionary<int, string> dictionary = (this.rareType != GameConfig.RareType.Rare) ? GameConfig.filterBlazingTextNameList : GameConfig.filterRareTextNameList;
 		if (dictionary.ContainsKey(this.rareValue))
 		{
 			this.starSprite.enabled = true;

@@ -1342,6 +1342,18 @@ public class GameConfig
 		/// </summary>
 		Limited = 999,
 	}
+
+	// 商品のセール種別 (sale_flag): 0 は通常、それ以外はセール対象
+	public enum SaleJewelShop
+	{
+		NORMAL = 0,
+	}
+
+	// 経過日数の区切り
+	public enum ActiveDay
+	{
+		ShopNew = 7,		// 配信日からこの日数未満の商品はNEW
+	}
 	
    /// <summary>
    /// The three values 0 to 2 are fixed explicitly.
@@ -1367,6 +1379,7 @@ public class GameConfig
 		Win = 1,
 		Lose = 2,
 		Draw = 3,
+		Giveup = 4,
 	}
 
 	// PvPの結果種別

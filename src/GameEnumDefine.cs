@@ -43,7 +43,8 @@ public enum SceneList
 	/// </summary>
 	Back,
 	None,
-	SceneConfirmation
+	SceneConfirmation,
+	SceneLegendMix
 }
 
 public enum HelpListType

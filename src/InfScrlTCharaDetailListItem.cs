@@ -64,12 +64,12 @@ public class InfScrlTCharaDetailListItem : InfiniteScrollItemBase
     {
         { (int)ExternalData.TokkouType.Status, (int)ExternalData.StatusTokkouType.Skill },
         { (int)ExternalData.TokkouType.Status, (int)ExternalData.StatusTokkouType.SSkill },
-        { (int)ExternalData.TokkouType.Reward, (int)ExternalData.RewardTokkouType.Reward },
-        { (int)ExternalData.TokkouType.Reward, (int)ExternalData.RewardTokkouType.BigWin },
-        { (int)ExternalData.TokkouType.Reward, (int)ExternalData.RewardTokkouType.BattleToken },
-        { (int)ExternalData.TokkouType.Point, (int)ExternalData.PointTokkouType.EvolutionMedal },
-        { (int)ExternalData.TokkouType.Point, (int)ExternalData.PointTokkouType.Ticket },
-        { (int)ExternalData.TokkouType.Point, (int)ExternalData.PointTokkouType.HardPiece },
+        { (int)ExternalData.TokkouType.Reward, (int)ExternalData.RewardTokkouType.NekobaaCoin },
+        { (int)ExternalData.TokkouType.Reward, (int)ExternalData.RewardTokkouType.LeagueCoin },
+        { (int)ExternalData.TokkouType.Reward, (int)ExternalData.RewardTokkouType.TrialCoin },
+        { (int)ExternalData.TokkouType.Point, (int)ExternalData.PointTokkouType.PVPPoint },
+        { (int)ExternalData.TokkouType.Point, (int)ExternalData.PointTokkouType.TitlePoint },
+        { (int)ExternalData.TokkouType.Point, (int)ExternalData.PointTokkouType.rankPoint },
         { (int)ExternalData.TokkouType.Status, (int)ExternalData.StatusTokkouType.Hp },
         { (int)ExternalData.TokkouType.Status, (int)ExternalData.StatusTokkouType.Atk },
         { (int)ExternalData.TokkouType.Status, (int)ExternalData.StatusTokkouType.Spd },
@@ -80,7 +80,7 @@ public class InfScrlTCharaDetailListItem : InfiniteScrollItemBase
         { (int)ExternalData.TokkouType.Status, (int)ExternalData.StatusTokkouType.CSkill5 },
         { (int)ExternalData.TokkouType.Status, (int)ExternalData.StatusTokkouType.FSKill },
         { (int)ExternalData.TokkouType.Status, (int)ExternalData.StatusTokkouType.BSKill },
-        { (int)ExternalData.TokkouType.Reward, (int)ExternalData.RewardTokkouType.Mission }
+        { (int)ExternalData.TokkouType.Reward, (int)ExternalData.RewardTokkouType.RareMap }
     };
 
     public override void Awake()

@@ -66,7 +66,7 @@ public class InfiniteScrollStageList : InfiniteScrollBase
 
 			// A limited stage with no challenges remaining is hidden. It is still constructed
 			// before this check, but viewIndex only advances for added stages.
-			if ( stage.stageData.subCategory == ( int )StageInfo.SubCategory.Limited_Mission
+			if ( stage.stageData.subCategory == ( int )StageInfo.SubCategory.LimitedTimes
 			     && !ed.isRemainLimitedMissionCount( stageData.category, stageData.id ) )
 			{
 				continue;

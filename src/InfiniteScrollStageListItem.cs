@@ -114,9 +114,9 @@ public class InfiniteScrollStageListItem : InfiniteScrollItemBase
 	{
 		SingleObject<AudioManager>.instance.SE_UI_play( AudioManager.SE_Type.SE_SELECT );
 		scrollList.mpb.missionPageManager.rewardJewelInfo = storyItem.rewardJewelInfo;
-		// Main leads to the story transit and every other category to the side-story normal one;
-		// the SideStory check below repeats that choice.
-		TransitMode transit = scrollList.mpb.missionPageManager.selectedCategory == GameConfig.StageCategory.Main ? TransitMode.Mission_Story : TransitMode.Mission_Story_Mission_SideStoryNormal;
+		// Story leads to the story mission list and every other category to the side-story normal
+		// one; the SideStory check below repeats that choice.
+		TransitMode transit = scrollList.mpb.missionPageManager.selectedCategory == GameConfig.StageCategory.Story ? TransitMode.Mission_Story_Mission_Normal : TransitMode.Mission_Story_Mission_SideStoryNormal;
 		if ( scrollList.mpb.missionPageManager.selectedCategory == GameConfig.StageCategory.SideStory )
 		{
 			transit = TransitMode.Mission_Story_Mission_SideStoryNormal;
@@ -136,7 +136,7 @@ public class InfiniteScrollStageListItem : InfiniteScrollItemBase
 	{
 		SingleObject<AudioManager>.instance.SE_UI_play( AudioManager.SE_Type.SE_SELECT );
 		scrollList.mpb.missionPageManager.rewardJewelInfo = storyItem.rewardJewelInfo;
-		TransitMode transit = scrollList.mpb.missionPageManager.selectedCategory == GameConfig.StageCategory.Main ? TransitMode.Mission_Story : TransitMode.Mission_Story_Mission_SideStoryNormal;
+		TransitMode transit = scrollList.mpb.missionPageManager.selectedCategory == GameConfig.StageCategory.StoryHard ? TransitMode.Mission_Story_Mission_Hard : TransitMode.Mission_Story_Mission_SideStoryNormal;
 		if ( scrollList.mpb.missionPageManager.selectedCategory == GameConfig.StageCategory.SideStoryHard )
 		{
 			transit = TransitMode.Mission_Story_Mission_SideStoryHard;
@@ -156,7 +156,7 @@ public class InfiniteScrollStageListItem : InfiniteScrollItemBase
 	{
 		SingleObject<AudioManager>.instance.SE_UI_play( AudioManager.SE_Type.SE_SELECT );
 		scrollList.mpb.missionPageManager.rewardJewelInfo = eventItem.rewardJewelInfo;
-		TransitMode transit = scrollList.mpb.missionPageManager.selectedCategory == GameConfig.StageCategory.Event ? TransitMode.Mission_Event : TransitMode.Mission_EventTrial;
+		TransitMode transit = scrollList.mpb.missionPageManager.selectedCategory == GameConfig.StageCategory.Event ? TransitMode.Mission_Event_Mission : TransitMode.Mission_Event_Mission_Trial;
 
 		um.SetSelectStageData(
 			stage.index,

@@ -1,4 +1,3 @@
-
 /// <summary> リスト行のデータのベース </summary>
 public class ListItemBase
 {

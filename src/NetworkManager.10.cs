@@ -618,7 +618,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		// ミッション開始していないです. （他デバイスなどで完了等。
 		case StatusCode.NotOpenMission:
 			if (SingleObject<CommonManager>.isInstance)
-				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.MissionNotOpen,(closeDialogOK) =>
+				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.MissionNoOpen,(closeDialogOK) =>
 				{
 					closeDialogOK();
 				});
@@ -626,7 +626,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		// ミッション終了しています. （他デバイスなどで完了
 		case StatusCode.ClosedMission:
 			if (SingleObject<CommonManager>.isInstance)
-				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.MissionClosed,(closeDialogOK) =>
+				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.MissionClose,(closeDialogOK) =>
 				{
 					closeDialogOK();
 				});
@@ -634,7 +634,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		// 再挑戦不可能 
 		case StatusCode.ExceedLimitedTimesMission:
 			if (SingleObject<CommonManager>.isInstance)
-				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.MissionExceedLimitedTimes,(closeDialogOK) =>
+				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.ExceedLimit,(closeDialogOK) =>
 				{
 					closeDialogOK();
 					// ホーム へ遷移
@@ -668,7 +668,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		// PvPホーム画面（”ローカル通知切れ”される。）がclient localscheduler制御.
 		case StatusCode.NotOpenPvp:
 			if (SingleObject<CommonManager>.isInstance)
-				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.PvpNotOpen, (closeDialog) =>
+				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.NoOpenPvP, (closeDialog) =>
 				{
 					closeDialog();
 				});
@@ -676,7 +676,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		// PvPが閉じている。(クランでやって終わらなかった対策) 
 		case StatusCode.ClosedPvp:
 			if (SingleObject<CommonManager>.isInstance)
-				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.PvpClosed, (closeDialog) =>
+				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.ClosePvP, (closeDialog) =>
 				{
 					closeDialog();
 				});
@@ -685,7 +685,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		case StatusCode.ServiceUnavailablePvp:
 			if (SingleObject<CommonManager>.isInstance)
 			{
-				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.MaintenancePvp, (closeDialog) =>
+				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.LeagueMaintenance, (closeDialog) =>
 				{
 					closeDialog();
 					// ホーム へ遷移
@@ -719,7 +719,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		{
 		// 公開前状態
 		case StatusCode.NotOpenGasha:
-			SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.GashaNotOpen, (closeDialogOK) =>
+			SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.GashaNoOpen, (closeDialogOK) =>
 			{
 				closeDialogOK();
 				SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneGacha, TransitMode.Gasha_Top);
@@ -746,7 +746,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		case StatusCode.ServiceUnavailableGashaFriend:
 		case StatusCode.ServiceUnavailableGashaStepup:
 		case StatusCode.ServiceUnavailableGashaFree:
-			SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.GashaPulloutMenteYet,(closeDialog) =>
+			SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.Maintenance,(closeDialog) =>
 			{
 				closeDialog.Invoke();
 				SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneGacha, TransitMode.Gasha_Top);
@@ -755,7 +755,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		// The tutorial gasha has no gasha screen to return to, so this case goes back to the
 		// title.
 		case StatusCode.ServiceUnavailableGashaTutorial :
-			SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.GashaPulloutMenteYet,(closeDialog) =>
+			SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.Maintenance,(closeDialog) =>
 			{
 				closeDialog.Invoke();
 				SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top);
@@ -764,7 +764,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		// Ticket gasha maintenance only closes the dialog and leaves the player on the current
 		// screen.
 		case StatusCode.ServiceUnavailableGashaTicket :
-			SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.GashaPulloutMenteYet,(closeDialog) =>
+			SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.Maintenance,(closeDialog) =>
 			                                                       {
 				closeDialog.Invoke();
 			});
@@ -800,14 +800,14 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 			// dialog opens without an index.
 			if (overIndex > 0)
 			{
-				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.MissionTeamCostOver,(closeDialog) =>
+				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.TeamCostOver,(closeDialog) =>
 				{
 					closeDialog();
 				}, overIndex);
 			}
 			else
 			{
-				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.MissionTeamCostOver,(closeDialog) =>
+				SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.TeamCostOver,(closeDialog) =>
 				{
 					closeDialog();
 				});

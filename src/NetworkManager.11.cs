@@ -127,13 +127,13 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                     {
                         break;
                     }
-                    SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.InvalidTerm, closeDialogOK => closeDialogOK.Invoke());
+                    SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.ClosedJewelShopItem, closeDialogOK => closeDialogOK.Invoke());
                     break;
                 }
             case StatusCode.ClosedJewelShopItem:
                 if (SingleObject<CommonManager>.isInstance)
                 {
-                    SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.InvalidTerm, closeDialogOK => closeDialogOK.Invoke());
+                    SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.ClosedJewelShopItem, closeDialogOK => closeDialogOK.Invoke());
                 }
                 break;
             // This case calls CommonManager without the isInstance check used by the other cases.
@@ -145,7 +145,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
             default:
                 if (SingleObject<CommonManager>.isInstance)
                 {
-                    SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.NetLockResponseError, dialogYes =>
+                    SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.None, dialogYes =>
                     {
                         dialogYes.Invoke();
                         SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top);
@@ -265,7 +265,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
             default:
                 if (SingleObject<CommonManager>.isInstance)
                 {
-                    SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.NetLockResponseError, dialogYes =>
+                    SingleObject<CommonManager>.instance.OpenConfirmDialog(CommonManager.ConfirmDialogType.None, dialogYes =>
                     {
                         dialogYes.Invoke();
                         SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top);

@@ -532,7 +532,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
         foreach (Net.JewelShopMasterData jewelShopData in startUpData.m_jewel_shop.Values)
         {
             // 指定なし or 指定の商店種別しか見ない.
-            if ( shopType != GameConfig.JewelShopType.All && jewelShopData.shop_type != (int)shopType)
+            if ( shopType != GameConfig.JewelShopType.None && jewelShopData.shop_type != (int)shopType)
             {
                 continue;
             }
@@ -701,9 +701,9 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                 resultData[playerData.shop_type] += 1;
 
                 //全ショップ商品数加算
-				if (playerData.shop_type != (ushort)GameConfig.JewelShopType.All)
+				if (playerData.shop_type != (ushort)GameConfig.JewelShopType.None)
 				{
-					resultData[(ushort)GameConfig.JewelShopType.All] += 1;
+					resultData[(ushort)GameConfig.JewelShopType.None] += 1;
 				}
             }
         }

@@ -58,7 +58,7 @@ public partial class NetworkManager: SingleObject<NetworkManager> {
                           // to the boot scene instead, since retrying mid-tutorial would resend a
                           // draw from a state the tutorial may not expect.
                           if (SingleObject<TutorialManager>.isInstance && SingleObject<TutorialManager>.instance.isTutorialPlay) {
-                              SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top, isAutoBackLock:false);
+                              SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top, _isBackKey:false);
                           }
                           else {
                               this.FreeGasha(_gasha_free_id, _gasha_rare_id, _success);
@@ -225,7 +225,7 @@ public partial class NetworkManager: SingleObject<NetworkManager> {
                       // retrying.
                       this.cm.OpenNetwokError(() => {
                           if (SingleObject<TutorialManager>.isInstance && SingleObject<TutorialManager>.instance.isTutorialPlay) {
-                              SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top, isAutoBackLock:false);
+                              SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top, _isBackKey:false);
                           }
                           else {
                               this.RareGasha(_gasha_rare_id, _gasha_count, _consume_stone, _success);
@@ -291,7 +291,7 @@ public partial class NetworkManager: SingleObject<NetworkManager> {
                   {
                       this.cm.OpenNetwokError(() => {
                           if (SingleObject<TutorialManager>.isInstance && SingleObject<TutorialManager>.instance.isTutorialPlay) {
-                              SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top, isAutoBackLock:false);
+                              SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top, _isBackKey:false);
                           }
                           else {
                               this.StepUpGasha(_gasha_stepup_id, _gasha_rare_id, _gasha_count, _consume_stone, _success);

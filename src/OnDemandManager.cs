@@ -195,7 +195,7 @@ public class OnDemandManager
     /// <summary>
     /// オンデマンドの取得
     /// </summary>
-    public static void OnDemand(TransitMode transitMode, Action preOnDemandCallback, Action postOnDemandCallback, Action throughCallback)
+    public static void OnDemand(TransitMode transitMode, Action preOnDemandCallback, Action postOnDemandCallback, Action throughCallback = null)
     {
         // The type is stored statically because the download screen reads the current request
         // after this method returns.

@@ -104,7 +104,7 @@ public partial class NekobaaPageManager
 				{
 					isCurrent = this.pageInfoIndices[i] == pageIndex;
 					dataNekobaaHeader.tabButtons[i].buttonSetting.
-					SetButtonType(isCurrent ? CommonButtonSetting.ButtonType.BLUE_SMALL : CommonButtonSetting.ButtonType.YELLOW_SMALL, isCurrent);
+					SetButtonType(isCurrent ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff, isCurrent);
 					if(isCurrent)
 					{
 						dataNekobaaHeader.tabButtons[i].badgeObject.SetActive(false);

@@ -32,7 +32,8 @@ public class PresentIconBase : LanguageUtil
 		{
 		case GameConfig.PresentItemType.LotteryTicket:
 			if(acquisitionText != null){
-				acquisitionText.SetTexture( "prize_acquired_txt" );
+				acquisitionText.fileName = "prize_acquired_txt";
+				acquisitionText.SetTexture();
 			}
 
 			break;

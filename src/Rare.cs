@@ -8,4 +8,5 @@ public static class Rare
 	public const int SR = 3;
 	public const int SSR = 4;
 	public const int EM_AMDIS = 5;
+	public const int R6 = 6;
 }

@@ -329,7 +329,7 @@ public class SceneManager : SingleObject<SceneManager>
     }
 
     //リーグトップならマッチングコンポーネント経由でキャンセルボタンを押さないとマッチングできなくなるのでキャンセルする.
-    if (ed.transitParam.to == (uint)TransitMode.League_Top || ed.transitParam.to == (uint)TransitMode.LeagueResult_Top)
+    if (ed.transitParam.to == (uint)TransitMode.League_Top || ed.transitParam.to == (uint)TransitMode.LeagueResult_Reward)
     {
       var scenemanager = GetNowSceneCache();
       if (scenemanager != null && scenemanager.leaguePageManager != null)
@@ -1619,7 +1619,7 @@ public class SceneManager : SingleObject<SceneManager>
   //BGM変更するシーン遷移番号.
   public bool IsChangeBGMTransit(TransitParam _nextScene)
   {
-    return _nextScene.to == (uint)TransitMode.Other_ScreenConfig_Bgm ? true : false/*サウンド設定画面*/;
+    return _nextScene.to == (uint)TransitMode.OtherMenu_Setting ? true : false/*サウンド設定画面*/;
   }
 
   /// <summary>
@@ -3285,7 +3285,7 @@ public class SceneManager : SingleObject<SceneManager>
             return true;
         }
 
-        if (sceneName == SceneList.SceneGacha.ToStringFromEnum() && nowScene.to == (int)TransitMode.TicketGasha_Confirm)
+        if (sceneName == SceneList.SceneGacha.ToStringFromEnum() && nowScene.to == (int)TransitMode.Gasha_TicketGashaConfirm)
         {
             return true;
         }
@@ -3453,7 +3453,7 @@ public class SceneManager : SingleObject<SceneManager>
       {
         if (SingleObject<CommonManager>.isInstance)
         {
-          cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.TeamCostOveEvent,
+          cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.TeamCostOver,
                     (Action closeDialog) =>
                     {
                       closeDialog();
@@ -3519,7 +3519,7 @@ public class SceneManager : SingleObject<SceneManager>
           {
             if (SingleObject<CommonManager>.isInstance)
             {
-              cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.TeamCostOveEvent,
+              cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.TeamCostOver,
                         (Action closeDialog) =>
                         {
                           closeDialog();
@@ -3546,7 +3546,7 @@ public class SceneManager : SingleObject<SceneManager>
         {
           if (SingleObject<CommonManager>.isInstance)
           {
-            cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.TeamCostOveEvent,
+            cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.TeamCostOver,
                       (Action closeDialog) =>
                       {
                         closeDialog();

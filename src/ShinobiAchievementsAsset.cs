@@ -21,7 +21,19 @@ public class ShinobiAchievementsAsset : MonoBehaviour
 		/// <summary>デイリー</summary>
 		Daily = 5,
 		/// <summary>限定Story</summary>
-		Limited = 9
+		Limited = 9,
+		// Values in the free gap below Limited, so no category's bit (1 << category) moves
+		/// <summary>お届け者実績</summary>
+		DeliveryAchievements = 6,
+		/// <summary>一時的なお知らせ</summary>
+		Notice = 7
+	}
+
+	/// <summary>実績の達成条件 (ShinobiAchievementsData.state)</summary>
+	public enum AchievementCondition
+	{
+		/// <summary>ランク制限</summary>
+		LimitRank = 1
 	}
 
 	/// <summary>

@@ -42,4 +42,8 @@ public class SingleObject<T> : MonoBehaviour where T : MonoBehaviour
 	{
 		return instance;
 	}
+
+	public GameObject GetGameObject() { return gameObject; }
+
+	public Transform GetTransform() { return transform; }
 }

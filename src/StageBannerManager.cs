@@ -142,7 +142,7 @@ public class StageBannerManager : SingleObject<StageBannerManager>
 			loadings.Add(imageId);
 			switch (_category)
 			{
-			case GameConfig.StageCategory.MainStory:
+			case GameConfig.StageCategory.Story:
 				StartCoroutine(
 					SingleObject<ABRManager>.instance
 						.LoadStoryEditorTextureCoroutine(ResourceManager.TextureNamesType.StageBannerStory,

@@ -24,6 +24,10 @@ public class StageListItemBase : LanguageUtil
 
 	public ExternalData.RewardJewelInfo	rewardJewelInfo;
 
+	// Time-attack categories of another version that GameConfig.StageCategory lacks (growing it would change its
+	// Enum.GetValues loops that index stageInfo.stages): values no stage of this version has.
+	private const int TimeAttack = 105, TimeAttackHard = 106;
+
 	public static Color colorStory = new Color(65.0f / 255.0f, 112.0f / 255.0f, 65.0f / 255.0f);		/// ストーリー表示用.
 	public static Color colorHard = new Color(170.0f / 255.0f, 17.0f / 255.0f, 17.0f / 255.0f);			/// ハード表示用.
 	public static Color colorEvent = new Color(207.0f / 255.0f, 167.0f / 255.0f, 9.0f / 255.0f);		/// イベント表示用.
@@ -63,8 +67,8 @@ public class StageListItemBase : LanguageUtil
 		if (stageId != null)
 		{
 			/// タイムアタックはID非表示にする.
-			if (_stage.stageData.category == (int)GameConfig.StageCategory.TimeAttack ||
-				_stage.stageData.category == (int)GameConfig.StageCategory.TimeAttackHard)
+			if (_stage.stageData.category == TimeAttack ||
+				_stage.stageData.category == TimeAttackHard)
 			{
 				stageId.text = ed.GetLanguageData("common_name_799");
 			}

@@ -1215,7 +1215,7 @@ public class TitleManager : ManagerPageBase
 
         void SetFocusTab(bool isFocus, CommonButtonSetting btnSetting)
         {
-            CommonButtonSetting.ButtonType type = isFocus ? CommonButtonSetting.ButtonType.ORANGE_LA : CommonButtonSetting.ButtonType.WHITE_LA;
+            CommonButtonSetting.ButtonType type = isFocus ? CommonButtonSetting.ButtonType.panelOn : CommonButtonSetting.ButtonType.panelOff;
             btnSetting.SetButtonType(type, isFocus);
         }
 

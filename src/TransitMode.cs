@@ -192,6 +192,13 @@ public enum TransitMode
 	Unit_LeagueConfirmAddMulti,
 	Unit_HelperSelect,
 	Unit_HelperSelect_Location,
+	UnitMenu_Sell_Top,
+	UnitMenu_LegendMix_SozaiTop,
+	UnitMenu_LegendMix_Open,
+	UnitMenu_LegendMix_ExpChara,
+	UnitMenu_LegendMix_AdventPaymentItem,
+	Unit_UnitDetail_Base,
+	Unit_UnitDetail_Skill,
 	UnitDetail_Status = 1300,
 	UnitDetail_Mix_UXView,
 	UnitDetail_Evolve_UXView,
@@ -206,6 +213,7 @@ public enum TransitMode
 	UnitDetail_Status_BlazingEvolve,
 	UnitDetail_Status_RevertEvolve,
 	UnitDetail_StatusPageJump,
+	UnitDetail_RevertEvolve_UXView_Nekoraba,
 	Mission_Story_Top = 1400,
 	Mission_Story_Stage_Normal,
 	Mission_Story_Mission_Normal,
@@ -273,6 +281,10 @@ public enum TransitMode
 	Mix_Top = 1700,
 	Mix_RareConfirm,
 	Mix_FavoriteConfirm,
+	Mix_Enhancement_Top,
+	EnhancementMix_CharaList,
+	Mix_Result,
+	LegendMix_Open,
 	Gasha_Top = 1800,
 	Gasha_FriendGashaConfirm,
 	Gasha_RareGashaConfirm,
@@ -282,7 +294,13 @@ public enum TransitMode
 	Gasha_Production,
 	TicketGasha_Top,
 	GashaResult_Result,
+	GashaResult_UnitDetail,
+	ShopGashaResult_UnitDetail,
+	TicketGashaResult_UnitDetail,
 	Friend_Menu_Top = 1900,
+	FriendMenu_InviteLine,
+	FriendMenu_InviteFacebook,
+	FriendMenu_InviteTwitter,
 	Friend_Top = 2000,
 	Friend_Top_Support,
 	Friend_Top_Request,
@@ -494,6 +512,8 @@ public enum TransitMode
 	League_TopUnlock,
 	League_BrigadeTeamLocked,
 	League_ChangeTeamPositionLocked,
+	League_TopAchievementBeginnerWaiting,
+	League_TopAchievementBeginnerMatching,
 	LeagueResult_Reward = 3800,
 	LeagueResult_RewardDetail,
 	LeagueResult_FriendRequestConfirm,
@@ -566,5 +586,21 @@ public enum TransitMode
 	/// Transit_Page_Max is pinned to 90057, the value one past Debug_CheckConnectSkill; adding a
 	/// debug state means raising this number by hand or it will clash.
 	/// </summary>
-	Transit_Page_Max = 90057
+	Transit_Page_Max = 90057,
+	Battle_Battle,
+	Gacha_Confirmation,
+	Guild_SupportUnit,
+	Result_Daily,
+	LastAssault_Battle,
+	Story_Ability,
+	TrehangGame_JigRow,
+	TrehangGame_Parent,
+	TrehangGame_Root,
+	TrehangGame_Start,
+	TrehangGame_Win,
+	Multi_Place_Select_CharaCreate,
+	/// <summary>
+	/// Stays last: SceneManager.IsAndroidBackKeyTransitMode treats every value from this one up as a tutorial screen.
+	/// </summary>
+	Tutorial_Common_Description_EachMission_ByMasterData
 }

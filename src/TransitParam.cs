@@ -1,4 +1,3 @@
-
 /// <summary> 画面遷移情報 (シーン名＋遷移先ページ) </summary>
 public class TransitParam
 {

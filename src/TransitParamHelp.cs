@@ -1,4 +1,3 @@
-
 /// <summary> ヘルプボタン[?]の遷移先情報 </summary>
 public class TransitParamHelp
 {

@@ -165,6 +165,8 @@ public class TutorialPageManager : ManagerPageBase
 	public Transform rootPageBeginnerDescription;
 	public Transform rootPageAchievementTelop;
 	public Transform rootPageAchievementRewardConfirm;
+	/// <summary>Parent of the tutorial mask, focus, collider and cursor objects.</summary>
+	public Transform contents;
 
 	public PageNaviCharaMessageLeft pageNaviCharaMessageLeft;
 	public PageNaviCharaMessageRight pageNaviCharaMessageRight;
@@ -3685,7 +3687,7 @@ public class TutorialPageManager : ManagerPageBase
 		previousDescription.CheckTransitAndClear((TransitMode)ed.transitParam.to);
 		foreach (DescriptionDisplayData eventData in ed.getEnableDescriptionDisplayDataList)
 		{
-			if (eventData.subState != (uint)DescriptionDisplayData.SubStateType.DailyOnce) continue;
+			if (eventData.subState != (uint)DescriptionDisplayData.SubState.DailyOnce) continue;
 			if (IsOpenDescriptionState(eventData, (TransitMode)ed.transitParam.to, true))
 			{
 				if (previousDescription.noList.Contains(eventData.id))
@@ -3717,7 +3719,7 @@ public class TutorialPageManager : ManagerPageBase
 		previousDescription.CheckTransitAndClear((TransitMode)ed.transitParam.to);
 		foreach (DescriptionDisplayData eventData in ed.getEnableDescriptionDisplayDataList)
 		{
-			if (eventData.subState == (uint)DescriptionDisplayData.SubStateType.DailyOnce) continue;
+			if (eventData.subState == (uint)DescriptionDisplayData.SubState.DailyOnce) continue;
 			if (IsOpenDescriptionState(eventData, (TransitMode)ed.transitParam.to, true))
 			{
 				if (previousDescription.noList.Contains(eventData.id))
@@ -3746,7 +3748,7 @@ public class TutorialPageManager : ManagerPageBase
 	{
 		foreach (DescriptionDisplayData eventData in ed.getEnableDescriptionDisplayDataList)
 		{
-			if (eventData.subState == (uint)DescriptionDisplayData.SubStateType.DailyOnce) continue;
+			if (eventData.subState == (uint)DescriptionDisplayData.SubState.DailyOnce) continue;
 			if (IsOpenDescriptionState(eventData, (TransitMode)ed.transitParam.to, true))
 			{
 				return true;

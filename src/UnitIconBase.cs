@@ -1821,7 +1821,7 @@ public class UnitIconBase : LongPressBase
         {
             DecorationLegend.enabled = false;
             iconRareSprite.spriteName = GameConfig.mainRareTextNameList[_rare];
-			if(_rare == (int)RareType.R6){
+			if(_rare == Rare.R6){
 				if( _isBlazing ){
 					iconRareSprite.spriteName += GameConfig.mainRareTextNameAddBlazing;
 				}

@@ -15,7 +15,7 @@ public class WarningBaseLine : MonoBehaviour {
 	public void Update()
 	{
 		//フェーズが始まってから一定時間で消す
-		if( GameManager.instance != null && GameManager.instance.GetPhase != GameManager.Phase.None )
+		if( GameManager.instance != null && GameManager.instance.GetPhase != GameManager.Phase.Start )
 		{
 			time -= Time.deltaTime;
 			if( time < 0.0f )

@@ -952,7 +952,7 @@ namespace AssetBundleResource
                 {
                     www = isCache && AssetBundleCaching.isReady ?
                         AssetBundleCaching.LoadFromCache(false, assetBundleName, GetAssetBundleHash(assetBundleName), GetAssetBundleCRC(assetBundleName), isCache, isKeep, succeeded, failed) :
-                        new AssetBundleWWW(null, Hash128.Parse(string.Empty), 0, isCache, isKeep,
+                        new AssetBundleWWW((WWW)null, Hash128.Parse(string.Empty), 0, isCache, isKeep,
                             (x => { if (succeeded != null) { succeeded.Invoke(x, true); } }),
                             (x => { if (failed != null) { failed.Invoke(x, false); } }));
 

@@ -9,6 +9,14 @@ namespace Net {
     [Serializable]
     public class GDPRData {
         /// <summary>
+        /// Ids of the consent documents (GDPRAgreementUrl.id); 0 is a blank entry.
+        /// </summary>
+        public enum OPENID {
+            AdTracking = 1,
+            Analytics = 2,
+        }
+
+        /// <summary>
         /// Consent terms with a start date and per-document URLs, each carrying its last update
         /// time.
         /// </summary>

@@ -39,6 +39,14 @@ namespace UnityEngine
         }
 
         public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null;
+        // A crc other than 0 must match the file's CRC-32, else nothing loads.
+        public static AssetBundle LoadFromFile(string path, uint crc)
+        {
+            if (!File.Exists(path)) return null;
+            var bytes = File.ReadAllBytes(path);
+            if (crc != 0 && Caching.Crc32(bytes) != crc) { Debug.LogError($"CRC Mismatch. Provided {crc}, calculated {Caching.Crc32(bytes)} from data. Will not load AssetBundle '{path}'"); return null; }
+            return LoadFromMemory(bytes);
+        }
 
         // An entry matches its full path or its file name, with or without the extension, in any case.
         string Find(string name)

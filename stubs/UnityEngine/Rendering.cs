@@ -141,6 +141,7 @@ namespace UnityEngine
         public int renderQueue { get; set; } = 2000;
         public void SetInt(string name, int value) => props[name] = value;
         public void SetVector(string name, Vector4 value) => props[name] = value;
+        public void SetVector(int nameID, Vector4 value) => props["#" + nameID] = value;
         public void SetTexture(string name, Texture value) => props[name] = value;
         public Texture GetTexture(string name) => props.TryGetValue(name, out var v) ? v as Texture : null;
     }
