@@ -1,6 +1,7 @@
 using UnityEngine;
 
-/// <summary> 無限スクロールのテーブル (ドラッグで縦に動き、0～totalHeight-windowHeight の範囲に収まる) </summary>
+/// <summary> 無限スクロールのテーブル (ドラッグで縦に動き、0～totalHeight-windowHeight の範囲に収まる。ドラッグを受けるコライダーを持つ) </summary>
+[RequireComponent(typeof(BoxCollider))]
 public class EndlessScroller : MonoBehaviour
 {
 	/// <summary> 使い回す行の数 </summary>

@@ -81,10 +81,11 @@ namespace UnityEngine
             return c;
         }
 
-        // A blank component for a placeholder that is asked for one it lacks (null if T cannot be made).
+        // A blank component for a placeholder that is asked for one it lacks (null if T cannot be made); a Collider is
+        // a BoxCollider, the kind that NGUI's touch areas have.
         internal Component Blank(Type type) =>
             placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour)
-                ? AddComponent(type, true) : null;
+                ? AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type, true) : null;
 
         internal Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType) ?? Blank(type);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
