@@ -24,9 +24,13 @@ namespace GameServer
         /// <summary>assetbundlelist_param.json: plain JSON, not encrypted.</summary>
         public readonly string Param;
 
+        readonly List<string> bootPaths = new List<string>();
+        readonly byte[] first;
+
         public Bundles(string boot, string master)
         {
-            byte[] first = List(boot), all = List(master);
+            first = List(boot, bootPaths);
+            var all = List(master, new List<string>());
             foreach (var lang in Languages)
             {
                 Add(string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, lang), first);
@@ -40,9 +44,21 @@ namespace GameServer
             }, true);
         }
 
-        /// <summary>Bundles every data file under root and gives the list asset: the JSON of the
+        /// <summary>Writes into dir what the app carries in its StreamingAssets for the first play: the boot bundles,
+        /// their list (under the name the in-app loader asks for) and assetbundlelist_param.json.</summary>
+        public void WriteInApp(string dir)
+        {
+            foreach (var path in bootPaths.Concat(Languages.Select(lang => string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, lang))))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, path)));
+                File.WriteAllBytes(Path.Combine(dir, path), path.StartsWith("assetbundlelistbin/") ? Bundle(path, first) : Files[path]);
+            }
+            File.WriteAllText(Path.Combine(dir, "assetbundlelist_param.json"), Param);
+        }
+
+        /// <summary>Bundles every data file under root into paths and gives the list asset: the JSON of the
         /// AssetBundleAssetData array, in the form ObfuscatedText.Decode hands on (UTF-8).</summary>
-        byte[] List(string root)
+        byte[] List(string root, List<string> paths)
         {
             var list = new List<AssetBundleAssetData>();
             var files = Directory.Exists(root) ? Directory.GetFiles(root, "*", SearchOption.AllDirectories) : new string[0];
@@ -50,13 +66,20 @@ namespace GameServer
             {
                 var path = Path.GetRelativePath(root, file).Replace('\\', '/').ToLowerInvariant();
                 var size = Add(path, File.ReadAllBytes(file));
+                paths.Add(path);
                 list.Add(new AssetBundleAssetData { asset_path = path, asset_name = Path.GetFileName(path), size = size });
             }
             return Encoding.UTF8.GetBytes(StringUtil.Serialize(list.ToArray(), true));
         }
 
-        /// <summary>Makes the bundle of one asset; a fixed entry time keeps its hash, so the game's cache holds across runs.</summary>
         int Add(string path, byte[] asset)
+        {
+            Files[path] = Bundle(path, asset);
+            return Files[path].Length;
+        }
+
+        /// <summary>Makes the bundle of one asset; a fixed entry time keeps its hash, so the game's cache holds across runs.</summary>
+        static byte[] Bundle(string path, byte[] asset)
         {
             using var stream = new MemoryStream();
             using (var zip = new ZipArchive(stream, ZipArchiveMode.Create))
@@ -66,8 +89,7 @@ namespace GameServer
                 using var s = entry.Open();
                 s.Write(asset, 0, asset.Length);
             }
-            Files[path] = stream.ToArray();
-            return Files[path].Length;
+            return stream.ToArray();
         }
     }
 }

@@ -38,6 +38,9 @@ namespace GameServer
             new Thread(Loop) { IsBackground = true, Name = "GameServer" }.Start();
         }
 
+        /// <summary>Writes the app's StreamingAssets for the first play (the boot bundles and their list) into dir.</summary>
+        public void WriteInAppAssets(string dir) => bundles.WriteInApp(dir);
+
         void Loop()
         {
             while (listener.IsListening)

@@ -29,7 +29,8 @@ namespace UnityEngine
         public static string persistentDataPath => Dir("UNITY_PERSISTENT_DATA_PATH", "persistent");
         public static string temporaryCachePath => Dir("UNITY_TEMPORARY_CACHE_PATH", "cache");
         public static string dataPath => Dir("UNITY_DATA_PATH", "data");
-        public static string streamingAssetsPath => Dir("UNITY_STREAMING_ASSETS_PATH", "streaming");
+        // On Android (the platform here) a URL that WWW reads, not a path for file access.
+        public static string streamingAssetsPath => new Uri(Dir("UNITY_STREAMING_ASSETS_PATH", "streaming")).AbsoluteUri;
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isPlaying => true;

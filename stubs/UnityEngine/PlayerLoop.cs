@@ -38,7 +38,7 @@ namespace UnityEngine
         internal static object Invoke(object target, MethodInfo m, object[] args)
         {
             try { return m.Invoke(target, args); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); if (target is Component dbgc) { var dbgt = dbgc.transform; var dbgp = ""; while (dbgt != null) { dbgp = dbgt.name + "/" + dbgp; dbgt = dbgt.parent; } System.Console.Error.WriteLine("DBG at " + dbgp + " " + target.GetType()); } return null; }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
         }
 
         internal static object Call(object target, string name)
