@@ -69,20 +69,20 @@ public partial class ExternalData : SingleObject<ExternalData>
 	// アプリ起動時にAssetBundleでResources.unloadUnusedAssets()されたかどうか
 	private bool				isBootReloadInAppResource					= false;
 	// ユニットのスプライトリスト（nullの場合はこの通りの物を読む）
-	private static SpriteFileList ssUnitSpriteList							= null;
+	private static SpriteFileList ssUnitSpriteList							= new SpriteFileList(ResourceManager.SpriteTextType.Sprite);
 	// ユニットのモーションリスト
-	private static SpriteFileList ssUnitMotionList							= null;
+	private static SpriteFileList ssUnitMotionList							= new SpriteFileList(ResourceManager.SpriteTextType.Motion);
 	// ユニットのテクスチャリスト
-	private static SpriteFileList ssUnitTextureList							= null;
+	private static SpriteFileList ssUnitTextureList							= new SpriteFileList(ResourceManager.SpriteTextType.Texture);
 	// エフェクトのスプライトリスト
-	private static SpriteFileList ssEffectList								= null;
+	private static SpriteFileList ssEffectList								= new SpriteFileList(ResourceManager.SpriteTextType.Effect);
 	// カットインのテクスチャリスト
-	private static SpriteFileList ssCutInTextureList						= null;
+	private static SpriteFileList ssCutInTextureList						= new SpriteFileList(ResourceManager.SpriteTextType.CutIn);
 	// 背景のスプライトリスト
-	private static SpriteFileList ssBgSpriteList							= null;
+	private static SpriteFileList ssBgSpriteList							= new SpriteFileList(ResourceManager.SpriteTextType.Bg);
 
 	// 各ギミックの画像リスト
-	private static SpriteFileList ssGimmickSpriteList						= null;
+	private static SpriteFileList ssGimmickSpriteList						= new SpriteFileList(ResourceManager.SpriteTextType.Gimmick);
 
 	/// <summary>
 	/// Kept out of Unity serialization, so it stays null until code assigns it.

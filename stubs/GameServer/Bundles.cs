@@ -1,7 +1,8 @@
 // Stands in for the game's server: the asset bundles it serves, built at start from the data files beside it. A bundle is
 // a zip archive with one entry, the asset, named by its file name; each data file is one bundle whose path is the file's
 // path under boot/ (the first list) or master/ (the full list). The two lists are bundles too, and
-// assetbundlelist_param.json gives every bundle's hash.
+// assetbundlelist_param.json gives every bundle's hash. The boot bundles are also what the app carries for its first
+// play (WriteInApp).
 using System;
 using System.Collections.Generic;
 using System.IO;

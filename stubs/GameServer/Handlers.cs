@@ -31,16 +31,18 @@ namespace GameServer
             public NetworkManager.ResPublish publish;
         }
 
-        readonly string assetBundleUrl, newPlayer, statePath;
+        readonly string assetBundleUrl, startUp, newPlayer, statePath;
         /// <summary>uuid (the device's consume key) → account.</summary>
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         readonly Dictionary<string, Func<JsonElement, Account, CommonData>> calls;
 
+        /// <param name="startUp">The JSON of the ResStartUp's master tables.</param>
         /// <param name="newPlayer">The JSON of the ResPlayer that a registration starts from.</param>
         /// <param name="statePath">The file the accounts are kept in between runs; null keeps them in memory only.</param>
-        public Handlers(string assetBundleUrl, string newPlayer, string statePath)
+        public Handlers(string assetBundleUrl, string startUp, string newPlayer, string statePath)
         {
             this.assetBundleUrl = assetBundleUrl;
+            this.startUp = startUp;
             this.newPlayer = newPlayer;
             this.statePath = statePath;
             if (!string.IsNullOrEmpty(statePath) && File.Exists(statePath))
@@ -84,13 +86,14 @@ namespace GameServer
 
         // --- base ---
 
-        /// <summary>The tables the game's ResStartUp leaves null are sent empty, so that the game never meets a null.</summary>
-        CommonData StartUp() => new NetworkManager.ResStartUp
+        /// <summary>The master tables from startup.json; those that the game's ResStartUp leaves null are there empty,
+        /// so that the game never meets a null.</summary>
+        CommonData StartUp()
         {
-            base_url_assetbundle = assetBundleUrl,
-            m_camp_rtpvp2 = new Dictionary<string, RtPvP2CampData>(),
-            m_rtpvp2_open = new Dictionary<string, RtPvP2OpenData>(),
-        };
+            var answer = StringUtil.Deserialize<NetworkManager.ResStartUp>(startUp, true);
+            answer.base_url_assetbundle = assetBundleUrl;
+            return answer;
+        }
 
         /// <summary>A device without a player gets RequiredPlayerInfo, which sends the game to registration.</summary>
         CommonData Auth(JsonElement request)

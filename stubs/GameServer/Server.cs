@@ -32,7 +32,7 @@ namespace GameServer
         {
             var data = Path.Combine(AppContext.BaseDirectory, "GameServerData");
             bundles = new Bundles(Path.Combine(data, "boot"), Path.Combine(data, "master"));
-            handlers = new Handlers(Url + "ab/", File.ReadAllText(Path.Combine(data, "newplayer.json")),
+            handlers = new Handlers(Url + "ab/", File.ReadAllText(Path.Combine(data, "startup.json")), File.ReadAllText(Path.Combine(data, "newplayer.json")),
                 Environment.GetEnvironmentVariable("GAME_SERVER_STATE"));
             listener.Start();
             new Thread(Loop) { IsBackground = true, Name = "GameServer" }.Start();

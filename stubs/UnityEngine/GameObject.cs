@@ -82,10 +82,19 @@ namespace UnityEngine
         }
 
         // A blank component for a placeholder that is asked for one it lacks (null if T cannot be made); a Collider is
-        // a BoxCollider, the kind that NGUI's touch areas have.
+        // a BoxCollider, the kind that NGUI's touch areas have. A placeholder that holds another kind of T's class (the
+        // two share a base class that is not abstract) is of that kind and answers null, as the game's type tests expect.
         internal Component Blank(Type type) =>
             placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour)
+            && !components.Any(c => Kin(c.GetType(), type))
                 ? AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type, true) : null;
+
+        static bool Kin(Type a, Type b)
+        {
+            for (var t = a.BaseType; t != null && t.IsSubclassOf(typeof(MonoBehaviour)); t = t.BaseType)
+                if (!t.IsAbstract && b.IsSubclassOf(t)) return true;
+            return false;
+        }
 
         internal Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType) ?? Blank(type);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

@@ -1,8 +1,8 @@
 // Stands in for what Unity's scenes and prefabs would hold, and for Instantiate's copy. The scenes and prefabs are not
 // written: an object the engine builds has each serialized field that holds no value filled with a blank placeholder
 // (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
-// plain class; an empty list, array or string). Instantiate copies the tree and its components' serialized fields,
-// pointing references inside the copied tree at the copies.
+// plain class, filled in turn, as is one that the code made already; an empty list, array or string). Instantiate
+// copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -103,6 +103,8 @@ namespace UnityEngine
                 foreach (var f in Serialized.Of(target.GetType()))
                 {
                     var v = f.GetValue(target);
+                    // A plain class that the code made already (a field initializer) is filled inside, as the scene would.
+                    if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner);
                     if (v != null && !(v is Object o && !o)) continue;
                     var t = f.FieldType;
                     object blank = null;

@@ -1,0 +1,51 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+public class StartTests
+{
+    /// <summary>Runs the host, as README's start command does, with the typed commands on its input.</summary>
+    static string Run(string folder, string commands)
+    {
+        string bin = Path.GetRelativePath(Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../..")), AppContext.BaseDirectory);
+        string root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../.."));
+        var start = new ProcessStartInfo("dotnet", Path.Combine(root, "host", bin, "Host.dll"))
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+        };
+        foreach (var (name, sub) in new[] { ("UNITY_PERSISTENT_DATA_PATH", "p"), ("UNITY_TEMPORARY_CACHE_PATH", "c"), ("UNITY_STREAMING_ASSETS_PATH", "s") })
+            start.Environment[name] = Path.Combine(folder, sub);
+        using var host = Process.Start(start);
+        host.StandardInput.Write(commands.Replace(';', '\n') + "\nquit\n");
+        host.StandardInput.Close();
+        string output = host.StandardOutput.ReadToEnd();
+        Assert.True(host.WaitForExit(120000));
+        return output;
+    }
+
+    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player.</summary>
+    [Fact]
+    public void FirstRunRegistersAndSecondRunLogsIn()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            string first = Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput;call OnClickPlayerRegist;frames 30;"
+                + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 300");
+            int empty = first.IndexOf("[input] playerRegistNameInput = \n"), valid = first.IndexOf("[input] playerRegistNameInput = Tester");
+            Assert.True(empty > 0 && valid > empty, first);
+            Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", first.Substring(empty, valid - empty));
+            Assert.DoesNotContain("Connect_PlayerConfirmation", first.Substring(0, valid));
+            Assert.Contains("[scene] SceneHome", first.Substring(valid));
+
+            string second = Run(folder, "call OnClickNextPage;frames 300");
+            Assert.Contains("[scene] SceneHome", second);
+            Assert.DoesNotContain("Connect_PlayerRegist", second);
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+}
