@@ -2,8 +2,7 @@ using System;
 
 /// <summary>
 /// 時間関連
-/// The server's clock comes with every response (CommonData.date); GetNow runs on from it with the
-/// device clock.
+/// The server's clock comes with every response (CommonData.date); GetNow runs on from it (ServerTime).
 /// </summary>
 public static class TimeUtility
 {
@@ -11,22 +10,21 @@ public static class TimeUtility
 	// 無期限の日時
 	private static readonly DateTime STANDING_DATE = new DateTime(9999, 12, 31, 23, 59, 59);
 
-	// server time - device time
-	private static TimeSpan serverOffset = TimeSpan.Zero;
+	private static readonly ServerTime serverTime = new ServerTime();
 
 	public static void SetServerTime(DateTime _serverTime)
 	{
-		// A response without a date leaves the device clock in use.
+		// A response without a date leaves the last time in use.
 		if (_serverTime == default(DateTime))
 		{
 			return;
 		}
-		serverOffset = _serverTime - DateTime.Now;
+		serverTime.SetServerTime(_serverTime);
 	}
 
 	public static DateTime GetNow()
 	{
-		return DateTime.Now + serverOffset;
+		return serverTime.GetNow();
 	}
 
 	public static int GetNowTime()
@@ -57,7 +55,7 @@ public static class TimeUtility
 	/// </summary>
 	public static DateTime CalcTimeDifference(DateTime _serverDate)
 	{
-		return _serverDate - serverOffset;
+		return _serverDate - (GetNow() - DateTime.Now);
 	}
 
 	public static DateTime GetStandingDate()

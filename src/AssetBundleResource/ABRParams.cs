@@ -57,7 +57,6 @@ namespace AssetBundleResource
 		public static List<string> gimmickSymbolImageListParams = new List<string> { "/gimmicksymbolimagelist/" };
 		public static List<string> gimmickSymbolParams = new List<string> { "/gimmicksymbol/" };
 		public static List<string> helperDataBinParams = new List<string> { "/helperdatabin/" };
-		public static List<string> homeHelpData = new List<string> { "/homehe/" };
 		public static List<string> homeHelpData2Params = new List<string> { "/homehelpdata2/" };
 		public static List<string> homeHelpTextureDataListParams = new List<string> { "/homehelptexturedatalist/" };
 		public static List<string> iconImageListParams = new List<string> { "/iconimagelist/" };
