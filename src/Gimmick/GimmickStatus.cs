@@ -33,23 +33,18 @@ namespace Gimmick
 	/// up, with effectId naming the floor effect drawn there (0 for none).
 	/// </summary>
 	[Serializable]
-	public class MapPoint
+	public class MapPoint : GameBattle.GameUtility.CloneObject<MapPoint>
 	{
 		public GVector2 position = new GVector2();
 		public GVector2 up = new GVector2(0f, 1f);
 		public GVector2 scale = new GVector2(1f, 1f);
 		public int effectId;
 
-		public MapPoint Clone
+		protected override void DeepCopy(MapPoint p)
 		{
-			get
-			{
-				var p = (MapPoint)MemberwiseClone();
-				p.position = position.Clone;
-				p.up = up.Clone;
-				p.scale = scale.Clone;
-				return p;
-			}
+			p.position = position.Clone;
+			p.up = up.Clone;
+			p.scale = scale.Clone;
 		}
 	}
 
@@ -68,7 +63,7 @@ namespace Gimmick
 	/// only while their minimum is valid (above 0).
 	/// </summary>
 	[Serializable]
-	public class Data
+	public class Data : GameBattle.GameUtility.CloneObject<Data>
 	{
 		public Type type;
 		public Target target = Target.All;
@@ -86,18 +81,13 @@ namespace Gimmick
 		public RandomInt repeat = new RandomInt();
 		public GVector2 mapPosition = new GVector2();
 
-		public Data Clone
+		protected override void DeepCopy(Data d)
 		{
-			get
-			{
-				var d = (Data)MemberwiseClone();
-				d.turn = turn.Clone;
-				d.wait = wait.Clone;
-				d.next = next.Clone;
-				d.repeat = repeat.Clone;
-				d.mapPosition = mapPosition.Clone;
-				return d;
-			}
+			d.turn = turn.Clone;
+			d.wait = wait.Clone;
+			d.next = next.Clone;
+			d.repeat = repeat.Clone;
+			d.mapPosition = mapPosition.Clone;
 		}
 	}
 
