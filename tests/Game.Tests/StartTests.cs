@@ -8,9 +8,7 @@ public class StartTests
     /// <summary>Runs the host, as README's start command does, with the typed commands on its input.</summary>
     static string Run(string folder, string commands)
     {
-        string bin = Path.GetRelativePath(Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../..")), AppContext.BaseDirectory);
-        string root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../.."));
-        var start = new ProcessStartInfo("dotnet", Path.Combine(root, "host", bin, "Host.dll"))
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
         };

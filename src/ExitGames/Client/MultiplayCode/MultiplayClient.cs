@@ -1064,7 +1064,7 @@ namespace ExitGames.Client.MultiplayCode {
                     targetPlayer = getTargetPlayer(eventHashtable);
                     if(targetPlayer != null) {
                         targetPlayer.SetParameters(eventHashtable);
-                        if( eventHashtable.ContainsKey( MultiplayManager.MultiPlayEventKey.OtherState ) ) {
+                        if( eventHashtable.ContainsKey( (byte)MultiplayManager.MultiPlayEventKey.OtherState ) ) {
                             foreach ( MultiplayPlayer other in CurrentRoom.Players.Values) {
                                 if( other.ID != targetPlayer.ID) {
                                     other.ActionState = (MultiplayPlayer.ActionStateCode)(eventHashtable[(byte)MultiplayManager.MultiPlayEventKey.OtherState]);

@@ -241,7 +241,7 @@ namespace ExitGames.Client.MultiplayCode
         internal Hashtable GetPlayerInfo()
         {
             Hashtable h = new Hashtable();
-            foreach (MultiplayManager.MultiPlayEventKey k in ParamTable.Keys)
+            foreach (MultiplayManager.PlayerDataKey k in ParamTable.Keys)
             {
                 h.Add((byte)k, ParamTable[k]);
             }
