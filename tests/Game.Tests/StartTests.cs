@@ -22,7 +22,7 @@ public class StartTests
         return output;
     }
 
-    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player.</summary>
+    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player and opens the achievements.</summary>
     [Fact]
     public void FirstRunRegistersAndSecondRunLogsIn()
     {
@@ -37,9 +37,12 @@ public class StartTests
             Assert.DoesNotContain("Connect_PlayerConfirmation", first.Substring(0, valid));
             Assert.Contains("[scene] SceneHome", first.Substring(valid));
 
-            string second = Run(folder, "call OnClickNextPage;frames 300");
+            string second = Run(folder, "call OnClickNextPage;frames 300;call OnClickAchievements;frames 200");
             Assert.Contains("[scene] SceneHome", second);
             Assert.DoesNotContain("Connect_PlayerRegist", second);
+            // Home's achievements button opens the achievements screen on its top menu.
+            Assert.Contains("[page] SceneAchievements Achievements_PageTopMenu", second);
+            Assert.DoesNotContain("Exception", second);
         }
         finally
         {
