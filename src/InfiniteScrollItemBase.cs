@@ -7,11 +7,11 @@ public class InfiniteScrollItemBase : MonoBehaviour
 	/// <summary> ソート種別 </summary>
 	public enum SortType
 	{
+		RARE,
 		None,
 		Level,
 		Attribute,
 		Rare,
-		RARE,
 		HP,
 		Hp,
 		ATK,
@@ -59,8 +59,8 @@ public class InfiniteScrollItemBase : MonoBehaviour
 	{
 		up,
 		down,
-		ASCENDING,
-		DESCENDING,
+		ASCENDING = up,
+		DESCENDING = down,
 	}
 
 	/// <summary> ソート・フィルターの状態 (data を編集し、Keep で確定、Take で確定値に戻す) </summary>

@@ -52,6 +52,8 @@ namespace GameServer
                 ["base/player.json"] = Player,
                 ["base/date.json"] = Date,
                 ["base/mail.json"] = Mail,
+                ["mail/list.json"] = MailList,
+                ["friend/friendlist.json"] = FriendList,
                 ["achievement/list.json"] = AchievementList,
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
@@ -159,6 +161,25 @@ namespace GameServer
             accounts[uuid] = new Account { uuid = uuid, player_id = id, player = player };
             return new CommonData();
         }
+
+        // --- mail ---
+
+        /// <summary>The mails, with the players who sent them as far as they are among the friends.</summary>
+        CommonData MailList(JsonElement request, Account a) => new NetworkManager.ResMailList
+        {
+            mail_count = (uint)a.mail.Count,
+            u_mail = a.mail,
+            player_list = a.friend.Values.Where(f => a.mail.Values.Any(m => m.partner_player_id == f.player_id)).ToDictionary(f => f.player_id.ToString(), f => (PlayerData)f),
+            mail_hash = Hash(a.mail),
+            mail_new_count = (ushort)a.mail.Values.Count(m => m.new_flag != 0),
+        };
+
+        // --- friend ---
+
+        CommonData FriendList(JsonElement request, Account a) => new NetworkManager.ResFriendList
+        {
+            friend_list = a.friend.Where(f => f.Value.friend_status == (int)FriendStatus.Friend).ToDictionary(f => f.Key, f => f.Value),
+        };
 
         // --- achievement ---
 
