@@ -52,6 +52,7 @@ namespace GameServer
                 ["base/player.json"] = Player,
                 ["base/date.json"] = Date,
                 ["base/mail.json"] = Mail,
+                ["player/name.json"] = Name,
                 ["mail/list.json"] = MailList,
                 ["friend/friendlist.json"] = FriendList,
                 ["achievement/list.json"] = AchievementList,
@@ -159,6 +160,13 @@ namespace GameServer
             player.player_name = request.GetProperty("player_name").GetString();
             player.public_id = 100000000 + id;
             accounts[uuid] = new Account { uuid = uuid, player_id = id, player = player };
+            return new CommonData();
+        }
+
+        /// <summary>Renames the player (the game has checked the name).</summary>
+        CommonData Name(JsonElement request, Account a)
+        {
+            a.player.player_name = request.GetProperty("player_name").GetString();
             return new CommonData();
         }
 

@@ -22,7 +22,7 @@ public class StartTests
         return output;
     }
 
-    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player and opens the achievements.</summary>
+    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, and renames the player.</summary>
     [Fact]
     public void FirstRunRegistersAndSecondRunLogsIn()
     {
@@ -43,6 +43,13 @@ public class StartTests
             // Home's achievements button opens the achievements screen on its top menu.
             Assert.Contains("[page] SceneAchievements Achievements_PageTopMenu", second);
             Assert.DoesNotContain("Exception", second);
+
+            // The other menu's rename: the new name goes to the server, and the menu shows it from then on.
+            string third = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;call OnClickSelectOtherMenu 5;frames 100;"
+                + "input InputName Renamed;call OnClickNameChangeButton;frames 60;call OnClickRenameConfirmButton;frames 100;call OnClickFrameConfirmWindowYes;frames 100");
+            Assert.Contains("[page] SceneOtherMenu OtherMenu_RenameConfirm", third);
+            Assert.DoesNotContain("Exception", third);
+            Assert.Contains("Renamed", Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;show"));
         }
         finally
         {
