@@ -32,6 +32,7 @@ namespace GameServer
         }
 
         readonly string assetBundleUrl, startUp, newPlayer, statePath;
+        readonly List<RankTableData> rankTable;
         /// <summary>uuid (the device's consume key) → account.</summary>
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         readonly Dictionary<string, Func<JsonElement, Account, CommonData>> calls;
@@ -39,8 +40,10 @@ namespace GameServer
         /// <param name="startUp">The JSON of the ResStartUp's master tables.</param>
         /// <param name="newPlayer">The JSON of the ResPlayer that a registration starts from.</param>
         /// <param name="statePath">The file the accounts are kept in between runs; null keeps them in memory only.</param>
-        public Handlers(string assetBundleUrl, string startUp, string newPlayer, string statePath)
+        /// <param name="rankTable">The JSON of the rank table that the game's master data carries (each rank's stamina).</param>
+        public Handlers(string assetBundleUrl, string startUp, string newPlayer, string statePath, string rankTable)
         {
+            this.rankTable = StringUtil.Deserialize<List<RankTableData>>(rankTable, true);
             this.assetBundleUrl = assetBundleUrl;
             this.startUp = startUp;
             this.newPlayer = newPlayer;
@@ -54,6 +57,7 @@ namespace GameServer
                 ["base/mail.json"] = Mail,
                 ["player/name.json"] = Name,
                 ["mail/list.json"] = MailList,
+                ["shop/stamina.json"] = ShopStamina,
                 ["friend/friendlist.json"] = FriendList,
                 ["achievement/list.json"] = AchievementList,
                 ["transfer/publish.json"] = Publish,
@@ -181,6 +185,22 @@ namespace GameServer
             mail_hash = Hash(a.mail),
             mail_new_count = (ushort)a.mail.Values.Count(m => m.new_flag != 0),
         };
+
+        // --- shop ---
+
+        /// <summary>Stamina back to the rank's maximum for one jewel, the free ones spent first. Full stamina is
+        /// refused; too few jewels mean the game's data differs from the server's (Conflict).</summary>
+        CommonData ShopStamina(JsonElement request, Account a)
+        {
+            var s = a.player.u_status;
+            var max = rankTable.First(r => r.rank == s.player_rank).stamina;
+            if (s.stamina + s.stamina_over >= max) return new CommonData { status_code = (int)StatusCode.FullStamina };
+            if (s.stone_free + s.stone_purchase < 1) return new CommonData { status_code = (int)StatusCode.Conflict };
+            if (s.stone_free > 0) s.stone_free--; else s.stone_purchase--;
+            s.stamina = max;
+            s.stamina_over = s.stamina_recovery_time = s.stamina_next_recovery_time = 0;
+            return new NetworkManager.ResStamina { u_status = s };
+        }
 
         // --- friend ---
 

@@ -22,7 +22,7 @@ public class StartTests
         return output;
     }
 
-    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, and renames the player.</summary>
+    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, renames the player and recovers stamina with jewels.</summary>
     [Fact]
     public void FirstRunRegistersAndSecondRunLogsIn()
     {
@@ -50,6 +50,14 @@ public class StartTests
             Assert.Contains("[page] SceneOtherMenu OtherMenu_RenameConfirm", third);
             Assert.DoesNotContain("Exception", third);
             Assert.Contains("Renamed", Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;show"));
+
+            // The shop's stamina recovery with jewels: the server refills it, and the game says so and goes back to the shop's top.
+            string fourth = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100");
+            int yes = fourth.IndexOf("[call] CommonPageManager.OnClickDialogYes");
+            Assert.True(yes > 0, fourth);
+            Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", fourth.Substring(yes));
+            Assert.Contains("[page] SceneShop Shop_MenuTop", fourth.Substring(yes));
+            Assert.DoesNotContain("Exception", fourth);
         }
         finally
         {
