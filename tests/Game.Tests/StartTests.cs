@@ -22,7 +22,7 @@ public class StartTests
         return output;
     }
 
-    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, renames the player and recovers stamina with jewels.</summary>
+    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, renames the player, recovers stamina with jewels and opens the gacha.</summary>
     [Fact]
     public void FirstRunRegistersAndSecondRunLogsIn()
     {
@@ -58,6 +58,11 @@ public class StartTests
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", fourth.Substring(yes));
             Assert.Contains("[page] SceneShop Shop_MenuTop", fourth.Substring(yes));
             Assert.DoesNotContain("Exception", fourth);
+
+            // The gacha screen opens on its top with the rare gacha the startup tables hold.
+            string gacha = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200");
+            Assert.Contains("[page] SceneGacha Gasha_Top", gacha);
+            Assert.DoesNotContain("Exception", gacha);
         }
         finally
         {
