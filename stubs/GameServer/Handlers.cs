@@ -33,6 +33,8 @@ namespace GameServer
 
         readonly string assetBundleUrl, startUp, newPlayer, statePath;
         readonly List<RankTableData> rankTable;
+        /// <summary>Rare gacha id → the chara ids it draws from, each as likely (the rates are the server's).</summary>
+        readonly Dictionary<string, uint[]> gashaRare;
         /// <summary>uuid (the device's consume key) → account.</summary>
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         readonly Dictionary<string, Func<JsonElement, Account, CommonData>> calls;
@@ -41,8 +43,10 @@ namespace GameServer
         /// <param name="newPlayer">The JSON of the ResPlayer that a registration starts from.</param>
         /// <param name="statePath">The file the accounts are kept in between runs; null keeps them in memory only.</param>
         /// <param name="rankTable">The JSON of the rank table that the game's master data carries (each rank's stamina).</param>
-        public Handlers(string assetBundleUrl, string startUp, string newPlayer, string statePath, string rankTable)
+        /// <param name="gashaRare">The JSON of the rare gachas' draw lists.</param>
+        public Handlers(string assetBundleUrl, string startUp, string newPlayer, string statePath, string rankTable, string gashaRare)
         {
+            this.gashaRare = StringUtil.Deserialize<Dictionary<string, uint[]>>(gashaRare, true);
             this.rankTable = StringUtil.Deserialize<List<RankTableData>>(rankTable, true);
             this.assetBundleUrl = assetBundleUrl;
             this.startUp = startUp;
@@ -58,6 +62,7 @@ namespace GameServer
                 ["player/name.json"] = Name,
                 ["mail/list.json"] = MailList,
                 ["shop/stamina.json"] = ShopStamina,
+                ["gasha/rare.json"] = GashaRare,
                 ["friend/friendlist.json"] = FriendList,
                 ["achievement/list.json"] = AchievementList,
                 ["transfer/publish.json"] = Publish,
@@ -200,6 +205,43 @@ namespace GameServer
             s.stamina = max;
             s.stamina_over = s.stamina_recovery_time = s.stamina_next_recovery_time = 0;
             return new NetworkManager.ResStamina { u_status = s };
+        }
+
+        // --- gasha ---
+
+        /// <summary>Draws gasha_count units of the rare gacha for its price in jewels, the free ones spent first, into
+        /// the player's units. Too few jewels mean the game's data differs from the server's (Conflict).</summary>
+        CommonData GashaRare(JsonElement request, Account a)
+        {
+            var s = a.player.u_status;
+            var id = request.GetProperty("gasha_rare_id").GetUInt32();
+            var count = request.GetProperty("gasha_count").GetUInt32();
+            var cost = request.GetProperty("consume_stone").GetUInt32();
+            if (!gashaRare.TryGetValue(id.ToString(), out var list)) return new CommonData { status_code = (int)StatusCode.Conflict };
+            if (s.stone_free + s.stone_purchase < cost) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var free = Math.Min(s.stone_free, cost);
+            s.stone_free -= free;
+            s.stone_purchase -= cost - free;
+            var drawn = new Dictionary<string, EventInfoData>();
+            var charas = new Dictionary<string, CharaData>();
+            for (uint i = 1; i <= count; i++)
+            {
+                var chara = new CharaData(list[RandomNumberGenerator.GetInt32(list.Length)]);
+                chara.chara_no = a.player.u_chara.Count == 0 ? 1 : a.player.u_chara.Values.Max(c => c.chara_no) + 1;
+                a.player.u_chara[chara.chara_no.ToString()] = charas[chara.chara_no.ToString()] = chara;
+                drawn[i.ToString()] = new EventInfoData(i, 1, 1, chara);
+            }
+            return new NetworkManager.ResRare
+            {
+                gacha_event_info = drawn,
+                gacha_bonus_event_info = new Dictionary<string, EventInfoData>(),
+                gacha_addtion_event_info = new Dictionary<string, EventInfoData>(),
+                item_save_info = new ItemSaveInfoData { u_status = s, u_chara = charas, u_chara_material = new Dictionary<string, CharaMaterialData>(),
+                    u_chara_book = new Dictionary<string, CharaBookData>(), u_g_ticket = new Dictionary<string, GashaTicketPossessData>() },
+                u_gasha_rare_counter_each = new Dictionary<string, GashaRareCounterEachData>(),
+                box_hash = Hash(a.box),
+                box_count = (uint)a.box.Values.Count(b => b.pflag == 0),
+            };
         }
 
         // --- friend ---

@@ -33,7 +33,8 @@ namespace GameServer
             var data = Path.Combine(AppContext.BaseDirectory, "GameServerData");
             bundles = new Bundles(Path.Combine(data, "boot"), Path.Combine(data, "master"));
             handlers = new Handlers(Url + "ab/", File.ReadAllText(Path.Combine(data, "startup.json")), File.ReadAllText(Path.Combine(data, "newplayer.json")),
-                Environment.GetEnvironmentVariable("GAME_SERVER_STATE"), File.ReadAllText(Path.Combine(data, "master", "masterdata", "ranktablebin", "ranktable.bytes")));
+                Environment.GetEnvironmentVariable("GAME_SERVER_STATE"), File.ReadAllText(Path.Combine(data, "master", "masterdata", "ranktablebin", "ranktable.bytes")),
+                File.ReadAllText(Path.Combine(data, "gasharare.json")));
             listener.Start();
             new Thread(Loop) { IsBackground = true, Name = "GameServer" }.Start();
         }
