@@ -11,7 +11,7 @@ using Net;
 
 namespace GameServer
 {
-    class Handlers
+    partial class Handlers
     {
         /// <summary>One player's state.</summary>
         public class Account

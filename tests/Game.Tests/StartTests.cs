@@ -6,7 +6,7 @@ using Xunit;
 public class StartTests
 {
     /// <summary>Runs the host, as README's start command does, with the typed commands on its input.</summary>
-    static string Run(string folder, string commands)
+    internal static string Run(string folder, string commands)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
@@ -22,6 +22,10 @@ public class StartTests
         return output;
     }
 
+    /// <summary>A first run in folder: it registers the player Tester, an empty name refused first, and goes on to Home.</summary>
+    internal static string Register(string folder) => Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput;call OnClickPlayerRegist;frames 30;"
+        + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 300");
+
     /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, renames the player, recovers stamina with jewels and opens the gacha.</summary>
     [Fact]
     public void FirstRunRegistersAndSecondRunLogsIn()
@@ -29,8 +33,7 @@ public class StartTests
         string folder = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
         try
         {
-            string first = Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput;call OnClickPlayerRegist;frames 30;"
-                + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 300");
+            string first = Register(folder);
             int empty = first.IndexOf("[input] playerRegistNameInput = \n"), valid = first.IndexOf("[input] playerRegistNameInput = Tester");
             Assert.True(empty > 0 && valid > empty, first);
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", first.Substring(empty, valid - empty));
