@@ -62,6 +62,9 @@ namespace GameServer
                 ["player/name.json"] = Name,
                 ["mail/list.json"] = MailList,
                 ["shop/stamina.json"] = ShopStamina,
+                ["shop/charaList.json"] = ShopCharaList,
+                ["shop/friendList.json"] = ShopFriendList,
+                ["shop/pvpenergy.json"] = PvPEnergy,
                 ["gasha/rare.json"] = GashaRare,
                 ["friend/friendlist.json"] = FriendList,
                 ["achievement/list.json"] = AchievementList,
@@ -200,8 +203,7 @@ namespace GameServer
             var s = a.player.u_status;
             var max = rankTable.First(r => r.rank == s.player_rank).stamina;
             if (s.stamina + s.stamina_over >= max) return new CommonData { status_code = (int)StatusCode.FullStamina };
-            if (s.stone_free + s.stone_purchase < 1) return new CommonData { status_code = (int)StatusCode.Conflict };
-            if (s.stone_free > 0) s.stone_free--; else s.stone_purchase--;
+            if (!SpendJewel(s)) return new CommonData { status_code = (int)StatusCode.Conflict };
             s.stamina = max;
             s.stamina_over = s.stamina_recovery_time = s.stamina_next_recovery_time = 0;
             return new NetworkManager.ResStamina { u_status = s };
