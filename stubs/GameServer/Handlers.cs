@@ -29,6 +29,8 @@ namespace GameServer
             public uint login_continuity_count;
             public DateTime last_login;
             public NetworkManager.ResPublish publish;
+            /// <summary>The country the device named at registration.</summary>
+            public string country;
         }
 
         readonly string assetBundleUrl, startUp, newPlayer, statePath;
@@ -80,6 +82,7 @@ namespace GameServer
             if (call == "base/startup.json") answer = StartUp();
             else if (call == "base/auth.json") answer = Auth(request);
             else if (call == "player/regist.json") answer = Regist(request);
+            else if (call == "transfer/input.json") answer = Input(request);
             else if (!calls.TryGetValue(call, out var handler))
             {
                 Console.Error.WriteLine($"[server] no answer for api/{call}");
@@ -171,7 +174,7 @@ namespace GameServer
             var player = StringUtil.Deserialize<NetworkManager.ResPlayer>(newPlayer, true);
             player.player_name = request.GetProperty("player_name").GetString();
             player.public_id = 100000000 + id;
-            accounts[uuid] = new Account { uuid = uuid, player_id = id, player = player };
+            accounts[uuid] = new Account { uuid = uuid, player_id = id, player = player, country = request.GetProperty("country").GetString() };
             return new CommonData();
         }
 

@@ -77,9 +77,10 @@ namespace UnityEngine
     {
         public static string operatingSystem => Environment.OSVersion.ToString();
         public static string deviceModel => "Host";
-        // Stable for the machine, as a device's id is.
+        // Stable for the machine, as a device's id is; the setting UNITY_DEVICE_ID makes another device of it.
         public static string deviceUniqueIdentifier =>
-            Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant();
+            Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(
+                Environment.GetEnvironmentVariable("UNITY_DEVICE_ID") ?? Environment.MachineName))).ToLowerInvariant();
         public static bool supportsImageEffects => true;
     }
 
