@@ -73,9 +73,10 @@ namespace GameServer
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
             };
+            AddDebugCalls();
         }
 
-        /// <summary>The answer to api/{call}, or null for a call this server does not know.</summary>
+        /// <summary>The answer to api/{call} (apidebug/{name} for the debug API), or null for a call this server does not know.</summary>
         public CommonData Answer(string call, JsonElement request)
         {
             CommonData answer;

@@ -1,4 +1,4 @@
-// Stands in for the game's server: an HttpListener on 127.0.0.1 that answers api/<group>/<name>.json as the game expects
+// Stands in for the game's server: an HttpListener on 127.0.0.1 that answers api/<group>/<name>.json (and the debug API, apidebug/<name>.json) as the game expects
 // (the request class and the response class as JSON through GameStateXML's RJ128) and serves the asset bundles under ab/.
 using System;
 using System.IO;
@@ -63,13 +63,13 @@ namespace GameServer
         {
             var path = context.Request.Url.AbsolutePath.TrimStart('/');
             var response = context.Response;
-            if (path.StartsWith("api/") && context.Request.HttpMethod == "POST")
+            if ((path.StartsWith("api/") || path.StartsWith("apidebug/")) && context.Request.HttpMethod == "POST")
             {
                 string body;
                 using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
                 var json = GameStateXML.DecryptRJ128(body.Trim('\''), Key, IV).TrimEnd('\0');
                 using var request = JsonDocument.Parse(json);
-                var answer = handlers.Answer(path.Substring(4), request.RootElement);
+                var answer = handlers.Answer(path.StartsWith("api/") ? path.Substring(4) : path, request.RootElement);
                 if (answer == null) { response.StatusCode = 404; return; }
                 Write(response, "text/plain", Encoding.UTF8.GetBytes(GameStateXML.EncryptRJ128(StringUtil.Serialize(answer, true), Key, IV)));
             }

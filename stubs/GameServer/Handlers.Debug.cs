@@ -1,0 +1,80 @@
+// Stands in for the game's server: the debug API (apidebug/<name>.json) that the debug pages call. Each changes the
+// player's state as its request says and answers with the whole player (ResPlayer), which the game stores.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using Net;
+
+namespace GameServer
+{
+    partial class Handlers
+    {
+        /// <summary>Registers the debug calls beside the others.</summary>
+        void AddDebugCalls()
+        {
+            calls["apidebug/addchara.json"] = (r, a) => DebugPlayer(a, () => AddDebugCharas(a, r.GetProperty("add_chara_list")));
+            calls["apidebug/modchara.json"] = (r, a) => DebugPlayer(a, () => ModDebugList(a.player.u_chara, r, "mod_chara_list"));
+            calls["apidebug/modcharamaterial.json"] = (r, a) => DebugPlayer(a, () => ModDebugList(a.player.u_chara_material, r, "mod_chara_material_list"));
+            calls["apidebug/modcharaBook.json"] = (r, a) => DebugPlayer(a, () => ModDebugList(a.player.u_chara_book, r, "add_mod_chara_book_list"));
+            calls["apidebug/modmission.json"] = (r, a) => DebugPlayer(a, () => ModDebugList(a.player.u_mission, r, "add_mod_mission_list"));
+            calls["apidebug/moditem.json"] = (r, a) => DebugPlayer(a, () => ModDebugItem(a, r.GetProperty("type").GetUInt32(), r.GetProperty("num").GetUInt32()));
+            calls["apidebug/modstamina.json"] = (r, a) => DebugPlayer(a, () => a.player.u_status.stamina = r.GetProperty("stamina").GetUInt32());
+            calls["apidebug/modplayerrank.json"] = (r, a) => DebugPlayer(a, () => a.player.u_status.player_rank = r.GetProperty("player_rank").GetUInt32());
+            calls["apidebug/addplayerexp.json"] = (r, a) => DebugPlayer(a, () => a.player.u_status.player_exp += r.GetProperty("add_player_exp").GetUInt32());
+            calls["apidebug/modpvpenergy.json"] = (r, a) => DebugPlayer(a, () => a.player.u_status.pvp_energy = r.GetProperty("pvp_energy").GetUInt32());
+            calls["apidebug/modtutorial.json"] = (r, a) => DebugPlayer(a, () => a.player.tutorial_id = r.GetProperty("tutorial_id").GetInt32());
+            calls["apidebug/modfirstplay.json"] = (r, a) => DebugPlayer(a, () => a.player.first_play_flag = r.GetProperty("first_play_flag").GetBoolean());
+            calls["apidebug/modgticket.json"] = (r, a) => DebugPlayer(a, () =>
+            {
+                var id = r.GetProperty("g_ticket_id").GetUInt32();
+                a.player.u_g_ticket[id.ToString()] = new GashaTicketPossessData { g_ticket_id = id, g_ticket_num = r.GetProperty("g_ticket_num").GetUInt32() };
+            });
+            calls["apidebug/modlogincount.json"] = (r, a) => DebugPlayer(a, () =>
+            {
+                a.login_total_count = r.GetProperty("login_total_count").GetUInt32();
+                a.login_continuity_count = r.GetProperty("login_continuity_count").GetUInt32();
+            });
+        }
+
+        CommonData DebugPlayer(Account a, System.Action change)
+        {
+            change();
+            return Player(default, a);
+        }
+
+        /// <summary>Each listed unit becomes num units of the player's, numbered after the last.</summary>
+        void AddDebugCharas(Account a, JsonElement list)
+        {
+            foreach (var e in list.EnumerateObject())
+                for (uint i = 0; i < e.Value.GetProperty("num").GetUInt32(); i++)
+                {
+                    var chara = StringUtil.Deserialize<CharaData>(e.Value.GetRawText(), true);
+                    chara.chara_no = a.player.u_chara.Count == 0 ? 1 : a.player.u_chara.Values.Max(c => c.chara_no) + 1;
+                    a.player.u_chara[chara.chara_no.ToString()] = chara;
+                }
+        }
+
+        /// <summary>Each listed entry replaces the player's entry of its key.</summary>
+        static void ModDebugList<T>(Dictionary<string, T> table, JsonElement request, string name)
+        {
+            foreach (var e in request.GetProperty(name).EnumerateObject())
+                table[e.Name] = StringUtil.Deserialize<T>(e.Value.GetRawText(), true);
+        }
+
+        /// <summary>Sets the count of an item, by the debug page's item types: 2 jewels (free), 3 normal, 4 rare and
+        /// 5 special gems, 6 coin, 7 friend points.</summary>
+        void ModDebugItem(Account a, uint type, uint num)
+        {
+            var s = a.player.u_status;
+            switch (type)
+            {
+                case 2: s.stone_free = num; break;
+                case 3: s.jewel_normal = num; break;
+                case 4: s.jewel_rare = num; break;
+                case 5: s.jewel_special = num; break;
+                case 6: s.coin = num; break;
+                case 7: s.friend_point = num; break;
+            }
+        }
+    }
+}
