@@ -1,8 +1,13 @@
 // Stands in for the game's server: the asset bundles it serves, built at start from the data files beside it. A bundle is
-// a zip archive with one entry, the asset, named by its file name; each data file is one bundle whose path is the file's
-// path under boot/ (the first list) or master/ (the full list). The two lists are bundles too, and
-// assetbundlelist_param.json gives every bundle's hash. The boot bundles are also what the app carries for its first
-// play (WriteInApp).
+// a zip archive of its entries, the assets, each named by its file name. Under boot/ (the first list) or master/ (the
+// full list) each data file is one bundle whose path is the file's path, with the file as its one entry, and a folder
+// whose name ends in ".bundle" is one packed bundle whose path is the folder's, less ".bundle", with each file in it an
+// entry: master/mapdatabin/map.bundle/map_12 is the entry "map_12" of the bundle "mapdatabin/map", which the game
+// reads by entry name (<name>_<id>: map_<id>, enemyset_<id>, mission.bytes_<id>; uxsprite/gasha.bundle/01_start.prefab).
+// An entry named *.prefab is a prefab: JSON naming what the object holds (see Prefabs in stubs/UnityEngine/Resources.cs).
+// The two lists are bundles too, and assetbundlelist_param.json gives every bundle's hash and CRC-32 (the game takes a
+// bundle whose CRC is 0 as not downloadable). The boot bundles are also what the app carries for its first play
+// (WriteInApp).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,8 +45,7 @@ namespace GameServer
             Param = StringUtil.Serialize(new NetworkManager.ResAssetBundleCRC
             {
                 bundleVersion = GameConfig.ASSET_BUNDLE_VERSION,
-                // CRC 0: the game's loader skips the CRC check for it.
-                assetBundleCache = Files.Select(f => new AssetBundleCache { url = f.Key, hash = Convert.ToHexString(MD5.HashData(f.Value)).ToLowerInvariant(), crc = "00000000" }).ToList(),
+                assetBundleCache = Files.Select(f => new AssetBundleCache { url = f.Key, hash = Convert.ToHexString(MD5.HashData(f.Value)).ToLowerInvariant(), crc = Convert.ToHexString(new CRC32().ComputeHash(f.Value)) }).ToList(),
             }, true);
         }
 
@@ -52,44 +56,50 @@ namespace GameServer
             foreach (var path in bootPaths.Concat(Languages.Select(lang => string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, lang))))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, path)));
-                File.WriteAllBytes(Path.Combine(dir, path), path.StartsWith("assetbundlelistbin/") ? Bundle(path, first) : Files[path]);
+                File.WriteAllBytes(Path.Combine(dir, path), path.StartsWith("assetbundlelistbin/") ? Bundle(new[] { (Path.GetFileName(path), first) }) : Files[path]);
             }
             File.WriteAllText(Path.Combine(dir, "assetbundlelist_param.json"), Param);
         }
 
-        /// <summary>Bundles every data file under root into paths and gives the list asset: the JSON of the
-        /// AssetBundleAssetData array, in the form ObfuscatedText.Decode hands on (UTF-8).</summary>
+        /// <summary>Bundles the data files under root (a file, or a *.bundle folder of entries) into paths and gives the
+        /// list asset: the JSON of the AssetBundleAssetData array, in the form ObfuscatedText.Decode hands on (UTF-8).</summary>
         byte[] List(string root, List<string> paths)
         {
             var list = new List<AssetBundleAssetData>();
             var files = Directory.Exists(root) ? Directory.GetFiles(root, "*", SearchOption.AllDirectories) : new string[0];
-            foreach (var file in files.OrderBy(f => f, StringComparer.Ordinal))
+            var bundles = files.GroupBy(f => Path.GetRelativePath(root, PackedIn(f) ?? f).Replace('\\', '/').ToLowerInvariant());
+            foreach (var bundle in bundles.OrderBy(b => b.Key, StringComparer.Ordinal))
             {
-                var path = Path.GetRelativePath(root, file).Replace('\\', '/').ToLowerInvariant();
-                var size = Add(path, File.ReadAllBytes(file));
+                var path = bundle.Key.EndsWith(".bundle") ? bundle.Key[..^".bundle".Length] : bundle.Key;
+                Files[path] = Bundle(bundle.OrderBy(f => f, StringComparer.Ordinal).Select(f => (Path.GetFileName(f).ToLowerInvariant(), File.ReadAllBytes(f))));
                 paths.Add(path);
-                list.Add(new AssetBundleAssetData { asset_path = path, asset_name = Path.GetFileName(path), size = size });
+                list.Add(new AssetBundleAssetData { asset_path = path, asset_name = Path.GetFileName(path), size = Files[path].Length });
             }
             return Encoding.UTF8.GetBytes(StringUtil.Serialize(list.ToArray(), true));
         }
 
-        int Add(string path, byte[] asset)
+        /// <summary>The *.bundle folder that holds the file, or null.</summary>
+        static string PackedIn(string file)
         {
-            Files[path] = Bundle(path, asset);
-            return Files[path].Length;
+            for (var d = Path.GetDirectoryName(file); !string.IsNullOrEmpty(d); d = Path.GetDirectoryName(d))
+                if (d.EndsWith(".bundle")) return d;
+            return null;
         }
 
-        /// <summary>Makes the bundle of one asset; a fixed entry time keeps its hash, so the game's cache holds across runs.</summary>
-        static byte[] Bundle(string path, byte[] asset)
+        void Add(string path, byte[] asset) => Files[path] = Bundle(new[] { (Path.GetFileName(path), asset) });
+
+        /// <summary>Makes a bundle of its entries; a fixed entry time keeps its hash, so the game's cache holds across runs.</summary>
+        static byte[] Bundle(IEnumerable<(string name, byte[] asset)> entries)
         {
             using var stream = new MemoryStream();
             using (var zip = new ZipArchive(stream, ZipArchiveMode.Create))
-            {
-                var entry = zip.CreateEntry(Path.GetFileName(path));
-                entry.LastWriteTime = new DateTimeOffset(2000, 1, 1, 0, 0, 0, TimeSpan.Zero);
-                using var s = entry.Open();
-                s.Write(asset, 0, asset.Length);
-            }
+                foreach (var (name, asset) in entries)
+                {
+                    var entry = zip.CreateEntry(name);
+                    entry.LastWriteTime = new DateTimeOffset(2000, 1, 1, 0, 0, 0, TimeSpan.Zero);
+                    using var s = entry.Open();
+                    s.Write(asset, 0, asset.Length);
+                }
             return stream.ToArray();
         }
     }

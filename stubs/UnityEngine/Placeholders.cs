@@ -87,6 +87,55 @@ namespace UnityEngine
             return go;
         }
 
+        // A prefab written as JSON, one object: {"components": ["SSController", "UnityEngine.Animator"], "children":
+        // {"C_effect": {…}}, "lists": {"partList": ["C_effect"]}}. components: type names (full or short) of its
+        // components; children: its child objects by name, each written alike; lists: a list or array field of one of
+        // its components, filled with the named descendants (a path under it), each as the field's element type
+        // (the GameObject, its Transform or its component of that type). Fields it does not name get placeholders.
+        internal static GameObject Prefab(string name, string json)
+        {
+            using var doc = System.Text.Json.JsonDocument.Parse(json);
+            var go = Build(name, Types(doc.RootElement), true);
+            Parts(go, doc.RootElement);
+            return go;
+        }
+
+        static void Parts(GameObject go, System.Text.Json.JsonElement e)
+        {
+            if (e.TryGetProperty("children", out var children))
+                foreach (var c in children.EnumerateObject())
+                {
+                    var child = Child(go, c.Name);
+                    foreach (var t in Types(c.Value)) child.AddComponent(t, true);
+                    Parts(child, c.Value);
+                }
+            if (!e.TryGetProperty("lists", out var lists)) return;
+            foreach (var l in lists.EnumerateObject())
+            {
+                var owner = go.components.FirstOrDefault(c => c.GetType().GetField(l.Name) != null) ?? throw new ArgumentException($"no component of {go.name} has {l.Name}");
+                var f = owner.GetType().GetField(l.Name);
+                var element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                var items = l.Value.EnumerateArray().Select(p => go.transform.FindExisting(p.GetString()) ?? throw new ArgumentException($"{go.name} has no {p}"))
+                    .Select(t => element == typeof(GameObject) ? t.gameObject : element == typeof(Transform) ? t : (object)t.gameObject.GetComponent(element)).ToList();
+                var value = f.FieldType.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(f.FieldType);
+                for (int i = 0; i < items.Count; i++) if (value is Array a) a.SetValue(items[i], i); else value.Add(items[i]);
+                f.SetValue(owner, value);
+            }
+        }
+
+        static readonly Dictionary<string, Type> named = new Dictionary<string, Type>();
+        internal static Type Named(string name)
+        {
+            if (!named.TryGetValue(name, out var t))
+                named[name] = t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException x) { return x.Types.Where(y => y != null); } })
+                    .Where(y => typeof(Component).IsAssignableFrom(y)).OrderBy(y => y.FullName == name ? 0 : 1).FirstOrDefault(y => y.FullName == name || y.Name == name)
+                    ?? throw new ArgumentException($"no component type {name}");
+            return t;
+        }
+
+        static Type[] Types(System.Text.Json.JsonElement e) =>
+            e.TryGetProperty("components", out var c) ? c.EnumerateArray().Select(x => Named(x.GetString())).ToArray() : new Type[0];
+
         internal static GameObject Child(GameObject parent, string name)
         {
             var go = new GameObject(name) { placeholder = true };

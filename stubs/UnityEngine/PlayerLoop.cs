@@ -1,5 +1,6 @@
 // Stands in for Unity's player loop and Time: the life-cycle calls (Awake, OnEnable, Start, Update, LateUpdate,
-// OnDisable, OnDestroy), the coroutine steps and the end-of-frame destruction, with a fixed step of 1/30 s a frame.
+// OnDisable, OnDestroy), the coroutine steps and the end-of-frame destruction, with a fixed step of 1/30 s a frame
+// (realtimeSinceStartup also runs on within a frame).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +15,16 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => Step * timeScale;
         public static float time { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
+        // Real time: a fixed step a frame, and within a frame the wall-clock time since it began, so that code that
+        // works in time slices of a frame (while realtimeSinceStartup < limit) ends its slice as on a device.
+        static float frameStart;
+        static readonly System.Diagnostics.Stopwatch inFrame = System.Diagnostics.Stopwatch.StartNew();
+        public static float realtimeSinceStartup => frameStart + (float)inFrame.Elapsed.TotalSeconds;
+        internal static void NextFrame()
+        {
+            frameStart = Math.Max(frameStart + Step, realtimeSinceStartup);
+            inFrame.Restart();
+        }
     }
 
     internal static class Loop
@@ -166,7 +176,7 @@ namespace UnityEngine
         {
             frame++;
             Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += Time.Step;
+            Time.NextFrame();
             SceneManagement.SceneManager.LoadPending();
 
             foreach (var mb in Running())

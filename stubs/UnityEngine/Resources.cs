@@ -1,6 +1,8 @@
 // Stands in for Unity's Resources, TextAsset and AudioClip. Resources.Load of a prefab path that the host names
 // (EngineHost.PrefabTable) gives a placeholder template with those components; any other path reads a file under
-// src/Resources/ (found from the app's folder upward, or UNITY_RESOURCES_PATH); nothing found gives null.
+// src/Resources/ (found from the app's folder upward, or UNITY_RESOURCES_PATH); nothing found gives null. A file or
+// bundle entry named *.prefab is a prefab written as JSON (Placeholders.Prefab): a blank template with the components
+// it names, filled with placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +33,11 @@ namespace UnityEngine
         {
             Object asset;
             string ext = Path.GetExtension(path).ToLowerInvariant();
+            if (ext == ".prefab" && (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)))
+            {
+                var prefab = Placeholders.Prefab(Path.GetFileNameWithoutExtension(path), Encoding.UTF8.GetString(data));
+                return type.IsAssignableFrom(typeof(GameObject)) ? prefab : prefab.GetComponent(type);
+            }
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
             {
                 var so = ScriptableObject.CreateInstance(type);
