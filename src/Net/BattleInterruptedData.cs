@@ -121,12 +121,12 @@ namespace Net {
         }
 
         /// <summary>
-        /// Null when no snapshot is kept or it cannot be read.
+        /// A blank snapshot when none is kept; null when it cannot be read.
         /// </summary>
         public static BattleInterruptedData Load() {
             string json = PlayerPrefs.GetString(cSaveKey, string.Empty);
             if (string.IsNullOrEmpty(json)) {
-                return null;
+                return new BattleInterruptedData();
             }
             try {
                 return JsonUtility.FromJson<BattleInterruptedData>(json);
