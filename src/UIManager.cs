@@ -272,9 +272,10 @@ public class UIManager : SingleObject< UIManager >
 		return true;
 	}
 
+	/// <summary> スキルビューワー (詳細のユニット) </summary>
 	public void OnClickStartSkillViewer()
 	{
-		ed.skillViewerUnitData = null;
+		ed.skillViewerUnitData = ed.getDetailUnitData;
 		ed.skillViewerMode = TransitMode.SkillViewer_PageSkillView;
 		sm.LoadScene( SceneList.SceneSkillViewer, TransitMode.SkillViewer_PageSkillView );
 	}
@@ -282,7 +283,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> 奥義ビューワー (_unit が null なら詳細のユニット) </summary>
 	public void OnClickStartSSkillViewer( Unit _unit )
 	{
-		ed.skillViewerUnitData = _unit;
+		ed.skillViewerUnitData = _unit ?? ed.getDetailUnitData;
 		ed.skillViewerMode = TransitMode.SkillViewer_PageSSkillView;
 		sm.LoadScene( SceneList.SceneSkillViewer, TransitMode.SkillViewer_PageSSkillView );
 	}
@@ -434,7 +435,25 @@ public class UIManager : SingleObject< UIManager >
 	public void OnClickAddMultiCommit() { sm.LoadScene(); }
 	public void OnClickPvPAddMultiCommit() { sm.LoadScene(); }
 	public void OnClickMixAddMultiCommit() { sm.LoadScene(); }
-	public void OnClickSellAddMultiCommit() { sm.TransitTo( TransitMode.Unit_SellConfirm ); }
+	/// <summary> 選んだキャラを売る: レア3以上があれば警告、売却確認のあと売却し、売却画面へ戻る </summary>
+	public void OnClickSellAddMultiCommit()
+	{
+		UnitPageManager upm = sm.GetNowSceneCache() as UnitPageManager;
+		string title = ed.GetLanguageData( "common_name_14" );
+		Action back = () => sm.TransitTo( TransitMode.Unit_SellAddMulti );
+		Action confirm = () => upm.pageSellConfirm.Open( ed.GetSelectRareMaterials(), title, ed.getSellCoin.ToString(), () =>
+		{
+			nm.Sale( ed.selectCharaNoList.ToArray(), ed.selectMaterialNoList, ed.getSellCoin, ( Net.CommonData res ) =>
+			{
+				if( !NetworkManager.IsConflictResponseOk( (StatusCode)res.status_code ) ){ back(); return; }
+				ed.ClearAllSelectCharaData();
+				sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_SellAddMulti );
+			} );
+		}, back );
+		List< Net.CharaMaterialData > rares = ed.GetSelectRareMaterials( 3 );
+		if( rares.Count > 0 ){ upm.pageSellRareConfirm.Open( rares, title, string.Format( ed.GetLanguageData( "system_791" ), 3 ), confirm, back ); }
+		else{ confirm(); }
+	}
 	public void OnClickTowerAddMultiCommit() { sm.LoadScene(); }
 	public void OnClickLeagueAddMultiCommit() { sm.LoadScene(); }
 

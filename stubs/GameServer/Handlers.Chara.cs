@@ -1,0 +1,199 @@
+// Stands in for the game's server: the unit calls (api/chara/*.json): sale, favourite, growth (level-up), evolution
+// (awake, awakematerial) and limit break (exlimit), each from the request, the player's units and the unit master data,
+// with the costs and the experience worked out as the game shows them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Net;
+using UnityEngine;
+
+namespace GameServer
+{
+    partial class Handlers
+    {
+        static Dictionary<uint, Unit> units;
+        static ExLimitMaterialTable exLimitMaterials;
+
+        /// <summary>The unit master data that the game's bundle holds, by id.</summary>
+        static Dictionary<uint, Unit> Units => units ??= JsonUtility.FromJson<SerializeListData<Unit>>(
+            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", "master", "masterdata", "unitlistbin", "unitlist.bytes"))).datas.ToDictionary(u => u.id);
+
+        /// <summary>The limit-break material prices of the player parameters the game boots with.</summary>
+        static ExLimitMaterialTable ExLimitMaterials => exLimitMaterials ??= StringUtil.Deserialize<PlayerParamInfo>(
+            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", "boot", "playerparam", "playerparam.bytes")), true).exLimitMatTable;
+
+        static ulong[] CharaNos(JsonElement request, string name) =>
+            request.TryGetProperty(name, out var list) && list.ValueKind == JsonValueKind.Array ? list.EnumerateArray().Select(e => e.GetUInt64()).ToArray() : new ulong[0];
+
+        /// <summary>The stacked materials of a request (chara id → number); null when the player holds fewer.</summary>
+        static Dictionary<uint, uint> Materials(JsonElement request, string name, Account a)
+        {
+            var wanted = new Dictionary<uint, uint>();
+            if (request.TryGetProperty(name, out var list) && list.ValueKind == JsonValueKind.Object)
+                foreach (var m in list.EnumerateObject())
+                {
+                    var id = m.Value.GetProperty("chara_id").GetUInt32();
+                    wanted[id] = (wanted.TryGetValue(id, out var n) ? n : 0) + m.Value.GetProperty("num").GetUInt32();
+                }
+            return wanted.All(w => a.player.u_chara_material.TryGetValue(w.Key.ToString(), out var held) && held.num >= w.Value) ? wanted : null;
+        }
+
+        /// <summary>What the call changed, as the game saves it.</summary>
+        static ItemSaveInfoData Saved(Account a, IEnumerable<CharaData> charas, IEnumerable<uint> materialIds, IEnumerable<ulong> deleted = null) => new ItemSaveInfoData
+        {
+            u_status = a.player.u_status,
+            u_chara = charas.ToDictionary(c => c.chara_no.ToString()),
+            u_chara_material = materialIds.Distinct().ToDictionary(id => id.ToString(), id => a.player.u_chara_material[id.ToString()]),
+            delete_chara_no_list = (deleted ?? new ulong[0]).ToArray(),
+            u_chara_book = charas.Select(c => c.chara_id).Distinct().ToDictionary(id => id.ToString(), id => new CharaBookData { chara_id = id, get_flag = 1 }),
+            u_g_ticket = new Dictionary<string, GashaTicketPossessData>(),
+        };
+
+        static void Take(Account a, Dictionary<uint, uint> materials)
+        {
+            foreach (var m in materials) a.player.u_chara_material[m.Key.ToString()].num -= m.Value;
+        }
+
+        static void Give(Account a, uint id, uint num)
+        {
+            if (!a.player.u_chara_material.TryGetValue(id.ToString(), out var m))
+                a.player.u_chara_material[id.ToString()] = m = new CharaMaterialData { chara_id = id };
+            m.num += num;
+        }
+
+        /// <summary>Sells units and stacked materials for their price times level (times number); favourites are not sold.</summary>
+        CommonData CharaSale(JsonElement request, Account a)
+        {
+            var nos = CharaNos(request, "sale_chara_no_list");
+            var materials = Materials(request, "sale_chara_id_list", a);
+            if (materials == null || nos.Any(no => !a.player.u_chara.TryGetValue(no.ToString(), out var c) || c.favorite_flag != 0))
+                return new CommonData { status_code = (int)StatusCode.Conflict };
+            uint coin = 0;
+            foreach (var no in nos)
+            {
+                var c = a.player.u_chara[no.ToString()];
+                coin += Units[c.chara_id].GetPrice(c);
+                a.player.u_chara.Remove(no.ToString());
+            }
+            foreach (var m in materials) coin += Units[m.Key].price * m.Value;
+            Take(a, materials);
+            a.player.u_status.coin += coin;
+            return new NetworkManager.ResSale { item_save_info = Saved(a, new CharaData[0], materials.Keys, nos) };
+        }
+
+        CommonData CharaFavorite(JsonElement request, Account a)
+        {
+            var on = CharaNos(request, "on_chara_no_list");
+            var off = CharaNos(request, "off_chara_no_list");
+            if (on.Concat(off).Any(no => !a.player.u_chara.ContainsKey(no.ToString()))) return new CommonData { status_code = (int)StatusCode.Conflict };
+            foreach (var no in on) a.player.u_chara[no.ToString()].favorite_flag = 1;
+            foreach (var no in off) a.player.u_chara[no.ToString()].favorite_flag = 0;
+            return new CommonData();
+        }
+
+        /// <summary>Levels the base unit up with the material units: each gives its mixExp, more for its level (fully for
+        /// a material unit, a quarter otherwise) and half again for the base's attribute; the coin is 100 times the base's
+        /// level a material. The materials go; experience past the maximum level is lost.</summary>
+        CommonData CharaGrowth(JsonElement request, Account a)
+        {
+            var baseNo = request.GetProperty("base_chara_no").GetUInt64();
+            var nos = CharaNos(request, "material_chara_no_list");
+            var materials = Materials(request, "material_chara_id_list", a);
+            if (!a.player.u_chara.TryGetValue(baseNo.ToString(), out var b) || materials == null || nos.Length + materials.Count == 0
+                || nos.Contains(baseNo) || nos.Any(no => !a.player.u_chara.ContainsKey(no.ToString())))
+                return new CommonData { status_code = (int)StatusCode.Conflict };
+            var unit = Units[b.chara_id];
+            var cost = 100 * b.chara_level * (uint)(nos.Length + materials.Values.Sum(n => n));
+            if (a.player.u_status.coin < cost) return new CommonData { status_code = (int)StatusCode.Conflict };
+
+            float Exp(Unit m, uint level) => m.attr > 0 && unit.attr > 0
+                ? (m.mixExp + m.mixExp * ((level - 1) * (m.IsMaterialUnit() ? 1f : 0.25f))) * (m.attr == unit.attr ? 1.5f : 1f) : 0;
+            var exp = b.chara_exp + (uint)nos.Sum(no => Mathf.CeilToInt(Exp(Units[a.player.u_chara[no.ToString()].chara_id], a.player.u_chara[no.ToString()].chara_level)))
+                + (uint)materials.Sum(m => Mathf.CeilToInt(Exp(Units[m.Key], 1) * m.Value));
+            var max = unit.GetMaxLevel(b);
+            while (b.chara_level < max && exp >= unit.GetExp(b.chara_level)) exp -= (uint)unit.GetExp(b.chara_level++);
+            b.chara_exp = b.chara_level < max ? exp : 0;
+            b.growth_count++;
+
+            foreach (var no in nos) a.player.u_chara.Remove(no.ToString());
+            Take(a, materials);
+            a.player.u_status.coin -= cost;
+            return new NetworkManager.ResGrowth { item_save_info = Saved(a, new[] { b }, materials.Keys, nos) };
+        }
+
+        /// <summary>The recipe of an evolution (1), blazing (2) or revert (3) and the unit it turns into.</summary>
+        static (uint[] recipe, uint to, uint minLevel) Evolution(Unit unit, uint type, CharaData chara) => type switch
+        {
+            1 => (unit.GetRecipe(), unit.evoId, unit.GetMaxLevel(chara)),
+            2 => (unit.GetRecipe2(), unit.evo2Id, 100),
+            3 => (unit.GetRecipe3(), unit.degId, 100),
+            _ => (new uint[0], 0, 0),
+        };
+
+        /// <summary>The recipe's materials, as the game sends them (the units that cannot battle, by number), if the
+        /// request names just those.</summary>
+        static bool IsRecipe(uint[] recipe, Dictionary<uint, uint> materials)
+        {
+            var needed = recipe.Where(id => id != 0 && Units.ContainsKey(id) && !Units[id].CanBattle).GroupBy(id => id).ToDictionary(g => g.Key, g => (uint)g.Count());
+            return needed.Count == materials.Count && needed.All(n => materials.TryGetValue(n.Key, out var m) && m == n.Value);
+        }
+
+        /// <summary>Evolves a unit at its maximum level into the next with the recipe's materials, for 100 coins times
+        /// that level a material; an evolved unit starts at level 1.</summary>
+        CommonData CharaAwake(JsonElement request, Account a)
+        {
+            var type = request.GetProperty("awake_type").GetUInt32();
+            var no = request.GetProperty("base_chara_no").GetUInt64();
+            var materials = Materials(request, "material_chara_id_list", a);
+            if (!a.player.u_chara.TryGetValue(no.ToString(), out var b) || materials == null) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var (recipe, to, minLevel) = Evolution(Units[b.chara_id], type, b);
+            var cost = 100 * (type == 1 ? minLevel : 100) * (uint)recipe.Count(id => id != 0);
+            if (to == 0 || !Units.ContainsKey(to) || b.chara_level < minLevel || !IsRecipe(recipe, materials) || a.player.u_status.coin < cost)
+                return new CommonData { status_code = (int)StatusCode.Conflict };
+            Take(a, materials);
+            a.player.u_status.coin -= cost;
+            b.chara_id = to;
+            if (type == 1) { b.chara_level = 1; b.chara_exp = 0; }
+            return new NetworkManager.ResCharaAwake { item_save_info = Saved(a, new[] { b }, materials.Keys) };
+        }
+
+        /// <summary>Evolves one stacked material unit into the next with its recipe's materials.</summary>
+        CommonData CharaAwakeMaterial(JsonElement request, Account a)
+        {
+            var id = request.GetProperty("base_chara_id").GetUInt32();
+            var materials = Materials(request, "material_chara_id_list", a);
+            if (materials == null || !Units.TryGetValue(id, out var unit) || unit.evoId == 0) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var recipe = unit.GetRecipe();
+            var cost = 100 * unit.GetMaxLevel(0u) * (uint)recipe.Count(r => r != 0);
+            var baseNeeded = (materials.TryGetValue(id, out var n) ? n : 0) + 1;
+            if (!IsRecipe(recipe, materials) || a.player.u_chara_material[id.ToString()].num < baseNeeded || a.player.u_status.coin < cost)
+                return new CommonData { status_code = (int)StatusCode.Conflict };
+            Take(a, materials);
+            a.player.u_chara_material[id.ToString()].num--;
+            Give(a, unit.evoId, 1);
+            a.player.u_status.coin -= cost;
+            return new NetworkManager.ResCharaAwakeMaterial { item_save_info = Saved(a, new CharaData[0], materials.Keys.Append(id).Append(unit.evoId)) };
+        }
+
+        /// <summary>Breaks a unit's level limit once (up to its exLimitMax) at its maximum level with the materials of its
+        /// level range, for the next maximum level times its rarity times the materials' price.</summary>
+        CommonData CharaExLimit(JsonElement request, Account a)
+        {
+            var no = request.GetProperty("base_chara_no").GetUInt64();
+            var materials = Materials(request, "material_chara_id_list", a);
+            if (!a.player.u_chara.TryGetValue(no.ToString(), out var b) || materials == null) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var unit = Units[b.chara_id];
+            var recipe = unit.GetExLimitRecipe(b).Where(id => id != 0).ToArray();
+            var price = recipe.Select(id => ExLimitMaterials.table.Find(r => r.rare == Units[id].rare)).Where(r => r != null).Sum(r => r.number * ExLimitMaterials.price);
+            var cost = unit.GetMaxLevel((uint)(b.exlimit_count + 1)) * (uint)unit.rare * (uint)price;
+            if (!unit.IsExLimitEnabled(b) || b.chara_level < unit.GetMaxLevel(b) || !IsRecipe(recipe, materials) || a.player.u_status.coin < cost)
+                return new CommonData { status_code = (int)StatusCode.Conflict };
+            Take(a, materials);
+            a.player.u_status.coin -= cost;
+            b.exlimit_count++;
+            return new NetworkManager.ResExLimit { item_save_info = Saved(a, new[] { b }, materials.Keys) };
+        }
+    }
+}
