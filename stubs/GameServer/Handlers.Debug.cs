@@ -12,7 +12,9 @@ namespace GameServer
         /// <summary>Registers the debug calls beside the others.</summary>
         void AddDebugCalls()
         {
-            calls["apidebug/addchara.json"] = (r, a) => DebugPlayer(a, () => AddDebugCharas(a, r.GetProperty("add_chara_list")));
+            // A unit that the master data does not hold is refused.
+            calls["apidebug/addchara.json"] = (r, a) => r.GetProperty("add_chara_list").EnumerateObject().All(e => Units.ContainsKey(e.Value.GetProperty("chara_id").GetUInt32()))
+                ? DebugPlayer(a, () => AddDebugCharas(a, r.GetProperty("add_chara_list"))) : new CommonData { status_code = (int)StatusCode.BadRequest };
             calls["apidebug/modchara.json"] = (r, a) => DebugPlayer(a, () => ModDebugList(a.player.u_chara, r, "mod_chara_list"));
             calls["apidebug/modcharamaterial.json"] = (r, a) => DebugPlayer(a, () => ModDebugList(a.player.u_chara_material, r, "mod_chara_material_list"));
             calls["apidebug/modcharaBook.json"] = (r, a) => DebugPlayer(a, () => ModDebugList(a.player.u_chara_book, r, "add_mod_chara_book_list"));
