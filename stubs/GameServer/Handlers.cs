@@ -29,6 +29,8 @@ namespace GameServer
             public uint login_continuity_count;
             public DateTime last_login;
             public NetworkManager.ResPublish publish;
+            /// <summary>When the PvP energy's next point started to recover (while it is below its maximum).</summary>
+            public DateTime pvp_energy_since;
             /// <summary>The country the device named at registration.</summary>
             public string country;
         }
@@ -101,7 +103,9 @@ namespace GameServer
                 var id = request.TryGetProperty("player_id", out var p) ? p.GetUInt64() : 0;
                 var ssid = request.TryGetProperty("ssid", out var s) ? s.GetString() : null;
                 var account = accounts.Values.FirstOrDefault(a => a.player_id == id && a.ssid == ssid);
+                if (account != null) RecoverPvPEnergy(account);
                 answer = account == null ? new CommonData { status_code = (int)StatusCode.Unauthorized } : handler(request, account);
+                if (account != null) RecoverPvPEnergy(account);
             }
             if (answer.status_code == 0) answer.status_code = (int)StatusCode.OK;
             answer.date = DateTime.Now;
@@ -163,6 +167,28 @@ namespace GameServer
                 box_count = (uint)a.box.Values.Count(b => b.pflag == 0),
                 u_status = a.player.u_status,
             };
+        }
+
+        /// <summary>How long the PvP energy takes to recover one point.</summary>
+        const uint PvPEnergyRecoverySeconds = 1800;
+
+        /// <summary>PvP energy below its maximum recovers a point each period, and the status tells the game the
+        /// period and the seconds to the next point.</summary>
+        static void RecoverPvPEnergy(Account a)
+        {
+            var s = a.player.u_status;
+            if (s.pvp_energy >= PvPEnergyMax)
+            {
+                a.pvp_energy_since = default;
+                s.pvp_energy_recovery_time = s.pvp_energy_next_recovery_time = 0;
+                return;
+            }
+            if (a.pvp_energy_since == default) a.pvp_energy_since = DateTime.Now;
+            var points = (uint)((DateTime.Now - a.pvp_energy_since).TotalSeconds / PvPEnergyRecoverySeconds);
+            s.pvp_energy = Math.Min(PvPEnergyMax, s.pvp_energy + points);
+            a.pvp_energy_since = a.pvp_energy_since.AddSeconds(points * PvPEnergyRecoverySeconds);
+            s.pvp_energy_recovery_time = s.pvp_energy < PvPEnergyMax ? PvPEnergyRecoverySeconds : 0;
+            s.pvp_energy_next_recovery_time = s.pvp_energy < PvPEnergyMax ? PvPEnergyRecoverySeconds - (uint)(DateTime.Now - a.pvp_energy_since).TotalSeconds : 0;
         }
 
         CommonData Mail(JsonElement request, Account a) => new NetworkManager.ResMail

@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class DebugTests
+{
+    /// <summary>The debug pages change the player on the server: stamina, then PvP energy below its maximum, which
+    /// schedules the energy notification; a unit the master data lacks is refused.</summary>
+    [Fact]
+    public void DebugPagesChangeThePlayer()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "debug-test-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            StartTests.Register(folder);
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;"
+                + "call OnClickModStamina;frames 30;input staminaInput 77;call OnClickStaminaInputOK;frames 60;"
+                + "call OnClickModPvPEnergy;frames 30;input pvpEnergyInput 0;call OnClickPvPEnergyInputOk;frames 60;"
+                + "call OnClickAddChara;frames 30;call OnClickAddCharaStart;frames 60");
+            string state = File.ReadAllText(Path.Combine(folder, "p", "server-state.json"));
+            Assert.Contains("\"stamina\":77", state);
+            Assert.Contains("\"pvp_energy\":0", state);
+            Assert.Contains("[notification] 1 at", run.Substring(run.IndexOf("OnClickPvPEnergyInputOk")));
+            Assert.DoesNotContain("\"chara_id\":0", state);
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+}
