@@ -18,6 +18,15 @@ namespace UnityEngine
         /// <summary>Called with each scene or prefab root the engine builds (placeholders filled), before its Awake.</summary>
         public static Action<GameObject> Built;
 
+        /// <summary>Called with each component that the engine makes as a placeholder (its fields filled), before its Awake:
+        /// what the scenes and prefabs hold in every component of a kind.</summary>
+        public static Action<Component> Placed;
+
+        /// <summary>(field type, field path) → the kind of component that the scenes hold in such a field, a subclass of the
+        /// field's type, or null for the field's type. The path is the field's name after those of the plain classes
+        /// that hold it, space-separated: "dataPageEventMission scrollList".</summary>
+        public static Func<Type, string, Type> Kind;
+
         /// <summary>The number of frames run so far.</summary>
         public static int frameCount => Loop.frame;
 

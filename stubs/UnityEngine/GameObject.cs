@@ -76,7 +76,11 @@ namespace UnityEngine
                     if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t, fill);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
-            if (fill) Placeholders.Fill(c, this);
+            if (fill)
+            {
+                Placeholders.Fill(c, this);
+                EngineHost.Placed?.Invoke(c);
+            }
             if (c is MonoBehaviour mb) Loop.Refresh(mb);
             return c;
         }

@@ -143,7 +143,15 @@ namespace UnityEngine
             return go;
         }
 
-        internal static void Fill(object target, GameObject owner)
+        // The kind of component a field of type t holds: t, or what the host says the scenes hold there (EngineHost.Kind,
+        // given the field's name after the names of the plain classes that hold it).
+        static Type Kind(Type t, string path)
+        {
+            var k = EngineHost.Kind?.Invoke(t, path) ?? t;
+            return k.IsAbstract ? null : k;
+        }
+
+        internal static void Fill(object target, GameObject owner, string path = "")
         {
             if (chain.Count > 12) return;
             chain.Add(target.GetType());
@@ -153,7 +161,7 @@ namespace UnityEngine
                 {
                     var v = f.GetValue(target);
                     // A plain class that the code made already (a field initializer) is filled inside, as the scene would.
-                    if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner);
+                    if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner, path + f.Name + " ");
                     if (v != null && !(v is Object o && !o)) continue;
                     var t = f.FieldType;
                     object blank = null;
@@ -162,11 +170,11 @@ namespace UnityEngine
                     else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) blank = Activator.CreateInstance(t);
                     else if (t == typeof(GameObject)) blank = Child(owner, f.Name);
                     else if (t == typeof(Transform)) blank = Child(owner, f.Name).transform;
-                    else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !chain.Contains(t)) blank = Child(owner, f.Name).AddComponent(t, true);
+                    else if (typeof(Component).IsAssignableFrom(t) && Kind(t, path + f.Name) is Type k && !chain.Contains(k)) blank = Child(owner, f.Name).AddComponent(k, true);
                     else if (Serialized.IsPlain(t) && !t.IsValueType && !chain.Contains(t))
                     {
                         blank = Serialized.New(t);
-                        Fill(blank, owner);
+                        Fill(blank, owner, path + f.Name + " ");
                     }
                     if (blank != null) f.SetValue(target, blank);
                 }
