@@ -27,6 +27,10 @@ namespace UnityEngine
         /// that hold it, space-separated: "dataPageEventMission scrollList".</summary>
         public static Func<Type, string, Type> Kind;
 
+        /// <summary>A list or array field that the code leaves empty → how many blank elements the scenes hold in it (null
+        /// or 0: none). An array that the code sized holds a blank in each place without asking.</summary>
+        public static Func<System.Reflection.FieldInfo, int?> Elements;
+
         /// <summary>The number of frames run so far.</summary>
         public static int frameCount => Loop.frame;
 

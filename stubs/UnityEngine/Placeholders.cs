@@ -1,7 +1,8 @@
 // Stands in for what Unity's scenes and prefabs would hold, and for Instantiate's copy. The scenes and prefabs are not
 // written: an object the engine builds has each serialized field that holds no value filled with a blank placeholder
 // (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
-// plain class, filled in turn, as is one that the code made already; an empty list, array or string). Instantiate
+// plain class, filled in turn, as is one that the code made already; an empty string; a list or array with the
+// blank elements the host says, or a blank in each place of an array that the code sized). Instantiate
 // copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
 using System;
 using System.Collections;
@@ -151,6 +152,39 @@ namespace UnityEngine
             return k.IsAbstract ? null : k;
         }
 
+        // A blank value of type t for a field or element named name: "" for a string, a GameObject, Transform or component
+        // on a child of that name, a plain class filled in turn; null for what cannot be made.
+        static object Blank(Type t, string name, GameObject owner, string path)
+        {
+            if (t == typeof(string)) return "";
+            if (t == typeof(GameObject)) return Child(owner, name);
+            if (t == typeof(Transform)) return Child(owner, name).transform;
+            if (typeof(Component).IsAssignableFrom(t)) return Kind(t, path.TrimEnd()) is Type k && !chain.Contains(k) ? Child(owner, name).AddComponent(k, true) : null;
+            if (!Serialized.IsPlain(t) || t.IsValueType || chain.Contains(t)) return null;
+            var blank = Serialized.New(t);
+            Fill(blank, owner, path);
+            return blank;
+        }
+
+        // The elements of a list or array field: an array that the code sized holds a blank in each place; an empty one
+        // holds as many blanks as the host says the scenes hold there (EngineHost.Elements), none if it says nothing.
+        // Gives the new list or array, or null to leave the field as it is.
+        static IList Elements(FieldInfo f, IList v, GameObject owner, string path)
+        {
+            var e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+            bool made = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e) && Kind(e, path + f.Name) != null || Serialized.IsPlain(e) && !e.IsValueType;
+            int n = v == null || v.Count == 0 ? (made ? EngineHost.Elements?.Invoke(f) ?? 0 : 0)
+                : made && v.Cast<object>().All(x => x == null || x is Object o && !o) ? v.Count : -1;
+            if (n < 0) return null;
+            var list = f.FieldType.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(f.FieldType);
+            for (int i = 0; i < n; i++)
+            {
+                var blank = Blank(e, f.Name + i, owner, path + f.Name + " ");
+                if (list is Array a) a.SetValue(blank, i); else list.Add(blank);
+            }
+            return list;
+        }
+
         internal static void Fill(object target, GameObject owner, string path = "")
         {
             if (chain.Count > 12) return;
@@ -160,22 +194,16 @@ namespace UnityEngine
                 foreach (var f in Serialized.Of(target.GetType()))
                 {
                     var v = f.GetValue(target);
+                    var t = f.FieldType;
                     // A plain class that the code made already (a field initializer) is filled inside, as the scene would.
                     if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner, path + f.Name + " ");
-                    if (v != null && !(v is Object o && !o)) continue;
-                    var t = f.FieldType;
-                    object blank = null;
-                    if (t == typeof(string)) blank = "";
-                    else if (t.IsArray) blank = Array.CreateInstance(t.GetElementType(), 0);
-                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) blank = Activator.CreateInstance(t);
-                    else if (t == typeof(GameObject)) blank = Child(owner, f.Name);
-                    else if (t == typeof(Transform)) blank = Child(owner, f.Name).transform;
-                    else if (typeof(Component).IsAssignableFrom(t) && Kind(t, path + f.Name) is Type k && !chain.Contains(k)) blank = Child(owner, f.Name).AddComponent(k, true);
-                    else if (Serialized.IsPlain(t) && !t.IsValueType && !chain.Contains(t))
+                    if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
                     {
-                        blank = Serialized.New(t);
-                        Fill(blank, owner, path + f.Name + " ");
+                        if (Elements(f, (IList)v, owner, path) is IList filled) f.SetValue(target, filled);
+                        continue;
                     }
+                    if (v != null && !(v is Object o && !o)) continue;
+                    var blank = Blank(t, f.Name, owner, path + f.Name + " ");
                     if (blank != null) f.SetValue(target, blank);
                 }
             }
