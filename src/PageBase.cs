@@ -136,9 +136,10 @@ public class PageBase
 		return false;
 	}
 
-	/// <summary> ON/OFF切り替え (トゥイーンにも伝える) </summary>
+	/// <summary> ON/OFF切り替え (トゥイーンにも伝える; 派生のOnChangeはisOnChangedで変化を見る) </summary>
 	protected virtual void OnChange( bool isOn )
 	{
+		isOnChanged = ( isOn != this.isOn );
 		this.isOn = isOn;
 		prevTween = false;
 		if( tweens != null )

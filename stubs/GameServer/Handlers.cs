@@ -61,6 +61,8 @@ namespace GameServer
                 ["base/player.json"] = Player,
                 ["base/date.json"] = Date,
                 ["base/mail.json"] = Mail,
+                ["box/list.json"] = BoxList,
+                ["box/get.json"] = BoxGet,
                 ["player/name.json"] = Name,
                 ["mail/list.json"] = MailList,
                 ["shop/stamina.json"] = ShopStamina,
@@ -70,6 +72,7 @@ namespace GameServer
                 ["gasha/rare.json"] = GashaRare,
                 ["friend/friendlist.json"] = FriendList,
                 ["achievement/list.json"] = AchievementList,
+                ["achievement/get.json"] = AchievementGet,
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
             };
@@ -96,6 +99,7 @@ namespace GameServer
                 var ssid = request.TryGetProperty("ssid", out var s) ? s.GetString() : null;
                 var account = accounts.Values.FirstOrDefault(a => a.player_id == id && a.ssid == ssid);
                 answer = account == null ? new CommonData { status_code = (int)StatusCode.Unauthorized } : handler(request, account);
+                if (account != null && answer.status_code == 0) Advance(call, account);
             }
             if (answer.status_code == 0) answer.status_code = (int)StatusCode.OK;
             answer.date = DateTime.Now;
@@ -139,20 +143,25 @@ namespace GameServer
             return a.player;
         }
 
-        /// <summary>The login of the day: counts the days the player came (no login bonus is set up).</summary>
+        /// <summary>The login of the day: counts the days the player came; a new day after the first gives the login
+        /// bonus.</summary>
         CommonData Date(JsonElement request, Account a)
         {
             var today = DateTime.Now.Date;
+            (byte continuity, byte total) bonus = (0, 0);
             if (a.last_login.Date != today)
             {
                 a.login_continuity_count = a.last_login.Date == today.AddDays(-1) ? a.login_continuity_count + 1 : 1;
                 a.login_total_count++;
+                if (a.last_login != default) bonus = LoginBonus(a);
                 a.last_login = DateTime.Now;
             }
             return new NetworkManager.ResDate
             {
                 login_total_count = a.login_total_count,
                 login_continuity_count = a.login_continuity_count,
+                login_continuity_flag = bonus.continuity,
+                login_total_flag = bonus.total,
                 box_hash = Hash(a.box),
                 box_count = (uint)a.box.Values.Count(b => b.pflag == 0),
                 u_status = a.player.u_status,
