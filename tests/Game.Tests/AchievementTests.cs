@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public class AchievementTests
+{
+    /// <summary>A gacha draw achieves the first draw's achievement on the server; the achievements screen receives its
+    /// reward, which the server puts in the box.</summary>
+    [Fact]
+    public void GachaDrawAchievesAndTheRewardGoesToTheBox()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "achievement-test-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            StartTests.Register(folder);
+            StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 50;call OnClickGashaStart;frames 100");
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickAchievements;frames 200;call OnClickReceiveAll;frames 100");
+            Assert.Contains("[page] SceneAchievements Achievements_PageApplyAllRewardConfirm", run);
+            Assert.DoesNotContain("Exception", run);
+            var account = PresentBoxTests.Account(folder);
+            Assert.Equal(1, (int)account["u_achievement"]["2001"]["0000-00-00"]["send_flag"]);
+            var box = account["box"].AsObject().Single().Value;
+            Assert.Equal((7, 100, 0), ((int)box["type"], (int)box["num"], (int)box["pflag"]));
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+}
