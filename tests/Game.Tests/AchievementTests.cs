@@ -6,7 +6,8 @@ using Xunit;
 public class AchievementTests
 {
     /// <summary>A gacha draw achieves the first draw's achievement on the server; the achievements screen receives its
-    /// reward, which the server puts in the box.</summary>
+    /// reward, which the server puts in the box. With friend points near their limit, the box refuses that present on
+    /// the game's own error page.</summary>
     [Fact]
     public void GachaDrawAchievesAndTheRewardGoesToTheBox()
     {
@@ -22,6 +23,11 @@ public class AchievementTests
             Assert.Equal(1, (int)account["u_achievement"]["2001"]["0000-00-00"]["send_flag"]);
             var box = account["box"].AsObject().Single().Value;
             Assert.Equal((7, 100, 0), ((int)box["type"], (int)box["num"], (int)box["pflag"]));
+
+            string path = Path.Combine(folder, "p", "server-state.json");
+            File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), "\"friend_point\":[0-9]+", "\"friend_point\":99950"));
+            Assert.Contains("[page] ScenePresentBox PresentBox_Error", StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickPresentBox;frames 200;call OnClickSelectPresent;frames 100"));
+            Assert.Equal(0, (int)PresentBoxTests.Account(folder)["box"].AsObject().Single().Value["pflag"]);
         }
         finally
         {

@@ -9,8 +9,8 @@ public class PresentBoxTests
     /// <summary>The player's account in the server's state file.</summary>
     internal static JsonNode Account(string folder) => JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).AsObject().First().Value;
 
-    /// <summary>A login on a new day shows the login bonus page and puts the bonus in the box; the box receives it all:
-    /// the server credits the jewels, the coin and the unit and marks the boxes taken.</summary>
+    /// <summary>A login on a new day shows the login bonus page and puts the bonus in the box; the box receives one (Home's
+    /// count falls), then the rest: the server credits the jewels, the coin and the unit and marks the boxes taken.</summary>
     [Fact]
     public void NewDayLoginBonusIsReceivedFromTheBox()
     {
@@ -22,9 +22,12 @@ public class PresentBoxTests
             var before = Account(folder);
             before["last_login"] = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
             File.WriteAllText(path, before.Root.ToJsonString());
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickLoginBonusOK;frames 200;show;call OnClickPresentBox;frames 200;call OnClickAllGetPresent;frames 100");
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickLoginBonusOK;frames 200;show;call OnClickPresentBox;frames 200;call OnClickSelectPresent;frames 100;"
+                + "call OnClickPresentBoxOk;frames 100;call OnClickBackButton;frames 200;show;call OnClickPresentBox;frames 200;call OnClickAllGetPresent;frames 100");
             Assert.Contains("[page] SceneDownLoader DownLoader_LoginBonus", run);
             Assert.Contains("presentCount: 3", run);
+            Assert.Contains("[page] ScenePresentBox PresentBox_Confirm", run);
+            Assert.Contains("presentCount: 2", run);
             Assert.Contains("[page] ScenePresentBox PresentBox_AllConfirm", run);
             Assert.DoesNotContain("Exception", run);
             var after = Account(folder);
