@@ -27,7 +27,8 @@ public partial class InfiniteScrollFriendListItem
                 case SortType.Luck:         _friends.Sort(CompareByLuck); break;
                 case SortType.Plus:         _friends.Sort(CompareByPlus); break;
                 case SortType.Favorite:     _friends.Sort(CompareByFavorite); break;
-                case SortType.LastPlay:     _friends.Sort(CompareByLastPlay); break;
+                case SortType.LastPlay:
+                case SortType.TAG_UNIQUE:   _friends.Sort(CompareByLastPlay); break;
                 case SortType.ExLimit:      _friends.Sort(CompareByExLimit); break;
                 case SortType.Affiliation:  _friends.Sort(CompareByAffiliation); break;
                 case SortType.L_Hp:         _friends.Sort(CompareByLeagueHp); break;

@@ -219,12 +219,12 @@ public class UIManager : SingleObject< UIManager >
 	{
 		switch( _menuId )
 		{
-			case 0: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top ); break;
+			case 0: ed.friendListType = ExternalData.FriendListType.List; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top ); break;
 			case 1: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_HelperSetting ); break;
 			case 2: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_SearchFriend ); break;
-			case 3: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_MailBox ); break;
-			case 4: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Accept ); break;
-			case 5: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Request ); break;
+			case 3: ed.friendListType = ExternalData.FriendListType.MailBox; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_MailBox ); break;
+			case 4: ed.friendListType = ExternalData.FriendListType.Accept; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Accept ); break;
+			case 5: ed.friendListType = ExternalData.FriendListType.Request; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Request ); break;
 		}
 	}
 
@@ -419,9 +419,15 @@ public class UIManager : SingleObject< UIManager >
 
 	#region キャラ選択
 
-	/// <summary> ユニット選択 (選択を切り替え、選ばれたらtrue) </summary>
+	/// <summary> ユニット選択 (選択を切り替え、選ばれたらtrue。助っ人選択ではそのユニットを助っ人にして戻る) </summary>
 	public bool OnClickSelectChara( UnitIconBase _icon, int _index )
 	{
+		if( ed.transitParam.to == (uint)TransitMode.Unit_HelperSelect || ed.transitParam.to == (uint)TransitMode.Unit_HelperSelect_Location )
+		{
+			ed.helperCharaNo = _icon.charaData.chara_no;
+			sm.LoadScene();
+			return true;
+		}
 		if( ed.IsExistSelectChara( _icon ) )
 		{
 			ed.RemoveSelectChara( _icon );

@@ -69,6 +69,21 @@ namespace GameServer
                 ["shop/pvpenergy.json"] = PvPEnergy,
                 ["gasha/rare.json"] = GashaRare,
                 ["friend/friendlist.json"] = FriendList,
+                ["friend/search.json"] = FriendSearch,
+                ["friend/request.json"] = FriendRequest,
+                ["friend/requestlist.json"] = FriendRequestList,
+                ["friend/acceptlist.json"] = FriendAcceptList,
+                ["friend/accept.json"] = FriendAccept,
+                ["friend/deny.json"] = FriendDeny,
+                ["friend/cancel.json"] = FriendCancel,
+                ["friend/delete.json"] = FriendDelete,
+                ["friend/favorite.json"] = FriendFavorite,
+                ["chara/support.json"] = CharaSupport,
+                ["mission/supportlist.json"] = SupportList,
+                ["mission/tapmulti.json"] = TapMulti,
+                ["mail/send.json"] = MailSend,
+                ["mail/protect.json"] = MailProtect,
+                ["mail/delete.json"] = MailDelete,
                 ["achievement/list.json"] = AchievementList,
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
@@ -187,12 +202,13 @@ namespace GameServer
 
         // --- mail ---
 
-        /// <summary>The mails, with the players who sent them as far as they are among the friends.</summary>
+        /// <summary>The mails, with the players who sent them, friends or not.</summary>
         CommonData MailList(JsonElement request, Account a) => new NetworkManager.ResMailList
         {
             mail_count = (uint)a.mail.Count,
             u_mail = a.mail,
-            player_list = a.friend.Values.Where(f => a.mail.Values.Any(m => m.partner_player_id == f.player_id)).ToDictionary(f => f.player_id.ToString(), f => (PlayerData)f),
+            player_list = a.mail.Values.Select(m => ByPlayerId(m.partner_player_id)).Where(p => p != null).Distinct()
+                .ToDictionary(p => p.player_id.ToString(), p => (PlayerData)FriendEntry(p, a.friend.GetValueOrDefault(p.player_id.ToString()))),
             mail_hash = Hash(a.mail),
             mail_new_count = (ushort)a.mail.Values.Count(m => m.new_flag != 0),
         };
@@ -253,7 +269,7 @@ namespace GameServer
 
         CommonData FriendList(JsonElement request, Account a) => new NetworkManager.ResFriendList
         {
-            friend_list = a.friend.Where(f => f.Value.friend_status == (int)FriendStatus.Friend).ToDictionary(f => f.Key, f => f.Value),
+            friend_list = Partners(a, FriendStatus.Friend),
         };
 
         // --- achievement ---

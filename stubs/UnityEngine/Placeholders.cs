@@ -1,7 +1,8 @@
 // Stands in for what Unity's scenes and prefabs would hold, and for Instantiate's copy. The scenes and prefabs are not
 // written: an object the engine builds has each serialized field that holds no value filled with a blank placeholder
 // (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
-// plain class, filled in turn, as is one that the code made already; an empty list, array or string). Instantiate
+// plain class, filled in turn, as is one that the code made already; an empty list, array or string). A reference back
+// to the component being filled is that component; a component that the code makes from its prefab field stays null. Instantiate
 // copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
 using System;
 using System.Collections;
@@ -100,9 +101,14 @@ namespace UnityEngine
             chain.Add(target.GetType());
             try
             {
-                foreach (var f in Serialized.Of(target.GetType()))
+                var fields = Serialized.Of(target.GetType());
+                foreach (var f in fields)
                 {
                     var v = f.GetValue(target);
+                    // A component that the code makes from the prefab beside it (field X, GameObject XPrefab) is not in
+                    // the scene; a reference to the component being filled is that component.
+                    if (v == null && fields.Any(p => p.Name == f.Name + "Prefab" && p.FieldType == typeof(GameObject))) continue;
+                    if (v == null && chain.Contains(f.FieldType) && owner.components.FirstOrDefault(f.FieldType.IsInstanceOfType) is Component self) { f.SetValue(target, self); continue; }
                     // A plain class that the code made already (a field initializer) is filled inside, as the scene would.
                     if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner);
                     if (v != null && !(v is Object o && !o)) continue;
