@@ -3,7 +3,7 @@
 // (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
 // plain class, filled in turn, as is one that the code made already; an empty list, array or string). A reference back
 // to the component being filled is that component; a component that the code makes from its prefab field stays null;
-// a list of parts that the class indexes by its named constants (static int …Index) holds a blank part at each. Instantiate
+// a list of parts that the class or a subclass indexes by named constants (static int …Index) holds a blank part at each. Instantiate
 // copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
 using System;
 using System.Collections;
@@ -145,6 +145,16 @@ namespace UnityEngine
             return go;
         }
 
+        static readonly Dictionary<Type, int> lastIndex = new Dictionary<Type, int>();
+        static int LastIndex(Type type)
+        {
+            if (!lastIndex.TryGetValue(type, out var at))
+                lastIndex[type] = at = type.Assembly.GetTypes().Where(type.IsAssignableFrom)
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(x => x.FieldType == typeof(int) && x.Name.EndsWith("Index")).Select(x => (int)x.GetValue(null)).DefaultIfEmpty(-1).Max();
+            return at;
+        }
+
         internal static void Fill(object target, GameObject owner)
         {
             if (chain.Count > 12) return;
@@ -159,12 +169,10 @@ namespace UnityEngine
                     // the scene; a reference to the component being filled is that component.
                     if (v == null && fields.Any(p => p.Name == f.Name + "Prefab" && p.FieldType == typeof(GameObject))) continue;
                     if (v == null && chain.Contains(f.FieldType) && owner.components.FirstOrDefault(f.FieldType.IsInstanceOfType) is Component self) { f.SetValue(target, self); continue; }
-                    // A list of parts that the class indexes by its named constants (static int …Index) holds a blank part at each.
+                    // A list of parts that the class or a subclass indexes by named constants (static int …Index) holds a blank part at each.
                     if (v is IList parts && parts.Count == 0 && !parts.IsFixedSize && typeof(Component).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
                     {
-                        var at = target.GetType().GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)
-                            .Where(x => x.FieldType == typeof(int) && x.Name.EndsWith("Index")).Select(x => (int)x.GetValue(null)).DefaultIfEmpty(-1).Max();
-                        for (int i = 0; i <= at; i++) parts.Add(Child(owner, f.Name + i).AddComponent(f.FieldType.GetGenericArguments()[0], true));
+                        for (int i = 0, at = LastIndex(target.GetType()); i <= at; i++) parts.Add(Child(owner, f.Name + i).AddComponent(f.FieldType.GetGenericArguments()[0], true));
                     }
                     // A plain class that the code made already (a field initializer) is filled inside, as the scene would.
                     if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner);
