@@ -6,7 +6,7 @@ using Xunit;
 public class StartTests
 {
     /// <summary>Runs the host, as README's start command does, with the typed commands on its input.</summary>
-    internal static string Run(string folder, string commands)
+    internal static string Run(string folder, string commands, params (string name, string value)[] settings)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
@@ -14,6 +14,7 @@ public class StartTests
         };
         foreach (var (name, sub) in new[] { ("UNITY_PERSISTENT_DATA_PATH", "p"), ("UNITY_TEMPORARY_CACHE_PATH", "c"), ("UNITY_STREAMING_ASSETS_PATH", "s") })
             start.Environment[name] = Path.Combine(folder, sub);
+        foreach (var (name, value) in settings) start.Environment[name] = value;
         using var host = Process.Start(start);
         host.StandardInput.Write(commands.Replace(';', '\n') + "\nquit\n");
         host.StandardInput.Close();
@@ -23,9 +24,9 @@ public class StartTests
     }
 
     /// <summary>A first run in folder: it registers the player Tester, an empty name refused first, agrees to the first download and goes on to Home.</summary>
-    internal static string Register(string folder) => Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput;call OnClickPlayerRegist;frames 30;"
+    internal static string Register(string folder, params (string, string)[] settings) => Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput;call OnClickPlayerRegist;frames 30;"
         + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 100;"
-        + "call OnClickDialogYes;frames 200");
+        + "call OnClickDialogYes;frames 200", settings);
 
     /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, renames the player, recovers stamina with jewels and opens the gacha.</summary>
     [Fact]
