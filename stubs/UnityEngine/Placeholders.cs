@@ -175,7 +175,7 @@ namespace UnityEngine
                     var v = f.GetValue(target);
                     // A component that the code makes from the prefab beside it (field X, GameObject XPrefab) is not in
                     // the scene; a reference to the component being filled is that component.
-                    if (v == null && fields.Any(p => p.Name == f.Name + "Prefab" && p.FieldType == typeof(GameObject))) continue;
+                    if (v == null && typeof(Component).IsAssignableFrom(f.FieldType) && fields.Any(p => p.Name == f.Name + "Prefab" && p.FieldType == typeof(GameObject))) continue;
                     if (v == null && chain.Contains(f.FieldType) && owner.components.FirstOrDefault(f.FieldType.IsInstanceOfType) is Component self) { f.SetValue(target, self); continue; }
                     // A list of parts that the class or a subclass indexes by named constants (static int …Index) holds a blank part at each.
                     if (v is IList parts && parts.Count == 0 && !parts.IsFixedSize && typeof(Component).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
