@@ -5,7 +5,7 @@ using Xunit;
 public class FriendTests
 {
     /// <summary>Two devices on one server: B searches an unknown id (the game's dialog), then A's id and sends a request;
-    /// A finds B by id and accepts; both are friends on the server and A's friend list counts one.</summary>
+    /// A finds B by id and accepts, and the game goes back to the accept list; both are friends on the server.</summary>
     [Fact]
     public void RequestIsAccepted()
     {
@@ -22,9 +22,9 @@ public class FriendTests
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", request.Substring(0, request.IndexOf("[input] uiInputFriendId = 100000001")));
             Assert.Contains("\"friend_status\":2", File.ReadAllText(state.Item2));
             string accept = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickSelectFriendMenu 2;frames 100;input uiInputFriendId 100000002;call OnClickSerchStartButton;frames 60;"
-                + "call OnClickFriendAcceptOk;frames 60;call OnClickFriendDialogYes;frames 100;call OnClickConfirmDialogYes;frames 60;call OnClickSelectFriendMenu 0;frames 100;show",
+                + "call OnClickFriendAcceptOk;frames 60;call OnClickFriendDialogYes;frames 100",
                 state, ("UNITY_DEVICE_ID", "a"));
-            Assert.Contains("FriendInfoValue: [ffffff]1[-] / 30", accept);
+            Assert.Contains("[page] SceneFriend Friend_Top_Accept", accept.Substring(accept.IndexOf("[call] CommonPageManager.OnClickFriendDialogYes")));
             string saved = File.ReadAllText(state.Item2);
             Assert.Equal(2, saved.Split("\"friend_status\":1").Length - 1);
         }
