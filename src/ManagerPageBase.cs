@@ -123,11 +123,12 @@ public class ManagerPageBase : MonoBehaviour
 		sm.SetSceneObject( this );
 	}
 
-	/// <summary> ページ遷移 (各ページが isOnTransitMode でON/OFFする) </summary>
+	/// <summary> ページ遷移 (各ページが isOnTransitMode でON/OFFする。ヘッダーのあるシーンではその表示も更新する) </summary>
 	public void TransitPage( TransitMode _transitMode )
 	{
 		transitMode = _transitMode;
 		for( int i = 0; i < pages.Count; i++ ){ pages[i].SetTransitMode( _transitMode ); }
+		if( SingleObject< CommonManager >.isInstance && sm.IsUseCommonHeader() ){ cm.HeaderInfoUpdate(); }
 	}
 
 	/// <summary> 遷移情報がこのシーンのものならその遷移、でなければ既定の遷移 </summary>

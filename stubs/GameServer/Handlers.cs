@@ -67,6 +67,8 @@ namespace GameServer
                 ["shop/charaList.json"] = ShopCharaList,
                 ["shop/friendList.json"] = ShopFriendList,
                 ["shop/pvpenergy.json"] = PvPEnergy,
+                ["shop/jewelshop.json"] = JewelShop,
+                ["shop/jewelshoplist.json"] = JewelShopList,
                 ["gasha/rare.json"] = GashaRare,
                 ["friend/friendlist.json"] = FriendList,
                 ["achievement/list.json"] = AchievementList,
