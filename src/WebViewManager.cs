@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Webビューの管理。表示する端末のビューは無いので、開いたURLは読み込み済みとしてコールバックを呼ぶ
+/// Webビューの管理。表示する端末のビューは無いので、開いたURLはログに出し、読み込み済みとしてコールバックを呼ぶ
 /// </summary>
 public class WebViewManager : SingleObject< WebViewManager >
 {
@@ -84,6 +84,7 @@ public class WebViewManager : SingleObject< WebViewManager >
 	private void Load( string _url )
 	{
 		if( callback == null ){ return; }
+		Debug.Log( "WebView: " + _url );
 		callback.onLoadStart( _url );
 		callback.onLoadFinish( _url );
 	}

@@ -76,8 +76,14 @@ public class WebviewPageManager : ManagerPageBase
 	public void OpenTicketGashaDetailWebview( uint _gashaId ) { Open( WebviewType.GashaDetail, TransitMode.Webview_GashaWebview ); }
 	public void OpenNewsDetailWebview( uint _newsId ) { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); }
 	public void OpenNewsAppealWebview( uint _newsId ) { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); }
-	public void OpenNewsEventWebview() { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); }
-	public void OpenUseJewelHistoryWebview() { Open( WebviewType.Info, TransitMode.Webview_Webview ); }
+	public void OpenNewsEventWebview() { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); OpenServerWebview( "webview/event" ); }
+	public void OpenUseJewelHistoryWebview() { Open( WebviewType.Info, TransitMode.Webview_Webview ); OpenServerWebview( "webview/jewelhistory" ); }
+
+	/// <summary> ゲームサーバーのページをプレイヤーの情報付きで開く </summary>
+	private void OpenServerWebview( string _path )
+	{
+		wvm.OpenWebView( nm.syvalixURL + _path + "?" + nm.getWebviewHeaderParams, GameConfig.WEB_VIEW_WINDOW_WIDTH, GameConfig.WEB_VIEW_WINDOW_HEIGHT, 0, WebViewManager.getWebviewPositionY, wvm.w, wvm.h, new WebPageGDPRCallback() );
+	}
 
 	public void OnClickNewsButton()
 	{
