@@ -15,10 +15,16 @@ public class PurchaseManager : SingleObject< PurchaseManager >
 			_callback( GoogleIAB.queryPurchases() );
 		}
 
-		/// <summary> 商品情報を返す (ストアに繋がらないので空) </summary>
+		/// <summary> 商品情報を返す </summary>
 		public void RequestProductDataAndroid( string[] _productIds, Action< List< IAPProduct > > _callback )
 		{
-			_callback( new List< IAPProduct >() );
+			_callback( GoogleIAB.querySkuDetails( _productIds ) );
+		}
+
+		/// <summary> 商品を買う (_callback に購入、買えなければ null) </summary>
+		public void PurchaseAndroid( string _productId, string _token, Action< GooglePurchase > _callback )
+		{
+			GoogleIAB.purchaseProduct( _productId, _token, ( GooglePurchase purchase, string error ) => _callback( purchase ) );
 		}
 	}
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ExitGames.Client.MultiplayCode;
+using Prime31;
 
 /// <summary> 画面をまたぐボタン操作と画面遷移の窓口 (メニュー選択、バナー、ミッション開始、ポップアップの順番待ち、マルチの状態) </summary>
 public class UIManager : SingleObject< UIManager >
@@ -92,6 +93,7 @@ public class UIManager : SingleObject< UIManager >
 	private SceneManager sm { get { return SingleObject< SceneManager >.instance; } }
 	private CommonManager cm { get { return SingleObject< CommonManager >.instance; } }
 	private NetworkManager nm { get { return SingleObject< NetworkManager >.instance; } }
+	private PurchaseManager pm { get { return SingleObject< PurchaseManager >.instance; } }
 	private MultiplayManager mm { get { return SingleObject< MultiplayManager >.instance; } }
 
 	///===========================================================================
@@ -254,10 +256,25 @@ public class UIManager : SingleObject< UIManager >
 		} );
 	}
 
-	/// <summary> ジュエルの商品を買う (ストアから買えないので購入は起きない) </summary>
+	/// <summary> ジュエルの商品を買う (サーバーの確認、ストアの購入、サーバーの検証、消費) </summary>
 	public void OnClickSelectPurchase( string _productId )
 	{
-		cm.OpenConfirmDialog( CommonManager.ConfirmDialogType.NoGoogleAccount, ( Action close ) => { close(); } );
+		nm.AndroidCheck( _productId, 0, ( Net.CommonData checkRes ) => {
+			if( (StatusCode)checkRes.status_code != StatusCode.OK ){ return; }
+			pm.productManager.PurchaseAndroid( _productId, nm.androidCheckData.token, ( GooglePurchase purchase ) => {
+				if( purchase == null )
+				{
+					cm.ConnectClose();
+					cm.OpenConfirmDialog( CommonManager.ConfirmDialogType.ShopPurchaseCancel, ( Action close ) => { close(); } );
+					return;
+				}
+				nm.AndroidVerify( purchase.originalJson, purchase.signature, ( Net.CommonData verifyRes ) => {
+					if( (StatusCode)verifyRes.status_code != StatusCode.OK ){ return; }
+					GoogleIAB.consumeProduct( purchase.productId );
+					cm.OpenConfirmDialog( CommonManager.ConfirmDialogType.ShopPurchaseSuccess, ( Action close ) => { close(); } );
+				} );
+			} );
+		} );
 	}
 
 	/// <summary> キャラ一覧が満杯なら満杯ダイアログを出してtrue (閉じたら _callback) </summary>

@@ -31,6 +31,8 @@ namespace GameServer
             public NetworkManager.ResPublish publish;
             /// <summary>The country the device named at registration.</summary>
             public string country;
+            /// <summary>The token of the last jewel purchase check, which the purchase's data must carry.</summary>
+            public string purchase_token;
         }
 
         readonly string assetBundleUrl, startUp, newPlayer, statePath;
@@ -69,6 +71,8 @@ namespace GameServer
                 ["shop/pvpenergy.json"] = PvPEnergy,
                 ["shop/jewelshop.json"] = JewelShop,
                 ["shop/jewelshoplist.json"] = JewelShopList,
+                ["shop/androidcheck.json"] = AndroidCheck,
+                ["shop/androidverify.json"] = AndroidVerify,
                 ["gasha/rare.json"] = GashaRare,
                 ["chara/sale.json"] = CharaSale,
                 ["chara/favorite.json"] = CharaFavorite,

@@ -1,6 +1,9 @@
 // Stands in for Prime31's Google Play billing plugin (GoogleIAB, GooglePurchase) and its product record IAPProduct.
-// No store is reached and nothing is ever bought: the store holds no purchase unless a test puts one there.
+// No store is reached and nothing is ever bought: the store lists the products asked for, refuses every purchase
+// (unpaid), and holds no purchase unless a test puts one there.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Prime31
 {
@@ -40,6 +43,12 @@ namespace Prime31
         {
             lock (purchases) return new List<GooglePurchase>(purchases);
         }
+
+        /// <summary>The store's record of each product asked for.</summary>
+        public static List<IAPProduct> querySkuDetails(string[] skus) => skus.Select(s => new IAPProduct(s, s)).ToList();
+
+        /// <summary>A purchase: refused, as no payment is ever made; the callback gets no purchase and the store's reason.</summary>
+        public static void purchaseProduct(string sku, string developerPayload, Action<GooglePurchase, string> callback) => callback(null, "unpaid");
 
         public static void consumeProduct(string productId)
         {
