@@ -5,8 +5,8 @@ using Xunit;
 
 public class StartTests
 {
-    /// <summary>Runs the host, as README's start command does, with the typed commands on its input.</summary>
-    internal static string Run(string folder, string commands)
+    /// <summary>Runs the host, as README's start command does, with the typed commands on its input (and further settings).</summary>
+    internal static string Run(string folder, string commands, params (string name, string value)[] settings)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
@@ -14,6 +14,7 @@ public class StartTests
         };
         foreach (var (name, sub) in new[] { ("UNITY_PERSISTENT_DATA_PATH", "p"), ("UNITY_TEMPORARY_CACHE_PATH", "c"), ("UNITY_STREAMING_ASSETS_PATH", "s") })
             start.Environment[name] = Path.Combine(folder, sub);
+        foreach (var (name, value) in settings) start.Environment[name] = value;
         using var host = Process.Start(start);
         host.StandardInput.Write(commands.Replace(';', '\n') + "\nquit\n");
         host.StandardInput.Close();
