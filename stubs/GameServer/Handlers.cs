@@ -33,6 +33,8 @@ namespace GameServer
             public DateTime pvp_energy_since;
             /// <summary>The country the device named at registration.</summary>
             public string country;
+            /// <summary>The token of the last jewel purchase check, which the purchase's data must carry.</summary>
+            public string purchase_token;
         }
 
         readonly string assetBundleUrl, startUp, newPlayer, statePath;
@@ -71,6 +73,10 @@ namespace GameServer
                 ["shop/charaList.json"] = ShopCharaList,
                 ["shop/friendList.json"] = ShopFriendList,
                 ["shop/pvpenergy.json"] = PvPEnergy,
+                ["shop/jewelshop.json"] = JewelShop,
+                ["shop/jewelshoplist.json"] = JewelShopList,
+                ["shop/androidcheck.json"] = AndroidCheck,
+                ["shop/androidverify.json"] = AndroidVerify,
                 ["gasha/rare.json"] = GashaRare,
                 ["chara/sale.json"] = CharaSale,
                 ["chara/favorite.json"] = CharaFavorite,
