@@ -29,6 +29,8 @@ namespace GameServer
             public uint login_continuity_count;
             public DateTime last_login;
             public NetworkManager.ResPublish publish;
+            /// <summary>When the PvP energy's next point started to recover (while it is below its maximum).</summary>
+            public DateTime pvp_energy_since;
             /// <summary>The country the device named at registration.</summary>
             public string country;
         }
@@ -61,6 +63,8 @@ namespace GameServer
                 ["base/player.json"] = Player,
                 ["base/date.json"] = Date,
                 ["base/mail.json"] = Mail,
+                ["box/list.json"] = BoxList,
+                ["box/get.json"] = BoxGet,
                 ["player/name.json"] = Name,
                 ["mail/list.json"] = MailList,
                 ["shop/stamina.json"] = ShopStamina,
@@ -91,6 +95,7 @@ namespace GameServer
                 ["mail/protect.json"] = MailProtect,
                 ["mail/delete.json"] = MailDelete,
                 ["achievement/list.json"] = AchievementList,
+                ["achievement/get.json"] = AchievementGet,
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
             };
@@ -116,7 +121,10 @@ namespace GameServer
                 var id = request.TryGetProperty("player_id", out var p) ? p.GetUInt64() : 0;
                 var ssid = request.TryGetProperty("ssid", out var s) ? s.GetString() : null;
                 var account = accounts.Values.FirstOrDefault(a => a.player_id == id && a.ssid == ssid);
+                if (account != null) RecoverPvPEnergy(account);
                 answer = account == null ? new CommonData { status_code = (int)StatusCode.Unauthorized } : handler(request, account);
+                if (account != null) RecoverPvPEnergy(account);
+                if (account != null && answer.status_code == 0) Advance(call, account);
             }
             if (answer.status_code == 0) answer.status_code = (int)StatusCode.OK;
             answer.date = DateTime.Now;
@@ -160,24 +168,51 @@ namespace GameServer
             return a.player;
         }
 
-        /// <summary>The login of the day: counts the days the player came (no login bonus is set up).</summary>
+        /// <summary>The login of the day: counts the days the player came; a new day after the first gives the login
+        /// bonus.</summary>
         CommonData Date(JsonElement request, Account a)
         {
             var today = DateTime.Now.Date;
+            (byte continuity, byte total) bonus = (0, 0);
             if (a.last_login.Date != today)
             {
                 a.login_continuity_count = a.last_login.Date == today.AddDays(-1) ? a.login_continuity_count + 1 : 1;
                 a.login_total_count++;
+                if (a.last_login != default) bonus = LoginBonus(a);
                 a.last_login = DateTime.Now;
             }
             return new NetworkManager.ResDate
             {
                 login_total_count = a.login_total_count,
                 login_continuity_count = a.login_continuity_count,
+                login_continuity_flag = bonus.continuity,
+                login_total_flag = bonus.total,
                 box_hash = Hash(a.box),
                 box_count = (uint)a.box.Values.Count(b => b.pflag == 0),
                 u_status = a.player.u_status,
             };
+        }
+
+        /// <summary>How long the PvP energy takes to recover one point.</summary>
+        const uint PvPEnergyRecoverySeconds = 1800;
+
+        /// <summary>PvP energy below its maximum recovers a point each period, and the status tells the game the
+        /// period and the seconds to the next point.</summary>
+        static void RecoverPvPEnergy(Account a)
+        {
+            var s = a.player.u_status;
+            if (s.pvp_energy >= PvPEnergyMax)
+            {
+                a.pvp_energy_since = default;
+                s.pvp_energy_recovery_time = s.pvp_energy_next_recovery_time = 0;
+                return;
+            }
+            if (a.pvp_energy_since == default) a.pvp_energy_since = DateTime.Now;
+            var points = (uint)((DateTime.Now - a.pvp_energy_since).TotalSeconds / PvPEnergyRecoverySeconds);
+            s.pvp_energy = Math.Min(PvPEnergyMax, s.pvp_energy + points);
+            a.pvp_energy_since = a.pvp_energy_since.AddSeconds(points * PvPEnergyRecoverySeconds);
+            s.pvp_energy_recovery_time = s.pvp_energy < PvPEnergyMax ? PvPEnergyRecoverySeconds : 0;
+            s.pvp_energy_next_recovery_time = s.pvp_energy < PvPEnergyMax ? PvPEnergyRecoverySeconds - (uint)(DateTime.Now - a.pvp_energy_since).TotalSeconds : 0;
         }
 
         CommonData Mail(JsonElement request, Account a) => new NetworkManager.ResMail
