@@ -3,8 +3,8 @@
 // (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
 // plain class, filled in turn, as is one that the code made already; an empty string; a list or array with the
 // blank elements the host says, or a blank in each place of an array that the code sized). A reference back to the
-// component being filled is that component; a component that the code makes from its prefab field stays null. Instantiate
-// copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
+// component being filled is that component; a component that the code makes from its prefab field stays null.
+// Instantiate copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
