@@ -74,14 +74,21 @@ namespace GameServer
                 ["gasha/gticket.json"] = GashaTicket,
                 ["gasha/free.json"] = GashaFree,
                 ["gasha/tutorial.json"] = GashaTutorial,
+                ["chara/sale.json"] = CharaSale,
+                ["chara/favorite.json"] = CharaFavorite,
+                ["chara/growth.json"] = CharaGrowth,
+                ["chara/awake.json"] = CharaAwake,
+                ["chara/awakematerial.json"] = CharaAwakeMaterial,
+                ["chara/exlimit.json"] = CharaExLimit,
                 ["friend/friendlist.json"] = FriendList,
                 ["achievement/list.json"] = AchievementList,
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
             };
+            AddDebugCalls();
         }
 
-        /// <summary>The answer to api/{call}, or null for a call this server does not know.</summary>
+        /// <summary>The answer to api/{call} (apidebug/{name} for the debug API), or null for a call this server does not know.</summary>
         public CommonData Answer(string call, JsonElement request)
         {
             CommonData answer;
