@@ -231,31 +231,15 @@ namespace GameServer
         /// the player's units. Too few jewels mean the game's data differs from the server's (Conflict).</summary>
         CommonData GashaRare(JsonElement request, Account a)
         {
-            var s = a.player.u_status;
             var id = request.GetProperty("gasha_rare_id").GetUInt32();
             var count = request.GetProperty("gasha_count").GetUInt32();
-            var cost = request.GetProperty("consume_stone").GetUInt32();
-            if (!gashaRare.TryGetValue(id.ToString(), out var list)) return new CommonData { status_code = (int)StatusCode.Conflict };
-            if (s.stone_free + s.stone_purchase < cost) return new CommonData { status_code = (int)StatusCode.Conflict };
-            var free = Math.Min(s.stone_free, cost);
-            s.stone_free -= free;
-            s.stone_purchase -= cost - free;
-            var drawn = new Dictionary<string, EventInfoData>();
-            var charas = new Dictionary<string, CharaData>();
-            for (uint i = 1; i <= count; i++)
-            {
-                var chara = new CharaData(list[RandomNumberGenerator.GetInt32(list.Length)]);
-                chara.chara_no = a.player.u_chara.Count == 0 ? 1 : a.player.u_chara.Values.Max(c => c.chara_no) + 1;
-                a.player.u_chara[chara.chara_no.ToString()] = charas[chara.chara_no.ToString()] = chara;
-                drawn[i.ToString()] = new EventInfoData(i, 1, 1, chara);
-            }
+            if (!gashaRare.TryGetValue(id.ToString(), out var list) || !Spend(a, request)) return new CommonData { status_code = (int)StatusCode.Conflict };
             return new NetworkManager.ResRare
             {
+                item_save_info = Draw(a, list, count, out var drawn),
                 gacha_event_info = drawn,
                 gacha_bonus_event_info = new Dictionary<string, EventInfoData>(),
                 gacha_addtion_event_info = new Dictionary<string, EventInfoData>(),
-                item_save_info = new ItemSaveInfoData { u_status = s, u_chara = charas, u_chara_material = new Dictionary<string, CharaMaterialData>(),
-                    u_chara_book = new Dictionary<string, CharaBookData>(), u_g_ticket = new Dictionary<string, GashaTicketPossessData>() },
                 u_gasha_rare_counter_each = new Dictionary<string, GashaRareCounterEachData>(),
                 box_hash = Hash(a.box),
                 box_count = (uint)a.box.Values.Count(b => b.pflag == 0),
