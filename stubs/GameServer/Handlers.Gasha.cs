@@ -20,10 +20,6 @@ namespace GameServer
         static Dictionary<string, uint[]> DrawLists(string file) =>
             StringUtil.Deserialize<Dictionary<string, uint[]>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", file)), true);
 
-        NetworkManager.ResStartUp master;
-        /// <summary>The startup tables, which say what each gacha costs and when it is open.</summary>
-        NetworkManager.ResStartUp Master => master ??= StringUtil.Deserialize<NetworkManager.ResStartUp>(startUp, true);
-
         /// <summary>Friend points, once_consume_num a draw.</summary>
         CommonData GashaFriend(JsonElement request, Account a)
         {
