@@ -29,8 +29,8 @@ public class TransferTests
             // The wrong code: the game's failure window, back to the input.
             Assert.Contains("[page] CommonManager Common_ConfirmFrameWindow", run.Substring(0, right));
             Assert.Contains("[page] SceneTitle Title_InputSecretCode", run.Substring(run.IndexOf("WRONG999"), right - run.IndexOf("WRONG999")));
-            // The right code: the server moves the account (the game's success window, whose OK starts it anew, needs
-            // the country list that the ResourceManager prefab holds); the second device then logs in as that player.
+            // The right code: the success window, whose OK starts the game anew; the second device then logs in as that player.
+            Assert.Contains("[scene] SceneBoot", run.Substring(right));
             string login = StartTests.Run(Path.Combine(folder, "second"), "call OnClickNextPage;frames 100;call OnClickDialogYes;frames 100;call OnClickDialogYes;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;show", second);
             Assert.DoesNotContain("Connect_PlayerRegist", login);
             Assert.Contains("label: Tester", login);
