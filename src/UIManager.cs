@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ExitGames.Client.MultiplayCode;
+using Prime31;
 
 /// <summary> 画面をまたぐボタン操作と画面遷移の窓口 (メニュー選択、バナー、ミッション開始、ポップアップの順番待ち、マルチの状態) </summary>
 public class UIManager : SingleObject< UIManager >
@@ -92,6 +93,7 @@ public class UIManager : SingleObject< UIManager >
 	private SceneManager sm { get { return SingleObject< SceneManager >.instance; } }
 	private CommonManager cm { get { return SingleObject< CommonManager >.instance; } }
 	private NetworkManager nm { get { return SingleObject< NetworkManager >.instance; } }
+	private PurchaseManager pm { get { return SingleObject< PurchaseManager >.instance; } }
 	private MultiplayManager mm { get { return SingleObject< MultiplayManager >.instance; } }
 
 	///===========================================================================
@@ -219,12 +221,12 @@ public class UIManager : SingleObject< UIManager >
 	{
 		switch( _menuId )
 		{
-			case 0: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top ); break;
+			case 0: ed.friendListType = ExternalData.FriendListType.List; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top ); break;
 			case 1: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_HelperSetting ); break;
 			case 2: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_SearchFriend ); break;
-			case 3: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_MailBox ); break;
-			case 4: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Accept ); break;
-			case 5: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Request ); break;
+			case 3: ed.friendListType = ExternalData.FriendListType.MailBox; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_MailBox ); break;
+			case 4: ed.friendListType = ExternalData.FriendListType.Accept; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Accept ); break;
+			case 5: ed.friendListType = ExternalData.FriendListType.Request; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Request ); break;
 		}
 	}
 
@@ -254,10 +256,25 @@ public class UIManager : SingleObject< UIManager >
 		} );
 	}
 
-	/// <summary> ジュエルの商品を買う (ストアから買えないので購入は起きない) </summary>
+	/// <summary> ジュエルの商品を買う (サーバーの確認、ストアの購入、サーバーの検証、消費) </summary>
 	public void OnClickSelectPurchase( string _productId )
 	{
-		cm.OpenConfirmDialog( CommonManager.ConfirmDialogType.NoGoogleAccount, ( Action close ) => { close(); } );
+		nm.AndroidCheck( _productId, 0, ( Net.CommonData checkRes ) => {
+			if( (StatusCode)checkRes.status_code != StatusCode.OK ){ return; }
+			pm.productManager.PurchaseAndroid( _productId, nm.androidCheckData.token, ( GooglePurchase purchase ) => {
+				if( purchase == null )
+				{
+					cm.ConnectClose();
+					cm.OpenConfirmDialog( CommonManager.ConfirmDialogType.ShopPurchaseCancel, ( Action close ) => { close(); } );
+					return;
+				}
+				nm.AndroidVerify( purchase.originalJson, purchase.signature, ( Net.CommonData verifyRes ) => {
+					if( (StatusCode)verifyRes.status_code != StatusCode.OK ){ return; }
+					GoogleIAB.consumeProduct( purchase.productId );
+					cm.OpenConfirmDialog( CommonManager.ConfirmDialogType.ShopPurchaseSuccess, ( Action close ) => { close(); } );
+				} );
+			} );
+		} );
 	}
 
 	/// <summary> キャラ一覧が満杯なら満杯ダイアログを出してtrue (閉じたら _callback) </summary>
@@ -272,9 +289,10 @@ public class UIManager : SingleObject< UIManager >
 		return true;
 	}
 
+	/// <summary> スキルビューワー (詳細のユニット) </summary>
 	public void OnClickStartSkillViewer()
 	{
-		ed.skillViewerUnitData = null;
+		ed.skillViewerUnitData = ed.getDetailUnitData;
 		ed.skillViewerMode = TransitMode.SkillViewer_PageSkillView;
 		sm.LoadScene( SceneList.SceneSkillViewer, TransitMode.SkillViewer_PageSkillView );
 	}
@@ -282,7 +300,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> 奥義ビューワー (_unit が null なら詳細のユニット) </summary>
 	public void OnClickStartSSkillViewer( Unit _unit )
 	{
-		ed.skillViewerUnitData = _unit;
+		ed.skillViewerUnitData = _unit ?? ed.getDetailUnitData;
 		ed.skillViewerMode = TransitMode.SkillViewer_PageSSkillView;
 		sm.LoadScene( SceneList.SceneSkillViewer, TransitMode.SkillViewer_PageSSkillView );
 	}
@@ -419,9 +437,15 @@ public class UIManager : SingleObject< UIManager >
 
 	#region キャラ選択
 
-	/// <summary> ユニット選択 (選択を切り替え、選ばれたらtrue) </summary>
+	/// <summary> ユニット選択 (選択を切り替え、選ばれたらtrue。助っ人選択ではそのユニットを助っ人にして戻る) </summary>
 	public bool OnClickSelectChara( UnitIconBase _icon, int _index )
 	{
+		if( ed.transitParam.to == (uint)TransitMode.Unit_HelperSelect || ed.transitParam.to == (uint)TransitMode.Unit_HelperSelect_Location )
+		{
+			ed.helperCharaNo = _icon.charaData.chara_no;
+			sm.LoadScene();
+			return true;
+		}
 		if( ed.IsExistSelectChara( _icon ) )
 		{
 			ed.RemoveSelectChara( _icon );
@@ -434,7 +458,25 @@ public class UIManager : SingleObject< UIManager >
 	public void OnClickAddMultiCommit() { sm.LoadScene(); }
 	public void OnClickPvPAddMultiCommit() { sm.LoadScene(); }
 	public void OnClickMixAddMultiCommit() { sm.LoadScene(); }
-	public void OnClickSellAddMultiCommit() { sm.TransitTo( TransitMode.Unit_SellConfirm ); }
+	/// <summary> 選んだキャラを売る: レア3以上があれば警告、売却確認のあと売却し、売却画面へ戻る </summary>
+	public void OnClickSellAddMultiCommit()
+	{
+		UnitPageManager upm = sm.GetNowSceneCache() as UnitPageManager;
+		string title = ed.GetLanguageData( "common_name_14" );
+		Action back = () => sm.TransitTo( TransitMode.Unit_SellAddMulti );
+		Action confirm = () => upm.pageSellConfirm.Open( ed.GetSelectRareMaterials(), title, ed.getSellCoin.ToString(), () =>
+		{
+			nm.Sale( ed.selectCharaNoList.ToArray(), ed.selectMaterialNoList, ed.getSellCoin, ( Net.CommonData res ) =>
+			{
+				if( !NetworkManager.IsConflictResponseOk( (StatusCode)res.status_code ) ){ back(); return; }
+				ed.ClearAllSelectCharaData();
+				sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_SellAddMulti );
+			} );
+		}, back );
+		List< Net.CharaMaterialData > rares = ed.GetSelectRareMaterials( 3 );
+		if( rares.Count > 0 ){ upm.pageSellRareConfirm.Open( rares, title, string.Format( ed.GetLanguageData( "system_791" ), 3 ), confirm, back ); }
+		else{ confirm(); }
+	}
 	public void OnClickTowerAddMultiCommit() { sm.LoadScene(); }
 	public void OnClickLeagueAddMultiCommit() { sm.LoadScene(); }
 

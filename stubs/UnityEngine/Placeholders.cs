@@ -2,7 +2,8 @@
 // written: an object the engine builds has each serialized field that holds no value filled with a blank placeholder
 // (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
 // plain class, filled in turn, as is one that the code made already; an empty string; a list or array with the
-// blank elements the host says, or a blank in each place of an array that the code sized). Instantiate
+// blank elements the host says, or a blank in each place of an array that the code sized). A reference back to the
+// component being filled is that component; a component that the code makes from its prefab field stays null. Instantiate
 // copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
 using System;
 using System.Collections;
@@ -191,9 +192,14 @@ namespace UnityEngine
             chain.Add(target.GetType());
             try
             {
-                foreach (var f in Serialized.Of(target.GetType()))
+                var fields = Serialized.Of(target.GetType());
+                foreach (var f in fields)
                 {
                     var v = f.GetValue(target);
+                    // A component that the code makes from the prefab beside it (field X, GameObject XPrefab) is not in
+                    // the scene; a reference to the component being filled is that component.
+                    if (v == null && typeof(Component).IsAssignableFrom(f.FieldType) && fields.Any(p => p.Name == f.Name + "Prefab" && p.FieldType == typeof(GameObject))) continue;
+                    if (v == null && chain.Contains(f.FieldType) && owner.components.FirstOrDefault(f.FieldType.IsInstanceOfType) is Component self) { f.SetValue(target, self); continue; }
                     var t = f.FieldType;
                     // A plain class that the code made already (a field initializer) is filled inside, as the scene would.
                     if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner, path + f.Name + " ");
