@@ -2,7 +2,7 @@
 // written: an object the engine builds has each serialized field that holds no value filled with a blank placeholder
 // (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
 // plain class, filled in turn, as is one that the code made already; an empty string; a list or array with the
-// blank elements the host says, or a blank in each place of an array that the code sized). A reference back to the
+// blank elements the host says, and a blank in each place of an array that the code sized). A reference back to the
 // component being filled is that component; a component that the code makes from its prefab field stays null. Instantiate
 // copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
 using System;
@@ -167,15 +167,16 @@ namespace UnityEngine
             return blank;
         }
 
-        // The elements of a list or array field: an array that the code sized holds a blank in each place; an empty one
-        // holds as many blanks as the host says the scenes hold there (EngineHost.Elements), none if it says nothing.
+        // The elements of a list or array field: an empty one holds as many blanks as the host says the scenes hold there
+        // (EngineHost.Elements), none if it says nothing; an array that the code sized holds a blank in each place, and
+        // as many more as the host says (the scene's array is what the scene holds, not the initializer's size).
         // Gives the new list or array, or null to leave the field as it is.
         static IList Elements(FieldInfo f, IList v, GameObject owner, string path)
         {
             var e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
             bool made = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e) && Kind(e, path + f.Name) != null || Serialized.IsPlain(e) && !e.IsValueType;
             int n = v == null || v.Count == 0 ? (made ? EngineHost.Elements?.Invoke(f) ?? 0 : 0)
-                : made && v.Cast<object>().All(x => x == null || x is Object o && !o) ? v.Count : -1;
+                : made && v.Cast<object>().All(x => x == null || x is Object o && !o) ? Math.Max(v.Count, EngineHost.Elements?.Invoke(f) ?? 0) : -1;
             if (n < 0) return null;
             var list = f.FieldType.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(f.FieldType);
             for (int i = 0; i < n; i++)
