@@ -352,10 +352,12 @@ public class UIManager : SingleObject< UIManager >
 		if( _callback != null ){ _callback(); }
 	}
 
+	/// <summary> ソロを選ぶ (助っ人選択へ、選んだ助っ人で編成画面へ) </summary>
 	public void OnClickSoloMode()
 	{
 		ed.SetMissionPlayMode( ExternalData.MissionPlayMode.Solo );
-		sm.LoadScene( SceneList.SceneLocation, TransitMode.Location_Top_mission_Solo_Setting );
+		ed.friendListType = ExternalData.FriendListType.FriendSelect;
+		sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Support );
 	}
 
 	public void OnClickMultiMode()
@@ -370,16 +372,16 @@ public class UIManager : SingleObject< UIManager >
 		sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_MultiTop );
 	}
 
-	/// <summary> ソロでミッション開始 (選んだ助っ人で startsolo、成功でバトルへ) </summary>
+	/// <summary> ソロでミッション開始 (編成の助っ人で startsolo、成功でバトルローダーへ) </summary>
 	public void OnClickSelectMissionStageSolo()
 	{
-		Net.FriendData support = ed.selectFriendData ?? new Net.FriendData();
+		Net.FriendData support = ed.userInfo.friendData ?? new Net.FriendData();
 		uint missionId = (uint)ed.userInfo.selectMissionData.mission_id;
 		nm.StartSolo( missionId, new ushort[0], support.player_id, support.chara_id, support.chara_level, support.skill_level,
 			support.ability_count, support.luck, 0u, ( res ) => {
 				if( NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) )
 				{
-					sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+					sm.LoadScene( SceneList.SceneBattleLoader, TransitMode.BattleLoader_PageTop );
 				}
 			} );
 	}

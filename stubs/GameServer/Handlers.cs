@@ -14,7 +14,7 @@ namespace GameServer
     partial class Handlers
     {
         /// <summary>One player's state.</summary>
-        public class Account
+        public partial class Account
         {
             public string uuid;
             public ulong player_id;
@@ -63,6 +63,8 @@ namespace GameServer
                 ["mail/list.json"] = MailList,
                 ["shop/stamina.json"] = ShopStamina,
                 ["gasha/rare.json"] = GashaRare,
+                ["mission/startsolo.json"] = StartSolo,
+                ["chara/teammission.json"] = TeamMission,
                 ["friend/friendlist.json"] = FriendList,
                 ["achievement/list.json"] = AchievementList,
                 ["transfer/publish.json"] = Publish,

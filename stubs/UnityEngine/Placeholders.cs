@@ -1,8 +1,9 @@
 // Stands in for what Unity's scenes and prefabs would hold, and for Instantiate's copy. The scenes and prefabs are not
 // written: an object the engine builds has each serialized field that holds no value filled with a blank placeholder
-// (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
-// plain class, filled in turn, as is one that the code made already; an empty list, array or string). Instantiate
-// copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
+// (a GameObject, Transform or component of the field's type on a child named after the field, unless the inspector hides
+// the field; a [Serializable] plain class, filled in turn, as is one that the code made already; an empty list, array or
+// string). Instantiate copies the tree and its components' serialized fields, pointing references inside the copied tree
+// at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -151,6 +152,8 @@ namespace UnityEngine
             {
                 foreach (var f in Serialized.Of(target.GetType()))
                 {
+                    // A reference that the inspector hides is none that a scene's author set: it stays as the code left it.
+                    if (f.IsDefined(typeof(HideInInspector)) && typeof(Object).IsAssignableFrom(f.FieldType)) continue;
                     var v = f.GetValue(target);
                     // A plain class that the code made already (a field initializer) is filled inside, as the scene would.
                     if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner);
