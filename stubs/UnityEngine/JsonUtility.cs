@@ -36,6 +36,9 @@ namespace UnityEngine
             if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
             if (t == typeof(bool)) return e.ValueKind == JsonValueKind.True || (e.ValueKind == JsonValueKind.Number && e.GetDouble() != 0);
             if (t.IsEnum) return Enum.ToObject(t, Convert.ToInt64(Number(e)));
+            // 64-bit whole numbers are read exactly: a double holds no more than 53 bits of them.
+            if (t == typeof(ulong) && e.ValueKind == JsonValueKind.Number && e.TryGetUInt64(out var u)) return u;
+            if (t == typeof(long) && e.ValueKind == JsonValueKind.Number && e.TryGetInt64(out var l)) return l;
             if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(Number(e), t, CultureInfo.InvariantCulture);
             if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
             {
