@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Text.Json;
+using Xunit;
+
+public class MissionTests
+{
+    const string ToLocation = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
+        + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;";
+
+    /// <summary>A's solo start of the first story mission with B's unit as helper: with too little stamina the server refuses
+    /// and the game's dialog leads back to the title; after the shop's recovery the start spends the mission's stamina on
+    /// the server (the team changed by the deck arrow is kept there) and goes through SceneBattleLoader to SceneBattle.</summary>
+    [Fact]
+    public void SoloStartSpendsStamina()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "mission-test-" + Guid.NewGuid().ToString("N"));
+        string statePath = Path.Combine(folder, "state.json");
+        var state = ("GAME_SERVER_STATE", statePath);
+        string a = Path.Combine(folder, "a"), b = Path.Combine(folder, "b");
+        try
+        {
+            StartTests.Register(a, state, ("UNITY_DEVICE_ID", "a"));
+            StartTests.Register(b, state, ("UNITY_DEVICE_ID", "b"));
+            string refused = StartTests.Run(a, ToLocation + "call OnClickMissionStartButton;frames 100;call OnClickConfirmDialogYes;frames 100", state, ("UNITY_DEVICE_ID", "a"));
+            int start = refused.IndexOf("[call] LocationPageManager.OnClickMissionStartButton");
+            Assert.True(start > 0, refused);
+            Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", refused.Substring(start));
+            Assert.Contains("[scene] SceneTitle", refused.Substring(start));
+            Assert.Equal(20u, Player(statePath).GetProperty("u_status").GetProperty("stamina").GetUInt32());
+
+            StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100", state, ("UNITY_DEVICE_ID", "a"));
+            string started = StartTests.Run(a, ToLocation + "call OnClickDeckRightButton;frames 100;call OnClickMissionStartButton;frames 400", state, ("UNITY_DEVICE_ID", "a"));
+            int loader = started.IndexOf("[scene] SceneBattleLoader");
+            Assert.True(loader > 0, started);
+            Assert.Contains("[scene] SceneBattle\n", started.Substring(loader));
+            var player = Player(statePath);
+            Assert.Equal(5u, player.GetProperty("u_status").GetProperty("stamina").GetUInt32());
+            Assert.Equal(1, player.GetProperty("u_chara_team_mission").GetProperty("2").GetProperty("main_team_flag").GetInt32());
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    /// <summary>The first player's state on the server.</summary>
+    static JsonElement Player(string statePath)
+    {
+        using var doc = JsonDocument.Parse(File.ReadAllText(statePath));
+        foreach (var account in doc.RootElement.EnumerateObject())
+            if (account.Value.GetProperty("player_id").GetUInt64() == 1) return account.Value.GetProperty("player").Clone();
+        throw new InvalidOperationException("no first player");
+    }
+}
