@@ -14,7 +14,7 @@ namespace GameServer
     partial class Handlers
     {
         /// <summary>One player's state.</summary>
-        public class Account
+        public partial class Account
         {
             public string uuid;
             public ulong player_id;
@@ -84,6 +84,8 @@ namespace GameServer
                 ["gasha/gticket.json"] = GashaTicket,
                 ["gasha/free.json"] = GashaFree,
                 ["gasha/tutorial.json"] = GashaTutorial,
+                ["mission/startsolo.json"] = StartSolo,
+                ["chara/teammission.json"] = TeamMission,
                 ["chara/sale.json"] = CharaSale,
                 ["chara/favorite.json"] = CharaFavorite,
                 ["chara/growth.json"] = CharaGrowth,

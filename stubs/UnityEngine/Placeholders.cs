@@ -1,10 +1,11 @@
 // Stands in for what Unity's scenes and prefabs would hold, and for Instantiate's copy. The scenes and prefabs are not
 // written: an object the engine builds has each serialized field that holds no value filled with a blank placeholder
-// (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
-// plain class, filled in turn, as is one that the code made already; an empty string; a list or array with the
-// blank elements the host says, and a blank in each place of an array that the code sized). A reference back to the
-// component being filled is that component; a component that the code makes from its prefab field stays null. Instantiate
-// copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
+// (a GameObject, Transform or component of the field's type on a child named after the field, unless the inspector
+// hides the field; a [Serializable] plain class, filled in turn, as is one that the code made already; an empty string;
+// a list or array with the blank elements the host says, and a blank in each place of an array that the code sized). A
+// reference back to the component being filled is that component; a component that the code makes from its prefab field
+// stays null. Instantiate copies the tree and its components' serialized fields, pointing references inside the copied
+// tree at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -196,6 +197,8 @@ namespace UnityEngine
                 var fields = Serialized.Of(target.GetType());
                 foreach (var f in fields)
                 {
+                    // A reference that the inspector hides is none that a scene's author set: it stays as the code left it.
+                    if (f.IsDefined(typeof(HideInInspector)) && typeof(Object).IsAssignableFrom(f.FieldType)) continue;
                     var v = f.GetValue(target);
                     // A component that the code makes from the prefab beside it (field X, GameObject XPrefab) is not in
                     // the scene; a reference to the component being filled is that component.
