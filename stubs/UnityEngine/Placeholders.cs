@@ -201,8 +201,9 @@ namespace UnityEngine
                     if (f.IsDefined(typeof(HideInInspector)) && typeof(Object).IsAssignableFrom(f.FieldType)) continue;
                     var v = f.GetValue(target);
                     // A component that the code makes from the prefab beside it (field X, GameObject XPrefab) is not in
-                    // the scene; a reference to the component being filled is that component.
-                    if (v == null && typeof(Component).IsAssignableFrom(f.FieldType) && fields.Any(p => p.Name == f.Name + "Prefab" && p.FieldType == typeof(GameObject))) continue;
+                    // the scene (a Transform there is the place the code puts it); a reference to the component being
+                    // filled is that component.
+                    if (v == null && typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Transform) && fields.Any(p => p.Name == f.Name + "Prefab" && p.FieldType == typeof(GameObject))) continue;
                     if (v == null && chain.Contains(f.FieldType) && owner.components.FirstOrDefault(f.FieldType.IsInstanceOfType) is Component self) { f.SetValue(target, self); continue; }
                     var t = f.FieldType;
                     // A plain class that the code made already (a field initializer) is filled inside, as the scene would.
