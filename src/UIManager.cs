@@ -420,16 +420,29 @@ public class UIManager : SingleObject< UIManager >
 
 	#region キャラ選択
 
-	/// <summary> ユニット選択 (選択を切り替え、選ばれたらtrue) </summary>
+	/// <summary> ユニット選択: 1体選ぶ画面ではそのユニットで次の画面 (詳細・合成・進化・限界突破) へ、複数選ぶ画面では選択を切り替えて表示を更新 (選ばれたらtrue) </summary>
 	public bool OnClickSelectChara( UnitIconBase _icon, int _index )
 	{
-		if( ed.IsExistSelectChara( _icon ) )
+		TransitMode mode = (TransitMode)ed.transitParam.to;
+		Unit unit = ed.GetUnit( _icon.id );
+		SceneList next = mode == TransitMode.Unit_Top ? SceneList.SceneUnitDetail : mode == TransitMode.Unit_MixSelect ? SceneList.SceneMix : SceneList.SceneEvolve;
+		TransitMode to = mode == TransitMode.Unit_Top ? TransitMode.UnitDetail_Status : mode == TransitMode.Unit_MixSelect ? TransitMode.Mix_Top
+			: mode == TransitMode.Unit_ExceedLimitSelect ? TransitMode.ExceedLimit_Top : unit.IsEvoMixEnabled ? TransitMode.Evolve_Top
+			: unit.IsEvo2MixEnabled ? TransitMode.BlazingEvolve_Top : TransitMode.RevertEvolve_Top;
+		switch( mode )
 		{
-			ed.RemoveSelectChara( _icon );
-			return false;
+			case TransitMode.Unit_Top: case TransitMode.Unit_MixSelect: case TransitMode.Unit_EvolveSelect: case TransitMode.Unit_ExceedLimitSelect:
+				ed.SetSelectCharaData( _icon.charaNo );
+				sm.LoadScene( next, to );
+				return true;
 		}
-		ed.AddSelectCharaData( _icon, _index );
-		return true;
+		bool selected = !ed.IsExistSelectChara( _icon );
+		if( selected ){ ed.AddSelectCharaData( _icon, _index ); }
+		else{ ed.RemoveSelectChara( _icon ); }
+		UnitPageManager upm = sm.GetNowSceneCache() as UnitPageManager;
+		if( mode == TransitMode.Unit_MixAddMulti ){ upm.UpdateUnitMixAddMulti(); }
+		if( mode == TransitMode.Unit_SellAddMulti ){ upm.UpdateUnitSellMulti(); }
+		return selected;
 	}
 
 	public void OnClickAddMultiCommit() { sm.LoadScene(); }
