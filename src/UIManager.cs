@@ -460,7 +460,9 @@ public class UIManager : SingleObject< UIManager >
 			{
 				if( !NetworkManager.IsConflictResponseOk( (StatusCode)res.status_code ) ){ back(); return; }
 				ed.ClearAllSelectCharaData();
-				sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_SellAddMulti );
+				back();
+				upm.pageTop.SetUnitIcons();
+				upm.UpdateUnitSellMulti();
 			} );
 		}, back );
 		List< Net.CharaMaterialData > rares = ed.GetSelectRareMaterials( 3 );
