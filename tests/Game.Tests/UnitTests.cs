@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Text.Json;
+using Xunit;
+
+/// <summary>The unit jobs, each from a player who registered and drew three units (1, 4, 5 and 6 of the same kind, 1
+/// in a team): the list's taps lead to the mix, whose level-up the server makes, and the sell.</summary>
+public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
+{
+    public class Player : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "unit-test-" + Guid.NewGuid().ToString("N"));
+        public Player()
+        {
+            StartTests.Register(Folder);
+            const string draw = "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;call OnClickGashaStart;frames 100;";
+            StartTests.Run(Folder, "call OnClickNextPage;frames 300;" + draw + draw + draw);
+        }
+        public void Dispose() => Directory.Delete(Folder, true);
+    }
+
+    readonly string folder = Path.Combine(Path.GetTempPath(), "unit-test-" + Guid.NewGuid().ToString("N"));
+
+    public UnitTests(Player player)
+    {
+        foreach (var file in Directory.GetFiles(player.Folder, "*", SearchOption.AllDirectories))
+        {
+            var to = Path.Combine(folder, Path.GetRelativePath(player.Folder, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+    }
+
+    public void Dispose() => Directory.Delete(folder, true);
+
+    /// <summary>The player as the server keeps it.</summary>
+    JsonElement Status()
+    {
+        foreach (var a in JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject()) return a.Value.GetProperty("player");
+        throw new InvalidOperationException("no player");
+    }
+
+    /// <summary>The mix: unit 4 as the base, 5 and 6 as materials; the game asks about the abilities and the rare
+    /// materials, the server levels 4 up to its maximum for 100 coins a material and level, and the materials go.</summary>
+    [Fact]
+    public void MixLevelsTheBaseUpWithTwoMaterials()
+    {
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara@1;frames 200;"
+            + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara@2;call OnClickSelectChara@3;frames 10;call OnClickMixAddMultiCommit;frames 200;"
+            + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 100");
+        Assert.Contains("[page] SceneMix Mix_RareConfirm", run);
+        Assert.Contains("[page] SceneUnitDetail UnitDetail_Mix_UXView", run);
+        var player = Status();
+        Assert.Equal(20, player.GetProperty("u_chara").GetProperty("4").GetProperty("chara_level").GetInt32());
+        Assert.False(player.GetProperty("u_chara").TryGetProperty("5", out _));
+        Assert.False(player.GetProperty("u_chara").TryGetProperty("6", out _));
+        Assert.Equal(9800, player.GetProperty("u_status").GetProperty("coin").GetInt32());
+    }
+
+    /// <summary>The sell: unit 5 chosen, the rare warning and the sell confirmation answered yes; the server pays its
+    /// price and the list is rebuilt from the units left.</summary>
+    [Fact]
+    public void SellPaysForTheChosenUnit()
+    {
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara@2;frames 10;"
+            + "call OnClickSellAddMultiCommit;frames 100;call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;show");
+        Assert.Contains("haveNum: [ffffff]6[-]/100", run);
+        Assert.Contains("[page] SceneUnit Unit_SellConfirm", run);
+        Assert.Contains("haveNum: [ffffff]5[-]/100", run.Substring(run.IndexOf("OnClickCharaListConfirmOk")));
+        var player = Status();
+        Assert.False(player.GetProperty("u_chara").TryGetProperty("5", out _));
+        Assert.Equal(10300, player.GetProperty("u_status").GetProperty("coin").GetInt32());
+    }
+}
