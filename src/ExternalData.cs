@@ -316,8 +316,8 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 	/// <summary>
 	/// Every value is a localization key rather than display text.
-	/// TAG_UNIQUE reuses the last-login-date key. Sort types such as LEADER_LEVEL, UPDATE_ORDER,
-	/// FRIENDSHIP_POINT, ADD_OWNER_ORDER and PLAY_ORDER are listed for buttons elsewhere but have
+	/// TAG_UNIQUE reuses the last-login-date key (so do the tokkou list's UPDATE_ORDER and PLAY_ORDER). Sort types such as
+	/// LEADER_LEVEL, FRIENDSHIP_POINT and ADD_OWNER_ORDER are listed for buttons elsewhere but have
 	/// no entry, so looking them up with the indexer throws KeyNotFoundException; use TryGetValue
 	/// for those.
 	/// </summary>
@@ -334,6 +334,8 @@ public partial class ExternalData : SingleObject<ExternalData>
 			{ InfiniteScrollItemBase.SortType.SKILL_LEVEL,		new SortTypeString("UnitIconDataSort.SORT_SKILL_LV", "UnitIconDataSort.SORT_SKILL_LV") },
 			{ InfiniteScrollItemBase.SortType.TRAINING,			new SortTypeString("UnitIconDataSort.SORT_TRAINING", "UnitIconDataSort.SORT_TRAINING") },
 			{ InfiniteScrollItemBase.SortType.TAG_UNIQUE,		new SortTypeString("UnitIconDataSort.SORT_LAST_LOGIN_DATE", "UnitIconDataSort.SORT_LAST_LOGIN_DATE") },
+			{ InfiniteScrollItemBase.SortType.UPDATE_ORDER,		new SortTypeString("UnitIconDataSort.SORT_LAST_LOGIN_DATE", "UnitIconDataSort.SORT_LAST_LOGIN_DATE") },
+			{ InfiniteScrollItemBase.SortType.PLAY_ORDER,		new SortTypeString("UnitIconDataSort.SORT_LAST_LOGIN_DATE", "UnitIconDataSort.SORT_LAST_LOGIN_DATE") },
 		};
 
 	/// キャラ選択画面のソートボタン順
