@@ -4,7 +4,7 @@ using System.Text.Json;
 using Xunit;
 
 /// <summary>The unit jobs, each from a player who registered and drew three units (1, 4, 5 and 6 of the same kind, 1
-/// in a team): the list's taps lead to the mix, whose level-up the server makes, and the sell.</summary>
+/// in a team): the list's taps lead to the mix, whose level-up the server makes, the evolution and the sell.</summary>
 public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
 {
     public class Player : IDisposable
@@ -55,6 +55,30 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         Assert.False(player.GetProperty("u_chara").TryGetProperty("5", out _));
         Assert.False(player.GetProperty("u_chara").TryGetProperty("6", out _));
         Assert.Equal(9800, player.GetProperty("u_status").GetProperty("coin").GetInt32());
+    }
+
+    /// <summary>The evolution of unit 4 at its maximum level: with 9800 coins after the mix the game greys its button out
+    /// (not enough coin); after a draw and the sale of the drawn unit it evolves 4 into unit 2 on the server, which takes
+    /// the recipe's five materials and 10000 coins.</summary>
+    [Fact]
+    public void EvolveNeedsTheCoinAndTakesTheMaterials()
+    {
+        const string evolve = "call LoadSceneFromString ?scene=SceneUnit&to=1221;frames 200;call OnClickSelectChara 0;frames 200;show;";
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 1;frames 200;"
+            + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 2;call OnClickSelectChara 3;frames 10;call OnClickMixAddMultiCommit;frames 200;"
+            + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 100;" + evolve
+            + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;call OnClickGashaStart;frames 100;"
+            + "call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;call OnClickSelectChara 2;frames 10;call OnClickSellAddMultiCommit;frames 100;"
+            + "call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;" + evolve + "call OnClickEvolveButton;frames 100");
+        int poor = run.IndexOf("[page] SceneEvolve Evolve_Top"), rich = run.LastIndexOf("[page] SceneEvolve Evolve_Top");
+        Assert.True(poor > 0 && rich > poor, run);
+        Assert.Contains("label: comnon_name_494", run.Substring(poor, rich - poor));
+        Assert.Contains("label: common_name_369", run.Substring(rich));
+        Assert.Contains("[page] SceneUnitDetail UnitDetail_Evolve_UXView", run.Substring(rich));
+        var player = Status();
+        Assert.Equal(2, player.GetProperty("u_chara").GetProperty("4").GetProperty("chara_id").GetInt32());
+        Assert.Equal(100, player.GetProperty("u_status").GetProperty("coin").GetInt32());
+        Assert.Equal(3, player.GetProperty("u_chara_material").GetProperty("90").GetProperty("num").GetInt32());
     }
 
     /// <summary>The sell: unit 5 chosen, the rare warning and the sell confirmation answered yes; the server pays its
