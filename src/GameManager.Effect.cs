@@ -62,6 +62,21 @@ public partial class GameManager : MonoBehaviour
 	private const string EfArrivalPlayer = "sys_arrival_player";
 	private const string EfArrivalEnemy = "sys_arrival_enemy";
 	private const string EfOnSpeedGauge = "sys_on_speed_gauge";
+	private const string EfCutIn = "sys_cutin";
+	private const string EfNoIconCutIn = "sys_cutin_noicon";
+	private const string EfRareCutIn = "sys_cutin_rare";
+	private const string EfSecretNormalCutIn = "sys_cutin_secret_normal";
+	private const string EfSecretCutIn = "sys_cutin_secret";
+	private const string EfChain = "sys_chain";
+	private const string EfChainEnemy = "sys_chain_enemy";
+	private const string EfFollow = "sys_follow";
+	private const string EfCursor = "sys_cursor";
+	private const string EfChainLink = "sys_chain_link";
+	private const string EfBoost = "sys_boost";
+	private const string EfItemEmit = "sys_item_emit";
+	private const string EfItemMount = "sys_item_mount";
+	private const string EfItemLevelUp = "sys_item_level_up";
+	private const string EfItemUse = "sys_item_use";
 
 	/// <summary>
 	/// Every system effect the battle creates, for EffectSpriteCreate.LoadLocalEffects.
@@ -73,6 +88,8 @@ public partial class GameManager : MonoBehaviour
 		EfStandBySecret, EfStandByRare, EfExtremeUnit, EfStartSkill, EfStartSecret, EfStatusUp, EfStatusDown, EfChakraSign,
 		EfExAttackUp, EfMount, EfBuff, EfHealChara, EfChakraHealChara, EfHealBar, EfChainHit, EfPlateSkill, EfPlateSecret,
 		EfPlateSkillMax, EfPlateSecretMax, EfConnectPlate, EfPointMarker, EfPointWave, EfArrivalPlayer, EfArrivalEnemy, EfOnSpeedGauge,
+		EfCutIn, EfNoIconCutIn, EfRareCutIn, EfSecretNormalCutIn, EfSecretCutIn, EfChain, EfChainEnemy, EfFollow, EfCursor, EfChainLink,
+		EfBoost, EfItemEmit, EfItemMount, EfItemLevelUp, EfItemUse,
 	};
 	#endregion
 
