@@ -26,6 +26,14 @@ public partial class GameManager : MonoBehaviour
 		_bpMng = UnityEngine.Object.FindObjectOfType<BattlePageManager>();
 
 		battleMode = ed.battleMode;
+
+		// The battle's static tables take their values from the player parameters again for each
+		// battle (Unity keeps statics between scenes).
+		GameUtility.DefaultSetting();
+		BattleCompute.CharacterUnitCompute.DefaultSetting();
+		BattleCompute.BuffStatus.DefaultSetting();
+		BattleTutorialContents.DefaultSetting();
+
 		viewLayer = cachedGameObject.layer;
 		invScreen = new Vector2(1.0f / ScreenWidth, 1.0f / ScreenHeight);
 
