@@ -29,6 +29,8 @@ namespace GameServer
             public uint login_continuity_count;
             public DateTime last_login;
             public NetworkManager.ResPublish publish;
+            /// <summary>The country the device named at registration.</summary>
+            public string country;
         }
 
         readonly string assetBundleUrl, startUp, newPlayer, statePath;
@@ -62,21 +64,32 @@ namespace GameServer
                 ["player/name.json"] = Name,
                 ["mail/list.json"] = MailList,
                 ["shop/stamina.json"] = ShopStamina,
+                ["shop/charaList.json"] = ShopCharaList,
+                ["shop/friendList.json"] = ShopFriendList,
+                ["shop/pvpenergy.json"] = PvPEnergy,
                 ["gasha/rare.json"] = GashaRare,
+                ["chara/sale.json"] = CharaSale,
+                ["chara/favorite.json"] = CharaFavorite,
+                ["chara/growth.json"] = CharaGrowth,
+                ["chara/awake.json"] = CharaAwake,
+                ["chara/awakematerial.json"] = CharaAwakeMaterial,
+                ["chara/exlimit.json"] = CharaExLimit,
                 ["friend/friendlist.json"] = FriendList,
                 ["achievement/list.json"] = AchievementList,
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
             };
+            AddDebugCalls();
         }
 
-        /// <summary>The answer to api/{call}, or null for a call this server does not know.</summary>
+        /// <summary>The answer to api/{call} (apidebug/{name} for the debug API), or null for a call this server does not know.</summary>
         public CommonData Answer(string call, JsonElement request)
         {
             CommonData answer;
             if (call == "base/startup.json") answer = StartUp();
             else if (call == "base/auth.json") answer = Auth(request);
             else if (call == "player/regist.json") answer = Regist(request);
+            else if (call == "transfer/input.json") answer = Input(request);
             else if (!calls.TryGetValue(call, out var handler))
             {
                 Console.Error.WriteLine($"[server] no answer for api/{call}");
@@ -168,7 +181,7 @@ namespace GameServer
             var player = StringUtil.Deserialize<NetworkManager.ResPlayer>(newPlayer, true);
             player.player_name = request.GetProperty("player_name").GetString();
             player.public_id = 100000000 + id;
-            accounts[uuid] = new Account { uuid = uuid, player_id = id, player = player };
+            accounts[uuid] = new Account { uuid = uuid, player_id = id, player = player, country = request.GetProperty("country").GetString() };
             return new CommonData();
         }
 
@@ -200,8 +213,7 @@ namespace GameServer
             var s = a.player.u_status;
             var max = rankTable.First(r => r.rank == s.player_rank).stamina;
             if (s.stamina + s.stamina_over >= max) return new CommonData { status_code = (int)StatusCode.FullStamina };
-            if (s.stone_free + s.stone_purchase < 1) return new CommonData { status_code = (int)StatusCode.Conflict };
-            if (s.stone_free > 0) s.stone_free--; else s.stone_purchase--;
+            if (!SpendJewel(s)) return new CommonData { status_code = (int)StatusCode.Conflict };
             s.stamina = max;
             s.stamina_over = s.stamina_recovery_time = s.stamina_next_recovery_time = 0;
             return new NetworkManager.ResStamina { u_status = s };
