@@ -56,7 +56,7 @@ public partial class GameManager : MonoBehaviour
 		srm = SingleObject<SpriteResourceManager>.instance;
 		usc = SingleObject<UnitSpriteCreate>.instance;
 		esc = SingleObject<EffectSpriteCreate>.instance;
-		criAudioMng = SingleObject<CriAudioManager>.instance;
+		criAudioMng = SingleObject<CriAudioManager>.isInstance ? SingleObject<CriAudioManager>.instance : null;
 		tutorialMng = SingleObject<BattleTutorialManager>.instance;
 		bossBattleManager = SingleObject<BossBattleManager>.instance;
 
