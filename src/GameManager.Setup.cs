@@ -229,9 +229,11 @@ public partial class GameManager : MonoBehaviour
 		yield return StartCoroutine(mapManager.StartMap(ed.missionId, () => mapLoaded = true, error => Debug.LogError(error)));
 		while (!mapLoaded) yield return null;
 
-		yield return StartCoroutine(processStartUp());
-
+		// The process builds the wave list from the loaded map, so the map comes first.
 		mapManager.StartLoadMap();
+		while (mapManager.isFinishedLoadMap == false) yield return null;
+
+		yield return StartCoroutine(processStartUp());
 		PlayBGM();
 
 		foreach (var mine in GetMyUnits())
@@ -244,8 +246,6 @@ public partial class GameManager : MonoBehaviour
 		}
 		usc.Refresh();
 		esc.Refresh();
-
-		while (mapManager.isFinishedLoadMap == false) yield return null;
 
 		UpdateMapFloorLabel();
 		SetMapItem();
