@@ -171,6 +171,11 @@ public partial class GameManager : MonoBehaviour
 
 		touchMng.Initialize();
 		touchMng.SetHalfScreen(halfScreen);
+		touchMng.SetHalfMap(mapArea.size * 0.5f);
+		touchMng.SetAllDeck(GetAliveAllUnits());
+		touchMng.SetPlayerDeck(GetMyUnits());
+		touchMng.SetTargetDeck(GetEmUnits());
+		touchMng.SetFieldSpot(CreateFieldSpot());
 		touchMng.SetArea(touchArea);
 		touchMng.SetMarker(markerMng.GetMarker());
 		touchMng.SetSelectDeckCallBack(SelectUnitDeck);

@@ -657,6 +657,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             ed.userInfo.playerData.u_status = startSoloData.u_status;
                             ed.userInfo.hash = startSoloData.hash;
                             ed.userInfo.enemySets = startSoloData.enemy_sets;
+                            ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo(_mission_id).subMission);
 
                             SetAPIFinishDate(resData);
 
