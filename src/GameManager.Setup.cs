@@ -160,6 +160,7 @@ public partial class GameManager : MonoBehaviour
 		actionMng.SetBlindControl(SkillBeginBlind, SkillEndBlind);
 		actionMng.SetGimmickCreate(CreateSkillGimmick);
 		actionMng.SetComboCallback(ComboBonus);
+		actionMng.SetMarker(markerMng.GetMarker());
 
 		markerMng.Initialize();
 		markerMng.SetCreateBackUIArrowCall(() => CreateUIArrow(container.panelHudUnderRoot, "arrow_back"));
