@@ -219,12 +219,12 @@ public class UIManager : SingleObject< UIManager >
 	{
 		switch( _menuId )
 		{
-			case 0: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top ); break;
+			case 0: ed.friendListType = ExternalData.FriendListType.List; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top ); break;
 			case 1: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_HelperSetting ); break;
 			case 2: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_SearchFriend ); break;
-			case 3: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_MailBox ); break;
-			case 4: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Accept ); break;
-			case 5: sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Request ); break;
+			case 3: ed.friendListType = ExternalData.FriendListType.MailBox; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_MailBox ); break;
+			case 4: ed.friendListType = ExternalData.FriendListType.Accept; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Accept ); break;
+			case 5: ed.friendListType = ExternalData.FriendListType.Request; sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Request ); break;
 		}
 	}
 
@@ -353,10 +353,12 @@ public class UIManager : SingleObject< UIManager >
 		if( _callback != null ){ _callback(); }
 	}
 
+	/// <summary> ソロを選ぶ (助っ人選択へ、選んだ助っ人で編成画面へ) </summary>
 	public void OnClickSoloMode()
 	{
 		ed.SetMissionPlayMode( ExternalData.MissionPlayMode.Solo );
-		sm.LoadScene( SceneList.SceneLocation, TransitMode.Location_Top_mission_Solo_Setting );
+		ed.friendListType = ExternalData.FriendListType.FriendSelect;
+		sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_Top_Support );
 	}
 
 	public void OnClickMultiMode()
@@ -371,16 +373,16 @@ public class UIManager : SingleObject< UIManager >
 		sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_MultiTop );
 	}
 
-	/// <summary> ソロでミッション開始 (選んだ助っ人で startsolo、成功でバトルへ) </summary>
+	/// <summary> ソロでミッション開始 (編成の助っ人で startsolo、成功でバトルローダーへ) </summary>
 	public void OnClickSelectMissionStageSolo()
 	{
-		Net.FriendData support = ed.selectFriendData ?? new Net.FriendData();
+		Net.FriendData support = ed.userInfo.friendData ?? new Net.FriendData();
 		uint missionId = (uint)ed.userInfo.selectMissionData.mission_id;
 		nm.StartSolo( missionId, new ushort[0], support.player_id, support.chara_id, support.chara_level, support.skill_level,
 			support.ability_count, support.luck, 0u, ( res ) => {
 				if( NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) )
 				{
-					sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+					sm.LoadScene( SceneList.SceneBattleLoader, TransitMode.BattleLoader_PageTop );
 				}
 			} );
 	}
@@ -420,9 +422,15 @@ public class UIManager : SingleObject< UIManager >
 
 	#region キャラ選択
 
-	/// <summary> ユニット選択 (選択を切り替え、選ばれたらtrue) </summary>
+	/// <summary> ユニット選択 (選択を切り替え、選ばれたらtrue。助っ人選択ではそのユニットを助っ人にして戻る) </summary>
 	public bool OnClickSelectChara( UnitIconBase _icon, int _index )
 	{
+		if( ed.transitParam.to == (uint)TransitMode.Unit_HelperSelect || ed.transitParam.to == (uint)TransitMode.Unit_HelperSelect_Location )
+		{
+			ed.helperCharaNo = _icon.charaData.chara_no;
+			sm.LoadScene();
+			return true;
+		}
 		if( ed.IsExistSelectChara( _icon ) )
 		{
 			ed.RemoveSelectChara( _icon );

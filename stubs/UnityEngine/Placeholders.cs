@@ -1,8 +1,11 @@
 // Stands in for what Unity's scenes and prefabs would hold, and for Instantiate's copy. The scenes and prefabs are not
 // written: an object the engine builds has each serialized field that holds no value filled with a blank placeholder
-// (a GameObject, Transform or component of the field's type on a child named after the field; a [Serializable]
-// plain class, filled in turn, as is one that the code made already; an empty list, array or string). Instantiate
-// copies the tree and its components' serialized fields, pointing references inside the copied tree at the copies.
+// (a GameObject, Transform or component of the field's type on a child named after the field, unless the inspector hides
+// the field; a [Serializable] plain class, filled in turn, as is one that the code made already; an empty list, array or
+// string). A reference back to the component being filled is that component; a component that the code makes from its
+// prefab field stays null; a list of parts that the class or a subclass indexes by named constants (static int …Index)
+// holds a blank part at each. Instantiate copies the tree and its components' serialized fields, pointing references
+// inside the copied tree at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -143,17 +146,47 @@ namespace UnityEngine
             return go;
         }
 
-        internal static void Fill(object target, GameObject owner)
+        static readonly Dictionary<Type, int> lastIndex = new Dictionary<Type, int>();
+        static int LastIndex(Type type)
+        {
+            if (!lastIndex.TryGetValue(type, out var at))
+                lastIndex[type] = at = type.Assembly.GetTypes().Where(type.IsAssignableFrom)
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(x => x.FieldType == typeof(int) && x.Name.EndsWith("Index")).Select(x => (int)x.GetValue(null)).DefaultIfEmpty(-1).Max();
+            return at;
+        }
+
+        // The kind of component a field of type t holds: t, or what the host says the scenes hold there (EngineHost.Kind,
+        // given the field's name after the names of the plain classes that hold it).
+        static Type Kind(Type t, string path)
+        {
+            var k = EngineHost.Kind?.Invoke(t, path) ?? t;
+            return k.IsAbstract ? null : k;
+        }
+
+        internal static void Fill(object target, GameObject owner, string path = "")
         {
             if (chain.Count > 12) return;
             chain.Add(target.GetType());
             try
             {
-                foreach (var f in Serialized.Of(target.GetType()))
+                var fields = Serialized.Of(target.GetType());
+                foreach (var f in fields)
                 {
+                    // A reference that the inspector hides is none that a scene's author set: it stays as the code left it.
+                    if (f.IsDefined(typeof(HideInInspector)) && typeof(Object).IsAssignableFrom(f.FieldType)) continue;
                     var v = f.GetValue(target);
+                    // A component that the code makes from the prefab beside it (field X, GameObject XPrefab) is not in
+                    // the scene; a reference to the component being filled is that component.
+                    if (v == null && fields.Any(p => p.Name == f.Name + "Prefab" && p.FieldType == typeof(GameObject))) continue;
+                    if (v == null && chain.Contains(f.FieldType) && owner.components.FirstOrDefault(f.FieldType.IsInstanceOfType) is Component self) { f.SetValue(target, self); continue; }
+                    // A list of parts that the class or a subclass indexes by named constants (static int …Index) holds a blank part at each.
+                    if (v is IList parts && parts.Count == 0 && !parts.IsFixedSize && typeof(Component).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
+                    {
+                        for (int i = 0, at = LastIndex(target.GetType()); i <= at; i++) parts.Add(Child(owner, f.Name + i).AddComponent(f.FieldType.GetGenericArguments()[0], true));
+                    }
                     // A plain class that the code made already (a field initializer) is filled inside, as the scene would.
-                    if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner);
+                    if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner, path + f.Name + " ");
                     if (v != null && !(v is Object o && !o)) continue;
                     var t = f.FieldType;
                     object blank = null;
@@ -162,11 +195,11 @@ namespace UnityEngine
                     else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) blank = Activator.CreateInstance(t);
                     else if (t == typeof(GameObject)) blank = Child(owner, f.Name);
                     else if (t == typeof(Transform)) blank = Child(owner, f.Name).transform;
-                    else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !chain.Contains(t)) blank = Child(owner, f.Name).AddComponent(t, true);
+                    else if (typeof(Component).IsAssignableFrom(t) && Kind(t, path + f.Name) is Type k && !chain.Contains(k)) blank = Child(owner, f.Name).AddComponent(k, true);
                     else if (Serialized.IsPlain(t) && !t.IsValueType && !chain.Contains(t))
                     {
                         blank = Serialized.New(t);
-                        Fill(blank, owner);
+                        Fill(blank, owner, path + f.Name + " ");
                     }
                     if (blank != null) f.SetValue(target, blank);
                 }
