@@ -70,13 +70,26 @@ public class BattlePageManager : ManagerPageBase
 
 	/// <summary>
 	/// A cleared battle goes to its result: the league result for a league battle, the battle
-	/// result otherwise.
+	/// result otherwise, a solo mission's once the server has its result (coins, sub-missions,
+	/// the drops not taken).
 	/// </summary>
 	public void ClearBattleExit()
 	{
 		if (ed.battleMode == GameConfig.BattleMode.League)
 		{
 			sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
+			return;
+		}
+		if (ed.battleMode == GameConfig.BattleMode.Normal)
+		{
+			GameManager gm = GameManager.instance;
+			nm.ResultSolo(ed.userInfo.hash, ed.getSubMissionAchievements.ToArray(), ed.userInfo.selectMissionData.getCoin, gm.excludeDrops, gm.excludeGems, res =>
+			{
+				if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
+				{
+					sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
+				}
+			});
 			return;
 		}
 		sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);

@@ -1,0 +1,81 @@
+// Stands in for the game's server: the end of a solo battle (its result, a continue, giving up), from the mission the
+// player started (startsolo's hash) and the mission master data.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Net;
+
+namespace GameServer
+{
+    partial class Handlers
+    {
+        /// <summary>Jewels that a continue spends.</summary>
+        const uint ContinueJewels = 1;
+
+        /// <summary>For each map of the mission, one of its enemy sets (map master data: the packed bundle mapdatabin/map),
+        /// drawn by the sets' rates.</summary>
+        static uint[] EnemySets(MissionInfo mission) => mission.mapList.Select(id =>
+        {
+            var map = StringUtil.Deserialize<MapInfo>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", "master", "mapdatabin", "map.bundle", "map_" + id)), true);
+            int draw = Random.Shared.Next(Math.Max(1, map.enemySetList.Sum(e => e.rate)));
+            foreach (var set in map.enemySetList)
+                if ((draw -= set.rate) < 0) return (uint)set.enemySetId;
+            return map.enemySetList.Select(e => (uint)e.enemySetId).FirstOrDefault();
+        }).ToArray();
+
+        /// <summary>The started mission that the request's hash names, or null.</summary>
+        static MissionStart Started(JsonElement request, Account a) =>
+            a.mission_start != null && request.GetProperty("hash").GetString() == a.mission_start.hash ? a.mission_start : null;
+
+        /// <summary>A cleared solo mission: the coins picked up (at most the mission's maxCoin), exp as much as the
+        /// stamina spent, the rank that the exp reaches, and the mission's clear flag. A hash other than the started
+        /// mission's means the game's data differs from the server's (Conflict).</summary>
+        CommonData ResultSolo(JsonElement request, Account a)
+        {
+            var started = Started(request, a);
+            if (started == null) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var mission = Missions[started.mission_id];
+            var s = a.player.u_status;
+            var coin = request.GetProperty("get_coin").GetUInt32();
+            s.coin += mission.maxCoin == 0 ? coin : Math.Min(coin, mission.maxCoin);
+            s.player_exp += (uint)mission.stamina;
+            foreach (var rank in rankTable.Where(r => r.totalExp <= s.player_exp && s.player_rank < r.rank)) s.player_rank = (uint)rank.rank;
+            a.player.u_mission ??= new Dictionary<string, MissionData>();
+            a.player.u_mission[started.mission_id.ToString()] = new MissionData { mission_id = started.mission_id, clear_flag = 1 };
+            a.mission_start = null;
+            return new NetworkManager.ResResultSolo
+            {
+                item_save_info = new ItemSaveInfoData { u_status = s },
+                u_mission_limited = new Dictionary<string, MissionLimitedData>(),
+                u_mission_sub = new Dictionary<string, MissionSubData>(),
+                mission_sub_event_info = new Dictionary<string, MissionSubEventInfoData>(),
+                stage_event_info = new Dictionary<string, EventInfoData>(),
+                drop_event_info = new Dictionary<string, EventInfoData>(),
+                u_mission_drop_complete = new Dictionary<string, MissionDropCompleteData>(),
+                drop_luck_event_info = new Dictionary<string, EventInfoData>(),
+                drop_complete_event_info = new Dictionary<string, EventInfoData>(),
+            };
+        }
+
+        /// <summary>Continues a lost battle for jewels, the paid ones last; too few jewels or another hash: Conflict.</summary>
+        CommonData Continue(JsonElement request, Account a)
+        {
+            var s = a.player.u_status;
+            if (Started(request, a) == null || s.stone_free + s.stone_purchase < ContinueJewels) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var free = Math.Min(s.stone_free, ContinueJewels);
+            s.stone_free -= free;
+            s.stone_purchase -= ContinueJewels - free;
+            return new NetworkManager.ResContinue { u_status = s };
+        }
+
+        /// <summary>Gives the started mission up: it ends without reward (another hash: Conflict).</summary>
+        CommonData GiveUp(JsonElement request, Account a)
+        {
+            if (Started(request, a) == null) return new CommonData { status_code = (int)StatusCode.Conflict };
+            a.mission_start = null;
+            return new NetworkManager.ResGiveUp();
+        }
+    }
+}
