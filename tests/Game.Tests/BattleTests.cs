@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using IModuleAccessor = GameBattle.GameUtility.IModuleAccessor;
+
+public class BattleTests
+{
+    /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery):
+    /// the battle loads its map, units and enemies, opens its main page and, with auto on, plays its turns without a
+    /// fault.</summary>
+    [Fact]
+    public void SoloBattleLoadsAndPlaysTurns()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "battle-test-" + Guid.NewGuid().ToString("N"));
+        var state = ("GAME_SERVER_STATE", Path.Combine(folder, "state.json"));
+        string a = Path.Combine(folder, "a"), b = Path.Combine(folder, "b");
+        try
+        {
+            StartTests.Register(a, state, ("UNITY_DEVICE_ID", "a"));
+            StartTests.Register(b, state, ("UNITY_DEVICE_ID", "b"));
+            StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100", state, ("UNITY_DEVICE_ID", "a"));
+            string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;call ChangeAuto;frames 600;show", state, ("UNITY_DEVICE_ID", "a"));
+            int battle = run.IndexOf("[scene] SceneBattle\n");
+            Assert.True(battle > 0, run);
+            string inBattle = run.Substring(battle);
+            Assert.Contains("[page] SceneBattle Battle_Main", inBattle);
+            Assert.Contains("[call] GameManager.ChangeAuto", inBattle);
+            Assert.Contains("mapFloorLabel: 1/1", inBattle);
+            Assert.DoesNotContain("Exception", inBattle);
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    /// <summary>An enemy's choice of target: the nearest (or farthest) unit other than the one it names, or the one with
+    /// the least HP.</summary>
+    [Fact]
+    public void AIChoosesItsTarget()
+    {
+        var near = Unit(new Vector2(10, 0), 300);
+        var far = Unit(new Vector2(0, 200), 50);
+        var self = Unit(Vector2.zero, 10);
+        var units = new[] { far, self, near };
+
+        Assert.Same(near, GameBattle.GameUtility.GetNearTarget(Vector2.zero, units, self));
+        Assert.Same(far, GameBattle.GameUtility.GetFarTarget(Vector2.zero, units, self));
+        Assert.Same(self, GameBattle.GameUtility.GetLowHPTarget(Vector2.zero, units));
+        Assert.Same(far, GameBattle.GameUtility.GetLowHPTarget(Vector2.zero, new[] { near, far }));
+    }
+
+    /// <summary>A unit of the battle as the target search reads it: its place on the map and its HP.</summary>
+    static IModuleAccessor Unit(Vector2 mapPosition, int hp)
+    {
+        var unit = DispatchProxy.Create<IModuleAccessor, Module>();
+        ((Module)(object)unit).values = new (string, object)[] { ("get_mapPosition", mapPosition), ("get_hp", hp) };
+        return unit;
+    }
+
+    public class Module : DispatchProxy
+    {
+        internal (string name, object value)[] values;
+        protected override object Invoke(MethodInfo method, object[] args) =>
+            values.FirstOrDefault(v => v.name == method.Name).value ?? (method.ReturnType.IsValueType ? Activator.CreateInstance(method.ReturnType) : null);
+    }
+}
