@@ -92,51 +92,29 @@ public partial class GameManager : MonoBehaviour
 		switch (battleMode)
 		{
 		case GameConfig.BattleMode.PvP:
-			{
-				var p = new BattleProcessPvE();
-				process = p;
-				p.Initialize();
-				processStartUp = p.StartUp;
-				processLoadEnd = p.LoadEnd;
-			}
+			{ var p = new BattleProcessPvE(); SetProcess(p, p.Initialize, p.StartUp, p.LoadEnd); }
 			break;
 		case GameConfig.BattleMode.Multi:
-			{
-				var p = new BattleProcessMulti();
-				process = p;
-				p.Initialize();
-				processStartUp = p.StartUp;
-				processLoadEnd = p.LoadEnd;
-			}
+			{ var p = new BattleProcessMulti(); SetProcess(p, p.Initialize, p.StartUp, p.LoadEnd); }
 			break;
 		case GameConfig.BattleMode.Tower:
-			{
-				var p = new BattleProcessTower();
-				process = p;
-				p.Initialize();
-				processStartUp = p.StartUp;
-				processLoadEnd = p.LoadEnd;
-			}
+			{ var p = new BattleProcessTower(); SetProcess(p, p.Initialize, p.StartUp, p.LoadEnd); }
 			break;
 		case GameConfig.BattleMode.League:
-			{
-				var p = new BattleProcessLeague();
-				process = p;
-				p.Initialize();
-				processStartUp = p.StartUp;
-				processLoadEnd = p.LoadEnd;
-			}
+			{ var p = new BattleProcessLeague(); SetProcess(p, p.Initialize, p.StartUp, p.LoadEnd); }
 			break;
 		default:
-			{
-				var p = new BattleProcessSolo();
-				process = p;
-				p.Initialize();
-				processStartUp = p.StartUp;
-				processLoadEnd = p.LoadEnd;
-			}
+			{ var p = new BattleProcessSolo(); SetProcess(p, p.Initialize, p.StartUp, p.LoadEnd); }
 			break;
 		}
+	}
+
+	private void SetProcess(IBattleProcessAccessor p, Action initialize, Func<IEnumerator> startUp, Action loadEnd)
+	{
+		process = p;
+		initialize();
+		processStartUp = startUp;
+		processLoadEnd = loadEnd;
 	}
 
 	/// <summary>
