@@ -29,8 +29,12 @@ namespace GameServer
             public uint login_continuity_count;
             public DateTime last_login;
             public NetworkManager.ResPublish publish;
+            /// <summary>When the PvP energy's next point started to recover (while it is below its maximum).</summary>
+            public DateTime pvp_energy_since;
             /// <summary>The country the device named at registration.</summary>
             public string country;
+            /// <summary>The token of the last jewel purchase check, which the purchase's data must carry.</summary>
+            public string purchase_token;
         }
 
         readonly string assetBundleUrl, startUp, newPlayer, statePath;
@@ -61,16 +65,28 @@ namespace GameServer
                 ["base/player.json"] = Player,
                 ["base/date.json"] = Date,
                 ["base/mail.json"] = Mail,
+                ["box/list.json"] = BoxList,
+                ["box/get.json"] = BoxGet,
                 ["player/name.json"] = Name,
                 ["mail/list.json"] = MailList,
                 ["shop/stamina.json"] = ShopStamina,
                 ["shop/charaList.json"] = ShopCharaList,
                 ["shop/friendList.json"] = ShopFriendList,
                 ["shop/pvpenergy.json"] = PvPEnergy,
+                ["shop/jewelshop.json"] = JewelShop,
+                ["shop/jewelshoplist.json"] = JewelShopList,
+                ["shop/androidcheck.json"] = AndroidCheck,
+                ["shop/androidverify.json"] = AndroidVerify,
                 ["gasha/rare.json"] = GashaRare,
                 ["mission/resultsolo.json"] = ResultSolo,
                 ["mission/continue.json"] = Continue,
                 ["mission/giveup.json"] = GiveUp,
+                ["gasha/friend.json"] = GashaFriend,
+                ["gasha/stepup.json"] = GashaStepUp,
+                ["gasha/event.json"] = GashaEvent,
+                ["gasha/gticket.json"] = GashaTicket,
+                ["gasha/free.json"] = GashaFree,
+                ["gasha/tutorial.json"] = GashaTutorial,
                 ["mission/startsolo.json"] = StartSolo,
                 ["chara/teammission.json"] = TeamMission,
                 ["chara/sale.json"] = CharaSale,
@@ -96,6 +112,7 @@ namespace GameServer
                 ["mail/protect.json"] = MailProtect,
                 ["mail/delete.json"] = MailDelete,
                 ["achievement/list.json"] = AchievementList,
+                ["achievement/get.json"] = AchievementGet,
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
             };
@@ -121,7 +138,10 @@ namespace GameServer
                 var id = request.TryGetProperty("player_id", out var p) ? p.GetUInt64() : 0;
                 var ssid = request.TryGetProperty("ssid", out var s) ? s.GetString() : null;
                 var account = accounts.Values.FirstOrDefault(a => a.player_id == id && a.ssid == ssid);
+                if (account != null) RecoverPvPEnergy(account);
                 answer = account == null ? new CommonData { status_code = (int)StatusCode.Unauthorized } : handler(request, account);
+                if (account != null) RecoverPvPEnergy(account);
+                if (account != null && answer.status_code == 0) Advance(call, account);
             }
             if (answer.status_code == 0) answer.status_code = (int)StatusCode.OK;
             answer.date = DateTime.Now;
@@ -165,24 +185,51 @@ namespace GameServer
             return a.player;
         }
 
-        /// <summary>The login of the day: counts the days the player came (no login bonus is set up).</summary>
+        /// <summary>The login of the day: counts the days the player came; a new day after the first gives the login
+        /// bonus.</summary>
         CommonData Date(JsonElement request, Account a)
         {
             var today = DateTime.Now.Date;
+            (byte continuity, byte total) bonus = (0, 0);
             if (a.last_login.Date != today)
             {
                 a.login_continuity_count = a.last_login.Date == today.AddDays(-1) ? a.login_continuity_count + 1 : 1;
                 a.login_total_count++;
+                if (a.last_login != default) bonus = LoginBonus(a);
                 a.last_login = DateTime.Now;
             }
             return new NetworkManager.ResDate
             {
                 login_total_count = a.login_total_count,
                 login_continuity_count = a.login_continuity_count,
+                login_continuity_flag = bonus.continuity,
+                login_total_flag = bonus.total,
                 box_hash = Hash(a.box),
                 box_count = (uint)a.box.Values.Count(b => b.pflag == 0),
                 u_status = a.player.u_status,
             };
+        }
+
+        /// <summary>How long the PvP energy takes to recover one point.</summary>
+        const uint PvPEnergyRecoverySeconds = 1800;
+
+        /// <summary>PvP energy below its maximum recovers a point each period, and the status tells the game the
+        /// period and the seconds to the next point.</summary>
+        static void RecoverPvPEnergy(Account a)
+        {
+            var s = a.player.u_status;
+            if (s.pvp_energy >= PvPEnergyMax)
+            {
+                a.pvp_energy_since = default;
+                s.pvp_energy_recovery_time = s.pvp_energy_next_recovery_time = 0;
+                return;
+            }
+            if (a.pvp_energy_since == default) a.pvp_energy_since = DateTime.Now;
+            var points = (uint)((DateTime.Now - a.pvp_energy_since).TotalSeconds / PvPEnergyRecoverySeconds);
+            s.pvp_energy = Math.Min(PvPEnergyMax, s.pvp_energy + points);
+            a.pvp_energy_since = a.pvp_energy_since.AddSeconds(points * PvPEnergyRecoverySeconds);
+            s.pvp_energy_recovery_time = s.pvp_energy < PvPEnergyMax ? PvPEnergyRecoverySeconds : 0;
+            s.pvp_energy_next_recovery_time = s.pvp_energy < PvPEnergyMax ? PvPEnergyRecoverySeconds - (uint)(DateTime.Now - a.pvp_energy_since).TotalSeconds : 0;
         }
 
         CommonData Mail(JsonElement request, Account a) => new NetworkManager.ResMail
@@ -246,31 +293,15 @@ namespace GameServer
         /// the player's units. Too few jewels mean the game's data differs from the server's (Conflict).</summary>
         CommonData GashaRare(JsonElement request, Account a)
         {
-            var s = a.player.u_status;
             var id = request.GetProperty("gasha_rare_id").GetUInt32();
             var count = request.GetProperty("gasha_count").GetUInt32();
-            var cost = request.GetProperty("consume_stone").GetUInt32();
-            if (!gashaRare.TryGetValue(id.ToString(), out var list)) return new CommonData { status_code = (int)StatusCode.Conflict };
-            if (s.stone_free + s.stone_purchase < cost) return new CommonData { status_code = (int)StatusCode.Conflict };
-            var free = Math.Min(s.stone_free, cost);
-            s.stone_free -= free;
-            s.stone_purchase -= cost - free;
-            var drawn = new Dictionary<string, EventInfoData>();
-            var charas = new Dictionary<string, CharaData>();
-            for (uint i = 1; i <= count; i++)
-            {
-                var chara = new CharaData(list[RandomNumberGenerator.GetInt32(list.Length)]);
-                chara.chara_no = a.player.u_chara.Count == 0 ? 1 : a.player.u_chara.Values.Max(c => c.chara_no) + 1;
-                a.player.u_chara[chara.chara_no.ToString()] = charas[chara.chara_no.ToString()] = chara;
-                drawn[i.ToString()] = new EventInfoData(i, 1, 1, chara);
-            }
+            if (!gashaRare.TryGetValue(id.ToString(), out var list) || !Spend(a, request)) return new CommonData { status_code = (int)StatusCode.Conflict };
             return new NetworkManager.ResRare
             {
+                item_save_info = Draw(a, list, count, out var drawn),
                 gacha_event_info = drawn,
                 gacha_bonus_event_info = new Dictionary<string, EventInfoData>(),
                 gacha_addtion_event_info = new Dictionary<string, EventInfoData>(),
-                item_save_info = new ItemSaveInfoData { u_status = s, u_chara = charas, u_chara_material = new Dictionary<string, CharaMaterialData>(),
-                    u_chara_book = new Dictionary<string, CharaBookData>(), u_g_ticket = new Dictionary<string, GashaTicketPossessData>() },
                 u_gasha_rare_counter_each = new Dictionary<string, GashaRareCounterEachData>(),
                 box_hash = Hash(a.box),
                 box_count = (uint)a.box.Values.Count(b => b.pflag == 0),

@@ -5,7 +5,7 @@ using Xunit;
 
 public class StartTests
 {
-    /// <summary>Runs the host, as README's start command does, with the typed commands on its input.</summary>
+    /// <summary>Runs the host, as README's start command does, with the typed commands on its input (and further settings).</summary>
     internal static string Run(string folder, string commands, params (string name, string value)[] settings)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
