@@ -31,6 +31,9 @@ namespace UnityEngine
         /// or 0: none). An array that the code sized holds a blank in each place without asking.</summary>
         public static Func<System.Reflection.FieldInfo, int?> Elements;
 
+        /// <summary>A component field → whether the object's own Awake sets it from an object it made (the scenes hold none there).</summary>
+        public static Func<System.Reflection.FieldInfo, bool> SetInAwake;
+
         /// <summary>The text on the device's clipboard (Android's, through the Java bridge).</summary>
         public static string Clipboard;
 

@@ -203,6 +203,8 @@ namespace UnityEngine
                     // A component that the code makes from the prefab beside it (field X, GameObject XPrefab) is not in
                     // the scene; a reference to the component being filled is that component.
                     if (v == null && typeof(Component).IsAssignableFrom(f.FieldType) && fields.Any(p => p.Name == f.Name + "Prefab" && p.FieldType == typeof(GameObject))) continue;
+                    // Nor is one that the object's own Awake sets.
+                    if (v == null && typeof(Component).IsAssignableFrom(f.FieldType) && EngineHost.SetInAwake?.Invoke(f) == true) continue;
                     if (v == null && chain.Contains(f.FieldType) && owner.components.FirstOrDefault(f.FieldType.IsInstanceOfType) is Component self) { f.SetValue(target, self); continue; }
                     var t = f.FieldType;
                     // A plain class that the code made already (a field initializer) is filled inside, as the scene would.

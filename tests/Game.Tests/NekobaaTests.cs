@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class NekobaaTests
+{
+    /// <summary>The Nekobaa shop: a good dearer than the player's 30 points is refused by the server (the game's dialog, no
+    /// points taken); a tap on the 10-point good buys it, and the server takes the points and adds the coins.</summary>
+    [Fact]
+    public void GoodIsBoughtWithPointsAndRefusedWithTooFew()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "nekobaa-test-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            StartTests.Register(folder);
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneNekobaa&to=2317;frames 100;"
+                + "call OnClickSelectProduct common_name_73;frames 100;show;call OnClickBuyConfirmOk;frames 100;call OnClickDialogYes;frames 100;"
+                + "call OnClickSelectProduct x5000;frames 100;call OnClickBuyConfirmOk;frames 100");
+            int refused = run.IndexOf("[call] NekobaaPageManager.OnClickBuyConfirmOk");
+            Assert.True(refused > 0, run);
+            Assert.Contains("  needPoint: 500\n", run.Substring(0, refused));
+            Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", run.Substring(refused));
+            Assert.DoesNotContain("Exception", run);
+            string state = File.ReadAllText(Path.Combine(folder, "p", "server-state.json"));
+            Assert.Contains("\"jewel_normal\":20,", state);
+            Assert.Contains("\"coin\":15000,", state);
+            Assert.Contains("\"1\":{\"jewel_shop_id\":1,\"get_count\":1}", state);
+            Assert.DoesNotContain("\"jewel_shop_id\":3", state);
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+}
