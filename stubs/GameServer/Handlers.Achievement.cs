@@ -12,8 +12,6 @@ namespace GameServer
 {
     partial class Handlers
     {
-        static string DataFile(string path) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", path));
-
         List<ShinobiAchievementsData> achievements;
         List<ShinobiAchievementsData> Achievements => achievements ??= StringUtil.Deserialize<List<ShinobiAchievementsData>>(
             DataFile(Path.Combine("master", "masterdata", "achievementsdata", "achievementsdata.bytes")), true);

@@ -18,7 +18,7 @@ namespace GameServer
         /// drawn by the sets' rates.</summary>
         static uint[] EnemySets(MissionInfo mission) => mission.mapList.Select(id =>
         {
-            var map = StringUtil.Deserialize<MapInfo>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", "master", "mapdatabin", "map.bundle", "map_" + id)), true);
+            var map = StringUtil.Deserialize<MapInfo>(DataFile("master/mapdatabin/map.bundle/map_" + id), true);
             int draw = Random.Shared.Next(Math.Max(1, map.enemySetList.Sum(e => e.rate)));
             foreach (var set in map.enemySetList)
                 if ((draw -= set.rate) < 0) return (uint)set.enemySetId;

@@ -65,7 +65,7 @@ namespace GameServer
                     case GameConfig.PresentItemType.Charactor:
                         for (uint i = 0; i < Math.Max(box.num, 1); i++)
                         {
-                            var chara = new CharaData(box) { chara_no = a.player.u_chara.Count == 0 ? 1 : a.player.u_chara.Values.Max(c => c.chara_no) + 1 };
+                            var chara = new CharaData(box) { chara_no = NextCharaNo(a) };
                             a.player.u_chara[chara.chara_no.ToString()] = charas[chara.chara_no.ToString()] = chara;
                         }
                         break;

@@ -18,11 +18,11 @@ namespace GameServer
 
         /// <summary>The unit master data that the game's bundle holds, by id.</summary>
         static Dictionary<uint, Unit> Units => units ??= JsonUtility.FromJson<SerializeListData<Unit>>(
-            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", "master", "masterdata", "unitlistbin", "unitlist.bytes"))).datas.ToDictionary(u => u.id);
+            DataFile("master/masterdata/unitlistbin/unitlist.bytes")).datas.ToDictionary(u => u.id);
 
         /// <summary>The limit-break material prices of the player parameters the game boots with.</summary>
         static ExLimitMaterialTable ExLimitMaterials => exLimitMaterials ??= StringUtil.Deserialize<PlayerParamInfo>(
-            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", "boot", "playerparam", "playerparam.bytes")), true).exLimitMatTable;
+            DataFile("boot/playerparam/playerparam.bytes"), true).exLimitMatTable;
 
         static ulong[] CharaNos(JsonElement request, string name) =>
             request.TryGetProperty(name, out var list) && list.ValueKind == JsonValueKind.Array ? list.EnumerateArray().Select(e => e.GetUInt64()).ToArray() : new ulong[0];

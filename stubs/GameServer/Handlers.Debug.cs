@@ -51,7 +51,7 @@ namespace GameServer
                 for (uint i = 0; i < e.Value.GetProperty("num").GetUInt32(); i++)
                 {
                     var chara = StringUtil.Deserialize<CharaData>(e.Value.GetRawText(), true);
-                    chara.chara_no = a.player.u_chara.Count == 0 ? 1 : a.player.u_chara.Values.Max(c => c.chara_no) + 1;
+                    chara.chara_no = NextCharaNo(a);
                     a.player.u_chara[chara.chara_no.ToString()] = chara;
                 }
         }

@@ -18,7 +18,7 @@ namespace GameServer
         static readonly Dictionary<string, uint[]> gashaFriend = DrawLists("gashafriend.json"), gashaTicket = DrawLists("gashaticket.json");
 
         static Dictionary<string, uint[]> DrawLists(string file) =>
-            StringUtil.Deserialize<Dictionary<string, uint[]>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", file)), true);
+            StringUtil.Deserialize<Dictionary<string, uint[]>>(DataFile(file), true);
 
         /// <summary>Friend points, once_consume_num a draw.</summary>
         CommonData GashaFriend(JsonElement request, Account a)
@@ -194,7 +194,7 @@ namespace GameServer
             for (uint i = 1; i <= count; i++)
             {
                 var chara = new CharaData(list[RandomNumberGenerator.GetInt32(list.Length)]);
-                chara.chara_no = a.player.u_chara.Count == 0 ? 1 : a.player.u_chara.Values.Max(c => c.chara_no) + 1;
+                chara.chara_no = NextCharaNo(a);
                 a.player.u_chara[chara.chara_no.ToString()] = charas[chara.chara_no.ToString()] = chara;
                 drawn[i.ToString()] = new EventInfoData(i, 1, 1, chara);
             }

@@ -346,6 +346,12 @@ namespace GameServer
             box_count = (ushort)a.box.Values.Count(b => b.pflag == 0),
         };
 
+        /// <summary>A data file beside the server, by its path under GameServerData.</summary>
+        static string DataFile(string path) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", path));
+
+        /// <summary>The number the player's next unit gets: one after the last.</summary>
+        static ulong NextCharaNo(Account a) => a.player.u_chara.Count == 0 ? 1 : a.player.u_chara.Values.Max(c => c.chara_no) + 1;
+
         /// <summary>A hash of a table, so that the game sees when its contents change.</summary>
         static string Hash(object table) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(StringUtil.Serialize(table, true)))).ToLowerInvariant();
     }
