@@ -138,9 +138,18 @@ public class UIManager : SingleObject< UIManager >
 		OnClickHomeBanner( _newsId );
 	}
 
+	/// <summary> リーグへ: 開催中なら記録 (rtpvp2/top) とシーズンのリソースを取ってから </summary>
 	public void OnClickLeague()
 	{
-		sm.LoadScene( SceneList.SceneLeague, TransitMode.League_Top );
+		uint cycleId = ed.getOpenLeagueCycleId;
+		if( cycleId == 0 ){ sm.LoadScene( SceneList.SceneLeague, TransitMode.League_Top ); return; }
+		ed.SetLeagueMissionData();
+		nm.RtPvP2Top( cycleId, false, ( Net.CommonData res ) =>
+		{
+			if( !NetworkManager.IsLeagueResponseOk( (StatusCode)res.status_code ) ){ return; }
+			StartCoroutine( SingleObject< ResourceManager >.instance.LoadLeagueResources( cycleId, ed.selectedSeasonId,
+				() => sm.LoadScene( SceneList.SceneLeague, TransitMode.League_Top ), null ) );
+		} );
 	}
 
 	public void OnClickArena()

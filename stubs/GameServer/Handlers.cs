@@ -115,6 +115,17 @@ namespace GameServer
                 ["achievement/get.json"] = AchievementGet,
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
+                ["rtpvp2/top.json"] = RtPvP2Top,
+                ["chara/teamrtpvp2.json"] = TeamRtPvP2,
+                ["rtpvp2/matching.json"] = RtPvP2Matching,
+                ["rtpvp2/starthost.json"] = RtPvP2StartHost,
+                ["rtpvp2/startguest.json"] = RtPvP2StartGuest,
+                ["rtpvp2/result.json"] = RtPvP2Result,
+                ["rtpvp2/logcurrent.json"] = RtPvP2LogCurrent,
+                ["rtpvp2/practicestarthost.json"] = RtPvP2PracticeStartHost,
+                ["rtpvp2/practicestartguest.json"] = RtPvP2PracticeStartGuest,
+                ["rtpvp2/practiceresult.json"] = RtPvP2PracticeResult,
+                ["rtpvp2/practicelogcurrent.json"] = RtPvP2PracticeLogCurrent,
             };
             AddDebugCalls();
         }

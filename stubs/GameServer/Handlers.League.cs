@@ -1,0 +1,172 @@
+// Stands in for the game's server: the league (rtpvp2) calls. The player's record in each open cycle (made at the
+// first title of the first league past the academy on the first visit), the league team, a started battle (host or
+// guest, against a player or a CPU of the league CPU data), its result (points by the league title master data) and the
+// log of the cycle's battles; the friend battle's start, result and log.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Net;
+
+namespace GameServer
+{
+    partial class Handlers
+    {
+        public partial class Account
+        {
+            /// <summary>The player's league record in each cycle (rtpvp2_id → record).</summary>
+            public Dictionary<string, RtPvP2Data> rtpvp2 = new Dictionary<string, RtPvP2Data>();
+            /// <summary>The league battle started and not yet reported.</summary>
+            public LeagueBattle rtpvp2_battle;
+            /// <summary>The battles of the current cycle and the friend battles, newest last.</summary>
+            public List<RtPvP2LogCurrentData> rtpvp2_log = new List<RtPvP2LogCurrentData>(), rtpvp2_practice_log = new List<RtPvP2LogCurrentData>();
+        }
+
+        /// <summary>A started league battle: the cycle, the opponent and whether it is a friend battle.</summary>
+        public class LeagueBattle
+        {
+            public uint rtpvp2_id;
+            public ulong opponent_player_id;
+            public bool practice;
+        }
+
+        /// <summary>Title points a win gives and a loss takes.</summary>
+        const uint LeagueWinPoints = 10, LeagueLosePoints = 5;
+
+        List<RTPvPChampTitleData> leagueTitles;
+        List<RTPvPChampTitleData> LeagueTitles => leagueTitles ??= StringUtil.Deserialize<List<RTPvPChampTitleData>>(
+            DataFile(Path.Combine("master", "masterdata", "leaguetitle", "leaguetitle.bytes")), true).OrderBy(t => t.titlePoint).ToList();
+
+        /// <summary>The league CPUs of every region.</summary>
+        List<RTPvPChampCPUData> LeagueCPUs => StringUtil.Deserialize<Dictionary<int, List<RTPvPChampCPUData>>>(
+            DataFile(Path.Combine("master", "masterdata", "leaguecpubin", "leaguecpu.bytes")), true).Values.SelectMany(l => l).ToList();
+
+        /// <summary>The player's record in the cycle; a first visit starts at the first title past the academy's league.</summary>
+        RtPvP2Data LeagueRecord(Account a, uint cycle)
+        {
+            if (!a.rtpvp2.TryGetValue(cycle.ToString(), out var r))
+            {
+                var first = LeagueTitles.First(t => t.leagueId > LeagueTitles[0].leagueId);
+                a.rtpvp2[cycle.ToString()] = r = new RtPvP2Data { rtpvp2_id = cycle, title_id = first.titleId, title_pt = first.titlePoint };
+            }
+            return r;
+        }
+
+        CommonData RtPvP2Top(JsonElement request, Account a)
+        {
+            LeagueRecord(a, request.GetProperty("rtpvp2_id").GetUInt32());
+            return new NetworkManager.ResRtPvP2Top { u_rtpvp2 = a.rtpvp2 };
+        }
+
+        /// <summary>Keeps the league teams the player set.</summary>
+        CommonData TeamRtPvP2(JsonElement request, Account a)
+        {
+            var teams = StringUtil.Deserialize<Dictionary<string, CharaTeamLeagueData>>(request.GetProperty("u_chara_team_rtpvp2").GetRawText(), true);
+            foreach (var t in teams) a.player.u_chara_team_rtpvp2[t.Key] = t.Value;
+            return new CommonData();
+        }
+
+        /// <summary>The search's start, cancel or failure: nothing is kept but that the player is in the league.</summary>
+        CommonData RtPvP2Matching(JsonElement request, Account a)
+        {
+            LeagueRecord(a, request.GetProperty("rtpvp2_id").GetUInt32());
+            return new CommonData();
+        }
+
+        /// <summary>A battle starts against the opponent (a player on this server or a league CPU); an unknown one is
+        /// refused (Conflict).</summary>
+        CommonData StartLeagueBattle(Account a, uint cycle, ulong opponent, bool practice)
+        {
+            if (opponent != 0 && ByPlayerId(opponent) == null && LeagueCPUs.All(c => c.id != opponent))
+                return new CommonData { status_code = (int)StatusCode.Conflict };
+            a.rtpvp2_battle = new LeagueBattle { rtpvp2_id = cycle, opponent_player_id = opponent, practice = practice };
+            return null;
+        }
+
+        CommonData RtPvP2StartHost(JsonElement request, Account a) =>
+            StartLeagueBattle(a, request.GetProperty("rtpvp2_id").GetUInt32(), request.GetProperty("opponent_player_id").GetUInt64(), false)
+            ?? new NetworkManager.ResRtPvP2StartHost();
+
+        /// <summary>The guest's start: its opponent is the host whose battle names it.</summary>
+        CommonData RtPvP2StartGuest(JsonElement request, Account a) =>
+            StartLeagueBattle(a, request.GetProperty("rtpvp2_id").GetUInt32(), HostOf(a), false) ?? new NetworkManager.ResRtPvP2StartGuest();
+
+        CommonData RtPvP2PracticeStartHost(JsonElement request, Account a) =>
+            StartLeagueBattle(a, request.GetProperty("rtpvp2_id").GetUInt32(), request.GetProperty("opponent_player_id").GetUInt64(), true)
+            ?? new NetworkManager.ResRtPvP2PracticeStartHost();
+
+        CommonData RtPvP2PracticeStartGuest(JsonElement request, Account a) =>
+            StartLeagueBattle(a, request.GetProperty("rtpvp2_id").GetUInt32(), HostOf(a), true) ?? new NetworkManager.ResRtPvP2PracticeStartGuest();
+
+        /// <summary>The player whose started battle names a as its opponent (0 if none).</summary>
+        ulong HostOf(Account a) => accounts.Values.FirstOrDefault(h => h.rtpvp2_battle?.opponent_player_id == a.player_id)?.player_id ?? 0;
+
+        /// <summary>The name a log shows for the opponent: the player's or the CPU's.</summary>
+        string OpponentName(ulong id) => ByPlayerId(id)?.player.player_name ?? LeagueCPUs.FirstOrDefault(c => c.id == id)?.userName ?? string.Empty;
+
+        /// <summary>Ends the started battle into the log; null when none was started (the game's data differs: Conflict).</summary>
+        LeagueBattle EndLeagueBattle(Account a, uint result, List<RtPvP2LogCurrentData> log)
+        {
+            var battle = a.rtpvp2_battle;
+            if (battle == null) return null;
+            a.rtpvp2_battle = null;
+            log.Add(new RtPvP2LogCurrentData { seq = (uint)log.Count + 1, player_id = battle.opponent_player_id, player_name = OpponentName(battle.opponent_player_id), result = (ushort)result });
+            return battle;
+        }
+
+        /// <summary>The league battle's result (GameConfig.LeagueResultType): a win adds title, ranking points and a league
+        /// coin, a loss or giving up takes title points (not below the first title's); the title reached is the highest whose points
+        /// the player holds.</summary>
+        CommonData RtPvP2Result(JsonElement request, Account a)
+        {
+            var result = request.GetProperty("result").GetUInt32();
+            var battle = EndLeagueBattle(a, result, a.rtpvp2_log);
+            if (battle == null || battle.practice) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var r = LeagueRecord(a, battle.rtpvp2_id);
+            var answer = new NetworkManager.ResRtPvP2Result { u_rtpvp2 = a.rtpvp2, u_status = a.player.u_status };
+            switch ((GameConfig.LeagueResultType)result)
+            {
+                case GameConfig.LeagueResultType.Win:
+                    r.win_count++; r.wins_count++; r.loses_count = 0; r.total_win_count++;
+                    r.title_pt += LeagueWinPoints;
+                    r.ranking_pt += LeagueWinPoints;
+                    a.player.u_status.jewel_special++;
+                    answer.win_result_info.title_pt.base_pt = answer.win_result_info.title_pt.total_pt = LeagueWinPoints;
+                    answer.win_result_info.ranking_pt.base_pt = answer.win_result_info.ranking_pt.total_pt = LeagueWinPoints;
+                    answer.win_result_info.jewel_special.base_pt = answer.win_result_info.jewel_special.total_pt = 1;
+                    break;
+                case GameConfig.LeagueResultType.Lose:
+                case GameConfig.LeagueResultType.Giveup:
+                    r.lose_count++; r.loses_count++; r.wins_count = 0;
+                    r.title_pt = Math.Max(LeagueTitles.First(t => t.titleId == r.title_id).titlePoint, r.title_pt - Math.Min(r.title_pt, LeagueLosePoints));
+                    break;
+                default:
+                    r.draw_count++;
+                    break;
+            }
+            r.title_id = Math.Max(r.title_id, LeagueTitles.Last(t => t.titlePoint <= r.title_pt).titleId);
+            answer.sa_correction_title_pt = r.title_pt;
+            answer.sa_correction_ranking_pt = r.ranking_pt;
+            answer.sa_correction_jewel_special = a.player.u_status.jewel_special;
+            return answer;
+        }
+
+        CommonData RtPvP2PracticeResult(JsonElement request, Account a) =>
+            EndLeagueBattle(a, request.GetProperty("result").GetUInt32(), a.rtpvp2_practice_log) is { practice: true }
+                ? new NetworkManager.ResRtPvP2PracticeResult() : new CommonData { status_code = (int)StatusCode.Conflict };
+
+        CommonData RtPvP2LogCurrent(JsonElement request, Account a) => new NetworkManager.ResRtPvP2LogCurrent
+        {
+            log_list = a.rtpvp2_log.ToDictionary(l => l.seq.ToString()),
+        };
+
+        CommonData RtPvP2PracticeLogCurrent(JsonElement request, Account a) => new NetworkManager.ResRtPvP2PracticeLogCurrent
+        {
+            win_count = (uint)a.rtpvp2_practice_log.Count(l => l.result == (ushort)GameConfig.LeagueResultType.Win),
+            lose_count = (uint)a.rtpvp2_practice_log.Count(l => l.result == (ushort)GameConfig.LeagueResultType.Lose),
+            draw_count = (uint)a.rtpvp2_practice_log.Count(l => l.result == (ushort)GameConfig.LeagueResultType.Draw),
+            log_list = a.rtpvp2_practice_log.ToDictionary(l => l.seq.ToString()),
+        };
+    }
+}
