@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using ExitGames.Client.MultiplayCode;
 using Prime31;
@@ -471,9 +472,16 @@ public class UIManager : SingleObject< UIManager >
 				return true;
 		}
 		bool selected = !ed.IsExistSelectChara( _icon );
+		if( selected && mode == TransitMode.Unit_LeagueAddMulti )
+		{
+			// リーグチームは空いている最初の位置 (1〜6) へ
+			_index = Enumerable.Range( 1, 6 ).FirstOrDefault( l => !ed.selectCharaList.Exists( c => c.location_id == l ) );
+			if( _index == 0 ){ return false; }
+		}
 		if( selected ){ ed.AddSelectCharaData( _icon, _index ); }
 		else{ ed.RemoveSelectChara( _icon ); }
 		UnitPageManager upm = sm.GetNowSceneCache() as UnitPageManager;
+		if( mode == TransitMode.Unit_LeagueAddMulti ){ upm.UpdateUnitLeagueAddMulti(); }
 		if( mode == TransitMode.Unit_MixAddMulti ){ upm.UpdateUnitMixAddMulti(); }
 		if( mode == TransitMode.Unit_SellAddMulti ){ upm.UpdateUnitSellMulti(); }
 		return selected;
@@ -504,7 +512,13 @@ public class UIManager : SingleObject< UIManager >
 		else{ confirm(); }
 	}
 	public void OnClickTowerAddMultiCommit() { sm.LoadScene(); }
-	public void OnClickLeagueAddMultiCommit() { sm.LoadScene(); }
+	/// <summary> 選んだキャラを選択中のリーグチームの位置に置いて戻る </summary>
+	public void OnClickLeagueAddMultiCommit()
+	{
+		ed.RemoveAllCurrentLeagueTeamCharaNos();
+		foreach( ExternalData.SelectUICharaData chara in ed.selectCharaList ){ ed.SetLeagueTeamLocation( chara.chara_no, chara.location_id ); }
+		sm.LoadScene();
+	}
 
 	/// <summary> 選択を全部外して _callback (表示の更新) </summary>
 	public void OnClickAddMultiUnitsClear( Action _callback ) { ed.ClearAllSelectCharaData(); _callback(); }
@@ -516,7 +530,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> 隊をまとめて入れ替え (ユニット一覧へ) </summary>
 	public void OnClickUnitMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LocationAddMulti ); }
 	public void OnClickUnitTowerMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_TowerAddMulti ); }
-	public void OnClickUnitLeagueMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LeagueAddMulti ); }
+	public void OnClickUnitLeagueMemberAllChangeButton() { ed.SelectLeagueTeamAllCharacterDatas(); sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LeagueAddMulti ); }
 
 	/// <summary> プレゼントを受け取る (_receive を呼ぶ) </summary>
 	public void OnClickSelectPresent( InfiniteScrollPresentBoxListItem _item, Action _receive )
