@@ -621,10 +621,10 @@ public class UIManager : SingleObject< UIManager >
 
 	#region マルチ
 
-	/// <summary> マルチの接続が切れていれば _callback で抜けてfalse </summary>
+	/// <summary> マルチの接続が切れていれば (ゲームが止めたのでなく、マルチのスレッドが止まっていれば) _callback で抜けてfalse </summary>
 	public bool CheckConnectMulti( Action _callback = null, bool _isDialog = true )
 	{
-		if( !mm.isFailed ){ return true; }
+		if( mm.isFailed || mm.Client == null || mm.Client.IsUpdateThreadActive ){ return true; }
 		if( _callback != null ){ _callback(); }
 		return false;
 	}
@@ -643,10 +643,99 @@ public class UIManager : SingleObject< UIManager >
 		return mm.ConnectStart( _roomId );
 	}
 
-	/// <summary> リーグのロビーにつなぐ </summary>
+	/// <summary> リーグのロビーにつなぐ。つないだ後はマルチの更新 (UpdateMultiLeague) が部屋を探す・作る </summary>
 	public void ConnectMultiLeague( string _lobbyId )
 	{
+		isInRoom = isMatchingFinished = isMatchingCpu = isCPUTimeOut = notFountTargetRoom = false;
+		leagueLobbyTicks = 0;
 		mm.ConnectStart( _lobbyId );
+		mm.ChangeLeagueMatchingPhase( MultiplayManager.MatchingPhase.PhaseGuest );
+		mm.SetUpdateCallback( UpdateMultiLeague );
+	}
+
+	/// <summary> ロビーに入ってからの更新回数 (部屋一覧が届くのを1回待つ) </summary>
+	private int leagueLobbyTicks;
+
+	/// <summary>
+	/// リーグのマッチング (マルチの更新で呼ばれる): ロビーでは、対戦なら絞込み条件 (MultiLeagueFilter) に合う部屋に入り、
+	/// 無ければゲストの待ち時間の後に部屋を作って相手を待つ。好敵手対戦なら親は合言葉の部屋を作り、子は合言葉の部屋に入る
+	/// (無ければ notFountTargetRoom)。部屋ではチームを送り合い、相手のチームが届いたら ed.otherLeagueTeam にして isInRoom、
+	/// 子は親に "Rph" を送る。
+	/// </summary>
+	private void UpdateMultiLeague( MultiplayClient _client, object _param )
+	{
+		if( mm.isFailed ){ return; }
+		switch( mm.CurrentPlayerState )
+		{
+			case MultiplayPlayer.ActionStateCode.InLobby:
+				if( isInRoom || mm.CurrentRoom != null ){ return; }
+				leagueLobbyTicks++;
+				if( ed.isFriendBattle ){ UpdateFriendBattleLobby(); }
+				else{ UpdateLeagueLobby(); }
+				break;
+			case MultiplayPlayer.ActionStateCode.Entered:
+				UpdateLeagueRoom();
+				break;
+		}
+	}
+
+	/// <summary> 対戦のロビー: 条件を決め、合う部屋があれば入り、無ければ待ち時間の後に部屋を作る </summary>
+	private void UpdateLeagueLobby()
+	{
+		if( leaguefilter.isInitialized )
+		{
+			uint titleId; bool isSearch;
+			leaguefilter.SetFilter( ed.myLeagueTeam, mm.CreateRoomCount, isMatching1stTime ? 0 : 1, forceCPUBattle, out titleId, out isSearch, out isMatchingCpu, out isMatchingFinished, out isCPUTimeOut );
+		}
+		foreach( MultiplayManager.RoomInfoDataLeague room in leaguefilter.GetFilteredRoomList( mm.RoomInfoList ) )
+		{
+			if( room.player_id != ed.getPlayerId && mm.RoomInfoList.ContainsKey( room.roomName ) && mm.JoinRoom( mm.RoomInfoList[ room.roomName ], null ) ){ return; }
+		}
+		if( mm.leagueMatchingPhase != MultiplayManager.MatchingPhase.PhaseGuest || !mm.IsLeagueMatchingPhaseTime ){ return; }
+		mm.ChangeLeagueMatchingPhase( MultiplayManager.MatchingPhase.PhaseHost );
+		ExternalData.LeagueTeam team = ed.myLeagueTeam;
+		Net.CharaData leader = team.teamCharacters != null && team.teamCharacters.Length > 0 && team.teamCharacters[0] != null ? team.teamCharacters[0] : new Net.CharaData();
+		mm.CreateRoomForLeague( ed.getPlayerRank, leaguefilter.checkSeasonID, ed.GetLeagueId( team.titleId ), team.titleId, team.winningStreak,
+			leader.chara_id, leader.chara_level, (int)leader.exlimit_count, team.totalLevel, (int)ed.selectedLeagueStageId, (int)GameConfig.StageCategory.RTPvPChamp,
+			ed.selectedLeagueMissionId, ed.getTeamTrendPoint, (ushort)leader.grade );
+	}
+
+	/// <summary> 好敵手対戦のロビー: 親は合言葉 (無ければ新しく作る) の部屋を作り、子は入力された合言葉の部屋に入る </summary>
+	private void UpdateFriendBattleLobby()
+	{
+		ExternalData.LeagueTeam team = ed.myLeagueTeam;
+		Net.CharaData leader = team.teamCharacters != null && team.teamCharacters.Length > 0 && team.teamCharacters[0] != null ? team.teamCharacters[0] : new Net.CharaData();
+		if( friendBattleMatchingMode == FrienfBattleMatchingMode.Host )
+		{
+			if( !ed.IsValidFriendBattleId() ){ ed.SetFriendBattleId( UnityEngine.Random.Range( 1000000, 10000000 ).ToString() ); }
+			mm.CreateRoomForLeagueFriendBattle( ed.getPlayerRank, ed.GetLeagueId( team.titleId ), team.titleId, leader.chara_id, leader.chara_level,
+				(int)leader.exlimit_count, ed.userInfo.friendBattleRoomId, ed.getTeamTrendPoint, (ushort)leader.grade );
+			return;
+		}
+		foreach( KeyValuePair< string, ExitGames.Client.Photon.LoadBalancing.RoomInfo > room in mm.RoomInfoList )
+		{
+			if( MultiplayManager.GetRoomInfoValue( room.Key, MultiplayManager.RoomInfoDataKey.FriendBattleId ) == ed.friendBattleInputId && mm.JoinRoom( room.Value, null ) ){ return; }
+		}
+		// 部屋一覧が届いてからも見つからない
+		if( leagueLobbyTicks > 1 ){ notFountTargetRoom = true; }
+	}
+
+	/// <summary> 部屋: 相手が来たらチームを送り、相手のチームが届いたら対戦相手にする (子は親に "Rph") </summary>
+	private void UpdateLeagueRoom()
+	{
+		if( isInRoom || mm.PlayerCountInRoom < 2 ){ return; }
+		if( string.IsNullOrEmpty( mm.LocalPlayer.DataJson ) )
+		{
+			mm.SendDataJson( MultiplayManager.JsonDataKind.LeagueTeam, StringUtil.Serialize( ed.myLeagueTeam, true ) );
+		}
+		foreach( MultiplayPlayer player in mm.CurrentRoom.Players.Values )
+		{
+			string json = player.ID == mm.LocalPlayer.ID ? null : player.DataJson;
+			if( string.IsNullOrEmpty( json ) || json.IndexOf( "{" ) < 0 ){ continue; }
+			ed.otherLeagueTeam = json.Substring( json.IndexOf( "{" ) ).JsonToObject< ExternalData.LeagueTeam >();
+			isInRoom = true;
+			if( !mm.IsHost ){ mm.Client.SetRequestSyncSingle( MultiplayManager.SyncKeyString.LeagueHost ); }
+		}
 	}
 
 	/// <summary> 部屋に入れなかった (一覧の更新を _callback) </summary>
@@ -682,10 +771,14 @@ public class UIManager : SingleObject< UIManager >
 		sm.TransitTo( TransitMode.Location_Top_mission_Host_standby );
 	}
 
-	/// <summary> 子が本当の対戦相手か (部屋に相手がいれば対戦終了の合図) </summary>
+	/// <summary> 子が本当の対戦相手か: 入った部屋の親が抜けていたら部屋を出て探し直す </summary>
 	public void CheckGuestTrueOpponent()
 	{
-		isMatchingFinished = isInRoom && mm.PlayerCountInRoom > 1;
+		if( isInRoom && !mm.IsHost && mm.PlayerCountInRoom <= 1 )
+		{
+			isInRoom = false;
+			mm.LeaveRoom();
+		}
 	}
 
 	public bool IsMatching1stTime() { return isMatching1stTime; }
