@@ -77,7 +77,7 @@ public class BattlePageManager : ManagerPageBase
 	{
 		if (ed.battleMode == GameConfig.BattleMode.League)
 		{
-			sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
+			LeagueBattleExit(GameConfig.LeagueResultType.Win);
 			return;
 		}
 		if (ed.battleMode == GameConfig.BattleMode.Normal)
@@ -102,7 +102,7 @@ public class BattlePageManager : ManagerPageBase
 	{
 		if (ed.battleMode == GameConfig.BattleMode.League)
 		{
-			sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
+			LeagueBattleExit(GameConfig.LeagueResultType.Lose);
 			return;
 		}
 		sm.TransitTo(TransitMode.Battle_Continue);
@@ -110,7 +110,7 @@ public class BattlePageManager : ManagerPageBase
 
 	public void DrawBattleExit()
 	{
-		sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
+		LeagueBattleExit(GameConfig.LeagueResultType.Draw);
 	}
 
 	public void ContinueBattle()
@@ -126,9 +126,39 @@ public class BattlePageManager : ManagerPageBase
 	{
 		if (ed.battleMode == GameConfig.BattleMode.League)
 		{
-			sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
+			LeagueBattleExit(GameConfig.LeagueResultType.Giveup);
 			return;
 		}
 		sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+	}
+
+	/// <summary>
+	/// A league battle's end: the result the battle saved (SetLeagueResultData; else _result) goes to the server
+	/// (rtpvp2/result, a friend battle's to practiceresult) and ed.leagueResultData is built from it with the points held
+	/// before the battle, as a restart's report builds it, for the result scene.
+	/// </summary>
+	private void LeagueBattleExit(GameConfig.LeagueResultType _result)
+	{
+		UserInfo.OpponentPlayerData saved = ed.userInfo.opponentPlayerData;
+		uint type = saved.leagueResultType != 0 ? saved.leagueResultType : (uint)_result;
+		uint giveup = type == (uint)GameConfig.LeagueResultType.Giveup ? 1u : saved.giveupType;
+		ed.leagueResultData = ed.GetLeagueResultData((GameConfig.LeagueResultType)type);
+		Net.RtPvP2Data pre = ed.userInfo.rtpvp2Data;
+		System.Action<Net.CommonData> toResult = res =>
+		{
+			if (!NetworkManager.IsLeagueResponseOk((StatusCode)res.status_code)) return;
+			ed.leagueResultData.preRankPoint = pre.ranking_pt;
+			ed.leagueResultData.preTitlePoint = pre.title_pt;
+			ed.leagueResultData.preRanking = pre.ranking;
+			ed.leagueResultData.preTitleId = pre.title_id;
+			ed.DeleteLeagueResultData();
+			sm.LoadScene(SceneList.SceneLeagueResult, ed.isFriendBattle ? TransitMode.LeagueResult_FriendBattle : TransitMode.LeagueResult_Reward);
+		};
+		if (ed.isFriendBattle)
+		{
+			nm.RtPvP2PracticeResult(ed.userInfo.hash, type, giveup, toResult);
+			return;
+		}
+		nm.RtPvP2Result(ed.userInfo.hash, type, giveup, saved.turn, saved.combo, ed.GetLeagueResultInfo(), toResult);
 	}
 }
