@@ -100,6 +100,12 @@ public partial class LeaguePageManager
         });
     }
 
+    /// <summary>メニューボタン: 順位・戦績・報酬のボタンのアコーディオンを開く (開いていれば閉じる)</summary>
+    public void OnClickLeagueTop_MenuButton()
+    {
+        pageLeagueTop.StartAccordion();
+    }
+
     /// <summary>
     /// 対戦履歴を取り直して履歴画面へ. The page also answers the team detail and friend request
     /// modes, so when it is already on only its list is built again.

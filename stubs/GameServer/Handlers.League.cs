@@ -161,6 +161,22 @@ namespace GameServer
             log_list = a.rtpvp2_log.ToDictionary(l => l.seq.ToString()),
         };
 
+        /// <summary>The players of the cycle who hold the title, by their title points (player id → entry).</summary>
+        CommonData RtPvP2TRankingTotal(JsonElement request, Account a)
+        {
+            var cycle = request.GetProperty("rtpvp2_id").GetUInt32().ToString();
+            var title = request.GetProperty("title_id").GetUInt32();
+            var ranked = accounts.Values.Where(p => p.rtpvp2.TryGetValue(cycle, out var r) && r.title_id == title)
+                .OrderByDescending(p => p.rtpvp2[cycle].title_pt).ToList();
+            return new NetworkManager.ResRtPvP2TRankingTotal
+            {
+                ranking_list = ranked.Select((p, i) => (p, r: p.rtpvp2[cycle], rank: (uint)i + 1)).ToDictionary(x => x.p.player_id.ToString(), x => new RtPvP2RankingData
+                {
+                    win_count = x.r.win_count, lose_count = x.r.lose_count, draw_count = x.r.draw_count, ranking = x.rank, player_name = x.p.player.player_name,
+                }),
+            };
+        }
+
         CommonData RtPvP2PracticeLogCurrent(JsonElement request, Account a) => new NetworkManager.ResRtPvP2PracticeLogCurrent
         {
             win_count = (uint)a.rtpvp2_practice_log.Count(l => l.result == (ushort)GameConfig.LeagueResultType.Win),

@@ -126,6 +126,7 @@ namespace GameServer
                 ["rtpvp2/practicestartguest.json"] = RtPvP2PracticeStartGuest,
                 ["rtpvp2/practiceresult.json"] = RtPvP2PracticeResult,
                 ["rtpvp2/practicelogcurrent.json"] = RtPvP2PracticeLogCurrent,
+                ["rtpvp2/trankingtotal.json"] = RtPvP2TRankingTotal,
             };
             AddDebugCalls();
         }
