@@ -1,0 +1,58 @@
+using System;
+using System.Threading;
+using ExitGames.Client.MultiplayCode;
+using Xunit;
+
+[Collection(nameof(MultiplayTests))]
+public class LeagueTests
+{
+    static void Wait(Func<bool> done)
+    {
+        for (int i = 0; i < 200 && !done(); i++) Thread.Sleep(50);
+        Assert.True(done());
+    }
+
+    /// <summary>The friend battle's meeting: the game's league matching (UIManager.ConnectMultiLeague) makes the host's
+    /// room under its room id; a second client in the same process finds the room by that id, joins and sends its team
+    /// and the guest's "Rph"; the host takes the team as its opponent's and gets the key.</summary>
+    [Fact]
+    public void FriendBattleRoomIsMetByASecondClient()
+    {
+        var ed = SingleObject<ExternalData>.instance;
+        ed.userInfo = new UserInfo();
+        ed.userInfo.playerData = new NetworkManager.ResPlayer { u_chara = new(), u_chara_team_rtpvp2 = new() { ["1"] = new Net.CharaTeamLeagueData { team_no = 1, main_team_flag = 1 } } };
+        ed.isFriendBattle = true;
+        ed.myLeagueTeam = new ExternalData.LeagueTeam { playerID = 101, playerName = "Alice", teamCharacters = new Net.CharaData[0] };
+        var host = SingleObject<MultiplayManager>.instance;
+        host.CreateClient("app", "1.0", "localhost:5055", "101", "Alice");
+        var um = SingleObject<UIManager>.instance;
+        um.friendBattleMatchingMode = UIManager.FrienfBattleMatchingMode.Host;
+        var guest = new UnityEngine.GameObject("guest").AddComponent<MultiplayManager>();
+        guest.CreateClient("app", "1.0", "localhost:5055", "202", "Bob");
+        try
+        {
+            um.ConnectMultiLeague(MultiplayManager.LEAGUE_FRIEND_LOBBY_PREFIX + "0000");
+            Wait(() => host.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered);
+            string roomId = ed.userInfo.friendBattleRoomId;
+            Assert.Equal(7, roomId.Length);
+
+            Assert.True(guest.ConnectStart(MultiplayManager.LEAGUE_FRIEND_LOBBY_PREFIX + "0000"));
+            string room = null;
+            Wait(() => (room = System.Linq.Enumerable.FirstOrDefault(guest.RoomInfoList.Keys, k => MultiplayManager.GetRoomInfoValue(k, MultiplayManager.RoomInfoDataKey.FriendBattleId) == roomId)) != null);
+            Assert.True(guest.JoinRoom(guest.RoomInfoList[room], null));
+            Wait(() => guest.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered && host.PlayerCountInRoom == 2);
+            guest.SendDataJson(MultiplayManager.JsonDataKind.LeagueTeam, StringUtil.Serialize(new ExternalData.LeagueTeam { playerID = 202, playerName = "Bob" }, true));
+            Wait(() => um.isInRoom);
+            Assert.Equal(("Bob", 202ul), (ed.otherLeagueTeam.playerName, ed.otherLeagueTeam.playerID));
+            guest.Client.SetRequestSyncSingle(MultiplayManager.SyncKeyString.LeagueHost);
+            Wait(() => host.LastSyancKey == MultiplayManager.SyncKeyString.LeagueHost);
+        }
+        finally
+        {
+            host.ConnectStop();
+            guest.ConnectStop();
+            host.isFailed = guest.isFailed = true;
+            ed.isFriendBattle = um.isInRoom = false;
+        }
+    }
+}
