@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using ExitGames.Client.MultiplayCode;
 using Xunit;
@@ -53,6 +54,32 @@ public class LeagueTests
             guest.ConnectStop();
             host.isFailed = guest.isFailed = true;
             ed.isFriendBattle = um.isInRoom = false;
+        }
+    }
+
+    /// <summary>The CPU match: a rare draw reaches the league's unlocking achievement; from Home the league opens on
+    /// the player's record, three units go into the league team, the matching finds no one in its time and meets the
+    /// CPU opponent (rtpvp2/starthost), and the league battle starts against it.</summary>
+    [Fact]
+    public void LeagueMatchMeetsTheCpuAfterTheMatchingTime()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "league-test-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            StartTests.Register(folder);
+            StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 100;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100");
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
+                + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
+                + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;frames 1000;show");
+            Assert.Contains("[page] SceneLeague League_TopUnlock", run);
+            int matching = run.IndexOf("[page] SceneLeague League_Matching");
+            Assert.True(matching > 0, run);
+            Assert.Contains("[scene] SceneBattle", run.Substring(matching));
+            Assert.Contains("nameLabel: league_cpu_1", run.Substring(matching));
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
         }
     }
 }
