@@ -1906,7 +1906,7 @@ public class BootManager : ManagerPageBase
 
     public void SelectServerOK()
     {
-        sm.TransitTo(TransitMode.Boot_SelectLanguage, false);
+        sm.TransitTo(TransitMode.Boot_SelectConfirm, false);
     }
 
     #endregion

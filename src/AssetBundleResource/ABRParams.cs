@@ -10,9 +10,10 @@ namespace AssetBundleResource
 	/// </summary>
 	public static class ABRParams
 	{
-		// Bundles under an "ondemand/" folder are loaded when a scene needs them, not at download.
+		// What neither the title's download-all nor an on-demand download fetches.
 		public static List<List<string>> onDemandParams = new List<List<string>> { new List<string> { "ondemand/" } };
-		public static List<List<string>> cacheParams = new List<List<string>> { new List<string> { "ondemand/" } };
+		// What the login's downloader leaves to the screens that need it (OnDemandManager): the unit card textures.
+		public static List<List<string>> cacheParams = new List<List<string>> { new List<string> { "card/" } };
 		// Bundles of the first list that the boot has cached already.
 		public static List<List<string>> trimFirstCacheParams = new List<List<string>> { new List<string> { "downloadertextures/" } };
 		// Set by DownLoaderPageManager from the voice language.
