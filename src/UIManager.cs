@@ -351,6 +351,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> ステージを選ぶ </summary>
 	public void SetSelectStageData( int _index, StageData _stageData, Action _callback )
 	{
+		ed.userInfo.stageTypeIndex = _stageData.category;
 		ed.userInfo.stageIndex = _index;
 		ed.userInfo.stageId = _stageData.id;
 		ed.userInfo.stagePublicId = _stageData.publicID;

@@ -34,6 +34,10 @@ namespace UnityEngine
         /// <summary>A component field → whether the object's own Awake sets it from an object it made (the scenes hold none there).</summary>
         public static Func<System.Reflection.FieldInfo, bool> SetInAwake;
 
+        /// <summary>A prefab (a template outside the scene) with these components, filled with placeholders: where a host's
+        /// rule says what kind of prefab a scene holds.</summary>
+        public static GameObject Prefab(string name, params Type[] types) => Placeholders.Build(name, types, true);
+
         /// <summary>The text on the device's clipboard (Android's, through the Java bridge).</summary>
         public static string Clipboard;
 

@@ -93,10 +93,10 @@ namespace UnityEngine
             && !components.Any(c => Kin(c.GetType(), type))
                 ? AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type, true) : null;
 
-        static bool Kin(Type a, Type b)
+        static bool Kin(Type a, Type b, bool family = false)
         {
             for (var t = a.BaseType; t != null && t.IsSubclassOf(typeof(MonoBehaviour)); t = t.BaseType)
-                if (!t.IsAbstract && b.IsSubclassOf(t)) return true;
+                if (!t.IsAbstract && b.IsSubclassOf(t) && (!family || t.BaseType != typeof(MonoBehaviour))) return true;
             return false;
         }
 
@@ -115,8 +115,11 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         internal T GetComponentInChildren<T>(bool includeInactive)
         {
+            // A placeholder whose tree holds another kind of T's family (the two share a base class that is not abstract
+            // and not one of the game's general ones, made straight from MonoBehaviour: StageEventListItem for
+            // StageListItem) holds that kind in T's place, and answers null.
             var found = Tree(includeInactive).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-            return found != null ? found : (T)(object)Blank(typeof(T));
+            return found != null ? found : Tree(includeInactive).Any(g => g.components.Any(c => Kin(c.GetType(), typeof(T), true))) ? default : (T)(object)Blank(typeof(T));
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();
