@@ -150,6 +150,7 @@ public class UIManager : SingleObject< UIManager >
 
 	public void OnClickTower()
 	{
+		ed.SetTowerMissionData();
 		sm.LoadScene( SceneList.SceneTower, TransitMode.Tower_Top );
 	}
 
@@ -424,7 +425,12 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> 極限Lvのバトル開始 </summary>
 	public void StartTowerBattle()
 	{
-		sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+		nm.StartSRoad( ed.selectedTowerMissionId, ed.GetTowerTeamAllCharaNos(), ( res ) => {
+			if( NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) )
+			{
+				sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+			}
+		} );
 	}
 
 	/// <summary> アリーナの対戦相手を選んでバトルへ </summary>

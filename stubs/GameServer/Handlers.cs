@@ -115,6 +115,9 @@ namespace GameServer
                 ["achievement/get.json"] = AchievementGet,
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
+                ["sroad/start.json"] = StartSRoad,
+                ["sroad/result.json"] = ResultSRoad,
+                ["sroad/giveup.json"] = GiveUpSRoad,
             };
             AddDebugCalls();
         }

@@ -1,0 +1,100 @@
+// Stands in for the game's server: the tower (sroad) calls, its start, result and giving up, from each player's state
+// and the mission master data that the game's bundle carries.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using Net;
+
+namespace GameServer
+{
+    partial class Handlers
+    {
+        /// <summary>Starts a tower mission with the teams sent (the three teams' six places, chara numbers joined by
+        /// commas, 0 for an empty place): spends its stamina, the overflow first. A mission the master data lacks, a
+        /// member that is not among the player's units, no member at all, or too little stamina mean the game's data
+        /// differs from the server's (Conflict).</summary>
+        CommonData StartSRoad(JsonElement request, Account a)
+        {
+            var s = a.player.u_status;
+            var id = request.GetProperty("mission_id").GetUInt32();
+            var team = request.GetProperty("team_chara_nos").GetString().Split(',').Select(ulong.Parse).Where(no => no != 0).ToList();
+            if (!Missions.TryGetValue(id, out var mission)) return new CommonData { status_code = (int)StatusCode.Conflict };
+            if (team.Count == 0 || team.Any(no => !a.player.u_chara.ContainsKey(no.ToString()))) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var cost = (uint)mission.stamina;
+            if (s.stamina + s.stamina_over < cost) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var over = Math.Min(s.stamina_over, cost);
+            s.stamina_over -= over;
+            s.stamina -= cost - over;
+            a.mission_start = new MissionStart { mission_id = id, hash = Guid.NewGuid().ToString("N") };
+            return new NetworkManager.ResStartSRoad { u_status = s, hash = a.mission_start.hash, enemy_sets = EnemySets(mission) };
+        }
+
+        /// <summary>A cleared tower mission: every map cleared, the coins picked up (at most the mission's maxCoin), exp
+        /// as much as the stamina spent, the rank that the exp reaches, and the sub-missions cleared (those of the
+        /// mission's that the game sends). Another hash: Conflict.</summary>
+        CommonData ResultSRoad(JsonElement request, Account a)
+        {
+            var started = Started(request, a);
+            if (started == null) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var mission = Missions[started.mission_id];
+            var s = a.player.u_status;
+            var coin = request.GetProperty("get_coin").GetUInt32();
+            s.coin += mission.maxCoin == 0 ? coin : Math.Min(coin, mission.maxCoin);
+            s.player_exp += (uint)mission.stamina;
+            foreach (var rank in rankTable.Where(r => r.totalExp <= s.player_exp && s.player_rank < r.rank)) s.player_rank = (uint)rank.rank;
+            var subs = request.GetProperty("mission_sub_id_list").EnumerateArray().Select(e => e.GetUInt32())
+                .Where(sub => mission.subMission.Any(m => m.id == sub)).ToList();
+            a.player.u_mission_sub ??= new Dictionary<string, Dictionary<string, MissionSubData>>();
+            var key = started.mission_id.ToString();
+            var cleared = a.player.u_mission_sub.TryGetValue(key, out var had) ? had : a.player.u_mission_sub[key] = new Dictionary<string, MissionSubData>();
+            foreach (var sub in subs) cleared[sub.ToString()] = new MissionSubData(started.mission_id, sub);
+            a.player.u_mission ??= new Dictionary<string, MissionData>();
+            a.player.u_mission[key] = new MissionData { mission_id = started.mission_id, clear_flag = 1 };
+            a.mission_start = null;
+            return new NetworkManager.ResResultSRoad
+            {
+                u_sroad = ClearMaps(a, started.mission_id, (ushort)mission.mapCount),
+                u_mission_sub = cleared,
+                mission_sub_event_info = subs.ToDictionary(sub => sub.ToString(), sub => new MissionSubEventInfoData { mission_sub_id = sub, info = new Dictionary<string, EventInfoData>() }),
+                mission_event_info = new Dictionary<string, EventInfoData>(),
+                drop_event_info = new Dictionary<string, EventInfoData>(),
+                mission_bonus_event_info = new Dictionary<string, EventInfoData>(),
+                hit_bonus_event_info = new Dictionary<string, EventInfoData>(),
+                map_event_info = new Dictionary<string, MapEventInfoData>(),
+                rare_map_event_info = new Dictionary<string, MapEventInfoData>(),
+                map_first_event_info = new Dictionary<string, MapEventInfoData>(),
+                item_save_info = new ItemSaveInfoData { u_status = s },
+                box_hash = Hash(a.box),
+                box_count = (uint)Untaken(a).Count,
+            };
+        }
+
+        /// <summary>Gives the started tower mission up: it ends without reward, keeping the maps cleared before
+        /// (clear_map). Another hash: Conflict.</summary>
+        CommonData GiveUpSRoad(JsonElement request, Account a)
+        {
+            var started = Started(request, a);
+            if (started == null) return new CommonData { status_code = (int)StatusCode.Conflict };
+            a.mission_start = null;
+            return new NetworkManager.ResGiveUpSRoad
+            {
+                u_sroad = ClearMaps(a, started.mission_id, (ushort)request.GetProperty("clear_map").GetInt32()),
+                map_event_info = new Dictionary<string, MapEventInfoData>(),
+                rare_map_event_info = new Dictionary<string, MapEventInfoData>(),
+                map_first_event_info = new Dictionary<string, MapEventInfoData>(),
+                item_save_info = new ItemSaveInfoData { u_status = a.player.u_status },
+            };
+        }
+
+        /// <summary>The player's tower progress with the mission's maps cleared up to the count given (the most ever
+        /// cleared is kept).</summary>
+        static Dictionary<string, SRoadData> ClearMaps(Account a, uint mission, ushort maps)
+        {
+            a.player.u_sroad ??= new Dictionary<string, SRoadData>();
+            var before = a.player.u_sroad.GetValueOrDefault(mission.ToString())?.clear_map_max ?? 0;
+            a.player.u_sroad[mission.ToString()] = new SRoadData(mission, Math.Max(before, maps));
+            return a.player.u_sroad;
+        }
+    }
+}
