@@ -6,8 +6,8 @@ using GameBattle;
 using AssetBundleResource;
 
 /// <summary>
-/// 戦闘ゲームマネージャ: the set-up. Awake takes the scene's parts, picks the battle process for
-/// ed.battleMode and hands each manager what it creates and calls; Start loads the mission, the
+/// 戦闘ゲームマネージャ: the set-up. Awake takes the scene's parts and hands each manager what it
+/// creates and calls; Start picks the battle process for ed.battleMode and loads the mission, the
 /// units and the first map behind the wipe, after which LateUpdate runs the battle.
 /// </summary>
 public partial class GameManager : MonoBehaviour
@@ -69,13 +69,17 @@ public partial class GameManager : MonoBehaviour
 		mapManager.Setup(this, ed, SingleObject<ResourceManager>.instance, SingleObject<ABRManager>.instance, SingleObject<MapObjSpriteCreate>.instance);
 
 		InitializeManagers();
-		CreateProcess();
-
-		mapManager.SetDeck(GetMyUnits(), GetEmUnits());
 	}
 
+	/// <summary>
+	/// The process starts once the scene's other parts have started (GameManager runs after them):
+	/// the tower's takes its team reel as the reel's Start has set it up.
+	/// </summary>
 	IEnumerator Start()
 	{
+		CreateProcess();
+		mapManager.SetDeck(GetMyUnits(), GetEmUnits());
+
 		UnityEngine.Screen.sleepTimeout = UnityEngine.SleepTimeout.NeverSleep;
 		bossBattleManager.Start();
 

@@ -34,6 +34,10 @@ namespace UnityEngine
         /// <summary>A component field → whether the object's own Awake sets it from an object it made (the scenes hold none there).</summary>
         public static Func<System.Reflection.FieldInfo, bool> SetInAwake;
 
+        /// <summary>Script Execution Order (a project setting): a script type → its place in each frame's Start, Update and
+        /// LateUpdate calls, lowest first (0, the default, if not set or null).</summary>
+        public static Func<Type, int> ExecutionOrder;
+
         /// <summary>The text on the device's clipboard (Android's, through the Java bridge).</summary>
         public static string Clipboard;
 

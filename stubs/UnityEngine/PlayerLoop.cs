@@ -164,7 +164,8 @@ namespace UnityEngine
         };
 
         static List<MonoBehaviour> Running() =>
-            Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.isActiveAndEnabled).ToList();
+            Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.isActiveAndEnabled)
+                .OrderBy(b => EngineHost.ExecutionOrder?.Invoke(b.GetType()) ?? 0).ToList();
 
         static void Each(List<MonoBehaviour> list, string name, bool needStarted)
         {
