@@ -71,7 +71,8 @@ public class BattlePageManager : ManagerPageBase
 	/// <summary>
 	/// A cleared battle goes to its result: the league result for a league battle, the battle
 	/// result otherwise, a solo mission's once the server has its result (coins, sub-missions,
-	/// the drops not taken).
+	/// the drops not taken), a tower's once the server has its (the teams used, sub-missions,
+	/// coins and the most hits).
 	/// </summary>
 	public void ClearBattleExit()
 	{
@@ -84,6 +85,18 @@ public class BattlePageManager : ManagerPageBase
 		{
 			GameManager gm = GameManager.instance;
 			nm.ResultSolo(ed.userInfo.hash, ed.getSubMissionAchievements.ToArray(), ed.userInfo.selectMissionData.getCoin, gm.excludeDrops, gm.excludeGems, res =>
+			{
+				if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
+				{
+					sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
+				}
+			});
+			return;
+		}
+		if (ed.battleMode == GameConfig.BattleMode.Tower)
+		{
+			nm.ResultSRoad(ed.userInfo.hash, ed.GetUsedTowerTeam(), ed.GetTowerAnalysis(), ed.getSubMissionAchievements.ToArray(),
+				ed.userInfo.selectMissionData.getCoin, (uint)GameManager.instance.getMaxCombo, res =>
 			{
 				if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
 				{

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Text.Json;
+using Xunit;
+
+public class TowerTests
+{
+    /// <summary>The tower from Home's reel: the first confirm warns and opens the team page; with no team the game's own
+    /// check refuses the floor (the empty-team warning); the auto team then fills team 1, and the start has the server
+    /// (sroad/start) spend the floor's 10 stamina, and the tower battle open with the team's HP (800).</summary>
+    [Fact]
+    public void TowerFloorStartsWithTheTeamAfterTheEmptyTeamIsRefused()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "tower-test-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            StartTests.Register(folder);
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;frames 200;call OnClickTowerTop_ConfirmButton;frames 60;"
+                + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;"
+                + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickTowerBrigade_AutoBrigadeTeam;frames 60;call OnClickDialogYes;frames 60;"
+                + "call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;show;call OnClickTowerConfirmTeam_StartBattleButton;frames 300;"
+                + "call OnClickBattleTower_DecideButton;frames 100;show");
+            int refused = run.IndexOf("[page] SceneTower Tower_EmptyBrigadeWarning"), confirm = run.IndexOf("[page] SceneTower Tower_ConfirmTeam");
+            Assert.True(refused > 0 && confirm > refused, run);
+            Assert.Contains("teamTotalHp: 800", run.Substring(confirm));
+            int battle = run.IndexOf("[scene] SceneBattle\n");
+            Assert.True(battle > confirm, run);
+            Assert.Contains("[page] SceneBattle Battle_Main", run.Substring(battle));
+            Assert.Contains("maxLabel: 800", run.Substring(battle));
+            foreach (var a in JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject())
+            {
+                Assert.Equal(10, a.Value.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetInt32());
+                Assert.Equal(30101, a.Value.GetProperty("mission_start").GetProperty("mission_id").GetInt32());
+            }
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+}
