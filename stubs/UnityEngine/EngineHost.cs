@@ -38,6 +38,10 @@ namespace UnityEngine
         /// rule says what kind of prefab a scene holds.</summary>
         public static GameObject Prefab(string name, params Type[] types) => Placeholders.Build(name, types, true);
 
+        /// <summary>Script Execution Order (a project setting): a script type → its place in each frame's Start, Update and
+        /// LateUpdate calls, lowest first (0, the default, if not set or null).</summary>
+        public static Func<Type, int> ExecutionOrder;
+
         /// <summary>The text on the device's clipboard (Android's, through the Java bridge).</summary>
         public static string Clipboard;
 
