@@ -6,8 +6,8 @@
 // reads by entry name (<name>_<id>: map_<id>, enemyset_<id>, mission.bytes_<id>; uxsprite/gasha.bundle/01_start.prefab).
 // An entry named *.prefab is a prefab: JSON naming what the object holds (see Prefabs in stubs/UnityEngine/Resources.cs).
 // The two lists are bundles too, and assetbundlelist_param.json gives every bundle's hash and CRC-32 (the game takes a
-// bundle whose CRC is 0 as not downloadable). The boot bundles are also what the app carries for its first play
-// (WriteInApp).
+// bundle whose CRC is 0 as not downloadable). The boot bundles, the master data and the in-app first battle's data
+// (inappgamedatabin) are also what the app carries for its first play (WriteInApp).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,17 +30,21 @@ namespace GameServer
         /// <summary>assetbundlelist_param.json: plain JSON, not encrypted.</summary>
         public readonly string Param;
 
-        readonly List<string> bootPaths = new List<string>();
-        readonly byte[] first;
+        /// <summary>The master bundles that the app carries beside the boot ones: the master data that its in-app first
+        /// battle loads (InAppGameManager.LoadFirstPlayMasterData) and that battle's own data.</summary>
+        static readonly string[] InAppMaster = { "masterdata/", "inappgamedatabin/" };
+
+        readonly List<AssetBundleAssetData> inApp;
 
         public Bundles(string boot, string master)
         {
-            first = List(boot, bootPaths);
-            var all = List(master, new List<string>());
+            var first = List(boot);
+            var all = List(master);
+            inApp = first.Concat(all.Where(b => InAppMaster.Any(b.asset_path.StartsWith))).ToList();
             foreach (var lang in Languages)
             {
-                Add(string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, lang), first);
-                Add(string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, lang), all);
+                Add(string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, lang), Asset(first));
+                Add(string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, lang), Asset(all));
             }
             Param = StringUtil.Serialize(new NetworkManager.ResAssetBundleCRC
             {
@@ -49,21 +53,20 @@ namespace GameServer
             }, true);
         }
 
-        /// <summary>Writes into dir what the app carries in its StreamingAssets for the first play: the boot bundles,
+        /// <summary>Writes into dir what the app carries in its StreamingAssets for the first play: the in-app bundles,
         /// their list (under the name the in-app loader asks for) and assetbundlelist_param.json.</summary>
         public void WriteInApp(string dir)
         {
-            foreach (var path in bootPaths.Concat(Languages.Select(lang => string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, lang))))
+            foreach (var path in inApp.Select(b => b.asset_path).Concat(Languages.Select(lang => string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, lang))))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, path)));
-                File.WriteAllBytes(Path.Combine(dir, path), path.StartsWith("assetbundlelistbin/") ? Bundle(new[] { (Path.GetFileName(path), first) }) : Files[path]);
+                File.WriteAllBytes(Path.Combine(dir, path), path.StartsWith("assetbundlelistbin/") ? Bundle(new[] { (Path.GetFileName(path), Asset(inApp)) }) : Files[path]);
             }
             File.WriteAllText(Path.Combine(dir, "assetbundlelist_param.json"), Param);
         }
 
-        /// <summary>Bundles the data files under root (a file, or a *.bundle folder of entries) into paths and gives the
-        /// list asset: the JSON of the AssetBundleAssetData array, in the form ObfuscatedText.Decode hands on (UTF-8).</summary>
-        byte[] List(string root, List<string> paths)
+        /// <summary>Bundles the data files under root (a file, or a *.bundle folder of entries) and gives their list.</summary>
+        List<AssetBundleAssetData> List(string root)
         {
             var list = new List<AssetBundleAssetData>();
             var files = Directory.Exists(root) ? Directory.GetFiles(root, "*", SearchOption.AllDirectories) : new string[0];
@@ -72,11 +75,13 @@ namespace GameServer
             {
                 var path = bundle.Key.EndsWith(".bundle") ? bundle.Key[..^".bundle".Length] : bundle.Key;
                 Files[path] = Bundle(bundle.OrderBy(f => f, StringComparer.Ordinal).Select(f => (Path.GetFileName(f).ToLowerInvariant(), File.ReadAllBytes(f))));
-                paths.Add(path);
                 list.Add(new AssetBundleAssetData { asset_path = path, asset_name = Path.GetFileName(path), size = Files[path].Length });
             }
-            return Encoding.UTF8.GetBytes(StringUtil.Serialize(list.ToArray(), true));
+            return list;
         }
+
+        /// <summary>A list's asset: the JSON of the AssetBundleAssetData array, in the form ObfuscatedText.Decode hands on (UTF-8).</summary>
+        static byte[] Asset(List<AssetBundleAssetData> list) => Encoding.UTF8.GetBytes(StringUtil.Serialize(list.ToArray(), true));
 
         /// <summary>The *.bundle folder that holds the file, or null.</summary>
         static string PackedIn(string file)

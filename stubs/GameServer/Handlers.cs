@@ -115,6 +115,8 @@ namespace GameServer
                 ["achievement/get.json"] = AchievementGet,
                 ["transfer/publish.json"] = Publish,
                 ["rtpvp2/checktitlereward.json"] = CheckTitleReward,
+                ["player/firstplay.json"] = FirstPlay,
+                ["player/tutorial.json"] = Tutorial,
             };
             AddDebugCalls();
         }
