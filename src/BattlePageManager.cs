@@ -69,12 +69,19 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// A cleared battle goes to its result: the league result for a league battle, the battle
+	/// A cleared battle goes to its result (the in-app first battle to the downloader): the league result for a league battle, the battle
 	/// result otherwise, a solo mission's once the server has its result (coins, sub-missions,
 	/// the drops not taken).
 	/// </summary>
 	public void ClearBattleExit()
 	{
+		// The in-app first battle's end: the server records the first play (FirstPlay puts the
+		// player's own units back), and the downloader fetches the game's data.
+		if (ed.IsInAppFirstBattle)
+		{
+			nm.FirstPlay(res => sm.LoadScene(SceneList.SceneDownLoader, TransitMode.DownLoader_DownLoader));
+			return;
+		}
 		if (ed.battleMode == GameConfig.BattleMode.League)
 		{
 			sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
