@@ -118,6 +118,8 @@ namespace GameServer
                 ["sroad/start.json"] = StartSRoad,
                 ["sroad/result.json"] = ResultSRoad,
                 ["sroad/giveup.json"] = GiveUpSRoad,
+                ["player/firstplay.json"] = FirstPlay,
+                ["player/tutorial.json"] = Tutorial,
             };
             AddDebugCalls();
         }
