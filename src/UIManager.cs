@@ -404,20 +404,30 @@ public class UIManager : SingleObject< UIManager >
 			} );
 	}
 
-	/// <summary> マルチ (親) でミッション開始 </summary>
+	/// <summary> マルチ (親) でミッション開始 (部屋のゲストと startmultihost、成功でゲストにそれぞれの開始情報を送ってバトルローダーへ) </summary>
 	public void OnClickSelectMissionStageMultiHost()
 	{
 		uint missionId = (uint)ed.userInfo.selectMissionData.mission_id;
-		nm.StartMultiHost( missionId, new ushort[0], new ulong[0], ( res ) => {
-			sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+		List<ulong> guests = new List<ulong>();
+		foreach( ExitGames.Client.Photon.LoadBalancing.Player player in mm.CurrentRoom.Players.Values )
+		{
+			if( player != mm.LocalPlayer ){ guests.Add( ulong.Parse( ( (MultiplayPlayer)player ).UserId ) ); }
+		}
+		nm.StartMultiHost( missionId, new ushort[0], guests.ToArray(), ( res ) => {
+			if( !NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) ){ return; }
+			mm.StandbyToBattle();
+			mm.SendGuestInfoList( StringUtil.Serialize( ( (NetworkManager.ResStartMultiHost)res ).guest_player_info_list, false ), (uint)UnityEngine.Random.Range( 1, int.MaxValue ) );
+			sm.LoadScene( SceneList.SceneBattleLoader, TransitMode.BattleLoader_PageTop );
 		}, ( res ) => {} );
 	}
 
-	/// <summary> マルチ (子) でミッション開始 </summary>
+	/// <summary> マルチ (子) でミッション開始 (成功でバトルローダーへ) </summary>
 	public void OnClickSelectMissionStageMultiGuest()
 	{
 		nm.StartMultiGuest( ( res ) => {
-			sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+			if( !NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) ){ return; }
+			mm.StandbyToBattle();
+			sm.LoadScene( SceneList.SceneBattleLoader, TransitMode.BattleLoader_PageTop );
 		}, ( res ) => {} );
 	}
 
@@ -598,6 +608,12 @@ public class UIManager : SingleObject< UIManager >
 
 	#region マルチ
 
+	/// <summary> 部屋に入っているか (マルチの接続の状態から) </summary>
+	void Update()
+	{
+		isInRoom = SingleObject<MultiplayManager>.isInstance && mm.Client != null && mm.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered;
+	}
+
 	/// <summary> マルチの接続が切れていれば _callback で抜けてfalse </summary>
 	public bool CheckConnectMulti( Action _callback = null, bool _isDialog = true )
 	{
@@ -652,11 +668,24 @@ public class UIManager : SingleObject< UIManager >
 		return isInRoom && isClickStandbyOk && ed.userInfo.selectMissionData.mission_id > 0;
 	}
 
-	/// <summary> 準備OK (待機画面へ) </summary>
+	/// <summary> 準備OK: ホストは部屋IDのロビーへつなぐ (部屋を作って待機画面へ移るのは編成画面)、メールからのゲストは
+	/// メールの部屋IDのロビーへ (相手の部屋に入るのは編成画面)、ほかのゲストは探す部屋IDのロビーで部屋一覧へ </summary>
 	public void SetupBattleOkMulti()
 	{
 		isClickStandbyOk = true;
-		sm.TransitTo( TransitMode.Location_Top_mission_Host_standby );
+		if( ed.GetMissionPlayMode() == ExternalData.MissionPlayMode.MultiHost )
+		{
+			RoomSettingData room = ed.userInfo.roomSetting;
+			mm.ConnectStart( room != null && room.isRoom ? room.roomId : string.Empty );
+			return;
+		}
+		if( mm.connectCaller == MultiplayManager.CallerType.Mail )
+		{
+			mm.ConnectStart( ed.selectMailData.room_id );
+			return;
+		}
+		mm.ConnectStart( ed.userInfo.searchRoomId );
+		sm.LoadScene( SceneList.SceneFriend, ed.transitParam.to == (uint)TransitMode.Location_Top_mission_Guest_mode_Setting ? TransitMode.Friend_MultiTop_mode : TransitMode.Friend_MultiTop );
 	}
 
 	/// <summary> 子が本当の対戦相手か (部屋に相手がいれば対戦終了の合図) </summary>
