@@ -67,7 +67,7 @@ public class LeagueTests
         try
         {
             StartTests.Register(folder);
-            StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 100;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100");
+            StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 300;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100");
             string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
                 + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
                 + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;frames 1000;show");
