@@ -52,6 +52,8 @@ public partial class GameManager : MonoBehaviour
 		currentHP = new EntangledInt(0);
 		currentMaxHP = new EntangledInt(0);
 		maxDamage = new EntangledInt(0);
+		// The life gauge shows the team's HP, which the units add to as they are set up (GetHP, GetMaxHP).
+		SetSelectHP(currentHP, currentMaxHP);
 
 		srm = SingleObject<SpriteResourceManager>.instance;
 		usc = SingleObject<UnitSpriteCreate>.instance;

@@ -123,7 +123,8 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        /// <summary>The clips its states play: one blank clip, as a sprite's exported controller holds.</summary>
+        public AnimationClip[] animationClips { get; set; } = { new AnimationClip() };
     }
 
     public sealed class Animator : Behaviour

@@ -27,7 +27,8 @@ namespace UnityEngine
         {
             using var doc = JsonDocument.Parse(json);
             if (doc.RootElement.ValueKind != JsonValueKind.Object) throw new ArgumentException("JSON must represent an object type.");
-            return Read(doc.RootElement, target.GetType(), target);
+            // A component or other object given to overwrite takes the text's fields, as Unity's does.
+            return target is Object && !(target is ScriptableObject) ? Members(doc.RootElement, target.GetType(), target) : Read(doc.RootElement, target.GetType(), target);
         }
 
         static object Read(JsonElement e, Type t, object into)
@@ -56,7 +57,11 @@ namespace UnityEngine
             }
             if (typeof(Object).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t)) return into;
             if (e.ValueKind != JsonValueKind.Object) return into;
-            var o = into ?? Serialized.New(t);
+            return Members(e, t, into ?? Serialized.New(t));
+        }
+
+        static object Members(JsonElement e, Type t, object o)
+        {
             foreach (var f in Fields(t))
                 if (e.TryGetProperty(f.Name, out var v)) f.SetValue(o, Read(v, f.FieldType, f.GetValue(o)));
             return o;

@@ -94,7 +94,9 @@ namespace UnityEngine
         // {"C_effect": {…}}, "lists": {"partList": ["C_effect"]}}. components: type names (full or short) of its
         // components; children: its child objects by name, each written alike; lists: a list or array field of one of
         // its components, filled with the named descendants (a path under it), each as the field's element type
-        // (the GameObject, its Transform or its component of that type). Fields it does not name get placeholders.
+        // (the GameObject, its Transform or its component of that type); fields: a component's serialized values by its
+        // type name, as JsonUtility reads them, where a reference to an asset (not a component) written {} is a blank one
+        // ({"fields": {"SSTRData": {"length": 1, "controller": {}}}}). Fields it does not name get placeholders.
         internal static GameObject Prefab(string name, string json)
         {
             using var doc = System.Text.Json.JsonDocument.Parse(json);
@@ -111,6 +113,15 @@ namespace UnityEngine
                     var child = Child(go, c.Name);
                     foreach (var t in Types(c.Value)) child.AddComponent(t, true);
                     Parts(child, c.Value);
+                }
+            if (e.TryGetProperty("fields", out var values))
+                foreach (var v in values.EnumerateObject())
+                {
+                    var c = go.GetComponent(Named(v.Name)) ?? throw new ArgumentException($"{go.name} has no {v.Name}");
+                    JsonUtility.FromJsonOverwrite(v.Value.GetRawText(), c);
+                    foreach (var f in Serialized.Of(c.GetType()).Where(f => typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(Component).IsAssignableFrom(f.FieldType)
+                        && f.FieldType != typeof(GameObject) && v.Value.TryGetProperty(f.Name, out _)))
+                        f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
                 }
             if (!e.TryGetProperty("lists", out var lists)) return;
             foreach (var l in lists.EnumerateObject())
