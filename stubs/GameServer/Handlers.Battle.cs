@@ -47,10 +47,12 @@ namespace GameServer
             a.mission_start = null;
             return new NetworkManager.ResResultSolo
             {
-                item_save_info = new ItemSaveInfoData { u_status = s },
+                item_save_info = Saved(a, new CharaData[0], new uint[0]),
                 u_mission_limited = new Dictionary<string, MissionLimitedData>(),
                 u_mission_sub = new Dictionary<string, MissionSubData>(),
-                mission_sub_event_info = new Dictionary<string, MissionSubEventInfoData>(),
+                // The sub-missions that the game says the battle achieved.
+                mission_sub_event_info = request.GetProperty("mission_sub_id_list").EnumerateArray().Select(id => id.GetUInt32())
+                    .ToDictionary(id => id.ToString(), id => new MissionSubEventInfoData { mission_sub_id = id, info = new Dictionary<string, EventInfoData>() }),
                 stage_event_info = new Dictionary<string, EventInfoData>(),
                 drop_event_info = new Dictionary<string, EventInfoData>(),
                 u_mission_drop_complete = new Dictionary<string, MissionDropCompleteData>(),
