@@ -32,7 +32,7 @@ namespace GameServer
 
         /// <summary>A cleared tower mission: every map cleared, the coins picked up (at most the mission's maxCoin), exp
         /// as much as the stamina spent, the rank that the exp reaches, and the sub-missions cleared (those of the
-        /// mission's that the game sends). Another hash: Conflict.</summary>
+        /// mission's that the game sends); the units come back as they are (no unit exp here). Another hash: Conflict.</summary>
         CommonData ResultSRoad(JsonElement request, Account a)
         {
             var started = Started(request, a);
@@ -64,7 +64,7 @@ namespace GameServer
                 map_event_info = new Dictionary<string, MapEventInfoData>(),
                 rare_map_event_info = new Dictionary<string, MapEventInfoData>(),
                 map_first_event_info = new Dictionary<string, MapEventInfoData>(),
-                item_save_info = new ItemSaveInfoData { u_status = s },
+                item_save_info = Saved(a, a.player.u_chara.Values, new uint[0]),
                 box_hash = Hash(a.box),
                 box_count = (uint)Untaken(a).Count,
             };
@@ -83,7 +83,7 @@ namespace GameServer
                 map_event_info = new Dictionary<string, MapEventInfoData>(),
                 rare_map_event_info = new Dictionary<string, MapEventInfoData>(),
                 map_first_event_info = new Dictionary<string, MapEventInfoData>(),
-                item_save_info = new ItemSaveInfoData { u_status = a.player.u_status },
+                item_save_info = Saved(a, a.player.u_chara.Values, new uint[0]),
             };
         }
 
