@@ -93,12 +93,17 @@ namespace UnityEngine
             && !components.Any(c => Kin(c.GetType(), type))
                 ? AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type, true) : null;
 
-        static bool Kin(Type a, Type b, bool family = false)
+        static bool Kin(Type a, Type b)
         {
             for (var t = a.BaseType; t != null && t.IsSubclassOf(typeof(MonoBehaviour)); t = t.BaseType)
-                if (!t.IsAbstract && b.IsSubclassOf(t) && (!family || t.BaseType != typeof(MonoBehaviour))) return true;
+                if (!t.IsAbstract && b.IsSubclassOf(t)) return true;
             return false;
         }
+
+        // Two kinds of one family: made from the same base, which is not abstract and not one of the general ones made
+        // straight from MonoBehaviour (StageEventListItem and StageListItem, from StageListItemBase).
+        static bool Siblings(Type a, Type b) =>
+            a != b && a.BaseType == b.BaseType && !a.BaseType.IsAbstract && a.BaseType.IsSubclassOf(typeof(MonoBehaviour)) && a.BaseType.BaseType != typeof(MonoBehaviour);
 
         internal Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType) ?? Blank(type);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -115,11 +120,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         internal T GetComponentInChildren<T>(bool includeInactive)
         {
-            // A placeholder whose tree holds another kind of T's family (the two share a base class that is not abstract
-            // and not one of the game's general ones, made straight from MonoBehaviour: StageEventListItem for
-            // StageListItem) holds that kind in T's place, and answers null.
+            // A placeholder whose tree holds another kind of T's family holds that kind in T's place, and answers null.
             var found = Tree(includeInactive).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-            return found != null ? found : Tree(includeInactive).Any(g => g.components.Any(c => Kin(c.GetType(), typeof(T), true))) ? default : (T)(object)Blank(typeof(T));
+            return found != null ? found : Tree(includeInactive).Any(g => g.components.Any(c => Siblings(c.GetType(), typeof(T)))) ? default : (T)(object)Blank(typeof(T));
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();
