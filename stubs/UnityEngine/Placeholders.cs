@@ -169,15 +169,15 @@ namespace UnityEngine
         }
 
         // The elements of a list or array field: an empty one holds as many blanks as the host says the scenes hold there
-        // (EngineHost.Elements), none if it says nothing; an array that the code sized holds a blank in each place, and
-        // as many more as the host says (the scene's array is what the scene holds, not the initializer's size).
+        // (EngineHost.Elements), none if it says nothing; an array that the code sized holds a blank in each place (the
+        // debug unit page's five type labels, one for each of a unit's five types).
         // Gives the new list or array, or null to leave the field as it is.
         static IList Elements(FieldInfo f, IList v, GameObject owner, string path)
         {
             var e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
             bool made = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e) && Kind(e, path + f.Name) != null || Serialized.IsPlain(e) && !e.IsValueType;
             int n = v == null || v.Count == 0 ? (made ? EngineHost.Elements?.Invoke(f) ?? 0 : 0)
-                : made && v.Cast<object>().All(x => x == null || x is Object o && !o) ? Math.Max(v.Count, EngineHost.Elements?.Invoke(f) ?? 0) : -1;
+                : made && v.Cast<object>().All(x => x == null || x is Object o && !o) ? v.Count : -1;
             if (n < 0) return null;
             var list = f.FieldType.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(f.FieldType);
             for (int i = 0; i < n; i++)
