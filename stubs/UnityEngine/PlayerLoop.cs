@@ -31,6 +31,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> Live = new List<GameObject>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
+        static bool updating;
         static readonly List<Object> pending = new List<Object>();
         static readonly List<(float at, Object obj)> timed = new List<(float, Object)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -128,7 +129,8 @@ namespace UnityEngine
             }
         }
 
-        // Runs the coroutine until its next yield; an IEnumerator yielded runs nested, to its end, in its place.
+        // Runs the coroutine until its next yield; an IEnumerator yielded runs nested, to its end, in its place. A WaitUntil
+        // or WaitWhile yielded during the Updates suspends it: as in Unity, its delegate is first asked after them.
         internal static void Step(Coroutine co)
         {
             co.lastFrame = frame;
@@ -148,6 +150,7 @@ namespace UnityEngine
                 }
                 switch (top.Current)
                 {
+                    case WaitUntil or WaitWhile when updating: co.waitingOn = top.Current; return;
                     case IEnumerator nested: co.stack.Push(nested); continue;
                     case Coroutine other when other.done: continue;
                     case WaitForSeconds w: co.resumeAt = Time.time + w.seconds; co.waitingOn = w; return;
@@ -160,6 +163,7 @@ namespace UnityEngine
         {
             Coroutine other => other.done,
             WaitForSeconds _ => Time.time >= co.resumeAt,
+            CustomYieldInstruction wait => !wait.keepWaiting,
             _ => true,
         };
 
@@ -186,12 +190,14 @@ namespace UnityEngine
                 if (Call(mb, "Start") is IEnumerator routine && mb.isActiveAndEnabled) mb.StartCoroutine(routine);
             }
             var list = Running();
+            updating = true;
             Each(list, "Update", true);
+            updating = false;
             foreach (var co in Coroutines.ToList())
             {
                 if (co.done) continue;
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
-                if (co.lastFrame != frame && Ready(co)) Step(co);
+                if ((co.lastFrame != frame || co.waitingOn is WaitUntil or WaitWhile) && Ready(co)) Step(co);
             }
             Coroutines.RemoveAll(c => c.done);
             foreach (var a in Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animation>()).ToList())

@@ -16,6 +16,8 @@ public class StartTests
             start.Environment[name] = Path.Combine(folder, sub);
         foreach (var (name, value) in settings) start.Environment[name] = value;
         using var host = Process.Start(start);
+        // The errors the game logs are read too (not kept), so that a run that logs many does not stall on a full pipe.
+        var errors = host.StandardError.ReadToEndAsync();
         host.StandardInput.Write(commands.Replace(';', '\n') + "\nquit\n");
         host.StandardInput.Close();
         string output = host.StandardOutput.ReadToEnd();
