@@ -69,12 +69,20 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// A cleared battle goes to its result: the league result for a league battle, the battle
+	/// A cleared battle goes to its result (the in-app first battle to the downloader): the league result for a league battle, the battle
 	/// result otherwise, a solo mission's once the server has its result (coins, sub-missions,
-	/// the drops not taken).
+	/// the drops not taken), a tower's once the server has its (the teams used, sub-missions,
+	/// coins and the most hits).
 	/// </summary>
 	public void ClearBattleExit()
 	{
+		// The in-app first battle's end: the server records the first play (FirstPlay puts the
+		// player's own units back), and the downloader fetches the game's data.
+		if (ed.IsInAppFirstBattle)
+		{
+			nm.FirstPlay(res => sm.LoadScene(SceneList.SceneDownLoader, TransitMode.DownLoader_DownLoader));
+			return;
+		}
 		if (ed.battleMode == GameConfig.BattleMode.League)
 		{
 			sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
@@ -84,6 +92,18 @@ public class BattlePageManager : ManagerPageBase
 		{
 			GameManager gm = GameManager.instance;
 			nm.ResultSolo(ed.userInfo.hash, ed.getSubMissionAchievements.ToArray(), ed.userInfo.selectMissionData.getCoin, gm.excludeDrops, gm.excludeGems, res =>
+			{
+				if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
+				{
+					sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
+				}
+			});
+			return;
+		}
+		if (ed.battleMode == GameConfig.BattleMode.Tower)
+		{
+			nm.ResultSRoad(ed.userInfo.hash, ed.GetUsedTowerTeam(), ed.GetTowerAnalysis(), ed.getSubMissionAchievements.ToArray(),
+				ed.userInfo.selectMissionData.getCoin, (uint)GameManager.instance.getMaxCombo, res =>
 			{
 				if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
 				{
