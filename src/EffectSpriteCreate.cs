@@ -112,10 +112,12 @@ public class EffectSpriteCreate : SingleObject<EffectSpriteCreate>
 	}
 
 	/// <summary>
-	/// 更新: drops the kept sprites.
+	/// 更新: drops the kept sprites and puts the battle's own effects back on the load list, which
+	/// a map change clears before it loads (the next floor's shadows and chakra signs).
 	/// </summary>
 	public void Refresh()
 	{
+		LoadLocalEffects();
 		foreach (Queue<SSController> queue in pool.Values)
 		{
 			foreach (SSController root in queue)
