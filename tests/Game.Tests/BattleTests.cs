@@ -15,15 +15,12 @@ public class BattleTests
     public void SoloBattleLoadsAndPlaysTurns()
     {
         string folder = Path.Combine(Path.GetTempPath(), "battle-test-" + Guid.NewGuid().ToString("N"));
-        var state = ("GAME_SERVER_STATE", Path.Combine(folder, "state.json"));
-        string a = Path.Combine(folder, "a"), b = Path.Combine(folder, "b");
         try
         {
-            StartTests.Register(a, state, ("UNITY_DEVICE_ID", "a"));
-            StartTests.Register(b, state, ("UNITY_DEVICE_ID", "b"));
-            StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100", state, ("UNITY_DEVICE_ID", "a"));
+            var (a, asA) = StartTests.RegisterTwo(folder);
+            StartTests.Run(a, StartTests.StaminaRecovery, asA);
             string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;call ChangeAuto;frames 600;show", state, ("UNITY_DEVICE_ID", "a"));
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;call ChangeAuto;frames 600;show", asA);
             int battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > 0, run);
             string inBattle = run.Substring(battle);

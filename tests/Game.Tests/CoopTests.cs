@@ -14,23 +14,19 @@ public class CoopTests
     public void HostedRoomIsJoinedAndStarted()
     {
         string folder = Path.Combine(Path.GetTempPath(), "coop-test-" + Guid.NewGuid().ToString("N"));
-        string statePath = Path.Combine(folder, "state.json");
-        var state = ("GAME_SERVER_STATE", statePath);
-        string a = Path.Combine(folder, "a"), b = Path.Combine(folder, "b");
         try
         {
-            StartTests.Register(a, state, ("UNITY_DEVICE_ID", "a"));
-            StartTests.Register(b, state, ("UNITY_DEVICE_ID", "b"));
-            StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100", state, ("UNITY_DEVICE_ID", "a"));
+            var (a, asA) = StartTests.RegisterTwo(folder);
+            StartTests.Run(a, StartTests.StaminaRecovery, asA);
             string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
                 + "call OnClickMultiMode;frames 200;call OnClickOkButton;frames 100;peer as 2 Tester;peer ExcuteConnect _0;frames 10;peer SetJoinRoom Rm;frames 60;"
-                + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 200", state, ("UNITY_DEVICE_ID", "a"));
+                + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 200", asA);
             int standby = run.IndexOf("[page] SceneLocation Location_Top_mission_Host_standby"), joined = run.IndexOf("[peer] SetJoinRoom True");
             Assert.True(standby > 0 && joined > standby, run);
             Assert.Contains("2 in its room", run.Substring(joined));
             Assert.Contains("[scene] SceneBattleLoader", run.Substring(joined));
 
-            using var doc = JsonDocument.Parse(File.ReadAllText(statePath));
+            using var doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "state.json")));
             var accounts = doc.RootElement.EnumerateObject().Select(p => p.Value).ToList();
             var host = accounts.Single(x => x.GetProperty("player_id").GetUInt64() == 1);
             var guest = accounts.Single(x => x.GetProperty("player_id").GetUInt64() == 2);

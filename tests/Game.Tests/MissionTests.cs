@@ -16,21 +16,18 @@ public class MissionTests
     {
         string folder = Path.Combine(Path.GetTempPath(), "mission-test-" + Guid.NewGuid().ToString("N"));
         string statePath = Path.Combine(folder, "state.json");
-        var state = ("GAME_SERVER_STATE", statePath);
-        string a = Path.Combine(folder, "a"), b = Path.Combine(folder, "b");
         try
         {
-            StartTests.Register(a, state, ("UNITY_DEVICE_ID", "a"));
-            StartTests.Register(b, state, ("UNITY_DEVICE_ID", "b"));
-            string refused = StartTests.Run(a, ToLocation + "call OnClickMissionStartButton;frames 100;call OnClickConfirmDialogYes;frames 100", state, ("UNITY_DEVICE_ID", "a"));
+            var (a, asA) = StartTests.RegisterTwo(folder);
+            string refused = StartTests.Run(a, ToLocation + "call OnClickMissionStartButton;frames 100;call OnClickConfirmDialogYes;frames 100", asA);
             int start = refused.IndexOf("[call] LocationPageManager.OnClickMissionStartButton");
             Assert.True(start > 0, refused);
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", refused.Substring(start));
             Assert.Contains("[scene] SceneTitle", refused.Substring(start));
             Assert.Equal(20u, Player(statePath).GetProperty("u_status").GetProperty("stamina").GetUInt32());
 
-            StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100", state, ("UNITY_DEVICE_ID", "a"));
-            string started = StartTests.Run(a, ToLocation + "call OnClickDeckRightButton;frames 100;call OnClickMissionStartButton;frames 400", state, ("UNITY_DEVICE_ID", "a"));
+            StartTests.Run(a, StartTests.StaminaRecovery, asA);
+            string started = StartTests.Run(a, ToLocation + "call OnClickDeckRightButton;frames 100;call OnClickMissionStartButton;frames 400", asA);
             int loader = started.IndexOf("[scene] SceneBattleLoader");
             Assert.True(loader > 0, started);
             Assert.Contains("[scene] SceneBattle\n", started.Substring(loader));

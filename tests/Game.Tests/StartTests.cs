@@ -30,6 +30,19 @@ public class StartTests
         + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 100;"
         + "call OnClickDialogYes;frames 200", settings);
 
+    /// <summary>The shop's stamina recovery with jewels (to the rank's 30), from the login.</summary>
+    internal const string StaminaRecovery = "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100";
+
+    /// <summary>Two devices on one server: players 1 and 2 registered in folder/a and folder/b (device ids a and b);
+    /// the settings that a run of A needs (the shared server state, A's device).</summary>
+    internal static (string a, (string, string)[] asA) RegisterTwo(string folder)
+    {
+        var state = ("GAME_SERVER_STATE", Path.Combine(folder, "state.json"));
+        Register(Path.Combine(folder, "a"), state, ("UNITY_DEVICE_ID", "a"));
+        Register(Path.Combine(folder, "b"), state, ("UNITY_DEVICE_ID", "b"));
+        return (Path.Combine(folder, "a"), new[] { state, ("UNITY_DEVICE_ID", "a") });
+    }
+
     /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, renames the player, recovers stamina with jewels and opens the gacha.</summary>
     [Fact]
     public void FirstRunRegistersAndSecondRunLogsIn()
