@@ -94,7 +94,9 @@ namespace UnityEngine
         // {"C_effect": {…}}, "lists": {"partList": ["C_effect"]}}. components: type names (full or short) of its
         // components; children: its child objects by name, each written alike; lists: a list or array field of one of
         // its components, filled with the named descendants (a path under it), each as the field's element type
-        // (the GameObject, its Transform or its component of that type). Fields it does not name get placeholders.
+        // (the GameObject, its Transform or its component of that type); fields: a component's serialized values by its
+        // type name, as JsonUtility reads them, where a reference to an asset (not a component) written {} is a blank one
+        // ({"fields": {"SSTRData": {"length": 1, "controller": {}}}}). Fields it does not name get placeholders.
         internal static GameObject Prefab(string name, string json)
         {
             using var doc = System.Text.Json.JsonDocument.Parse(json);
@@ -111,6 +113,15 @@ namespace UnityEngine
                     var child = Child(go, c.Name);
                     foreach (var t in Types(c.Value)) child.AddComponent(t, true);
                     Parts(child, c.Value);
+                }
+            if (e.TryGetProperty("fields", out var values))
+                foreach (var v in values.EnumerateObject())
+                {
+                    var c = go.GetComponent(Named(v.Name)) ?? throw new ArgumentException($"{go.name} has no {v.Name}");
+                    JsonUtility.FromJsonOverwrite(v.Value.GetRawText(), c);
+                    foreach (var f in Serialized.Of(c.GetType()).Where(f => typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(Component).IsAssignableFrom(f.FieldType)
+                        && f.FieldType != typeof(GameObject) && v.Value.TryGetProperty(f.Name, out _)))
+                        f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
                 }
             if (!e.TryGetProperty("lists", out var lists)) return;
             foreach (var l in lists.EnumerateObject())
@@ -169,15 +180,15 @@ namespace UnityEngine
         }
 
         // The elements of a list or array field: an empty one holds as many blanks as the host says the scenes hold there
-        // (EngineHost.Elements), none if it says nothing; an array that the code sized holds a blank in each place, and
-        // as many more as the host says (the scene's array is what the scene holds, not the initializer's size).
+        // (EngineHost.Elements), none if it says nothing; an array that the code sized holds a blank in each place (the
+        // debug unit page's five type labels, one for each of a unit's five types).
         // Gives the new list or array, or null to leave the field as it is.
         static IList Elements(FieldInfo f, IList v, GameObject owner, string path)
         {
             var e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
             bool made = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e) && Kind(e, path + f.Name) != null || Serialized.IsPlain(e) && !e.IsValueType;
             int n = v == null || v.Count == 0 ? (made ? EngineHost.Elements?.Invoke(f) ?? 0 : 0)
-                : made && v.Cast<object>().All(x => x == null || x is Object o && !o) ? Math.Max(v.Count, EngineHost.Elements?.Invoke(f) ?? 0) : -1;
+                : made && v.Cast<object>().All(x => x == null || x is Object o && !o) ? v.Count : -1;
             if (n < 0) return null;
             var list = f.FieldType.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(f.FieldType);
             for (int i = 0; i < n; i++)
