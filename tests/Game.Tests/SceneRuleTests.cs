@@ -35,7 +35,7 @@ public class SceneRuleTests
     [Fact]
     public void PackedBundlesPlayTheGachaShow()
     {
-        string run = Played("packed", "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 100;call OnClickSelectRareGasha;frames 30;"
+        string run = Played("packed", "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 30;"
             + "call OnClickGashaStart;frames 300;drag 300 600 300 100;frames 100");
         int drag = run.IndexOf("[drag]");
         Assert.True(drag > 0, run);

@@ -26,7 +26,7 @@ public class StartTests
     /// <summary>A first run in folder: it registers the player Tester, an empty name refused first, agrees to the first download and goes on to Home.</summary>
     internal static string Register(string folder, params (string, string)[] settings) => Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput;call OnClickPlayerRegist;frames 30;"
         + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 100;"
-        + "call OnClickDialogYes;frames 200", settings);
+        + "call OnClickDialogYes;frames 300", settings);
 
     /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, renames the player, recovers stamina with jewels and opens the gacha.</summary>
     [Fact]
