@@ -30,6 +30,18 @@ public class SceneRuleTests
         Assert.DoesNotContain("Exception", run);
     }
 
+    /// <summary>A row's view is of the kind its list's name tells: the event stages' rows show their stages (the
+    /// countdown's group hides alone), and a tap leads to the stage's missions and on to the play mode.</summary>
+    [Fact]
+    public void EventStageRowsHoldEventViews()
+    {
+        string run = Played("event", "call OnClickEventMission;frames 200;show;call OnClickSelectEventStage;frames 100;call OnClickSelectEventMission;frames 100");
+        Assert.Contains("  stageId: STAGE 01", run);
+        Assert.Contains("[page] SceneMission Mission_Event_Mission", run);
+        Assert.Contains("[page] SceneMission Mission_PlayMode", run);
+        Assert.DoesNotContain("Exception", run);
+    }
+
     /// <summary>Bundles with several entries: the gacha draw's show reads its prefabs by entry name, and the lever,
     /// pulled by a drag, ends it on the result scene.</summary>
     [Fact]
