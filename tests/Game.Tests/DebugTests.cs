@@ -5,7 +5,7 @@ using Xunit;
 public class DebugTests
 {
     /// <summary>The debug pages change the player on the server: stamina, then PvP energy below its maximum, which
-    /// schedules the energy notification; a unit the master data lacks is refused.</summary>
+    /// schedules the energy notification; a unit the master data lacks is refused; the skill viewer plays a unit's skill.</summary>
     [Fact]
     public void DebugPagesChangeThePlayer()
     {
@@ -22,6 +22,14 @@ public class DebugTests
             Assert.Contains("\"pvp_energy\":0", state);
             Assert.Contains("[notification] 1 at", run.Substring(run.IndexOf("OnClickPvPEnergyInputOk")));
             Assert.DoesNotContain("\"chara_id\":0", state);
+
+            // The add-chara page's skill viewer plays the typed unit's skill on the viewer's enemy and comes back.
+            string viewer = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;"
+                + "call OnClickAddChara;frames 30;input inputCharaId 2;frames 10;call OnClickSkillViewerButton;frames 500");
+            int open = viewer.IndexOf("[page] SceneSkillViewer SkillViewer_PageSkillView");
+            Assert.True(open > 0, viewer);
+            Assert.Contains("[page] SceneDebugAPI Debug_AddChara", viewer.Substring(open));
+            Assert.DoesNotContain("Exception", viewer.Substring(open));
         }
         finally
         {
