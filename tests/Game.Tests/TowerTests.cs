@@ -7,7 +7,7 @@ public class TowerTests
 {
     /// <summary>The tower from Home's reel: the first confirm warns and opens the team page; with no team the game's own
     /// check refuses the floor (the empty-team warning); the auto team then fills team 1, and the start has the server
-    /// (sroad/start) spend the floor's 10 stamina, and the tower battle open with the team's HP (800).</summary>
+    /// (sroad/start) spend the floor's 10 stamina, and the tower battle open with the team's HP (1100: units 1 to 4, the tutorial's draw among them).</summary>
     [Fact]
     public void TowerFloorStartsWithTheTeamAfterTheEmptyTeamIsRefused()
     {
@@ -22,11 +22,11 @@ public class TowerTests
                 + "call OnClickBattleTower_DecideButton;frames 100;show");
             int refused = run.IndexOf("[page] SceneTower Tower_EmptyBrigadeWarning"), confirm = run.IndexOf("[page] SceneTower Tower_ConfirmTeam");
             Assert.True(refused > 0 && confirm > refused, run);
-            Assert.Contains("teamTotalHp: 800", run.Substring(confirm));
+            Assert.Contains("teamTotalHp: 1100", run.Substring(confirm));
             int battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > confirm, run);
             Assert.Contains("[page] SceneBattle Battle_Main", run.Substring(battle));
-            Assert.Contains("maxLabel: 800", run.Substring(battle));
+            Assert.Contains("maxLabel: 1100", run.Substring(battle));
             foreach (var a in JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject())
             {
                 Assert.Equal(10, a.Value.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetInt32());

@@ -3,8 +3,8 @@ using System.IO;
 using System.Text.Json;
 using Xunit;
 
-/// <summary>The unit jobs, each from a player who registered and drew three units (1, 4, 5 and 6 of the same kind, 1
-/// in a team): the list's taps lead to the mix, whose level-up the server makes, the evolution and the sell.</summary>
+/// <summary>The unit jobs, each from a player who registered (the tutorial's draw) and drew two more units (1, 4, 5 and 6
+/// of the same kind, 1 in a team): the list's taps lead to the mix, whose level-up the server makes, the evolution and the sell.</summary>
 public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
 {
     public class Player : IDisposable
@@ -14,7 +14,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         {
             StartTests.Register(Folder);
             const string draw = "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;call OnClickGashaStart;frames 100;";
-            StartTests.Run(Folder, "call OnClickNextPage;frames 300;" + draw + draw + draw);
+            StartTests.Run(Folder, "call OnClickNextPage;frames 300;" + draw + draw);
         }
         public void Dispose() => Directory.Delete(Folder, true);
     }
