@@ -124,10 +124,20 @@ public class ManagerPageBase : MonoBehaviour
 	}
 
 	/// <summary> ページ遷移 (各ページが isOnTransitMode でON/OFFする。ヘッダーのあるシーンではその表示も更新する) </summary>
+	private bool isRedisplaying;
+
 	public void TransitPage( TransitMode _transitMode )
 	{
-		// The same mode again shows its pages anew (SceneManager's redisplay of the current page): they start again.
-		if( _transitMode == transitMode ){ for( int i = 0; i < pages.Count; i++ ){ pages[i].SetTransitMode( TransitMode.Transit_NONE ); } }
+		// The same mode again shows its pages anew (SceneManager's redisplay of the current page): they start again,
+		// once (a page that asks for its own mode again as it starts is not started anew again).
+		if( _transitMode == transitMode && !isRedisplaying )
+		{
+			isRedisplaying = true;
+			for( int i = 0; i < pages.Count; i++ ){ pages[i].SetTransitMode( TransitMode.Transit_NONE ); }
+			TransitPage( _transitMode );
+			isRedisplaying = false;
+			return;
+		}
 		transitMode = _transitMode;
 		for( int i = 0; i < pages.Count; i++ ){ pages[i].SetTransitMode( _transitMode ); }
 		if( SingleObject< CommonManager >.isInstance && sm.IsUseCommonHeader() ){ cm.HeaderInfoUpdate(); }
