@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -12,6 +13,10 @@ public class BattleResultPageManager : ManagerPageBase
 	{
 		public GameObject okButton;
 	}
+
+	public Transform rootPageBattleResultMainReward;
+	/// <summary>The host's result: sub-missions, coins, exp, rank and drops.</summary>
+	public ResultHostDialog resultHostDialog;
 
 	private const float cCountUpTime = 1f;
 
@@ -30,6 +35,68 @@ public class BattleResultPageManager : ManagerPageBase
 	{
 		base.Awake();
 		SetParam(SceneList.SceneBattleResult);
+	}
+
+	private IEnumerator Start()
+	{
+		while (!SceneManager.isInitializeCommon)
+		{
+			yield return null;
+		}
+		// Pages are added before the fade, so the transit in its callback finds them.
+		pages.AddPage(new PageBattleResultMainReward(this, rootPageBattleResultMainReward, resultHostDialog));
+		cm.SceneFadeOut(() =>
+		{
+			TransitPage(CheckStartTransitMode(TransitMode.BattleResult_MainRewardPrepare, ed.transitParam));
+			isReady = true;
+		});
+	}
+
+	/// <summary>
+	/// The rewards of the battle: the result dialog hides the OK button, then, once the page is
+	/// past its preparation, counts the rewards up and goes on by itself.
+	/// </summary>
+	public class PageBattleResultMainReward : PageBase
+	{
+		private readonly ResultHostDialog dialog;
+		private bool opened;
+
+		public PageBattleResultMainReward(ManagerPageBase mpb, Transform root, ResultHostDialog dialog) : base(mpb, root)
+		{
+			this.dialog = dialog;
+		}
+
+		public override bool isOnTransitMode(TransitMode transitMode)
+		{
+			return transitMode == TransitMode.BattleResult_MainRewardPrepare || transitMode == TransitMode.BattleResult_MainReward;
+		}
+
+		public override void Start()
+		{
+			base.Start();
+			opened = false;
+			dialog.PageStart();
+		}
+
+		public override void Update()
+		{
+			base.Update();
+			if (!isOn) return;
+			if (mpb.transitMode != TransitMode.BattleResult_MainReward)
+			{
+				sm.TransitTo(TransitMode.BattleResult_MainReward);
+				return;
+			}
+			if (opened) return;
+			opened = true;
+			dialog.Open();
+		}
+
+		public override void End()
+		{
+			base.End();
+			dialog.PageEnd();
+		}
 	}
 
 	public void OpenFriendRequestConfirmWindow(FriendListItem friendListItem, bool isOK)
