@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using ExitGames.Client.MultiplayCode;
 using Prime31;
@@ -138,9 +139,18 @@ public class UIManager : SingleObject< UIManager >
 		OnClickHomeBanner( _newsId );
 	}
 
+	/// <summary> リーグへ: 開催中なら記録 (rtpvp2/top) とシーズンのリソースを取ってから </summary>
 	public void OnClickLeague()
 	{
-		sm.LoadScene( SceneList.SceneLeague, TransitMode.League_Top );
+		uint cycleId = ed.getOpenLeagueCycleId;
+		if( cycleId == 0 ){ sm.LoadScene( SceneList.SceneLeague, TransitMode.League_Top ); return; }
+		ed.SetLeagueMissionData();
+		nm.RtPvP2Top( cycleId, false, ( Net.CommonData res ) =>
+		{
+			if( !NetworkManager.IsLeagueResponseOk( (StatusCode)res.status_code ) ){ return; }
+			StartCoroutine( SingleObject< ResourceManager >.instance.LoadLeagueResources( cycleId, ed.selectedSeasonId,
+				() => sm.LoadScene( SceneList.SceneLeague, TransitMode.League_Top ), null ) );
+		} );
 	}
 
 	public void OnClickArena()
@@ -150,6 +160,7 @@ public class UIManager : SingleObject< UIManager >
 
 	public void OnClickTower()
 	{
+		ed.SetTowerMissionData();
 		sm.LoadScene( SceneList.SceneTower, TransitMode.Tower_Top );
 	}
 
@@ -351,6 +362,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> ステージを選ぶ </summary>
 	public void SetSelectStageData( int _index, StageData _stageData, Action _callback )
 	{
+		ed.userInfo.stageTypeIndex = _stageData.category;
 		ed.userInfo.stageIndex = _index;
 		ed.userInfo.stageId = _stageData.id;
 		ed.userInfo.stagePublicId = _stageData.publicID;
@@ -404,27 +416,42 @@ public class UIManager : SingleObject< UIManager >
 			} );
 	}
 
-	/// <summary> マルチ (親) でミッション開始 </summary>
+	/// <summary> マルチ (親) でミッション開始 (部屋のゲストと startmultihost、成功でゲストにそれぞれの開始情報を送ってバトルローダーへ) </summary>
 	public void OnClickSelectMissionStageMultiHost()
 	{
 		uint missionId = (uint)ed.userInfo.selectMissionData.mission_id;
-		nm.StartMultiHost( missionId, new ushort[0], new ulong[0], ( res ) => {
-			sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+		List<ulong> guests = new List<ulong>();
+		foreach( ExitGames.Client.Photon.LoadBalancing.Player player in mm.CurrentRoom.Players.Values )
+		{
+			if( player != mm.LocalPlayer ){ guests.Add( ulong.Parse( ( (MultiplayPlayer)player ).UserId ) ); }
+		}
+		nm.StartMultiHost( missionId, new ushort[0], guests.ToArray(), ( res ) => {
+			if( !NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) ){ return; }
+			mm.StandbyToBattle();
+			mm.SendGuestInfoList( StringUtil.Serialize( ( (NetworkManager.ResStartMultiHost)res ).guest_player_info_list, false ), (uint)UnityEngine.Random.Range( 1, int.MaxValue ) );
+			sm.LoadScene( SceneList.SceneBattleLoader, TransitMode.BattleLoader_PageTop );
 		}, ( res ) => {} );
 	}
 
-	/// <summary> マルチ (子) でミッション開始 </summary>
+	/// <summary> マルチ (子) でミッション開始 (成功でバトルローダーへ) </summary>
 	public void OnClickSelectMissionStageMultiGuest()
 	{
 		nm.StartMultiGuest( ( res ) => {
-			sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+			if( !NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) ){ return; }
+			mm.StandbyToBattle();
+			sm.LoadScene( SceneList.SceneBattleLoader, TransitMode.BattleLoader_PageTop );
 		}, ( res ) => {} );
 	}
 
 	/// <summary> 極限Lvのバトル開始 </summary>
 	public void StartTowerBattle()
 	{
-		sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+		nm.StartSRoad( ed.selectedTowerMissionId, ed.GetTowerTeamAllCharaNos(), ( res ) => {
+			if( NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) )
+			{
+				sm.LoadScene( SceneList.SceneBattle, TransitMode.Battle_Main );
+			}
+		} );
 	}
 
 	/// <summary> アリーナの対戦相手を選んでバトルへ </summary>
@@ -462,9 +489,16 @@ public class UIManager : SingleObject< UIManager >
 				return true;
 		}
 		bool selected = !ed.IsExistSelectChara( _icon );
+		if( selected && mode == TransitMode.Unit_LeagueAddMulti )
+		{
+			// リーグチームは空いている最初の位置 (1〜6) へ
+			_index = Enumerable.Range( 1, 6 ).FirstOrDefault( l => !ed.selectCharaList.Exists( c => c.location_id == l ) );
+			if( _index == 0 ){ return false; }
+		}
 		if( selected ){ ed.AddSelectCharaData( _icon, _index ); }
 		else{ ed.RemoveSelectChara( _icon ); }
 		UnitPageManager upm = sm.GetNowSceneCache() as UnitPageManager;
+		if( mode == TransitMode.Unit_LeagueAddMulti ){ upm.UpdateUnitLeagueAddMulti(); }
 		if( mode == TransitMode.Unit_MixAddMulti ){ upm.UpdateUnitMixAddMulti(); }
 		if( mode == TransitMode.Unit_SellAddMulti ){ upm.UpdateUnitSellMulti(); }
 		return selected;
@@ -495,7 +529,13 @@ public class UIManager : SingleObject< UIManager >
 		else{ confirm(); }
 	}
 	public void OnClickTowerAddMultiCommit() { sm.LoadScene(); }
-	public void OnClickLeagueAddMultiCommit() { sm.LoadScene(); }
+	/// <summary> 選んだキャラを選択中のリーグチームの位置に置いて戻る </summary>
+	public void OnClickLeagueAddMultiCommit()
+	{
+		ed.RemoveAllCurrentLeagueTeamCharaNos();
+		foreach( ExternalData.SelectUICharaData chara in ed.selectCharaList ){ ed.SetLeagueTeamLocation( chara.chara_no, chara.location_id ); }
+		sm.LoadScene();
+	}
 
 	/// <summary> 選択を全部外して _callback (表示の更新) </summary>
 	public void OnClickAddMultiUnitsClear( Action _callback ) { ed.ClearAllSelectCharaData(); _callback(); }
@@ -507,7 +547,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> 隊をまとめて入れ替え (ユニット一覧へ) </summary>
 	public void OnClickUnitMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LocationAddMulti ); }
 	public void OnClickUnitTowerMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_TowerAddMulti ); }
-	public void OnClickUnitLeagueMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LeagueAddMulti ); }
+	public void OnClickUnitLeagueMemberAllChangeButton() { ed.SelectLeagueTeamAllCharacterDatas(); sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LeagueAddMulti ); }
 
 	/// <summary> プレゼントを受け取る (_receive を呼ぶ) </summary>
 	public void OnClickSelectPresent( InfiniteScrollPresentBoxListItem _item, Action _receive )
@@ -598,10 +638,18 @@ public class UIManager : SingleObject< UIManager >
 
 	#region マルチ
 
-	/// <summary> マルチの接続が切れていれば _callback で抜けてfalse </summary>
+	/// <summary> 協力プレイで部屋に入っているか (マルチの接続の状態から。リーグはマッチングの更新が決める) </summary>
+	void Update()
+	{
+		ExternalData.MissionPlayMode mode = ed.GetMissionPlayMode();
+		if( mode != ExternalData.MissionPlayMode.MultiHost && mode != ExternalData.MissionPlayMode.MultiGuest ){ return; }
+		isInRoom = SingleObject<MultiplayManager>.isInstance && mm.Client != null && mm.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered;
+	}
+
+	/// <summary> マルチの接続が切れていれば (ゲームが止めたのでなく、マルチのスレッドが止まっていれば) _callback で抜けてfalse </summary>
 	public bool CheckConnectMulti( Action _callback = null, bool _isDialog = true )
 	{
-		if( !mm.isFailed ){ return true; }
+		if( mm.isFailed || mm.Client == null || mm.Client.IsUpdateThreadActive ){ return true; }
 		if( _callback != null ){ _callback(); }
 		return false;
 	}
@@ -620,10 +668,99 @@ public class UIManager : SingleObject< UIManager >
 		return mm.ConnectStart( _roomId );
 	}
 
-	/// <summary> リーグのロビーにつなぐ </summary>
+	/// <summary> リーグのロビーにつなぐ。つないだ後はマルチの更新 (UpdateMultiLeague) が部屋を探す・作る </summary>
 	public void ConnectMultiLeague( string _lobbyId )
 	{
+		isInRoom = isMatchingFinished = isMatchingCpu = isCPUTimeOut = notFountTargetRoom = false;
+		leagueLobbyTicks = 0;
 		mm.ConnectStart( _lobbyId );
+		mm.ChangeLeagueMatchingPhase( MultiplayManager.MatchingPhase.PhaseGuest );
+		mm.SetUpdateCallback( UpdateMultiLeague );
+	}
+
+	/// <summary> ロビーに入ってからの更新回数 (部屋一覧が届くのを1回待つ) </summary>
+	private int leagueLobbyTicks;
+
+	/// <summary>
+	/// リーグのマッチング (マルチの更新で呼ばれる): ロビーでは、対戦なら絞込み条件 (MultiLeagueFilter) に合う部屋に入り、
+	/// 無ければゲストの待ち時間の後に部屋を作って相手を待つ。好敵手対戦なら親は合言葉の部屋を作り、子は合言葉の部屋に入る
+	/// (無ければ notFountTargetRoom)。部屋ではチームを送り合い、相手のチームが届いたら ed.otherLeagueTeam にして isInRoom、
+	/// 子は親に "Rph" を送る。
+	/// </summary>
+	private void UpdateMultiLeague( MultiplayClient _client, object _param )
+	{
+		if( mm.isFailed ){ return; }
+		switch( mm.CurrentPlayerState )
+		{
+			case MultiplayPlayer.ActionStateCode.InLobby:
+				if( isInRoom || mm.CurrentRoom != null ){ return; }
+				leagueLobbyTicks++;
+				if( ed.isFriendBattle ){ UpdateFriendBattleLobby(); }
+				else{ UpdateLeagueLobby(); }
+				break;
+			case MultiplayPlayer.ActionStateCode.Entered:
+				UpdateLeagueRoom();
+				break;
+		}
+	}
+
+	/// <summary> 対戦のロビー: 条件を決め、合う部屋があれば入り、無ければ待ち時間の後に部屋を作る </summary>
+	private void UpdateLeagueLobby()
+	{
+		if( leaguefilter.isInitialized )
+		{
+			uint titleId; bool isSearch;
+			leaguefilter.SetFilter( ed.myLeagueTeam, mm.CreateRoomCount, isMatching1stTime ? 0 : 1, forceCPUBattle, out titleId, out isSearch, out isMatchingCpu, out isMatchingFinished, out isCPUTimeOut );
+		}
+		foreach( MultiplayManager.RoomInfoDataLeague room in leaguefilter.GetFilteredRoomList( mm.RoomInfoList ) )
+		{
+			if( room.player_id != ed.getPlayerId && mm.RoomInfoList.ContainsKey( room.roomName ) && mm.JoinRoom( mm.RoomInfoList[ room.roomName ], null ) ){ return; }
+		}
+		if( mm.leagueMatchingPhase != MultiplayManager.MatchingPhase.PhaseGuest || !mm.IsLeagueMatchingPhaseTime ){ return; }
+		mm.ChangeLeagueMatchingPhase( MultiplayManager.MatchingPhase.PhaseHost );
+		ExternalData.LeagueTeam team = ed.myLeagueTeam;
+		Net.CharaData leader = team.teamCharacters != null && team.teamCharacters.Length > 0 && team.teamCharacters[0] != null ? team.teamCharacters[0] : new Net.CharaData();
+		mm.CreateRoomForLeague( ed.getPlayerRank, leaguefilter.checkSeasonID, ed.GetLeagueId( team.titleId ), team.titleId, team.winningStreak,
+			leader.chara_id, leader.chara_level, (int)leader.exlimit_count, team.totalLevel, (int)ed.selectedLeagueStageId, (int)GameConfig.StageCategory.RTPvPChamp,
+			ed.selectedLeagueMissionId, ed.getTeamTrendPoint, (ushort)leader.grade );
+	}
+
+	/// <summary> 好敵手対戦のロビー: 親は合言葉 (無ければ新しく作る) の部屋を作り、子は入力された合言葉の部屋に入る </summary>
+	private void UpdateFriendBattleLobby()
+	{
+		ExternalData.LeagueTeam team = ed.myLeagueTeam;
+		Net.CharaData leader = team.teamCharacters != null && team.teamCharacters.Length > 0 && team.teamCharacters[0] != null ? team.teamCharacters[0] : new Net.CharaData();
+		if( friendBattleMatchingMode == FrienfBattleMatchingMode.Host )
+		{
+			if( !ed.IsValidFriendBattleId() ){ ed.SetFriendBattleId( UnityEngine.Random.Range( 1000000, 10000000 ).ToString() ); }
+			mm.CreateRoomForLeagueFriendBattle( ed.getPlayerRank, ed.GetLeagueId( team.titleId ), team.titleId, leader.chara_id, leader.chara_level,
+				(int)leader.exlimit_count, ed.userInfo.friendBattleRoomId, ed.getTeamTrendPoint, (ushort)leader.grade );
+			return;
+		}
+		foreach( KeyValuePair< string, ExitGames.Client.Photon.LoadBalancing.RoomInfo > room in mm.RoomInfoList )
+		{
+			if( MultiplayManager.GetRoomInfoValue( room.Key, MultiplayManager.RoomInfoDataKey.FriendBattleId ) == ed.friendBattleInputId && mm.JoinRoom( room.Value, null ) ){ return; }
+		}
+		// 部屋一覧が届いてからも見つからない
+		if( leagueLobbyTicks > 1 ){ notFountTargetRoom = true; }
+	}
+
+	/// <summary> 部屋: 相手が来たらチームを送り、相手のチームが届いたら対戦相手にする (子は親に "Rph") </summary>
+	private void UpdateLeagueRoom()
+	{
+		if( isInRoom || mm.PlayerCountInRoom < 2 ){ return; }
+		if( string.IsNullOrEmpty( mm.LocalPlayer.DataJson ) )
+		{
+			mm.SendDataJson( MultiplayManager.JsonDataKind.LeagueTeam, StringUtil.Serialize( ed.myLeagueTeam, true ) );
+		}
+		foreach( MultiplayPlayer player in mm.CurrentRoom.Players.Values )
+		{
+			string json = player.ID == mm.LocalPlayer.ID ? null : player.DataJson;
+			if( string.IsNullOrEmpty( json ) || json.IndexOf( "{" ) < 0 ){ continue; }
+			ed.otherLeagueTeam = json.Substring( json.IndexOf( "{" ) ).JsonToObject< ExternalData.LeagueTeam >();
+			isInRoom = true;
+			if( !mm.IsHost ){ mm.Client.SetRequestSyncSingle( MultiplayManager.SyncKeyString.LeagueHost ); }
+		}
 	}
 
 	/// <summary> 部屋に入れなかった (一覧の更新を _callback) </summary>
@@ -652,17 +789,34 @@ public class UIManager : SingleObject< UIManager >
 		return isInRoom && isClickStandbyOk && ed.userInfo.selectMissionData.mission_id > 0;
 	}
 
-	/// <summary> 準備OK (待機画面へ) </summary>
+	/// <summary> 準備OK: ホストは部屋IDのロビーへつなぐ (部屋を作って待機画面へ移るのは編成画面)、メールからのゲストは
+	/// メールの部屋IDのロビーへ (相手の部屋に入るのは編成画面)、ほかのゲストは探す部屋IDのロビーで部屋一覧へ </summary>
 	public void SetupBattleOkMulti()
 	{
 		isClickStandbyOk = true;
-		sm.TransitTo( TransitMode.Location_Top_mission_Host_standby );
+		if( ed.GetMissionPlayMode() == ExternalData.MissionPlayMode.MultiHost )
+		{
+			RoomSettingData room = ed.userInfo.roomSetting;
+			mm.ConnectStart( room != null && room.isRoom ? room.roomId : string.Empty );
+			return;
+		}
+		if( mm.connectCaller == MultiplayManager.CallerType.Mail )
+		{
+			mm.ConnectStart( ed.selectMailData.room_id );
+			return;
+		}
+		mm.ConnectStart( ed.userInfo.searchRoomId );
+		sm.LoadScene( SceneList.SceneFriend, ed.transitParam.to == (uint)TransitMode.Location_Top_mission_Guest_mode_Setting ? TransitMode.Friend_MultiTop_mode : TransitMode.Friend_MultiTop );
 	}
 
-	/// <summary> 子が本当の対戦相手か (部屋に相手がいれば対戦終了の合図) </summary>
+	/// <summary> 子が本当の対戦相手か: 入った部屋の親が抜けていたら部屋を出て探し直す </summary>
 	public void CheckGuestTrueOpponent()
 	{
-		isMatchingFinished = isInRoom && mm.PlayerCountInRoom > 1;
+		if( isInRoom && !mm.IsHost && mm.PlayerCountInRoom <= 1 )
+		{
+			isInRoom = false;
+			mm.LeaveRoom();
+		}
 	}
 
 	public bool IsMatching1stTime() { return isMatching1stTime; }

@@ -100,6 +100,11 @@ namespace UnityEngine
             return false;
         }
 
+        // Two kinds of one family: made from the same base, which is not abstract and not one of the general ones made
+        // straight from MonoBehaviour (StageEventListItem and StageListItem, from StageListItemBase).
+        static bool Siblings(Type a, Type b) =>
+            a != b && a.BaseType == b.BaseType && !a.BaseType.IsAbstract && a.BaseType.IsSubclassOf(typeof(MonoBehaviour)) && a.BaseType.BaseType != typeof(MonoBehaviour);
+
         internal Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType) ?? Blank(type);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
@@ -115,8 +120,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         internal T GetComponentInChildren<T>(bool includeInactive)
         {
+            // A placeholder whose tree holds another kind of T's family holds that kind in T's place, and answers null.
             var found = Tree(includeInactive).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-            return found != null ? found : (T)(object)Blank(typeof(T));
+            return found != null ? found : Tree(includeInactive).Any(g => g.components.Any(c => Siblings(c.GetType(), typeof(T)))) ? default : (T)(object)Blank(typeof(T));
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();
