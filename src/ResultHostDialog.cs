@@ -77,6 +77,7 @@ public class ResultHostDialog : LanguageUtil
 		updateEnumerator = UpdateSync();
 		// The first step runs here synchronously, so all labels, sub-mission states and the drop
 		// view are set up before the next frame's Update advances the sequence.
+		updateEnumerator.MoveNext();
 	}
 
 	/// <summary>
