@@ -4,7 +4,7 @@ using System.Threading;
 using ExitGames.Client.MultiplayCode;
 using Xunit;
 
-[Collection(nameof(MultiplayTests))]
+[Collection("Singletons")]
 public class LeagueTests
 {
     static void Wait(Func<bool> done)

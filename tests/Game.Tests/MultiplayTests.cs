@@ -3,7 +3,7 @@ using ExitGames.Client.MultiplayCode;
 using ExitGames.Client.Photon;
 using Xunit;
 
-[Collection(nameof(MultiplayTests))]
+[Collection("Singletons")]
 public class MultiplayTests
 {
     static MultiplayClient NewClient(string userId, string name)
