@@ -9,10 +9,10 @@ using IModuleAccessor = GameBattle.GameUtility.IModuleAccessor;
 public class BattleTests
 {
     /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery):
-    /// the battle loads its map, units and enemies, opens its main page and, with auto on, plays its turns without a
-    /// fault.</summary>
+    /// the battle loads its map, units and enemies, opens its main page and, with auto on, plays to its clear and the
+    /// result screen without a fault.</summary>
     [Fact]
-    public void SoloBattleLoadsAndPlaysTurns()
+    public void SoloBattlePlaysToItsResult()
     {
         string folder = Path.Combine(Path.GetTempPath(), "battle-test-" + Guid.NewGuid().ToString("N"));
         var state = ("GAME_SERVER_STATE", Path.Combine(folder, "state.json"));
@@ -23,14 +23,17 @@ public class BattleTests
             StartTests.Register(b, state, ("UNITY_DEVICE_ID", "b"));
             StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100", state, ("UNITY_DEVICE_ID", "a"));
             string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;call ChangeAuto;frames 600;show", state, ("UNITY_DEVICE_ID", "a"));
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;call ChangeAuto;frames 1200;drag 300 300 300 300 1;frames 150", state, ("UNITY_DEVICE_ID", "a"));
             int battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > 0, run);
             string inBattle = run.Substring(battle);
             Assert.Contains("[page] SceneBattle Battle_Main", inBattle);
             Assert.Contains("[call] GameManager.ChangeAuto", inBattle);
-            Assert.Contains("mapFloorLabel: 1/1", inBattle);
+            // Played on auto to its clear (chained attacks take their targets from the attack motion's labels), the tap
+            // after the victory sends the result and opens the reward page; the server holds the mission as cleared.
+            Assert.Contains("[page] SceneBattleResult BattleResult_MainReward", inBattle);
             Assert.DoesNotContain("Exception", inBattle);
+            Assert.Contains("\"10101\":{\"mission_id\":10101,\"clear_flag\":1", File.ReadAllText(state.Item2).Replace(" ", ""));
         }
         finally
         {
