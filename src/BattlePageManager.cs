@@ -88,28 +88,23 @@ public class BattlePageManager : ManagerPageBase
 			LeagueBattleExit(GameConfig.LeagueResultType.Win);
 			return;
 		}
+		System.Action<Net.CommonData> toResult = res =>
+		{
+			if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
+			{
+				sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
+			}
+		};
 		if (ed.battleMode == GameConfig.BattleMode.Normal)
 		{
 			GameManager gm = GameManager.instance;
-			nm.ResultSolo(ed.userInfo.hash, ed.getSubMissionAchievements.ToArray(), ed.userInfo.selectMissionData.getCoin, gm.excludeDrops, gm.excludeGems, res =>
-			{
-				if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
-				{
-					sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
-				}
-			});
+			nm.ResultSolo(ed.userInfo.hash, ed.getSubMissionAchievements.ToArray(), ed.userInfo.selectMissionData.getCoin, gm.excludeDrops, gm.excludeGems, toResult);
 			return;
 		}
 		if (ed.battleMode == GameConfig.BattleMode.Tower)
 		{
 			nm.ResultSRoad(ed.userInfo.hash, ed.GetUsedTowerTeam(), ed.GetTowerAnalysis(), ed.getSubMissionAchievements.ToArray(),
-				ed.userInfo.selectMissionData.getCoin, (uint)GameManager.instance.getMaxCombo, res =>
-			{
-				if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
-				{
-					sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
-				}
-			});
+				ed.userInfo.selectMissionData.getCoin, (uint)GameManager.instance.getMaxCombo, toResult);
 			return;
 		}
 		sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
