@@ -156,7 +156,8 @@ public partial class GameManager : MonoBehaviour
 
 		touchMng.Initialize();
 		touchMng.SetHalfScreen(halfScreen);
-		touchMng.SetHalfMap(mapArea.size * 0.5f);
+		// The map's corner sits at the screen's (mapArea, pushArea): view positions are map positions less half the screen.
+		touchMng.SetHalfMap(halfScreen - mapArea.position);
 		touchMng.SetAllDeck(GetAliveAllUnits());
 		touchMng.SetPlayerDeck(GetMyUnits());
 		touchMng.SetTargetDeck(GetEmUnits());
