@@ -579,6 +579,7 @@ public class ResultHostDialog : LanguageUtil
 		}
 		else  if(0 < ed.getFirstMeetingPlayerList.Count)	// 該当したか
 		{
+			sm.TransitTo(TransitMode.BattleResult_FirstMeeting);
 		}
 		else
 		{
