@@ -41,7 +41,7 @@ namespace GameServer
             var coin = request.GetProperty("get_coin").GetUInt32();
             s.coin += mission.maxCoin == 0 ? coin : Math.Min(coin, mission.maxCoin);
             s.player_exp += (uint)mission.stamina;
-            foreach (var rank in rankTable.Where(r => r.totalExp <= s.player_exp && s.player_rank < r.rank)) s.player_rank = (uint)rank.rank;
+            RankUp(s);
             a.player.u_mission ??= new Dictionary<string, MissionData>();
             a.player.u_mission[started.mission_id.ToString()] = new MissionData { mission_id = started.mission_id, clear_flag = 1 };
             a.mission_start = null;
@@ -59,6 +59,16 @@ namespace GameServer
                 drop_luck_event_info = new Dictionary<string, EventInfoData>(),
                 drop_complete_event_info = new Dictionary<string, EventInfoData>(),
             };
+        }
+
+        /// <summary>The rank that the player's exp reaches (a rank's totalExp is the exp that ends it, up to the table's last
+        /// rank); a rank-up fills the stamina to the new rank's maximum, as the result's rank-up dialog tells.</summary>
+        void RankUp(PlayerStatusData s)
+        {
+            var reached = (uint)Math.Min(rankTable.Max(r => r.rank), 1 + rankTable.Count(r => r.totalExp <= s.player_exp));
+            if (reached <= s.player_rank) return;
+            s.player_rank = reached;
+            s.stamina = Math.Max(s.stamina, rankTable.First(r => r.rank == reached).stamina);
         }
 
         /// <summary>Continues a lost battle for jewels, the paid ones last; too few jewels or another hash: Conflict.</summary>

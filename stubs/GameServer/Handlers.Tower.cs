@@ -42,7 +42,7 @@ namespace GameServer
             var coin = request.GetProperty("get_coin").GetUInt32();
             s.coin += mission.maxCoin == 0 ? coin : Math.Min(coin, mission.maxCoin);
             s.player_exp += (uint)mission.stamina;
-            foreach (var rank in rankTable.Where(r => r.totalExp <= s.player_exp && s.player_rank < r.rank)) s.player_rank = (uint)rank.rank;
+            RankUp(s);
             var subs = request.GetProperty("mission_sub_id_list").EnumerateArray().Select(e => e.GetUInt32())
                 .Where(sub => mission.subMission.Any(m => m.id == sub)).ToList();
             a.player.u_mission_sub ??= new Dictionary<string, Dictionary<string, MissionSubData>>();
