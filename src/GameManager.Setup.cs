@@ -219,9 +219,12 @@ public partial class GameManager : MonoBehaviour
 		yield return StartCoroutine(mapManager.StartMap(ed.missionId, () => mapLoaded = true, error => Debug.LogError(error)));
 		while (!mapLoaded) yield return null;
 
-		// The process builds the wave list from the loaded map, so the map comes first.
+		// The process builds the wave list from the loaded map, so the map comes first; the system effects come before
+		// it too, as a co-op process's start-up makes its point markers from them.
 		mapManager.StartLoadMap();
 		while (mapManager.isFinishedLoadMap == false) yield return null;
+		esc.LoadLocalEffects();
+		yield return StartCoroutine(esc.SystemLoad());
 
 		yield return StartCoroutine(processStartUp());
 		PlayBGM();
@@ -243,7 +246,6 @@ public partial class GameManager : MonoBehaviour
 		SetGimmickLoadList();
 		process.SetMapGimmick();
 
-		esc.LoadLocalEffects();
 		yield return StartCoroutine(esc.SystemLoad());
 		yield return StartCoroutine(srm.LoadAll());
 		yield return StartCoroutine(LoadEndGimmick());
