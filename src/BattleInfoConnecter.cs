@@ -81,12 +81,20 @@ public class BattleInfoConnecter
 	}
 
 	/// <summary>
-	/// Records who chooses now and answers whether that is this player.
+	/// Records who chooses now and answers whether that is this player: the one whose id the play
+	/// order (OrderedIds, set at the battle's start and sent to the guests) names for that buddy; a
+	/// place of no player ("0") is the host's, as the order's rebuild gives a missing guest's place
+	/// to the host. In a local battle this player chooses for every buddy.
 	/// </summary>
 	public bool SetSelectorIndex(int index)
 	{
 		selectorIndex = index;
-		return selectorIndex == currentIndex;
+		string[] order = isMulti ? manager.Client.OrderedIds : null;
+		if (order == null || index >= order.Length)
+		{
+			return !isMulti || manager.IsHost;
+		}
+		return order[index] == "0" ? manager.IsHost : order[index] == manager.LocalPlayer.UserId;
 	}
 
 	public void ExitMulti()

@@ -530,6 +530,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                 {
                     case ResponseType.Success:
                         {
+                            ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo((uint)ed.userInfo.selectMissionData.mission_id).subMission);
                             //マルチプレイゲストの立ち回り情報を更新
                             var battleInterruptedData = Net.BattleInterruptedData.Load();
                             // Each start writes a fresh snapshot with interruption off, the units
@@ -584,6 +585,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             ed.userInfo.playerData.u_status = startMultiHostData.u_status;
                             ed.userInfo.hash = startMultiHostData.hash;
                             ed.userInfo.enemySets = startMultiHostData.enemy_sets;
+                            ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo(_mission_id).subMission);
 
                             SetAPIFinishDate(resData);
 

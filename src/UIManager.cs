@@ -638,12 +638,41 @@ public class UIManager : SingleObject< UIManager >
 
 	#region マルチ
 
-	/// <summary> 協力プレイで部屋に入っているか (マルチの接続の状態から。リーグはマッチングの更新が決める) </summary>
+	/// <summary> 協力プレイで部屋に入っているか (マルチの接続の状態から。リーグはマッチングの更新が決める)。部屋では参加情報を送り合う </summary>
 	void Update()
 	{
 		ExternalData.MissionPlayMode mode = ed.GetMissionPlayMode();
 		if( mode != ExternalData.MissionPlayMode.MultiHost && mode != ExternalData.MissionPlayMode.MultiGuest ){ return; }
 		isInRoom = SingleObject<MultiplayManager>.isInstance && mm.Client != null && mm.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered;
+		if( isInRoom && mm.CurrentRoom != null ){ UpdateMultiRoom( mode == ExternalData.MissionPlayMode.MultiHost ); }
+	}
+
+	/// <summary> 協力プレイの部屋: 子は自分の参加情報 (名前・ランク・チームの2体) を送り、親のマルチプレイヤーリストを受け取る。
+	/// 親は部屋にいるゲストの参加情報をリストにして (抜けたゲストは外す)、変わったら部屋に送る </summary>
+	private void UpdateMultiRoom( bool _isHost )
+	{
+		if( !_isHost )
+		{
+			if( string.IsNullOrEmpty( mm.LocalPlayer.DataJson ) ){ mm.SendDataJson( MultiplayManager.JsonDataKind.MultiPlayerList, ed.SerializeMultiJoinGuestData ); }
+			MultiplayManager.JsonDataKind kind;
+			string json = mm.GetDataJsonFromHost( out kind );
+			if( kind == MultiplayManager.JsonDataKind.MultiPlayerList ){ ed.multi_player_list = ed.DeserializeMultiPlayerList( json ); }
+			return;
+		}
+		string before = ed.SerializeMultiPlayerList();
+		List<string> inRoom = new List<string>();
+		foreach( MultiplayPlayer player in mm.CurrentRoom.Players.Values )
+		{
+			string json = player.ID == mm.LocalPlayer.ID ? null : player.DataJson;
+			if( string.IsNullOrEmpty( json ) || json.IndexOf( "{" ) < 0 ){ continue; }
+			inRoom.Add( player.UserId );
+			ed.AddMultiGuestData( json.Substring( json.IndexOf( "{" ) ) );
+		}
+		foreach( string guestId in new List<string>( ed.multi_player_list.multi_guest.Keys ) )
+		{
+			if( !inRoom.Contains( guestId ) ){ ed.RemoveMultiGuestData( guestId ); }
+		}
+		if( ed.SerializeMultiPlayerList() != before ){ mm.SendDataJson( MultiplayManager.JsonDataKind.MultiPlayerList, ed.SerializeMultiPlayerList() ); }
 	}
 
 	/// <summary> マルチの接続が切れていれば (ゲームが止めたのでなく、マルチのスレッドが止まっていれば) _callback で抜けてfalse </summary>
