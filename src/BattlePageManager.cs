@@ -121,6 +121,55 @@ public class BattlePageManager : ManagerPageBase
 			return;
 		}
 		sm.TransitTo(TransitMode.Battle_Continue);
+		cm.OpenCommonDialog(CommonManager.CommonDialogType.BattleContinue, close => { close(); ContinueConfirm(); },
+			close => { close(); GiveUp(MissionGiveUpType.Continue); }, ed.getPlayerJewel);
+	}
+
+	/// <summary>
+	/// The continue's confirmation: too few jewels offer the jewel shop (its way back is this page); else the server
+	/// takes the jewels (continue.json) and the battle goes on with the team's HP refilled. No gives the mission up.
+	/// </summary>
+	private void ContinueConfirm()
+	{
+		sm.TransitTo(TransitMode.Battle_ContinueConfirm);
+		if (ed.getPlayerJewel <= 0)
+		{
+			um.CheckJewellPurchaseDialog(CommonManager.CommonDialogType.JewelPurchase, () => GiveUp(MissionGiveUpType.Continue));
+			return;
+		}
+		cm.OpenCommonDialog(CommonManager.CommonDialogType.BattleContinueConfirm, close =>
+		{
+			close();
+			nm.Continue(ed.userInfo.hash, 0, res =>
+			{
+				if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code)) GameManager.instance.CallContinue();
+			});
+		}, close => { close(); GiveUp(MissionGiveUpType.Continue); }, ed.getPlayerJewel);
+	}
+
+	/// <summary>
+	/// The menu's give up (the back button opens the menu): its dialog's yes gives the mission up.
+	/// </summary>
+	public void OnClickGiveUp()
+	{
+		sm.TransitTo(TransitMode.Battle_GiveUpConfirm);
+		cm.OpenCommonDialog(CommonManager.CommonDialogType.BattleGiveUp, close => { close(); GiveUp(MissionGiveUpType.Menu); },
+			close => { close(); sm.TransitTo(TransitMode.Battle_Menu); });
+	}
+
+	/// <summary>
+	/// The server ends the mission without reward (giveup.json); from the menu the give-up effect plays first, a lost
+	/// battle's (whose defeat has played) leaves at once.
+	/// </summary>
+	private void GiveUp(MissionGiveUpType type)
+	{
+		sm.TransitTo(TransitMode.Battle_GiveUp);
+		nm.GiveUp((ushort)type, ed.userInfo.hash, 0, res =>
+		{
+			if (!NetworkManager.IsMissionResponseOk((StatusCode)res.status_code)) return;
+			if (type == MissionGiveUpType.Menu) GameManager.instance.GameGiveUp();
+			else GiveUpBattleExit();
+		});
 	}
 
 	public void DrawBattleExit()

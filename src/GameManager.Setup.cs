@@ -74,6 +74,25 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The battle page's give up, once the server has ended the mission: the give-up effect plays, then the battle exits.
+	/// </summary>
+	public void GameGiveUp()
+	{
+		GameGiveUpExit();
+		process.phase = Phase.GiveUp;
+	}
+
+	/// <summary>
+	/// The battle page's continue, once the server has taken the jewels: GameContinue at the next LateUpdate, and the
+	/// battle's main page.
+	/// </summary>
+	public void CallContinue()
+	{
+		call_continue = true;
+		ContinueBattle();
+	}
+
+	/// <summary>
 	/// The process starts once the scene's other parts have started (GameManager runs after them):
 	/// the tower's takes its team reel as the reel's Start has set it up.
 	/// </summary>

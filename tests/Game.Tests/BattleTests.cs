@@ -9,8 +9,8 @@ using IModuleAccessor = GameBattle.GameUtility.IModuleAccessor;
 public class BattleTests
 {
     /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery):
-    /// the battle loads its map, units and enemies, opens its main page and, with auto on, plays to its clear and the
-    /// result screen without a fault.</summary>
+    /// the battle loads its map, units and enemies, opens its main page and, played by drags (each turn's unit dragged to
+    /// the touch area's top edge below the enemies; no auto), goes to its clear and the result screen without a fault.</summary>
     [Fact]
     public void SoloBattlePlaysToItsResult()
     {
@@ -19,15 +19,27 @@ public class BattleTests
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
             StartTests.Run(a, StartTests.StaminaRecovery, asA);
-            string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;call ChangeAuto;frames 1200;drag 300 300 300 300 1;frames 150", asA);
+            const string start = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;";
+            // Given up from the menu (the back button), its dialog's no first: the server ends the mission, the game goes
+            // home; the stamina is recovered again there.
+            string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
+                + "call OnClickDialogYes;frames 300;" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
+            Assert.Contains("[page] SceneBattle Battle_GiveUpConfirm\n[page] CommonManager Common_DialogWindow\n[call] CommonPageManager.OnClickDialogNo\n[page] SceneBattle Battle_Menu", giveUp);
+            Assert.Matches(@"OnClickDialogYes\n(.*\n)*\[scene\] SceneHome", giveUp);
+            Assert.DoesNotContain("mission_start", File.ReadAllText(Path.Combine(folder, "state.json")));
+            string run = StartTests.Run(a, start + "drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 300;show;"
+                + string.Concat(Enumerable.Repeat("drag 320 300 290 964;frames 300;", 8)), asA);
             int battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > 0, run);
             string inBattle = run.Substring(battle);
             Assert.Contains("[page] SceneBattle Battle_Main", inBattle);
-            Assert.Contains("[call] GameManager.ChangeAuto", inBattle);
-            // Played on auto to its clear (chained attacks take their targets from the attack motion's labels), the tap
-            // after the victory sends the result and opens the reward page; the server holds the mission as cleared.
+            // A drag released outside the touch area is the game's cancel: the front unit (at 128 420) keeps its turn. The
+            // next takes it to an enemy, which loses HP; the next drags start
+            // on empty ground, which takes the turn's unit. The drag after the victory sends the result and opens the
+            // reward page; the server holds the mission as cleared.
+            Assert.Contains("  unit hp 853 at 128 421 (turn)\n", inBattle);
+            Assert.Matches(@"\[drag\] 128,420 -> 260,964\n(.*\n)*  enemy hp [1-9][0-9]? at", inBattle);
             Assert.Contains("[page] SceneBattleResult BattleResult_MainReward", inBattle);
             Assert.DoesNotContain("Exception", inBattle);
             Assert.Contains("\"10101\":{\"mission_id\":10101,\"clear_flag\":1", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
