@@ -8,19 +8,21 @@ using IModuleAccessor = GameBattle.GameUtility.IModuleAccessor;
 
 public class BattleTests
 {
-    /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery):
-    /// the battle loads its map, units and enemies, opens its main page and, with auto on, plays to its clear and the
-    /// result screen without a fault.</summary>
+    /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery and
+    /// 90 exp from the debug page): the battle loads its map, units and enemies, opens its main page and, with auto on,
+    /// plays to its clear and the result screen without a fault; the result raises A's rank, shows the helper met for the
+    /// first time, sends him a friend request and goes home.</summary>
     [Fact]
-    public void SoloBattlePlaysToItsResult()
+    public void SoloBattlePlaysToItsResultAndHome()
     {
         string folder = Path.Combine(Path.GetTempPath(), "battle-test-" + Guid.NewGuid().ToString("N"));
         try
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
-            StartTests.Run(a, StartTests.StaminaRecovery, asA);
+            StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickAddPlayerExp;frames 30;input addExpInput 90;call OnClickAddPlayerExpInputOk;frames 60", asA);
             string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;call ChangeAuto;frames 1200;drag 300 300 300 300 1;frames 150", asA);
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;call ChangeAuto;frames 1200;drag 300 300 300 300 1;frames 200;"
+                + "call OnClickConfirmDialogYes;frames 30;call OnClickDialog;frames 30;call OnClickStartDropAction;frames 100;call OnClickRequestOK;frames 30;call OnClickFriendDialogYes;frames 60;call OnClickConfirmDialogYes;frames 30;call SetMoveNextScecen;frames 100", asA);
             int battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > 0, run);
             string inBattle = run.Substring(battle);
@@ -30,7 +32,17 @@ public class BattleTests
             // after the victory sends the result and opens the reward page; the server holds the mission as cleared.
             Assert.Contains("[page] SceneBattleResult BattleResult_MainReward", inBattle);
             Assert.DoesNotContain("Exception", inBattle);
-            Assert.Contains("\"10101\":{\"mission_id\":10101,\"clear_flag\":1", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
+            string state = File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", "");
+            Assert.Contains("\"10101\":{\"mission_id\":10101,\"clear_flag\":1", state);
+            // 90 + 25 exp end rank 1 (100): rank 2, and its stamina (31) is full.
+            Assert.Contains("\"player_exp\":115,\"player_rank\":2", state);
+            Assert.Contains("\"stamina\":31,", state);
+            // The counted rewards hand on to the helper met (B), whose row's request the server has from A (waiting, 2);
+            // the next button goes home.
+            int met = inBattle.IndexOf("[page] SceneBattleResult BattleResult_FirstMeeting");
+            Assert.True(met > 0 && inBattle.IndexOf("[page] SceneBattleResult BattleResult_Friend_RequestConfirm") > met, inBattle);
+            Assert.Contains("\"friend\":{\"2\":{\"friend_status\":2,", state);
+            Assert.Contains("[scene] SceneHome", inBattle.Substring(met));
         }
         finally
         {
