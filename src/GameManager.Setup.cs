@@ -156,7 +156,8 @@ public partial class GameManager : MonoBehaviour
 
 		touchMng.Initialize();
 		touchMng.SetHalfScreen(halfScreen);
-		touchMng.SetHalfMap(mapArea.size * 0.5f);
+		// The map's corner sits at the screen's (mapArea, pushArea): view positions are map positions less half the screen.
+		touchMng.SetHalfMap(halfScreen - mapArea.position);
 		touchMng.SetAllDeck(GetAliveAllUnits());
 		touchMng.SetPlayerDeck(GetMyUnits());
 		touchMng.SetTargetDeck(GetEmUnits());
@@ -219,9 +220,12 @@ public partial class GameManager : MonoBehaviour
 		yield return StartCoroutine(mapManager.StartMap(ed.missionId, () => mapLoaded = true, error => Debug.LogError(error)));
 		while (!mapLoaded) yield return null;
 
-		// The process builds the wave list from the loaded map, so the map comes first.
+		// The process builds the wave list from the loaded map, so the map comes first; the system effects come before
+		// it too, as a co-op process's start-up makes its point markers from them.
 		mapManager.StartLoadMap();
 		while (mapManager.isFinishedLoadMap == false) yield return null;
+		esc.LoadLocalEffects();
+		yield return StartCoroutine(esc.SystemLoad());
 
 		yield return StartCoroutine(processStartUp());
 		PlayBGM();
@@ -243,7 +247,6 @@ public partial class GameManager : MonoBehaviour
 		SetGimmickLoadList();
 		process.SetMapGimmick();
 
-		esc.LoadLocalEffects();
 		yield return StartCoroutine(esc.SystemLoad());
 		yield return StartCoroutine(srm.LoadAll());
 		yield return StartCoroutine(LoadEndGimmick());
