@@ -92,7 +92,10 @@ public class BattlePageManager : ManagerPageBase
 		{
 			if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
 			{
-				sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
+				// The mission's epilogue (story play on) plays before the result, as its story page goes on to it.
+				ed.SetMissionStoryMode(ed.missionId, GameConfig.StoryMode.Epilogue,
+					() => sm.LoadScene(ed.userInfo.isStoryPlay ? SceneList.SceneStoryPlayer : SceneList.SceneBattleResult, ed.userInfo.isStoryPlay ? TransitMode.StoryPlayer_Top : TransitMode.BattleResult_MainRewardPrepare),
+					() => sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare));
 			}
 		};
 		if (ed.battleMode == GameConfig.BattleMode.Normal)
