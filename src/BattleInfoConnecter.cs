@@ -41,6 +41,7 @@ public class BattleInfoConnecter
 
 	private readonly Action<ConnectInfo> receiveInfo;
 	private readonly Action receiveNext;
+	private readonly Action receiveGiveUpCall;
 	private bool isMulti = true;
 	private bool isPause;
 	private bool isWaitNext;
@@ -51,6 +52,7 @@ public class BattleInfoConnecter
 	{
 		this.receiveInfo = receiveInfo;
 		this.receiveNext = receiveNext;
+		this.receiveGiveUpCall = receiveGiveUpCall;
 		manager.SetReceiveInfoCallback(ReceiveInfo, ReceiveNext, receiveGiveUp, receiveContinue, null, receiveGiveUpCall);
 	}
 
@@ -137,12 +139,17 @@ public class BattleInfoConnecter
 		DisconnectNextCheck();
 	}
 
+	/// <summary>
+	/// In a local battle (a CPU match) the give-up ends the battle at once.
+	/// </summary>
 	public void SendGiveUp()
 	{
-		if (isMulti)
+		if (!isMulti)
 		{
-			manager.SendGiveup();
+			receiveGiveUpCall();
+			return;
 		}
+		manager.SendGiveup();
 	}
 
 	public void SendPoint(Vector2 point)

@@ -134,14 +134,14 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// Giving up ends the battle without a reward: a league battle shows its result, any other
-	/// goes home.
+	/// Giving up ends the battle without a reward: a league battle is reported and shown as a loss given up (as its
+	/// end saves a surrender), any other goes home.
 	/// </summary>
 	public void GiveUpBattleExit()
 	{
 		if (ed.battleMode == GameConfig.BattleMode.League)
 		{
-			LeagueBattleExit(GameConfig.LeagueResultType.Giveup);
+			LeagueBattleExit(GameConfig.LeagueResultType.Lose, 1u);
 			return;
 		}
 		sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
@@ -152,11 +152,11 @@ public class BattlePageManager : ManagerPageBase
 	/// (rtpvp2/result, a friend battle's to practiceresult) and ed.leagueResultData is built from it with the points held
 	/// before the battle, as a restart's report builds it, for the result scene.
 	/// </summary>
-	private void LeagueBattleExit(GameConfig.LeagueResultType _result)
+	private void LeagueBattleExit(GameConfig.LeagueResultType _result, uint _giveup = 0u)
 	{
 		UserInfo.OpponentPlayerData saved = ed.userInfo.opponentPlayerData;
 		uint type = saved.leagueResultType != 0 ? saved.leagueResultType : (uint)_result;
-		uint giveup = type == (uint)GameConfig.LeagueResultType.Giveup ? 1u : saved.giveupType;
+		uint giveup = saved.leagueResultType != 0 ? saved.giveupType : _giveup;
 		ed.leagueResultData = ed.GetLeagueResultData((GameConfig.LeagueResultType)type);
 		Net.RtPvP2Data pre = ed.userInfo.rtpvp2Data;
 		System.Action<Net.CommonData> toResult = res =>

@@ -14,6 +14,7 @@ namespace UnityEngine
         internal bool m_Active = true;
         internal bool isAsset;      // a template outside the scene (a loaded prefab): never active in the hierarchy
         internal bool placeholder;
+        internal bool wasActive;    // has been active in the hierarchy: a component that its prefab held has awoken
         Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
@@ -88,10 +89,19 @@ namespace UnityEngine
         // A blank component for a placeholder that is asked for one it lacks (null if T cannot be made); a Collider is
         // a BoxCollider, the kind that NGUI's touch areas have. A placeholder that holds another kind of T's class (the
         // two share a base class that is not abstract) is of that kind and answers null, as the game's type tests expect.
-        internal Component Blank(Type type) =>
-            placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour)
-            && !components.Any(c => Kin(c.GetType(), type))
-                ? AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type, true) : null;
+        // As the prefab's own, it has awoken if its object has been active (a list's row, hidden as soon as it is made).
+        internal Component Blank(Type type)
+        {
+            var c = placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour)
+                && !components.Any(k => Kin(k.GetType(), type))
+                    ? AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type, true) : null;
+            if (c is MonoBehaviour mb && wasActive && !mb.awoken && !mb.destroyed)
+            {
+                mb.awoken = true;
+                Loop.Call(mb, "Awake");
+            }
+            return c;
+        }
 
         static bool Kin(Type a, Type b)
         {

@@ -82,6 +82,7 @@ namespace UnityEngine
 
         internal static void Refresh(GameObject go)
         {
+            if (go.activeInHierarchy) go.wasActive = true;
             foreach (var c in go.components.ToList()) if (c is MonoBehaviour mb) Refresh(mb);
             foreach (var child in go.transform.children.ToList()) Refresh(child.gameObject);
         }

@@ -59,7 +59,8 @@ public class LeagueTests
 
     /// <summary>The CPU match: a rare draw reaches the league's unlocking achievement; from Home the league opens on
     /// the player's record, three units go into the league team, the matching finds no one in its time and meets the
-    /// CPU opponent (rtpvp2/starthost), and the league battle starts against it.</summary>
+    /// CPU opponent (rtpvp2/starthost), and the league battle starts against it; giving up reports a loss (rtpvp2/result),
+    /// the league result shows it against the CPU, and its next button goes back to the league, whose record holds it.</summary>
     [Fact]
     public void LeagueMatchMeetsTheCpuAfterTheMatchingTime()
     {
@@ -70,12 +71,18 @@ public class LeagueTests
             StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 300;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100");
             string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
                 + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
-                + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;frames 1000;show");
+                + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;frames 1000;show;"
+                + "call GameGiveUpExit;frames 300;call OnClickRewardNextButton;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RecordButton;frames 200;show");
             Assert.Contains("[page] SceneLeague League_TopUnlock", run);
             int matching = run.IndexOf("[page] SceneLeague League_Matching");
             Assert.True(matching > 0, run);
             Assert.Contains("[scene] SceneBattle", run.Substring(matching));
             Assert.Contains("nameLabel: league_cpu_1", run.Substring(matching));
+            int result = run.IndexOf("[scene] SceneLeagueResult");
+            Assert.True(result > matching, run);
+            Assert.Contains("nameValue: league_cpu_1", run.Substring(result));
+            Assert.Contains("[page] SceneLeague League_RecordMatching", run.Substring(result));
+            Assert.Contains("loseCountLabel: 1", run.Substring(result));
         }
         finally
         {
