@@ -72,7 +72,7 @@ public class BattlePageManager : ManagerPageBase
 	/// A cleared battle goes to its result (the in-app first battle to the downloader): the league result for a league battle, the battle
 	/// result otherwise, a solo mission's once the server has its result (coins, sub-missions,
 	/// the drops not taken), a tower's once the server has its (the teams used, sub-missions,
-	/// coins and the most hits).
+	/// coins and the most hits), a co-op mission's once the server has the host's or the guest's.
 	/// </summary>
 	public void ClearBattleExit()
 	{
@@ -99,6 +99,20 @@ public class BattlePageManager : ManagerPageBase
 		{
 			GameManager gm = GameManager.instance;
 			nm.ResultSolo(ed.userInfo.hash, ed.getSubMissionAchievements.ToArray(), ed.userInfo.selectMissionData.getCoin, gm.excludeDrops, gm.excludeGems, toResult);
+			return;
+		}
+		// A co-op clear reports who left the room since the start; the host's result carries the sub-missions and coins.
+		if (ed.battleMode == GameConfig.BattleMode.Multi)
+		{
+			GameManager gm = GameManager.instance;
+			ExitGames.Client.MultiplayCode.MultiplayManager mm = SingleObject<ExitGames.Client.MultiplayCode.MultiplayManager>.instance;
+			mm.CheckLeftPlayerAtMissionClear();
+			if (ed.GetMissionPlayMode() == ExternalData.MissionPlayMode.MultiHost)
+			{
+				nm.ResultMultiHost(ed.userInfo.hash, ed.getSubMissionAchievements.ToArray(), ed.userInfo.selectMissionData.getCoin, mm.leftPlayerIdList, gm.excludeDrops, gm.excludeGems, toResult);
+				return;
+			}
+			nm.ResultMultiGuest(ed.userInfo.hash, mm.leftPlayerIdList, gm.excludeDrops, gm.excludeGems, toResult);
 			return;
 		}
 		if (ed.battleMode == GameConfig.BattleMode.Tower)

@@ -19,6 +19,8 @@ public partial class GameManager : MonoBehaviour
             inputMng = InputManager.getInstance;
             halfScreen = gm.container.vrRoot.virtualHalfScreen;
 
+            // The room's seed (the host's, sent with the guests' start) gives every player the same wave list.
+            gm.mapManager.seed = (int)SingleObject<MultiplayManager>.instance.Client.randomSeed;
             gm.mapManager.CreateWaveList();
             gm.markerMng.SetCommunication(gm.CreatePointMarkerEffect, gm.CreatePointWaveEffect, gm.CreateStampFrame, _deck);
 
