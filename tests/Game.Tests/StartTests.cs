@@ -29,8 +29,8 @@ public class StartTests
     /// <summary>A first run in folder: it registers the player Tester, an empty name refused first, agrees to the first download, walks
     /// the tutorial (a back refused, a touch on each stage's focus, the tutorial gacha) and goes on to Home.</summary>
     internal static string Register(string folder, params (string, string)[] settings) => Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput;call OnClickPlayerRegist;frames 30;"
-        + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 100;"
-        + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;" + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 6))
+        + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 400;"
+        + "drag 360 250 360 100 10;frames 30;" + string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 7)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;" + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 6))
         + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 60;"
         + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;frames 350", settings);
 
