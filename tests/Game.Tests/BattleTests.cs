@@ -8,8 +8,9 @@ using IModuleAccessor = GameBattle.GameUtility.IModuleAccessor;
 
 public class BattleTests
 {
-    /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery):
-    /// the battle loads its map, units and enemies, opens its main page and, played by drags (each turn's unit dragged to
+    /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery),
+    /// given up from the menu; an event mission lost, continued and lost again, declined; then the first again: the
+    /// battle loads its map, units and enemies, opens its main page and, played by drags (each turn's unit dragged to
     /// the touch area's top edge below the enemies; no auto), goes to its clear and the result screen without a fault.</summary>
     [Fact]
     public void SoloBattlePlaysToItsResult()
@@ -28,6 +29,16 @@ public class BattleTests
             Assert.Contains("[page] SceneBattle Battle_GiveUpConfirm\n[page] CommonManager Common_DialogWindow\n[call] CommonPageManager.OnClickDialogNo\n[page] SceneBattle Battle_Menu", giveUp);
             Assert.Matches(@"OnClickDialogYes\n(.*\n)*\[scene\] SceneHome", giveUp);
             Assert.DoesNotContain("mission_start", File.ReadAllText(Path.Combine(folder, "state.json")));
+            // Lost: the event mission 20102's enemies (1002) beat the team in their first turn; the continue page's yes and
+            // its confirmation's have the server take a jewel and refill the team; lost again, its no gives the mission up.
+            string lost = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickEventMission;frames 200;call OnClickSelectEventStage;frames 100;call OnClickSelectEventMission;frames 100;"
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;drag 320 300 90 250;frames 300;call OnClickDialogYes;frames 60;"
+                + "call OnClickCustumDialogYes;frames 200;show;drag 320 300 550 250;frames 300;drag 320 300 90 250;frames 300;call OnClickDialogNo;frames 300;"
+                + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
+            Assert.Contains("[page] SceneBattle Battle_ContinueConfirm\n[page] CommonManager Common_CustumDialogWindow\n[call] CommonPageManager.OnClickCustumDialogYes\n", lost);
+            Assert.Contains("  unit hp 853 at", lost);
+            Assert.Matches(@"\[page\] SceneBattle Battle_Continue\n(.*\n)*\[call\] CommonPageManager.OnClickDialogNo\n(.*\n)*\[scene\] SceneHome", lost);
+            Assert.Contains("\"stone_free\":46,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
             string run = StartTests.Run(a, start + "drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 300;show;"
                 + string.Concat(Enumerable.Repeat("drag 320 300 290 964;frames 300;", 8)), asA);
             int battle = run.IndexOf("[scene] SceneBattle\n");
