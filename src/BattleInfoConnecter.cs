@@ -84,15 +84,20 @@ public class BattleInfoConnecter
 	/// Records who chooses now and answers whether that is this player: the one whose id the play
 	/// order (OrderedIds, set at the battle's start and sent to the guests) names for that buddy; a
 	/// place of no player ("0") is the host's, as the order's rebuild gives a missing guest's place
-	/// to the host. In a local battle this player chooses for every buddy.
+	/// to the host (with no order yet, the player at that place in the room). In a local battle this
+	/// player chooses for every buddy.
 	/// </summary>
 	public bool SetSelectorIndex(int index)
 	{
 		selectorIndex = index;
-		string[] order = isMulti ? manager.Client.OrderedIds : null;
+		if (!isMulti)
+		{
+			return true;
+		}
+		string[] order = manager.Client.OrderedIds;
 		if (order == null || index >= order.Length)
 		{
-			return !isMulti || manager.IsHost;
+			return selectorIndex == currentIndex;
 		}
 		return order[index] == "0" ? manager.IsHost : order[index] == manager.LocalPlayer.UserId;
 	}
