@@ -92,7 +92,10 @@ public class BattlePageManager : ManagerPageBase
 		{
 			if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
 			{
-				sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
+				// The mission's epilogue (story play on) plays before the result, as its story page goes on to it.
+				ed.SetMissionStoryMode(ed.missionId, GameConfig.StoryMode.Epilogue,
+					() => sm.LoadScene(ed.userInfo.isStoryPlay ? SceneList.SceneStoryPlayer : SceneList.SceneBattleResult, ed.userInfo.isStoryPlay ? TransitMode.StoryPlayer_Top : TransitMode.BattleResult_MainRewardPrepare),
+					() => sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare));
 			}
 		};
 		if (ed.battleMode == GameConfig.BattleMode.Normal)
@@ -135,6 +138,55 @@ public class BattlePageManager : ManagerPageBase
 			return;
 		}
 		sm.TransitTo(TransitMode.Battle_Continue);
+		cm.OpenCommonDialog(CommonManager.CommonDialogType.BattleContinue, close => { close(); ContinueConfirm(); },
+			close => { close(); GiveUp(MissionGiveUpType.Continue); }, ed.getPlayerJewel);
+	}
+
+	/// <summary>
+	/// The continue's confirmation: too few jewels offer the jewel shop (its way back is this page); else the server
+	/// takes the jewels (continue.json) and the battle goes on with the team's HP refilled. No gives the mission up.
+	/// </summary>
+	private void ContinueConfirm()
+	{
+		sm.TransitTo(TransitMode.Battle_ContinueConfirm);
+		if (ed.getPlayerJewel <= 0)
+		{
+			um.CheckJewellPurchaseDialog(CommonManager.CommonDialogType.JewelPurchase, () => GiveUp(MissionGiveUpType.Continue));
+			return;
+		}
+		cm.OpenCommonDialog(CommonManager.CommonDialogType.BattleContinueConfirm, close =>
+		{
+			close();
+			nm.Continue(ed.userInfo.hash, 0, res =>
+			{
+				if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code)) GameManager.instance.CallContinue();
+			});
+		}, close => { close(); GiveUp(MissionGiveUpType.Continue); }, ed.getPlayerJewel);
+	}
+
+	/// <summary>
+	/// The menu's give up (the back button opens the menu): its dialog's yes gives the mission up.
+	/// </summary>
+	public void OnClickGiveUp()
+	{
+		sm.TransitTo(TransitMode.Battle_GiveUpConfirm);
+		cm.OpenCommonDialog(CommonManager.CommonDialogType.BattleGiveUp, close => { close(); GiveUp(MissionGiveUpType.Menu); },
+			close => { close(); sm.TransitTo(TransitMode.Battle_Menu); });
+	}
+
+	/// <summary>
+	/// The server ends the mission without reward (giveup.json); from the menu the give-up effect plays first, a lost
+	/// battle's (whose defeat has played) leaves at once.
+	/// </summary>
+	private void GiveUp(MissionGiveUpType type)
+	{
+		sm.TransitTo(TransitMode.Battle_GiveUp);
+		nm.GiveUp((ushort)type, ed.userInfo.hash, 0, res =>
+		{
+			if (!NetworkManager.IsMissionResponseOk((StatusCode)res.status_code)) return;
+			if (type == MissionGiveUpType.Menu) GameManager.instance.GameGiveUp();
+			else GiveUpBattleExit();
+		});
 	}
 
 	public void DrawBattleExit()
@@ -148,14 +200,14 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// Giving up ends the battle without a reward: a league battle shows its result, any other
-	/// goes home.
+	/// Giving up ends the battle without a reward: a league battle is reported and shown as a loss given up (as its
+	/// end saves a surrender), any other goes home.
 	/// </summary>
 	public void GiveUpBattleExit()
 	{
 		if (ed.battleMode == GameConfig.BattleMode.League)
 		{
-			LeagueBattleExit(GameConfig.LeagueResultType.Giveup);
+			LeagueBattleExit(GameConfig.LeagueResultType.Lose, 1u);
 			return;
 		}
 		sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
@@ -166,11 +218,11 @@ public class BattlePageManager : ManagerPageBase
 	/// (rtpvp2/result, a friend battle's to practiceresult) and ed.leagueResultData is built from it with the points held
 	/// before the battle, as a restart's report builds it, for the result scene.
 	/// </summary>
-	private void LeagueBattleExit(GameConfig.LeagueResultType _result)
+	private void LeagueBattleExit(GameConfig.LeagueResultType _result, uint _giveup = 0u)
 	{
 		UserInfo.OpponentPlayerData saved = ed.userInfo.opponentPlayerData;
 		uint type = saved.leagueResultType != 0 ? saved.leagueResultType : (uint)_result;
-		uint giveup = type == (uint)GameConfig.LeagueResultType.Giveup ? 1u : saved.giveupType;
+		uint giveup = saved.leagueResultType != 0 ? saved.giveupType : _giveup;
 		ed.leagueResultData = ed.GetLeagueResultData((GameConfig.LeagueResultType)type);
 		Net.RtPvP2Data pre = ed.userInfo.rtpvp2Data;
 		System.Action<Net.CommonData> toResult = res =>
