@@ -512,6 +512,13 @@ public partial class LeaguePageManager : ManagerPageBase {
         sm.TransitTo(TransitMode.League_SelectRanking);
     }
 
+    /// <summary>順位画面の称号ランキング: リーグの選択へ (その称号、称号ごとの順位へと続く)</summary>
+    public void OnClickLeagueSelectRanking_TitleButton()
+    {
+        SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);
+        sm.TransitTo(TransitMode.League_RankingTitleSelectLeague);
+    }
+
     public void OnClickLeagueTop_RecordButton()
     {
         // ボタンを開ききるまで無効

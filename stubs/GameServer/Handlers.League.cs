@@ -173,8 +173,20 @@ namespace GameServer
                 ranking_list = ranked.Select((p, i) => (p, r: p.rtpvp2[cycle], rank: (uint)i + 1)).ToDictionary(x => x.p.player_id.ToString(), x => new RtPvP2RankingData
                 {
                     win_count = x.r.win_count, lose_count = x.r.lose_count, draw_count = x.r.draw_count, ranking = x.rank, player_name = x.p.player.player_name,
+                    rtpvp2_info = LeagueInfo(x.p, x.r),
                 }),
             };
+        }
+
+        /// <summary>A player's league profile as the ranking carries it (format 1): the rank and the record's points, then the
+        /// main league team's six places, field by field (id, level, ability count, luck, the four pluses, exlimit, grade).</summary>
+        static string LeagueInfo(Account p, RtPvP2Data r)
+        {
+            var team = p.player.u_chara_team_rtpvp2.Values.FirstOrDefault(t => t.main_team_flag == 1);
+            var members = new[] { team?.member1_chara_no, team?.member2_chara_no, team?.member3_chara_no, team?.member4_chara_no, team?.member5_chara_no, team?.member6_chara_no }
+                .Select(no => p.player.u_chara.Values.FirstOrDefault(c => no != 0 && c.chara_no == no) ?? new CharaData()).ToList();
+            var fields = new Func<CharaData, object>[] { c => c.chara_id, c => c.chara_level, c => c.ability_count, c => c.luck, c => c.plus_s, c => c.plus_a, c => c.plus_d, c => c.plus_sp, c => c.exlimit_count, c => c.grade };
+            return string.Join(",", new object[] { 1, p.player.u_status.player_rank, r.title_pt, r.title_id, r.ranking_pt, r.ranking }.Concat(fields.SelectMany(f => members.Select(f))));
         }
 
         CommonData RtPvP2PracticeLogCurrent(JsonElement request, Account a) => new NetworkManager.ResRtPvP2PracticeLogCurrent
