@@ -72,7 +72,7 @@ public class BattlePageManager : ManagerPageBase
 	/// A cleared battle goes to its result (the in-app first battle to the downloader): the league result for a league battle, the battle
 	/// result otherwise, a solo mission's once the server has its result (coins, sub-missions,
 	/// the drops not taken), a tower's once the server has its (the teams used, sub-missions,
-	/// coins and the most hits).
+	/// coins and the most hits), a co-op mission's once the server has the host's or the guest's.
 	/// </summary>
 	public void ClearBattleExit()
 	{
@@ -92,13 +92,30 @@ public class BattlePageManager : ManagerPageBase
 		{
 			if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code))
 			{
-				sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
+				// The mission's epilogue (story play on) plays before the result, as its story page goes on to it.
+				ed.SetMissionStoryMode(ed.missionId, GameConfig.StoryMode.Epilogue,
+					() => sm.LoadScene(ed.userInfo.isStoryPlay ? SceneList.SceneStoryPlayer : SceneList.SceneBattleResult, ed.userInfo.isStoryPlay ? TransitMode.StoryPlayer_Top : TransitMode.BattleResult_MainRewardPrepare),
+					() => sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare));
 			}
 		};
 		if (ed.battleMode == GameConfig.BattleMode.Normal)
 		{
 			GameManager gm = GameManager.instance;
 			nm.ResultSolo(ed.userInfo.hash, ed.getSubMissionAchievements.ToArray(), ed.userInfo.selectMissionData.getCoin, gm.excludeDrops, gm.excludeGems, toResult);
+			return;
+		}
+		// A co-op clear reports who left the room since the start; the host's result carries the sub-missions and coins.
+		if (ed.battleMode == GameConfig.BattleMode.Multi)
+		{
+			GameManager gm = GameManager.instance;
+			ExitGames.Client.MultiplayCode.MultiplayManager mm = SingleObject<ExitGames.Client.MultiplayCode.MultiplayManager>.instance;
+			mm.CheckLeftPlayerAtMissionClear();
+			if (ed.GetMissionPlayMode() == ExternalData.MissionPlayMode.MultiHost)
+			{
+				nm.ResultMultiHost(ed.userInfo.hash, ed.getSubMissionAchievements.ToArray(), ed.userInfo.selectMissionData.getCoin, mm.leftPlayerIdList, gm.excludeDrops, gm.excludeGems, toResult);
+				return;
+			}
+			nm.ResultMultiGuest(ed.userInfo.hash, mm.leftPlayerIdList, gm.excludeDrops, gm.excludeGems, toResult);
 			return;
 		}
 		if (ed.battleMode == GameConfig.BattleMode.Tower)
@@ -183,14 +200,14 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// Giving up ends the battle without a reward: a league battle shows its result, any other
-	/// goes home.
+	/// Giving up ends the battle without a reward: a league battle is reported and shown as a loss given up (as its
+	/// end saves a surrender), any other goes home.
 	/// </summary>
 	public void GiveUpBattleExit()
 	{
 		if (ed.battleMode == GameConfig.BattleMode.League)
 		{
-			LeagueBattleExit(GameConfig.LeagueResultType.Giveup);
+			LeagueBattleExit(GameConfig.LeagueResultType.Lose, 1u);
 			return;
 		}
 		sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
@@ -201,11 +218,11 @@ public class BattlePageManager : ManagerPageBase
 	/// (rtpvp2/result, a friend battle's to practiceresult) and ed.leagueResultData is built from it with the points held
 	/// before the battle, as a restart's report builds it, for the result scene.
 	/// </summary>
-	private void LeagueBattleExit(GameConfig.LeagueResultType _result)
+	private void LeagueBattleExit(GameConfig.LeagueResultType _result, uint _giveup = 0u)
 	{
 		UserInfo.OpponentPlayerData saved = ed.userInfo.opponentPlayerData;
 		uint type = saved.leagueResultType != 0 ? saved.leagueResultType : (uint)_result;
-		uint giveup = type == (uint)GameConfig.LeagueResultType.Giveup ? 1u : saved.giveupType;
+		uint giveup = saved.leagueResultType != 0 ? saved.giveupType : _giveup;
 		ed.leagueResultData = ed.GetLeagueResultData((GameConfig.LeagueResultType)type);
 		Net.RtPvP2Data pre = ed.userInfo.rtpvp2Data;
 		System.Action<Net.CommonData> toResult = res =>
