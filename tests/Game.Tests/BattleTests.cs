@@ -10,8 +10,8 @@ public class BattleTests
 {
     /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery and
     /// 90 exp from the debug page), given up from the menu; an event mission lost, continued and lost again, declined;
-    /// then the first again: the battle loads its map, units and enemies, opens its main page and, played by drags (each
-    /// turn's unit dragged to the touch area's top edge below the enemies; no auto), goes to its clear and the result
+    /// then the first again: the battle loads its map, units and enemies, opens its main page and, played by drags
+    /// (each turn's unit dragged to the touch area's top edge below the enemies; no auto), goes to its clear and the result
     /// screen without a fault; the result raises A's rank, shows the helper met for the first time, sends him a friend
     /// request and goes home.</summary>
     [Fact]
