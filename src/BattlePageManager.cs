@@ -175,18 +175,25 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// The server ends the mission without reward (giveup.json); from the menu the give-up effect plays first, a lost
+	/// The server ends the mission without reward (giveup.json, a tower's sroad/giveup); from the menu the give-up effect plays first, a lost
 	/// battle's (whose defeat has played) leaves at once.
 	/// </summary>
 	private void GiveUp(MissionGiveUpType type)
 	{
 		sm.TransitTo(TransitMode.Battle_GiveUp);
-		nm.GiveUp((ushort)type, ed.userInfo.hash, 0, res =>
+		System.Action<Net.CommonData> given = res =>
 		{
 			if (!NetworkManager.IsMissionResponseOk((StatusCode)res.status_code)) return;
 			if (type == MissionGiveUpType.Menu) GameManager.instance.GameGiveUp();
 			else GiveUpBattleExit();
-		});
+		};
+		// A tower's give-up (sroad/giveup) carries the teams used and the floors cleared, as a restart's does.
+		if (ed.battleMode == GameConfig.BattleMode.Tower)
+		{
+			nm.GiveUpSRoad(ed.userInfo.hash, ed.GetUsedTowerTeam(), ed.GetTowerAnalysis(), (ushort)type, (ushort)GameManager.instance.mapIndex, given);
+			return;
+		}
+		nm.GiveUp((ushort)type, ed.userInfo.hash, 0, given);
 	}
 
 	public void DrawBattleExit()
