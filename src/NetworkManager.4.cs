@@ -21,6 +21,8 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                 switch (IsRequestAction(resData, () => { Rejoin(_hash, type, _success, _failed); }, false))
                 {
                     case ResponseType.Success:
+                        ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo((uint)ed.userInfo.selectMissionData.mission_id).subMission);
+                        ed.userInfo.IncrementRejoinCount();
                         _success(resData);
                         break;
                     // On a data update or resource error, the stored mission hash is cleared

@@ -81,6 +81,7 @@ namespace GameServer
                 ["mission/resultsolo.json"] = ResultSolo,
                 ["mission/continue.json"] = Continue,
                 ["mission/giveup.json"] = GiveUp,
+                ["mission/rejoin.json"] = Rejoin,
                 ["gasha/friend.json"] = GashaFriend,
                 ["gasha/stepup.json"] = GashaStepUp,
                 ["gasha/event.json"] = GashaEvent,
