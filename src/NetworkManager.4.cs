@@ -23,6 +23,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                     case ResponseType.Success:
                         ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo((uint)ed.userInfo.selectMissionData.mission_id).subMission);
                         ed.userInfo.IncrementRejoinCount();
+                        ed.userInfo.Save();
                         _success(resData);
                         break;
                     // On a data update or resource error, the stored mission hash is cleared

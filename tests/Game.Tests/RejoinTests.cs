@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class RejoinTests
+{
+    /// <summary>A solo battle quit after its first turn: the next login asks to rejoin (mission/rejoin); no opens the
+    /// confirmation, whose no goes back to the question, and yes goes back into the battle as it stood (the next unit's
+    /// turn, the enemies where they were). Quit again, the battle is not offered a second time: the login goes home.</summary>
+    [Fact]
+    public void QuitBattleIsRejoinedOnce()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "rejoin-test-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            var (a, asA) = StartTests.RegisterTwo(folder);
+            StartTests.Run(a, StartTests.StaminaRecovery, asA);
+            string battle = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;drag 128 420 260 964;frames 300;show", asA);
+            string quit = battle.Substring(battle.IndexOf("  unit hp", battle.LastIndexOf("[show]")));
+            Assert.Contains("  unit hp 8", quit);
+            Assert.Contains(" at 256 421 (turn)\n", quit);
+
+            string rejoin = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickDialogNo;frames 30;call OnClickCustumDialogNo;frames 30;call OnClickDialogYes;frames 800;show", asA);
+            Assert.Contains("[page] SceneDownLoader DownLoader_CheckRejoin\n[page] CommonManager Common_DialogWindow\n[call] CommonPageManager.OnClickDialogNo\n"
+                + "[page] CommonManager Common_CustumDialogWindow\n[call] CommonPageManager.OnClickCustumDialogNo\n[page] CommonManager Common_DialogWindow\n[call] CommonPageManager.OnClickDialogYes", rejoin);
+            Assert.Contains("[scene] SceneBattle", rejoin);
+            Assert.EndsWith(quit, rejoin.Substring(0, rejoin.LastIndexOf('\n') + 1));
+            Assert.DoesNotContain("Exception", rejoin);
+
+            string again = StartTests.Run(a, "call OnClickNextPage;frames 300", asA);
+            Assert.Contains("[page] SceneDownLoader DownLoader_CheckRejoin\n[page] SceneDownLoader Transit_NONE\n[scene] SceneHome", again);
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+}
