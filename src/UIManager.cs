@@ -53,6 +53,8 @@ public class UIManager : SingleObject< UIManager >
 	public bool isCPUTimeOut;
 	public bool forceCPUBattle;
 	public bool isClickStandbyOk;
+	/// <summary> 子が親の開始情報を受け取った (開始するまで) </summary>
+	private bool isReceiveMissionDataGuest;
 	public bool notFountTargetRoom;
 	public bool isChangePlayerList;
 	public bool isInitializedPageFriendMulti;
@@ -436,6 +438,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> マルチ (子) でミッション開始 (成功でバトルローダーへ) </summary>
 	public void OnClickSelectMissionStageMultiGuest()
 	{
+		isReceiveMissionDataGuest = false;
 		nm.StartMultiGuest( ( res ) => {
 			if( !NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) ){ return; }
 			mm.StandbyToBattle();
@@ -657,6 +660,7 @@ public class UIManager : SingleObject< UIManager >
 			MultiplayManager.JsonDataKind kind;
 			string json = mm.GetDataJsonFromHost( out kind );
 			if( kind == MultiplayManager.JsonDataKind.MultiPlayerList ){ ed.multi_player_list = ed.DeserializeMultiPlayerList( json ); }
+			if( kind == MultiplayManager.JsonDataKind.GuestInfoList ){ ReceiveGuestInfoList( json ); }
 			return;
 		}
 		string before = ed.SerializeMultiPlayerList();
@@ -673,6 +677,16 @@ public class UIManager : SingleObject< UIManager >
 			if( !inRoom.Contains( guestId ) ){ ed.RemoveMultiGuestData( guestId ); }
 		}
 		if( ed.SerializeMultiPlayerList() != before ){ mm.SendDataJson( MultiplayManager.JsonDataKind.MultiPlayerList, ed.SerializeMultiPlayerList() ); }
+	}
+
+	/// <summary> 子: 親の開始 (startmultihost) で届いたゲスト情報リストから自分の開始情報 (hash) を受け取る </summary>
+	private void ReceiveGuestInfoList( string _json )
+	{
+		Dictionary<string, Net.GuestPlayerinfoData> list = StringUtil.Deserialize<Dictionary<string, Net.GuestPlayerinfoData>>( _json, false );
+		Net.GuestPlayerinfoData own;
+		if( list == null || !list.TryGetValue( ed.getPlayerId.ToString(), out own ) ){ return; }
+		ed.userInfo.hash = own.hash;
+		isReceiveMissionDataGuest = true;
 	}
 
 	/// <summary> マルチの接続が切れていれば (ゲームが止めたのでなく、マルチのスレッドが止まっていれば) _callback で抜けてfalse </summary>
@@ -815,7 +829,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> 子がミッション情報を受け取ったか </summary>
 	public bool CheckReceiveMissionDataGuest()
 	{
-		return isInRoom && isClickStandbyOk && ed.userInfo.selectMissionData.mission_id > 0;
+		return isInRoom && isReceiveMissionDataGuest && ed.userInfo.selectMissionData.mission_id > 0;
 	}
 
 	/// <summary> 準備OK: ホストは部屋IDのロビーへつなぐ (部屋を作って待機画面へ移るのは編成画面)、メールからのゲストは
