@@ -11,7 +11,8 @@ public class CoopTests
     /// from the lobby and sends its join data, which A's standby shows; A's start has the server start the mission for
     /// both (mission/startmultihost: A's stamina spent, B's start kept). In the battle (BattleProcessMulti) each turn
     /// waits for B's turn end; A's buddies attack by drags, B's buddy by B's action events, until the clear, whose result
-    /// goes to the server (mission/resultmultihost: A's mission cleared).</summary>
+    /// goes to the server (mission/resultmultihost: A's mission cleared), and B's device sends its own
+    /// (mission/resultmultiguest, with the hash that A's guest info list handed on: B's mission cleared).</summary>
     [Fact]
     public void HostedRoomIsJoinedStartedAndCleared()
     {
@@ -22,9 +23,9 @@ public class CoopTests
             StartTests.Run(a, StartTests.StaminaRecovery, asA);
             const string hostTurn = "peer SendNext;frames 100;drag 243 700 243 840 10;frames 400;", guestTurn = "peer SendNext;peer SendInfo 2 0 -90 -320;frames 400;";
             string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickMultiMode;frames 200;call OnClickOkButton;frames 100;peer as 2 Tester;peer ConnectStart _0;frames 10;peer JoinRoom Rm;frames 30;"
+                + "call OnClickMultiMode;frames 200;call OnClickOkButton;frames 100;peer as 2 Tester b;peer ConnectStart _0;frames 10;peer JoinRoom Rm;frames 30;"
                 + "peer SendDataJson MultiPlayerList {\"player_id\":2,\"player_name\":\"Peer\",\"u_chara_multi\":[{\"chara_id\":1,\"chara_level\":1},{\"chara_id\":2,\"chara_level\":1}]};frames 30;show;"
-                + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 600;" + string.Concat(Enumerable.Repeat(hostTurn + guestTurn + hostTurn, 3)), asA);
+                + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 600;" + string.Concat(Enumerable.Repeat(hostTurn + guestTurn + hostTurn, 3)) + "peer resultmultiguest", asA);
             int standby = run.IndexOf("[page] SceneLocation Location_Top_mission_Host_standby"), joined = run.IndexOf("[peer] JoinRoom True");
             Assert.True(standby > 0 && joined > standby, run);
             Assert.Contains("PlayerNameValue1: Peer", run.Substring(joined));
@@ -38,7 +39,7 @@ public class CoopTests
             var guest = accounts.Single(x => x.GetProperty("player_id").GetUInt64() == 2);
             Assert.Equal(5u, host.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetUInt32());
             Assert.Equal(1, host.GetProperty("player").GetProperty("u_mission").GetProperty("10101").GetProperty("clear_flag").GetInt32());
-            Assert.Equal(10101u, guest.GetProperty("mission_start").GetProperty("mission_id").GetUInt32());
+            Assert.Equal(1, guest.GetProperty("player").GetProperty("u_mission").GetProperty("10101").GetProperty("clear_flag").GetInt32());
         }
         finally
         {
