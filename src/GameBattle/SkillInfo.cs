@@ -4,12 +4,19 @@ namespace GameBattle {
 	/// </summary>
 	public class SkillInfo : AttackInfo {
 		protected override CharacterBase.UseAttackType atkType { get { return CharacterBase.UseAttackType.Skill; } }
+
+		// 移動が終わったら技のモーション（攻撃フェーズはその終了を待つ）
+		protected override void MainUpdate() {
+			bool moveEnd = phase == AttackPhase.MoveEnd;
+			base.MainUpdate();
+			if(moveEnd && phase == AttackPhase.Attack) unit.AnimEx_Action(IsExCounterMode);
+		}
 	}
 
 	/// <summary>
 	/// 秘奥義攻撃
 	/// </summary>
-	public class SecretInfo : AttackInfo {
+	public class SecretInfo : SkillInfo {
 		protected override CharacterBase.UseAttackType atkType { get { return CharacterBase.UseAttackType.Secret; } }
 	}
 
