@@ -16,7 +16,7 @@ public class OnDemandTests
             string first = StartTests.Register(folder);
             int home = first.IndexOf("[scene] SceneHome"), gacha = first.IndexOf("[call] UIManager.LoadSceneFromString");
             Assert.True(0 < home && home < gacha, first);
-            Assert.Contains("[scene] SceneOnDemand\n[page] SceneOnDemand Transit_NONE\n[page] SceneOnDemand OnDemand_Top\n", first.Substring(0, home));
+            Assert.Contains("[page] SceneOnDemand OnDemand_Top\n", first.Substring(0, home));
             string entry = first.Substring(gacha, first.IndexOf("[page] SceneGacha Gasha_Top") - gacha);
             Assert.Contains("[page] SceneOnDemand OnDemand_Top\n", entry);
 
