@@ -1,7 +1,12 @@
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using BattleCompute;
 using BattleScript;
+using UnityEngine;
 using Xunit;
 
+[Collection("Singletons")]
 public class BattleRuleTests
 {
     /// <summary>The attribute chart: 1 beats 2, 2 beats 3, 3 beats 1; 4 and 5 only beat each other; out of range is neutral or no rule.</summary>
@@ -32,5 +37,42 @@ public class BattleRuleTests
         Assert.Equal(0.25f, details[2].Rate(0));
         Assert.True(details[2].current);
         Assert.False(details[0].current);
+    }
+
+    /// <summary>Damage with buffs: a skill that raises its user's attack (ATK_UP, the '_' puts it on the user, rank 2 for
+    /// 3 turns) buffs the user before its hit, which then deals 4/3 (the player parameters' rank 2) of the plain attack's.</summary>
+    [Fact]
+    public void AttackUpRaisesTheHit()
+    {
+        // The hit's random draws (the critical roll) come from the battle's GameManager; the buff ranks from the player parameters.
+        var gm = (GameManager)RuntimeHelpers.GetUninitializedObject(typeof(GameManager));
+        typeof(GameManager).GetField("rMT", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gm, new Utility.RandomMT(1));
+        typeof(CharacterUnitCompute).GetField("gGm", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, gm);
+        BuffStatus.DefaultSetting();
+        ICalculateObject user = Fighter(false), enemy = Fighter(true);
+        var compute = new CharacterUnitCompute();
+        compute.SetOwner(user);
+
+        compute.SetScriptDetail("attack:x1");
+        compute.DamageComputes(new[] { enemy }, null, false, null, Vector2.zero);
+        Assert.Equal(100, enemy.computeResult.damage.mainE);
+
+        compute.SetScriptDetail("ATK_UP:2:3&attack:x1");
+        compute.DamageComputes(new[] { enemy }, null, false, null, Vector2.zero);
+        Assert.Equal(134, enemy.computeResult.damage.mainE);
+        Assert.Equal(3, user.buff.GetBuff(BuffType.AtkUp).getTurn);
+    }
+
+    /// <summary>A fighter as the damage code reads it: 100 power, no defence, attribute 1, its own buffs and passives.</summary>
+    static ICalculateObject Fighter(bool defender)
+    {
+        var passive = new PassiveStatus();
+        passive.ResetBuffResult();
+        var fighter = DispatchProxy.Create<ICalculateObject, BattleTests.Module>();
+        ((BattleTests.Module)(object)fighter).values = new (string, object)[] {
+            ("get_computeResult", new ComputeResult()), ("get_buff", new BuffStatus()), ("get_passive", passive),
+            ("get_ability", new AbilityBuff(string.Empty)), ("get_isDefender", defender), ("get_attribute", 1), ("get_power", 100),
+            ("get_atkRate", 1f), ("get_riseRate", 1f), ("get_defRate", 1f), ("get_criticalDamage", 1f) };
+        return fighter;
     }
 }

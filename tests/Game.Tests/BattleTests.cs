@@ -102,6 +102,6 @@ public class BattleTests
     {
         internal (string name, object value)[] values;
         protected override object Invoke(MethodInfo method, object[] args) =>
-            values.FirstOrDefault(v => v.name == method.Name).value ?? (method.ReturnType.IsValueType ? Activator.CreateInstance(method.ReturnType) : null);
+            values.FirstOrDefault(v => v.name == method.Name).value ?? (method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null);
     }
 }
