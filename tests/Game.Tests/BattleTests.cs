@@ -90,6 +90,32 @@ public class BattleTests
         Assert.Same(far, GameBattle.GameUtility.GetLowHPTarget(Vector2.zero, new[] { near, far }));
     }
 
+    /// <summary>The rule an enemy's AI data chooses (aidata as the download loads it): its first state aims at the lowest
+    /// HP; its interrupt, at half HP or less, switches to a state that takes the wave's default (the farthest unit); that
+    /// state's action done, with no way on, the pattern starts over at its first state.</summary>
+    [Fact]
+    public void AIDataChoosesTheTargetRule()
+    {
+        var pattern = ("[{\"m_id\":7,\"m_AIPatternList\":["
+            + "{\"m_SeqId\":0,\"m_StateType\":1,\"m_AIPattenData\":[{\"m_Type\":{\"m_AIType\":3}},"
+            + "{\"m_SubStateType\":{\"m_AISubStateType\":1},\"m_Transit\":{\"m_Type\":1,\"m_Next\":[{\"m_Num\":50,\"m_Id\":1}]}}]},"
+            + "{\"m_SeqId\":1,\"m_StateType\":0,\"m_AIPattenData\":[{\"m_Type\":{\"m_AIType\":-1}}]}]}]").ListJsonUtilityToObject<AIPattern.AIPatternList>()[0];
+        var enemy = DispatchProxy.Create<AIPattern.IAIPatternChara, Module>();
+        void Hp(float ratio) => ((Module)(object)enemy).values = new (string, object)[] { ("get__HpRatio", ratio), ("get__DefaultAI", AIPattern.AIType.Type.FarTarget) };
+        Hp(0.6f);
+        var ai = new AIPattern.AIPatternController(enemy, pattern);
+        Assert.Equal(AIPattern.AIType.Type.LowHP, ai.GetAIType());
+        Assert.False(ai.UpdateSubState());
+
+        Hp(0.5f);
+        Assert.True(ai.UpdateSubState());
+        Assert.Equal(AIPattern.AIType.Type.FarTarget, ai.GetAIType());
+
+        ai.OnFinishAction();
+        ai.UpdateState();
+        Assert.Equal(AIPattern.AIType.Type.LowHP, ai.GetAIType());
+    }
+
     /// <summary>A unit of the battle as the target search reads it: its place on the map and its HP.</summary>
     static IModuleAccessor Unit(Vector2 mapPosition, int hp)
     {
