@@ -714,7 +714,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> リーグのロビーにつなぐ。つないだ後はマルチの更新 (UpdateMultiLeague) が部屋を探す・作る </summary>
 	public void ConnectMultiLeague( string _lobbyId )
 	{
-		isInRoom = isMatchingFinished = isMatchingCpu = isCPUTimeOut = notFountTargetRoom = false;
+		isInRoom = isMatchingFinished = isMatchingCpu = isCPUTimeOut = notFountTargetRoom = isReceiveTokkouStartTime = false;
 		leagueLobbyTicks = 0;
 		mm.ConnectStart( _lobbyId );
 		mm.ChangeLeagueMatchingPhase( MultiplayManager.MatchingPhase.PhaseGuest );
@@ -742,6 +742,7 @@ public class UIManager : SingleObject< UIManager >
 				else{ UpdateLeagueLobby(); }
 				break;
 			case MultiplayPlayer.ActionStateCode.Entered:
+			case MultiplayPlayer.ActionStateCode.Prepare:
 				UpdateLeagueRoom();
 				break;
 		}
@@ -788,9 +789,10 @@ public class UIManager : SingleObject< UIManager >
 		if( leagueLobbyTicks > 1 ){ notFountTargetRoom = true; }
 	}
 
-	/// <summary> 部屋: 相手が来たらチームを送り、相手のチームが届いたら対戦相手にする (子は親に "Rph") </summary>
+	/// <summary> 部屋: 相手が来たらチームを送り、相手のチームが届いたら対戦相手にする (子は親に "Rph")。その後、子は親の特攻開始日時を受け取る </summary>
 	private void UpdateLeagueRoom()
 	{
+		if( isInRoom && !mm.IsHost ){ ReceiveTokkouStartTime(); }
 		if( isInRoom || mm.PlayerCountInRoom < 2 ){ return; }
 		if( string.IsNullOrEmpty( mm.LocalPlayer.DataJson ) )
 		{
@@ -878,10 +880,21 @@ public class UIManager : SingleObject< UIManager >
 		return ed.userInfo.friendBattleRoomId;
 	}
 
-	/// <summary> 特効の開始時刻を合わせる (受け取り済みにする) </summary>
+	/// <summary> 特効の開始時刻を合わせる: 親が今の時刻を部屋に送る (受け取り済みにする) </summary>
 	public void SendTokkouStartTime()
 	{
 		ed.userInfo.specialAttackStartTime = TimeUtility.GetNow();
+		mm.SendDataJson( MultiplayManager.JsonDataKind.LeagueTokkouStartTime, StringUtil.Serialize( new ExternalData.TokkouStartTime( ed.userInfo.specialAttackStartTime ), true ) );
+		isReceiveTokkouStartTime = true;
+	}
+
+	/// <summary> 子: 親が送った特効の開始時刻を受け取る </summary>
+	private void ReceiveTokkouStartTime()
+	{
+		MultiplayManager.JsonDataKind kind;
+		string json = mm.GetDataJsonFromHost( out kind );
+		if( kind != MultiplayManager.JsonDataKind.LeagueTokkouStartTime ){ return; }
+		ed.userInfo.specialAttackStartTime = json.JsonToObject< ExternalData.TokkouStartTime >().startTime;
 		isReceiveTokkouStartTime = true;
 	}
 
