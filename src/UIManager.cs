@@ -769,9 +769,16 @@ public class UIManager : SingleObject< UIManager >
 			ed.selectedLeagueMissionId, ed.getTeamTrendPoint, (ushort)leader.grade );
 	}
 
-	/// <summary> 好敵手対戦のロビー: 親は合言葉 (無ければ新しく作る) の部屋を作り、子は入力された合言葉の部屋に入る </summary>
+	/// <summary> 好敵手対戦のロビー: 親は合言葉 (無ければ新しく作る) の部屋を作り、子は入力された合言葉の部屋に入る。
+	/// 再戦のロビー ("_FR") では、親は前の対戦の部屋と同じ名前の部屋を作り、子はその部屋に入る </summary>
 	private void UpdateFriendBattleLobby()
 	{
+		bool isRematch = mm.LobbyId.IndexOf( MultiplayManager.LEAGUE_FRIEND_REMATCH_LOBBY_PREFIX ) >= 0;
+		if( isRematch && friendBattleMatchingMode == FrienfBattleMatchingMode.Host )
+		{
+			mm.CreateRoomForLeagueFriendBattle( ed.lastFriendBattleRoomName, true );
+			return;
+		}
 		ExternalData.LeagueTeam team = ed.myLeagueTeam;
 		Net.CharaData leader = team.teamCharacters != null && team.teamCharacters.Length > 0 && team.teamCharacters[0] != null ? team.teamCharacters[0] : new Net.CharaData();
 		if( friendBattleMatchingMode == FrienfBattleMatchingMode.Host )
@@ -783,7 +790,8 @@ public class UIManager : SingleObject< UIManager >
 		}
 		foreach( KeyValuePair< string, ExitGames.Client.Photon.LoadBalancing.RoomInfo > room in mm.RoomInfoList )
 		{
-			if( MultiplayManager.GetRoomInfoValue( room.Key, MultiplayManager.RoomInfoDataKey.FriendBattleId ) == ed.friendBattleInputId && mm.JoinRoom( room.Value, null ) ){ return; }
+			bool isTarget = isRematch ? room.Key == ed.lastFriendBattleRoomName : MultiplayManager.GetRoomInfoValue( room.Key, MultiplayManager.RoomInfoDataKey.FriendBattleId ) == ed.friendBattleInputId;
+			if( isTarget && mm.JoinRoom( room.Value, null ) ){ return; }
 		}
 		// 部屋一覧が届いてからも見つからない
 		if( leagueLobbyTicks > 1 ){ notFountTargetRoom = true; }

@@ -15,7 +15,8 @@ public class LeagueTests
 
     /// <summary>The friend battle's meeting: the game's league matching (UIManager.ConnectMultiLeague) makes the host's
     /// room under its room id; a second client in the same process finds the room by that id, joins and sends its team
-    /// and the guest's "Rph"; the host takes the team as its opponent's and gets the key.</summary>
+    /// and the guest's "Rph"; the host takes the team as its opponent's and gets the key. For a rematch the host makes the
+    /// same room in the rematch lobby.</summary>
     [Fact]
     public void FriendBattleRoomIsMetByASecondClient()
     {
@@ -47,6 +48,15 @@ public class LeagueTests
             Assert.Equal(("Bob", 202ul), (ed.otherLeagueTeam.playerName, ed.otherLeagueTeam.playerID));
             guest.Client.SetRequestSyncSingle(MultiplayManager.SyncKeyString.LeagueHost);
             Wait(() => host.LastSyancKey == MultiplayManager.SyncKeyString.LeagueHost);
+
+            // The rematch (the friend battle result's lobby "_FR0000"): the host makes the last battle's room again there.
+            ed.lastFriendBattleRoomName = host.CurrentRoom.Name;
+            host.ConnectStop();
+            guest.ConnectStop();
+            um.ConnectMultiLeague(MultiplayManager.LEAGUE_FRIEND_REMATCH_LOBBY_PREFIX + "0000");
+            Wait(() => host.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered);
+            Assert.True(guest.ConnectStart(MultiplayManager.LEAGUE_FRIEND_REMATCH_LOBBY_PREFIX + "0000"));
+            Wait(() => guest.RoomInfoList.ContainsKey(ed.lastFriendBattleRoomName));
         }
         finally
         {
