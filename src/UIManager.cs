@@ -797,7 +797,7 @@ public class UIManager : SingleObject< UIManager >
 		if( leagueLobbyTicks > 1 ){ notFountTargetRoom = true; }
 	}
 
-	/// <summary> 部屋: 相手が来たらチームを送り、相手のチームが届いたら対戦相手にする (子は親に "Rph")。その後、子は親の特攻開始日時を受け取る </summary>
+	/// <summary> 部屋: 相手が来たらチームを送り、相手のチームが届いたら対戦相手にする (子は親に "Rph")。その後、子は親の特効の開始時刻を受け取る </summary>
 	private void UpdateLeagueRoom()
 	{
 		if( isInRoom && !mm.IsHost ){ ReceiveTokkouStartTime(); }
