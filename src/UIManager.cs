@@ -714,7 +714,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> リーグのロビーにつなぐ。つないだ後はマルチの更新 (UpdateMultiLeague) が部屋を探す・作る </summary>
 	public void ConnectMultiLeague( string _lobbyId )
 	{
-		isInRoom = isMatchingFinished = isMatchingCpu = isCPUTimeOut = notFountTargetRoom = false;
+		isInRoom = isMatchingFinished = isMatchingCpu = isCPUTimeOut = notFountTargetRoom = isReceiveTokkouStartTime = false;
 		leagueLobbyTicks = 0;
 		mm.ConnectStart( _lobbyId );
 		mm.ChangeLeagueMatchingPhase( MultiplayManager.MatchingPhase.PhaseGuest );
@@ -742,6 +742,7 @@ public class UIManager : SingleObject< UIManager >
 				else{ UpdateLeagueLobby(); }
 				break;
 			case MultiplayPlayer.ActionStateCode.Entered:
+			case MultiplayPlayer.ActionStateCode.Prepare:
 				UpdateLeagueRoom();
 				break;
 		}
@@ -768,9 +769,16 @@ public class UIManager : SingleObject< UIManager >
 			ed.selectedLeagueMissionId, ed.getTeamTrendPoint, (ushort)leader.grade );
 	}
 
-	/// <summary> 好敵手対戦のロビー: 親は合言葉 (無ければ新しく作る) の部屋を作り、子は入力された合言葉の部屋に入る </summary>
+	/// <summary> 好敵手対戦のロビー: 親は合言葉 (無ければ新しく作る) の部屋を作り、子は入力された合言葉の部屋に入る。
+	/// 再戦のロビー ("_FR") では、親は前の対戦の部屋と同じ名前の部屋を作り、子はその部屋に入る </summary>
 	private void UpdateFriendBattleLobby()
 	{
+		bool isRematch = mm.LobbyId.IndexOf( MultiplayManager.LEAGUE_FRIEND_REMATCH_LOBBY_PREFIX ) >= 0;
+		if( isRematch && friendBattleMatchingMode == FrienfBattleMatchingMode.Host )
+		{
+			mm.CreateRoomForLeagueFriendBattle( ed.lastFriendBattleRoomName, true );
+			return;
+		}
 		ExternalData.LeagueTeam team = ed.myLeagueTeam;
 		Net.CharaData leader = team.teamCharacters != null && team.teamCharacters.Length > 0 && team.teamCharacters[0] != null ? team.teamCharacters[0] : new Net.CharaData();
 		if( friendBattleMatchingMode == FrienfBattleMatchingMode.Host )
@@ -782,15 +790,17 @@ public class UIManager : SingleObject< UIManager >
 		}
 		foreach( KeyValuePair< string, ExitGames.Client.Photon.LoadBalancing.RoomInfo > room in mm.RoomInfoList )
 		{
-			if( MultiplayManager.GetRoomInfoValue( room.Key, MultiplayManager.RoomInfoDataKey.FriendBattleId ) == ed.friendBattleInputId && mm.JoinRoom( room.Value, null ) ){ return; }
+			bool isTarget = isRematch ? room.Key == ed.lastFriendBattleRoomName : MultiplayManager.GetRoomInfoValue( room.Key, MultiplayManager.RoomInfoDataKey.FriendBattleId ) == ed.friendBattleInputId;
+			if( isTarget && mm.JoinRoom( room.Value, null ) ){ return; }
 		}
 		// 部屋一覧が届いてからも見つからない
 		if( leagueLobbyTicks > 1 ){ notFountTargetRoom = true; }
 	}
 
-	/// <summary> 部屋: 相手が来たらチームを送り、相手のチームが届いたら対戦相手にする (子は親に "Rph") </summary>
+	/// <summary> 部屋: 相手が来たらチームを送り、相手のチームが届いたら対戦相手にする (子は親に "Rph")。その後、子は親の特効の開始時刻を受け取る </summary>
 	private void UpdateLeagueRoom()
 	{
+		if( isInRoom && !mm.IsHost ){ ReceiveTokkouStartTime(); }
 		if( isInRoom || mm.PlayerCountInRoom < 2 ){ return; }
 		if( string.IsNullOrEmpty( mm.LocalPlayer.DataJson ) )
 		{
@@ -878,10 +888,21 @@ public class UIManager : SingleObject< UIManager >
 		return ed.userInfo.friendBattleRoomId;
 	}
 
-	/// <summary> 特効の開始時刻を合わせる (受け取り済みにする) </summary>
+	/// <summary> 特効の開始時刻を合わせる: 親が今の時刻を部屋に送る (受け取り済みにする) </summary>
 	public void SendTokkouStartTime()
 	{
 		ed.userInfo.specialAttackStartTime = TimeUtility.GetNow();
+		mm.SendDataJson( MultiplayManager.JsonDataKind.LeagueTokkouStartTime, StringUtil.Serialize( new ExternalData.TokkouStartTime( ed.userInfo.specialAttackStartTime ), true ) );
+		isReceiveTokkouStartTime = true;
+	}
+
+	/// <summary> 子: 親が送った特効の開始時刻を受け取る </summary>
+	private void ReceiveTokkouStartTime()
+	{
+		MultiplayManager.JsonDataKind kind;
+		string json = mm.GetDataJsonFromHost( out kind );
+		if( kind != MultiplayManager.JsonDataKind.LeagueTokkouStartTime ){ return; }
+		ed.userInfo.specialAttackStartTime = json.JsonToObject< ExternalData.TokkouStartTime >().startTime;
 		isReceiveTokkouStartTime = true;
 	}
 
