@@ -5,11 +5,14 @@ namespace GameBattle {
 	public class SkillInfo : AttackInfo {
 		protected override CharacterBase.UseAttackType atkType { get { return CharacterBase.UseAttackType.Skill; } }
 
-		// 移動が終わったら技のモーション（攻撃フェーズはその終了を待つ）
+		// 移動が終わったら技のモーション（攻撃フェーズはその終了を待つ）; a skill takes all its targets at once (no hop from
+		// one to the next), so each chained ally joins on all of its targets as the motion starts.
 		protected override void MainUpdate() {
 			bool moveEnd = phase == AttackPhase.MoveEnd;
 			base.MainUpdate();
-			if(moveEnd && phase == AttackPhase.Attack) unit.AnimEx_Action(IsExCounterMode);
+			if(!moveEnd || phase != AttackPhase.Attack) return;
+			unit.AnimEx_Action(IsExCounterMode);
+			foreach(var chain in chainUnits) chain.CheckAll();
 		}
 	}
 
