@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using ExitGames.Client.MultiplayCode;
 using Xunit;
@@ -59,30 +60,40 @@ public class LeagueTests
 
     /// <summary>The CPU match: a rare draw reaches the league's unlocking achievement; from Home the league opens on
     /// the player's record, three units go into the league team, the matching finds no one in its time and meets the
-    /// CPU opponent (rtpvp2/starthost), and the league battle starts against it; giving up reports a loss (rtpvp2/result),
-    /// the league result shows it against the CPU, and its next button goes back to the league, whose record holds it.</summary>
+    /// CPU opponent (rtpvp2/starthost), and the league battle against it is played by drags to its end: the VS result's
+    /// tap reports the win (rtpvp2/result), whose title points and league coin the league result counts (10 over the first
+    /// title's 100). Back at the league top, a second match is given up: a loss, 5 points taken. The record holds both.</summary>
     [Fact]
-    public void LeagueMatchMeetsTheCpuAfterTheMatchingTime()
+    public void LeagueMatchAgainstTheCpuIsPlayedToItsResult()
     {
         string folder = Path.Combine(Path.GetTempPath(), "league-test-" + Guid.NewGuid().ToString("N"));
         try
         {
             StartTests.Register(folder);
             StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 300;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100");
+            string drags = string.Concat(Enumerable.Repeat("drag 128 420 200 964;frames 150;drag 128 420 340 964;frames 150;", 10));
             string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
                 + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
-                + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;frames 1000;show;"
-                + "call GameGiveUpExit;frames 300;call OnClickRewardNextButton;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RecordButton;frames 200;show");
+                + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;frames 1000;show;" + drags + "frames 300;show;"
+                + "call OnClickRewardNextButton;frames 300;call OnClickLeagueConfirm;frames 1000;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 300;show;"
+                + "call OnClickRewardNextButton;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RecordButton;frames 200;show");
             Assert.Contains("[page] SceneLeague League_TopUnlock", run);
             int matching = run.IndexOf("[page] SceneLeague League_Matching");
             Assert.True(matching > 0, run);
             Assert.Contains("[scene] SceneBattle", run.Substring(matching));
             Assert.Contains("nameLabel: league_cpu_1", run.Substring(matching));
-            int result = run.IndexOf("[scene] SceneLeagueResult");
-            Assert.True(result > matching, run);
-            Assert.Contains("nameValue: league_cpu_1", run.Substring(result));
-            Assert.Contains("[page] SceneLeague League_RecordMatching", run.Substring(result));
-            Assert.Contains("loseCountLabel: 1", run.Substring(result));
+            int won = run.IndexOf("[scene] SceneLeagueResult"), lost = run.IndexOf("[scene] SceneLeagueResult", won + 1);
+            Assert.True(won > matching && lost > won, run);
+            string win = run.Substring(won, lost - won);
+            Assert.Contains("nameValue: league_cpu_1", win);
+            Assert.Contains("getTitlePointLabel: 10\n", win);
+            Assert.Contains("titlePointLabel: 110\n", win);
+            Assert.Contains("getCoinLabel: 1\n", win);
+            Assert.Contains("titlePointLabel: 105\n", run.Substring(lost));
+            int record = run.IndexOf("[page] SceneLeague League_RecordMatching", lost);
+            Assert.True(record > lost, run);
+            Assert.Contains("winCountLabel: 1\n", run.Substring(record));
+            Assert.Contains("loseCountLabel: 1\n", run.Substring(record));
         }
         finally
         {
