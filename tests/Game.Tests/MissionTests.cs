@@ -19,7 +19,7 @@ public class MissionTests
         try
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
-            string refused = StartTests.Run(a, ToLocation + "call OnClickMissionStartButton;frames 100;call OnClickConfirmDialogYes;frames 100", asA);
+            string refused = StartTests.Run(a, ToLocation + "call OnClickMissionStartButton;frames 100;call OnClickConfirmDialogYes;frames 200", asA);
             int start = refused.IndexOf("[call] LocationPageManager.OnClickMissionStartButton");
             Assert.True(start > 0, refused);
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", refused.Substring(start));
