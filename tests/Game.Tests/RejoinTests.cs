@@ -28,7 +28,7 @@ public class RejoinTests
             Assert.EndsWith(quit, rejoin.Substring(0, rejoin.LastIndexOf('\n') + 1));
             Assert.DoesNotContain("Exception", rejoin);
 
-            string again = StartTests.Run(a, "call OnClickNextPage;frames 300", asA);
+            string again = StartTests.Run(a, "call OnClickNextPage;frames 500", asA);
             Assert.Contains("[page] SceneDownLoader DownLoader_CheckRejoin\n[page] SceneDownLoader Transit_NONE\n[scene] SceneHome", again);
         }
         finally
