@@ -153,16 +153,17 @@ public class BattleInfoConnecter
 	}
 
 	/// <summary>
-	/// In a local battle (a CPU match) the give-up ends the battle at once.
+	/// The give-up ends the battle at once; in a network battle it is first sent to the room ("Gvu", which the other
+	/// side keeps until this side leaves) and marked sent, so this side's disconnect check raises no dialog.
 	/// </summary>
 	public void SendGiveUp()
 	{
-		if (!isMulti)
+		if (isMulti)
 		{
-			receiveGiveUpCall();
-			return;
+			manager.SendGiveup();
+			GameManager.instance.isSendGiveUp = true;
 		}
-		manager.SendGiveup();
+		receiveGiveUpCall();
 	}
 
 	public void SendPoint(Vector2 point)
