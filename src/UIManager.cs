@@ -676,7 +676,8 @@ public class UIManager : SingleObject< UIManager >
 		{
 			if( !inRoom.Contains( guestId ) ){ ed.RemoveMultiGuestData( guestId ); }
 		}
-		if( ed.SerializeMultiPlayerList() != before ){ mm.SendDataJson( MultiplayManager.JsonDataKind.MultiPlayerList, ed.SerializeMultiPlayerList() ); }
+		string after = ed.SerializeMultiPlayerList();
+		if( after != before ){ mm.SendDataJson( MultiplayManager.JsonDataKind.MultiPlayerList, after ); }
 	}
 
 	/// <summary> 子: 親の開始 (startmultihost) で届いたゲスト情報リストから自分の開始情報 (hash) を受け取る </summary>
@@ -800,7 +801,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> 部屋: 相手が来たらチームを送り、相手のチームが届いたら対戦相手にする (子は親に "Rph")。その後、子は親の特効の開始時刻を受け取る </summary>
 	private void UpdateLeagueRoom()
 	{
-		if( isInRoom && !mm.IsHost ){ ReceiveTokkouStartTime(); }
+		if( isInRoom && !mm.IsHost && !isReceiveTokkouStartTime ){ ReceiveTokkouStartTime(); }
 		if( isInRoom || mm.PlayerCountInRoom < 2 ){ return; }
 		if( string.IsNullOrEmpty( mm.LocalPlayer.DataJson ) )
 		{
