@@ -15,8 +15,8 @@ public class AchievementTests
         try
         {
             StartTests.Register(folder);
-            StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 50;call OnClickGashaStart;frames 100");
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call OnClickAchievements;frames 200;call OnClickReceiveAll;frames 100");
+            StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 50;call OnClickGashaStart;frames 100");
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickAchievements;frames 200;call OnClickReceiveAll;frames 100");
             Assert.Contains("[page] SceneAchievements Achievements_PageApplyAllRewardConfirm", run);
             Assert.DoesNotContain("Exception", run);
             var account = PresentBoxTests.Account(folder);
@@ -26,7 +26,7 @@ public class AchievementTests
 
             string path = Path.Combine(folder, "p", "server-state.json");
             File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), "\"friend_point\":[0-9]+", "\"friend_point\":99950"));
-            Assert.Contains("[page] ScenePresentBox PresentBox_Error", StartTests.Run(folder, "call OnClickNextPage;frames 400;call OnClickPresentBox;frames 200;call OnClickSelectPresent;frames 100"));
+            Assert.Contains("[page] ScenePresentBox PresentBox_Error", StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickPresentBox;frames 200;call OnClickSelectPresent;frames 100"));
             Assert.Equal(0, (int)PresentBoxTests.Account(folder)["box"].AsObject().Single().Value["pflag"]);
         }
         finally

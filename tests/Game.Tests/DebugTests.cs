@@ -13,7 +13,7 @@ public class DebugTests
         try
         {
             StartTests.Register(folder);
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;"
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;"
                 + "call OnClickModStamina;frames 30;input staminaInput 77;call OnClickStaminaInputOK;frames 60;"
                 + "call OnClickModPvPEnergy;frames 30;input pvpEnergyInput 0;call OnClickPvPEnergyInputOk;frames 60;"
                 + "call OnClickAddChara;frames 30;call OnClickAddCharaStart;frames 60");
@@ -24,7 +24,7 @@ public class DebugTests
             Assert.DoesNotContain("\"chara_id\":0", state);
 
             // The add-chara page's skill viewer plays the typed unit's skill on the viewer's enemy and comes back.
-            string viewer = StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;"
+            string viewer = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;"
                 + "call OnClickAddChara;frames 30;input inputCharaId 2;frames 10;call OnClickSkillViewerButton;frames 500");
             int open = viewer.IndexOf("[page] SceneSkillViewer SkillViewer_PageSkillView");
             Assert.True(open > 0, viewer);

@@ -27,7 +27,7 @@ public class FirstPlayTests
             Assert.Contains("\"tutorial_id\":7", state);
             Assert.Contains("\"first_play_flag\":true", state);
 
-            string second = StartTests.Run(folder, "call OnClickNextPage;frames 400");
+            string second = StartTests.Run(folder, "call OnClickNextPage;frames 300");
             Assert.Contains("[scene] SceneHome", second);
             Assert.DoesNotContain("[scene] SceneGacha", second);
         }

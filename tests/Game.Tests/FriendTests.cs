@@ -16,12 +16,12 @@ public class FriendTests
         {
             StartTests.Register(a, state, ("UNITY_DEVICE_ID", "a"));
             StartTests.Register(b, state, ("UNITY_DEVICE_ID", "b"));
-            string request = StartTests.Run(b, "call OnClickNextPage;frames 400;call OnClickSelectFriendMenu 2;frames 100;input uiInputFriendId 100000009;call OnClickSerchStartButton;frames 60;"
+            string request = StartTests.Run(b, "call OnClickNextPage;frames 300;call OnClickSelectFriendMenu 2;frames 100;input uiInputFriendId 100000009;call OnClickSerchStartButton;frames 60;"
                 + "call OnClickConfirmDialogYes;frames 30;input uiInputFriendId 100000001;call OnClickSerchStartButton;frames 60;call OnClickFriendRequest;frames 60;call OnClickFriendDialogYes;frames 100",
                 state, ("UNITY_DEVICE_ID", "b"));
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", request.Substring(0, request.IndexOf("[input] uiInputFriendId = 100000001")));
             Assert.Contains("\"friend_status\":2", File.ReadAllText(state.Item2));
-            string accept = StartTests.Run(a, "call OnClickNextPage;frames 400;call OnClickSelectFriendMenu 2;frames 100;input uiInputFriendId 100000002;call OnClickSerchStartButton;frames 60;"
+            string accept = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickSelectFriendMenu 2;frames 100;input uiInputFriendId 100000002;call OnClickSerchStartButton;frames 60;"
                 + "call OnClickFriendAcceptOk;frames 60;call OnClickFriendDialogYes;frames 100",
                 state, ("UNITY_DEVICE_ID", "a"));
             Assert.Contains("[page] SceneFriend Friend_Top_Accept", accept.Substring(accept.IndexOf("[call] CommonPageManager.OnClickFriendDialogYes")));

@@ -13,7 +13,7 @@ public class GashaTests
         try
         {
             StartTests.Register(folder);
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;"
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;"
                 + "call OnClickSelectEventGasha Event;frames 30;show;call OnClickGashaStart;frames 60;"
                 + "drag 360 900 360 200 10;frames 150;drag 360 600 360 600 1;frames 60;drag 360 600 360 600 1;frames 160;call OnClickNext;frames 100;"
                 + "call OnClickSelectEventGasha Event;frames 30;show;call OnClickBackTicketGashaConfirm;frames 60;call OnclickSerectTicketGasha Ticket 0;frames 30;show");

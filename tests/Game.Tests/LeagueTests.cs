@@ -80,9 +80,9 @@ public class LeagueTests
         try
         {
             StartTests.Register(folder);
-            StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 300;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100");
+            StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 300;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100");
             string drags = string.Concat(Enumerable.Repeat("drag 128 420 200 964;frames 150;drag 128 420 340 964;frames 150;", 10));
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
                 + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
                 + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;frames 1000;show;" + drags + "frames 300;show;"
                 + "call OnClickRewardNextButton;frames 300;call OnClickLeagueConfirm;frames 1000;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 300;show;"

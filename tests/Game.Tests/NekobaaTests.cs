@@ -13,7 +13,7 @@ public class NekobaaTests
         try
         {
             StartTests.Register(folder);
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneNekobaa&to=2317;frames 100;"
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneNekobaa&to=2317;frames 100;"
                 + "call OnClickSelectProduct common_name_73;frames 100;show;call OnClickBuyConfirmOk;frames 100;call OnClickDialogYes;frames 100;"
                 + "call OnClickSelectProduct x5000;frames 100;call OnClickBuyConfirmOk;frames 100");
             int refused = run.IndexOf("[call] NekobaaPageManager.OnClickBuyConfirmOk");

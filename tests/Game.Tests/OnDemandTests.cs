@@ -20,7 +20,7 @@ public class OnDemandTests
             string entry = first.Substring(gacha, first.IndexOf("[page] SceneGacha Gasha_Top") - gacha);
             Assert.Contains("[page] SceneOnDemand OnDemand_Top\n", entry);
 
-            string again = StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200");
+            string again = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200");
             Assert.Contains("[page] SceneGacha Gasha_Top", again);
             Assert.DoesNotContain("[scene] SceneOnDemand", again);
             Assert.DoesNotContain("Common_NetworkError", first + again);

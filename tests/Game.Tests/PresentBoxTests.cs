@@ -22,7 +22,7 @@ public class PresentBoxTests
             var before = Account(folder);
             before["last_login"] = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
             File.WriteAllText(path, before.Root.ToJsonString());
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call OnClickLoginBonusOK;frames 200;show;call OnClickPresentBox;frames 200;call OnClickSelectPresent;frames 100;"
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickLoginBonusOK;frames 200;show;call OnClickPresentBox;frames 200;call OnClickSelectPresent;frames 100;"
                 + "call OnClickPresentBoxOk;frames 100;call OnClickBackButton;frames 200;show;call OnClickPresentBox;frames 200;call OnClickAllGetPresent;frames 100");
             Assert.Contains("[page] SceneDownLoader DownLoader_LoginBonus", run);
             Assert.Contains("presentCount: 3", run);

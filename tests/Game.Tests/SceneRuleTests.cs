@@ -12,7 +12,7 @@ public class SceneRuleTests
         try
         {
             StartTests.Register(folder);
-            return StartTests.Run(folder, "call OnClickNextPage;frames 400;" + commands);
+            return StartTests.Run(folder, "call OnClickNextPage;frames 300;" + commands);
         }
         finally
         {

@@ -12,7 +12,7 @@ public class ShopTests
         try
         {
             StartTests.Register(folder);
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneShop&to=2311;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 60;"
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2311;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 60;"
                 + "call LoadSceneFromString ?scene=SceneShop&to=2313;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 60");
             Assert.Contains("[page] SceneShop Shop_MenuTop", run.Substring(run.IndexOf("Shop_FriendListExtend")));
             Assert.DoesNotContain("Exception", run);

@@ -35,7 +35,7 @@ public class StartTests
         + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;frames 350", settings);
 
     /// <summary>The shop's stamina recovery with jewels (to the rank's 30), from the login.</summary>
-    internal const string StaminaRecovery = "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100";
+    internal const string StaminaRecovery = "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100";
 
     /// <summary>Two devices on one server: players 1 and 2 registered in folder/a and folder/b (device ids a and b);
     /// the settings that a run of A needs (the shared server state, A's device).</summary>
@@ -61,7 +61,7 @@ public class StartTests
             Assert.DoesNotContain("Connect_PlayerConfirmation", first.Substring(0, valid));
             Assert.Contains("[scene] SceneHome", first.Substring(valid));
 
-            string second = Run(folder, "call OnClickNextPage;frames 400;call OnClickAchievements;frames 200");
+            string second = Run(folder, "call OnClickNextPage;frames 300;call OnClickAchievements;frames 200");
             Assert.Contains("[scene] SceneHome", second);
             Assert.DoesNotContain("Connect_PlayerRegist", second);
             // Home's achievements button opens the achievements screen on its top menu.
@@ -69,14 +69,14 @@ public class StartTests
             Assert.DoesNotContain("Exception", second);
 
             // The other menu's rename: the new name goes to the server, and the menu shows it from then on.
-            string third = Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;call OnClickSelectOtherMenu 5;frames 100;"
+            string third = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;call OnClickSelectOtherMenu 5;frames 100;"
                 + "input InputName Renamed;call OnClickNameChangeButton;frames 60;call OnClickRenameConfirmButton;frames 100;call OnClickFrameConfirmWindowYes;frames 100");
             Assert.Contains("[page] SceneOtherMenu OtherMenu_RenameConfirm", third);
             Assert.DoesNotContain("Exception", third);
-            Assert.Contains("Renamed", Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;show"));
+            Assert.Contains("Renamed", Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;show"));
 
             // The shop's stamina recovery with jewels: the server refills it, and the game says so and goes back to the shop's top.
-            string fourth = Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100");
+            string fourth = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100");
             int yes = fourth.IndexOf("[call] CommonPageManager.OnClickDialogYes");
             Assert.True(yes > 0, fourth);
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", fourth.Substring(yes));
@@ -84,7 +84,7 @@ public class StartTests
             Assert.DoesNotContain("Exception", fourth);
 
             // The gacha screen opens on its top with the rare gacha the startup tables hold.
-            string gacha = Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200");
+            string gacha = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200");
             Assert.Contains("[page] SceneGacha Gasha_Top", gacha);
             Assert.DoesNotContain("Exception", gacha);
         }

@@ -17,7 +17,7 @@ public class StoryTests
             Assert.True(home > 0, first);
             Assert.Contains("[scene] SceneStoryPlayer\n[page] SceneStoryPlayer Transit_NONE\n[page] SceneStoryPlayer EventDemo", first.Substring(home));
 
-            string second = StartTests.Run(folder, "call OnClickNextPage;frames 400");
+            string second = StartTests.Run(folder, "call OnClickNextPage;frames 300");
             Assert.Contains("[page] SceneHome Home_Home", second);
             Assert.DoesNotContain("SceneStoryPlayer", second);
             Assert.DoesNotContain("Exception", first.Substring(home) + second);

@@ -15,7 +15,7 @@ public class TowerTests
         try
         {
             StartTests.Register(folder);
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call OnClickTower;frames 200;call OnClickTowerTop_ConfirmButton;frames 60;"
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;frames 200;call OnClickTowerTop_ConfirmButton;frames 60;"
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;"
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickTowerBrigade_AutoBrigadeTeam;frames 60;call OnClickDialogYes;frames 60;"
                 + "call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;show;call OnClickTowerConfirmTeam_StartBattleButton;frames 300;"

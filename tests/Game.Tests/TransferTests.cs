@@ -14,7 +14,7 @@ public class TransferTests
         try
         {
             StartTests.Register(Path.Combine(folder, "first"));
-            string publish = StartTests.Run(Path.Combine(folder, "first"), "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;"
+            string publish = StartTests.Run(Path.Combine(folder, "first"), "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;"
                 + "call OnClickSelectOtherMenu 6;frames 100;call OnClickInheritConfirmOK;frames 100;show");
             string id = Regex.Match(publish, @"UserIdValue: (\d+)").Groups[1].Value, code = Regex.Match(publish, @"SecretCodeValue: (\w+)").Groups[1].Value;
             Assert.True(id.Length > 0 && code.Length > 0, publish);

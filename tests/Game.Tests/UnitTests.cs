@@ -14,7 +14,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         {
             StartTests.Register(Folder);
             const string draw = "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;call OnClickGashaStart;frames 100;";
-            StartTests.Run(Folder, "call OnClickNextPage;frames 400;" + draw + draw);
+            StartTests.Run(Folder, "call OnClickNextPage;frames 300;" + draw + draw);
         }
         public void Dispose() => Directory.Delete(Folder, true);
     }
@@ -45,7 +45,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
     [Fact]
     public void MixLevelsTheBaseUpWithTwoMaterials()
     {
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 1;frames 200;"
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 1;frames 200;"
             + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 2;call OnClickSelectChara 3;frames 10;call OnClickMixAddMultiCommit;frames 200;"
             + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 100");
         Assert.Contains("[page] SceneMix Mix_RareConfirm", run);
@@ -64,7 +64,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
     public void EvolveNeedsTheCoinAndTakesTheMaterials()
     {
         const string evolve = "call LoadSceneFromString ?scene=SceneUnit&to=1221;frames 200;call OnClickSelectChara 0;frames 200;show;";
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 1;frames 200;"
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 1;frames 200;"
             + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 2;call OnClickSelectChara 3;frames 10;call OnClickMixAddMultiCommit;frames 200;"
             + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 100;" + evolve
             + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;call OnClickGashaStart;frames 100;"
@@ -86,7 +86,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
     [Fact]
     public void SellPaysForTheChosenUnit()
     {
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 400;call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 2;frames 10;"
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 2;frames 10;"
             + "call OnClickSellAddMultiCommit;frames 100;call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;show");
         Assert.Contains("haveNum: [ffffff]6[-]/100", run);
         Assert.Contains("[page] SceneUnit Unit_SellConfirm", run);
