@@ -653,7 +653,7 @@ public class SceneLabelContentsData
 			case TransitMode.UnitDetail_Status:
 			case TransitMode.UnitDetail_StatusPageJump:
 				// Character-detail labels take the character data held at that moment instead of a
-				// text key, and GetData sets the back button again afterwards.
+				// text key; no destination: back returns to the page the detail was opened from.
 				return new SceneLabelContentsAsset(true, SingleObject<ExternalData>.instance.getDatailCharaData, new TransitParam(), null);
 			case TransitMode.UnitDetail_Status_GetFirst:
 			case TransitMode.UnitDetail_Status_Gasha:

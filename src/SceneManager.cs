@@ -361,11 +361,12 @@ public class SceneManager : SingleObject<SceneManager>
     //現在のページ.
     if (nowScene != null)
     {
-      // When the current mode has a label entry, back jumps to its fixed destination as a back-key
-      // transit and leaves multiplay in standby modes. Otherwise the back stack is popped.
+      // When the current mode has a label entry with a destination, back jumps there as a back-key
+      // transit and leaves multiplay in standby modes. Otherwise (an entry with mode 0, as the
+      // unit detail's, or none) the back stack is popped.
       SceneLabelContentsAsset labelData = stm.stpm.GetLabelContentsData((TransitMode)ed.transitParam.to);
       SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_CANCEL_AUDIO,SingleObject<ExternalData>.instance.getSEVolume);
-      if (labelData != null)
+      if (labelData != null && labelData.transitParam.to != 0)
       {
         //戻る場所を上書きして、前に戻る事は出来ません.
         LoadScene(labelData.transitParam, true, IsMultPlayStandBy((TransitMode)ed.transitParam.to));

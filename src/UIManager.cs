@@ -492,22 +492,29 @@ public class UIManager : SingleObject< UIManager >
 				return true;
 		}
 		bool selected = !ed.IsExistSelectChara( _icon );
-		if( selected && mode == TransitMode.Unit_LeagueAddMulti )
+		if( selected && ( mode == TransitMode.Unit_LeagueAddMulti || mode == TransitMode.Unit_LocationAddMulti ) )
 		{
-			// リーグチームは空いている最初の位置 (1〜6) へ
-			_index = Enumerable.Range( 1, 6 ).FirstOrDefault( l => !ed.selectCharaList.Exists( c => c.location_id == l ) );
+			// リーグチーム (1〜6)・ミッションチーム (1〜5) は空いている最初の位置へ
+			_index = Enumerable.Range( 1, mode == TransitMode.Unit_LeagueAddMulti ? 6 : 5 ).FirstOrDefault( l => !ed.selectCharaList.Exists( c => c.location_id == l ) );
 			if( _index == 0 ){ return false; }
 		}
 		if( selected ){ ed.AddSelectCharaData( _icon, _index ); }
 		else{ ed.RemoveSelectChara( _icon ); }
 		UnitPageManager upm = sm.GetNowSceneCache() as UnitPageManager;
 		if( mode == TransitMode.Unit_LeagueAddMulti ){ upm.UpdateUnitLeagueAddMulti(); }
+		if( mode == TransitMode.Unit_LocationAddMulti ){ upm.UpdateUnitAddMulti(); }
 		if( mode == TransitMode.Unit_MixAddMulti ){ upm.UpdateUnitMixAddMulti(); }
 		if( mode == TransitMode.Unit_SellAddMulti ){ upm.UpdateUnitSellMulti(); }
 		return selected;
 	}
 
-	public void OnClickAddMultiCommit() { sm.LoadScene(); }
+	/// <summary> 選んだキャラを現在のチームの位置 (1〜5 が member1〜5) に置いて戻る </summary>
+	public void OnClickAddMultiCommit()
+	{
+		ed.RemoveAllCurrentTeamCharaNos();
+		foreach( ExternalData.SelectUICharaData chara in ed.selectCharaList ){ ed.AddTeamCharaNo( chara.location_id == 5 ? 5 : chara.location_id - 1, chara.chara_no ); }
+		sm.LoadScene();
+	}
 	public void OnClickPvPAddMultiCommit() { sm.LoadScene(); }
 	public void OnClickMixAddMultiCommit() { sm.LoadScene(); }
 	/// <summary> 選んだキャラを売る: レア3以上があれば警告、売却確認のあと売却し、売却画面へ戻る </summary>
@@ -548,7 +555,7 @@ public class UIManager : SingleObject< UIManager >
 	public void OnClickAddMultiLeagueUnitsClear( Action _callback ) { ed.ClearAllSelectCharaData(); _callback(); }
 
 	/// <summary> 隊をまとめて入れ替え (ユニット一覧へ) </summary>
-	public void OnClickUnitMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LocationAddMulti ); }
+	public void OnClickUnitMemberAllChangeButton() { ed.SetUnitAddMultiDeckMembers(); sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LocationAddMulti ); }
 	public void OnClickUnitTowerMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_TowerAddMulti ); }
 	public void OnClickUnitLeagueMemberAllChangeButton() { ed.SelectLeagueTeamAllCharacterDatas(); sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LeagueAddMulti ); }
 

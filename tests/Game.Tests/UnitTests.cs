@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using Xunit;
 
@@ -81,13 +82,30 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         Assert.Equal(3, player.GetProperty("u_chara_material").GetProperty("90").GetProperty("num").GetInt32());
     }
 
-    /// <summary>The sell: unit 5 chosen, the rare warning and the sell confirmation answered yes; the server pays its
-    /// price and the list is rebuilt from the units left.</summary>
+    /// <summary>The location's all-change starts from the team (units 1 and 2, cost 13 of 30): units 4 and 3 tapped
+    /// come in (26), unit 5 would go over the cost and is refused; the commit sets the team, which the server keeps
+    /// when the location is left.</summary>
+    [Fact]
+    public void AllChangeSetsTheTeamWithinItsCost()
+    {
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneLocation&to=1500;frames 200;call OnClickUnitMemberAllChangeButton;frames 200;show;"
+            + "call OnClickSelectChara 1;call OnClickSelectChara 5;call OnClickSelectChara 2;frames 10;show;call OnClickAddMultiCommit;frames 200;call OnClickBackButton;frames 200");
+        Assert.Contains("TotalCostMax: 13/30", run);
+        Assert.Contains("TotalCostMax: 26/30", run.Substring(run.IndexOf("OnClickSelectChara")));
+        var team = Status().GetProperty("u_chara_team_mission").GetProperty("1");
+        Assert.Equal("1 2 4 3 0", string.Join(" ", new[] { 1, 2, 3, 4, 5 }.Select(i => team.GetProperty("member" + i + "_chara_no").GetInt32())));
+    }
+
+    /// <summary>A unit's detail from the list goes back to the list. The sell: unit 5 chosen, the rare warning and the
+    /// sell confirmation answered yes; the server pays its price and the list is rebuilt from the units left.</summary>
     [Fact]
     public void SellPaysForTheChosenUnit()
     {
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 2;frames 10;"
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 0;frames 100;"
+            + "call OnClickBackButton;frames 200;call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 2;frames 10;"
             + "call OnClickSellAddMultiCommit;frames 100;call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;show");
+        Assert.Contains("[page] SceneUnitDetail UnitDetail_Status", run);
+        Assert.Contains("[page] SceneUnit Unit_Top", run.Substring(run.IndexOf("OnClickBackButton")));
         Assert.Contains("haveNum: [ffffff]6[-]/100", run);
         Assert.Contains("[page] SceneUnit Unit_SellConfirm", run);
         Assert.Contains("haveNum: [ffffff]5[-]/100", run.Substring(run.IndexOf("OnClickCharaListConfirmOk")));
