@@ -68,6 +68,7 @@ namespace GameServer
                 ["box/list.json"] = BoxList,
                 ["box/get.json"] = BoxGet,
                 ["player/name.json"] = Name,
+                ["player/lotterywinconfirm.json"] = LotteryWinConfirm,
                 ["mail/list.json"] = MailList,
                 ["shop/stamina.json"] = ShopStamina,
                 ["shop/charaList.json"] = ShopCharaList,
@@ -279,6 +280,15 @@ namespace GameServer
         {
             a.player.player_name = request.GetProperty("player_name").GetString();
             return new CommonData();
+        }
+
+        /// <summary>The player has seen the wins of the lottery lottery_id: they leave the player's wins.</summary>
+        CommonData LotteryWinConfirm(JsonElement request, Account a)
+        {
+            var id = request.GetProperty("lottery_id").GetUInt32();
+            foreach (var wins in a.player.u_lottery_win?.Values ?? Enumerable.Empty<Dictionary<string, LotteryWinData>>())
+                foreach (var key in wins.Where(w => w.Value.lottery_id == id).Select(w => w.Key).ToList()) wins.Remove(key);
+            return new NetworkManager.ResLotteryWinConfirm();
         }
 
         // --- mail ---
