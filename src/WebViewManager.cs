@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Webビューの管理。表示する端末のビューは無いので、開いたURLはログに出し、読み込み済みとしてコールバックを呼ぶ
+/// Webビューの管理。表示する端末のビューは無いので、開いたURLとそのページの文をログに出し、読み込みの結果をコールバックに伝える
 /// </summary>
 public class WebViewManager : SingleObject< WebViewManager >
 {
@@ -86,6 +86,10 @@ public class WebViewManager : SingleObject< WebViewManager >
 		if( callback == null ){ return; }
 		Debug.Log( "WebView: " + _url );
 		callback.onLoadStart( _url );
+		// 端末のビューの代わりにページを取得し、その文をログに出す
+		WWW page = new WWW( _url );
+		Debug.Log( "WebView page: " + ( page.error ?? page.text ) );
+		if( page.error != null ){ callback.onLoadFail( _url ); return; }
 		callback.onLoadFinish( _url );
 	}
 }

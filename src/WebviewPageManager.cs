@@ -71,23 +71,24 @@ public class WebviewPageManager : ManagerPageBase
 		wvm.OpenWebView( _url, GameConfig.WEB_VIEW_WINDOW_WIDTH, GameConfig.WEB_VIEW_WINDOW_HEIGHT, 0, WebViewManager.getWebviewPositionY, wvm.w, wvm.h, new WebPageGDPRCallback() );
 	}
 
-	public void OpenRareGashaDetailWebview( uint _gashaId ) { Open( WebviewType.GashaDetail, TransitMode.Webview_GashaWebview ); }
-	public void OpenFriendGashaDetailWebview( uint _gashaId ) { Open( WebviewType.GashaDetail, TransitMode.Webview_GashaWebview ); }
-	public void OpenTicketGashaDetailWebview( uint _gashaId ) { Open( WebviewType.GashaDetail, TransitMode.Webview_GashaWebview ); }
-	public void OpenNewsDetailWebview( uint _newsId ) { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); }
-	public void OpenNewsAppealWebview( uint _newsId ) { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); }
+	public void OpenRareGashaDetailWebview( uint _gashaId ) { Open( WebviewType.GashaDetail, TransitMode.Webview_GashaWebview ); OpenServerWebview( "webview/gasha/detail", "&gasha_rare_id=" + _gashaId ); }
+	public void OpenFriendGashaDetailWebview( uint _gashaId ) { Open( WebviewType.GashaDetail, TransitMode.Webview_GashaWebview ); OpenServerWebview( "webview/gasha/detail", "&gasha_friend_id=" + _gashaId ); }
+	public void OpenTicketGashaDetailWebview( uint _gashaId ) { Open( WebviewType.GashaDetail, TransitMode.Webview_GashaWebview ); OpenServerWebview( "webview/gasha/detail", "&gasha_g_ticket_id=" + _gashaId ); }
+	public void OpenNewsDetailWebview( uint _newsId ) { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); OpenServerWebview( "webview/news/detail", "&news_id=" + _newsId ); }
+	public void OpenNewsAppealWebview( uint _newsId ) { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); OpenServerWebview( "webview/news/detail", "&news_id=" + _newsId ); }
 	public void OpenNewsEventWebview() { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); OpenServerWebview( "webview/event" ); }
 	public void OpenUseJewelHistoryWebview() { Open( WebviewType.Info, TransitMode.Webview_Webview ); OpenServerWebview( "webview/jewelhistory" ); }
 
-	/// <summary> ゲームサーバーのページをプレイヤーの情報付きで開く </summary>
-	private void OpenServerWebview( string _path )
+	/// <summary> ゲームサーバーのページをプレイヤーの情報付きで開く (_query: ページの対象) </summary>
+	private void OpenServerWebview( string _path, string _query = "" )
 	{
-		wvm.OpenWebView( nm.syvalixURL + _path + "?" + nm.getWebviewHeaderParams, GameConfig.WEB_VIEW_WINDOW_WIDTH, GameConfig.WEB_VIEW_WINDOW_HEIGHT, 0, WebViewManager.getWebviewPositionY, wvm.w, wvm.h, new WebPageGDPRCallback() );
+		wvm.OpenWebView( nm.syvalixURL + _path + "?" + nm.getWebviewHeaderParams + _query, GameConfig.WEB_VIEW_WINDOW_WIDTH, GameConfig.WEB_VIEW_WINDOW_HEIGHT, 0, WebViewManager.getWebviewPositionY, wvm.w, wvm.h, new WebPageGDPRCallback() );
 	}
 
 	public void OnClickNewsButton()
 	{
-		OpenNewsEventWebview();
+		Open( WebviewType.News, TransitMode.Webview_NewsWebview );
+		OpenServerWebview( "webview/news" );
 	}
 
 	public void OnClickEventNewsButton()

@@ -1,5 +1,5 @@
 // Stands in for the game's server: an HttpListener on 127.0.0.1 that answers api/<group>/<name>.json (and the debug API, apidebug/<name>.json) as the game expects
-// (the request class and the response class as JSON through GameStateXML's RJ128) and serves the asset bundles under ab/.
+// (the request class and the response class as JSON through GameStateXML's RJ128), serves the asset bundles under ab/ and the web view's pages under webview/.
 using System;
 using System.IO;
 using System.Net;
@@ -84,6 +84,8 @@ namespace GameServer
                 else
                     response.StatusCode = 404;
             }
+            else if (path.StartsWith("webview/") && handlers.Page(path.Substring(8), context.Request.QueryString) is string page)
+                Write(response, "text/plain", Encoding.UTF8.GetBytes(page));
             else
                 response.StatusCode = 404;
         }

@@ -47,7 +47,7 @@ public class StartTests
         return (Path.Combine(folder, "a"), new[] { state, ("UNITY_DEVICE_ID", "a") });
     }
 
-    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, renames the player, recovers stamina with jewels and opens the gacha.</summary>
+    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, renames the player, opens the jewel history, recovers stamina with jewels, keeps a birthday and opens the gacha and its detail.</summary>
     [Fact]
     public void FirstRunRegistersAndSecondRunLogsIn()
     {
@@ -73,19 +73,39 @@ public class StartTests
                 + "input InputName Renamed;call OnClickNameChangeButton;frames 60;call OnClickRenameConfirmButton;frames 100;call OnClickFrameConfirmWindowYes;frames 100");
             Assert.Contains("[page] SceneOtherMenu OtherMenu_RenameConfirm", third);
             Assert.DoesNotContain("Exception", third);
-            Assert.Contains("Renamed", Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;show"));
+            // Then the jewel page's history opens the server's page of the player's jewels in the web view; back is refused
+            // while it is open, and its close goes back to the menu, whose back works again.
+            string menu = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;show;call OnClickSelectOtherMenu 3;frames 100;"
+                + "call OnClickOpenUseJewelHistory;frames 30;call OnClickBackButton;frames 30;call OnClickWebviewClose;frames 30;call OnClickBackButton;frames 60");
+            Assert.Contains("Renamed", menu);
+            int page = menu.IndexOf("WebView page: jewels: paid 0, free 50\n"), close = menu.IndexOf("[call] WebviewPageManager.OnClickWebviewClose");
+            Assert.True(page > 0 && close > page, menu);
+            Assert.DoesNotContain("OtherMenu_Top", menu.Substring(page, close - page));
+            Assert.Contains("[page] SceneOtherMenu OtherMenu_Top", menu.Substring(close));
 
             // The shop's stamina recovery with jewels: the server refills it, and the game says so and goes back to the shop's top.
-            string fourth = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100");
+            // Then the jewel purchase asks the birthday: an empty one gets the game's error, a valid one is kept and the other
+            // menu's birthday page shows it.
+            string fourth = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100;"
+                + "call OnClickSelectShopMenu 0;frames 60;input inputBirthday;call OnClickAgeConfirm;frames 60;call OnClickAgeErrorComfirm;frames 60;input inputBirthday 19900101;call OnClickAgeConfirm;frames 60;"
+                + "call OnClickAgeReconfirm;frames 60;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;call OnClickSelectOtherMenu 7;frames 60;call OnClickConfirmBirthdayButton;frames 60;show");
+            int birthday = fourth.IndexOf("[input] inputBirthday = 19900101");
+            Assert.True(birthday > 0, fourth);
+            Assert.Contains("[page] SceneShop Shop_AgeError", fourth.Substring(0, birthday));
+            Assert.Contains("birthdayLabel: 1990comnon_name_4701comnon_name_471", fourth.Substring(birthday));
             int yes = fourth.IndexOf("[call] CommonPageManager.OnClickDialogYes");
             Assert.True(yes > 0, fourth);
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", fourth.Substring(yes));
             Assert.Contains("[page] SceneShop Shop_MenuTop", fourth.Substring(yes));
             Assert.DoesNotContain("Exception", fourth);
 
-            // The gacha screen opens on its top with the rare gacha the startup tables hold.
-            string gacha = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200");
+            // The gacha screen opens on its top with the rare gacha the startup tables hold; its detail opens the server's page
+            // of the gacha and its units in the web view, whose close goes back to the gacha (its back then goes home).
+            string gacha = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;"
+                + "call OnClickRareGashaDetail;frames 30;call OnClickWebviewClose;frames 30;call OnClickBackButton;frames 200");
             Assert.Contains("[page] SceneGacha Gasha_Top", gacha);
+            Assert.Contains("WebView page: Rare: units 1\n", gacha);
+            Assert.Contains("[scene] SceneHome", gacha.Substring(gacha.IndexOf("[call] WebviewPageManager.OnClickWebviewClose")));
             Assert.DoesNotContain("Exception", gacha);
         }
         finally
