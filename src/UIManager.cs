@@ -401,7 +401,8 @@ public class UIManager : SingleObject< UIManager >
 	public void OnClickMultiGuestMode()
 	{
 		ed.SetMissionPlayMode( ExternalData.MissionPlayMode.MultiGuest );
-		sm.LoadScene( SceneList.SceneFriend, TransitMode.Friend_MultiTop );
+		mm.connectCaller = MultiplayManager.CallerType.SelectPlayMode;
+		sm.LoadScene( SceneList.SceneLocation, TransitMode.Location_Top_mission_Guest_mode_Setting );
 	}
 
 	/// <summary> ソロでミッション開始 (編成の助っ人で startsolo、成功でバトルローダーへ) </summary>

@@ -12,7 +12,8 @@ public class CoopTests
     /// both (mission/startmultihost: A's stamina spent, B's start kept). In the battle (BattleProcessMulti) each turn
     /// waits for B's turn end; A's buddies attack by drags, B's buddy by B's action events, until the clear, whose result
     /// goes to the server (mission/resultmultihost: A's mission cleared), and B's device sends its own
-    /// (mission/resultmultiguest, with the hash that A's guest info list handed on: B's mission cleared).</summary>
+    /// (mission/resultmultiguest, with the hash that A's guest info list handed on: B's mission cleared). Before that,
+    /// A joins a room of B's from the same mission's guest mode.</summary>
     [Fact]
     public void HostedRoomIsJoinedStartedAndCleared()
     {
@@ -20,6 +21,12 @@ public class CoopTests
         try
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
+            // The other way round from the same play mode: the guest's team page, whose OK opens the room list of that
+            // mission, where the reload lists B's room and its tap joins it.
+            string join = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
+                + "call OnClickMultiGuestMode;frames 200;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;peer as 2 Tester;peer ConnectStart _0;frames 5;"
+                + "peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;call OpenReloadRoom;frames 200;call OnClickMultiRoom;frames 200", asA);
+            Assert.Contains("[page] SceneLocation Location_Top_mission_Guest_mode_standby", join.Substring(join.IndexOf("OpenReloadRoom")));
             StartTests.Run(a, StartTests.StaminaRecovery, asA);
             const string hostTurn = "peer SendNext;frames 100;drag 243 700 243 840 10;frames 400;", guestTurn = "peer SendNext;peer SendInfo 2 0 -90 -320;frames 400;";
             string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
