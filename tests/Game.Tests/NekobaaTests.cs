@@ -4,8 +4,9 @@ using Xunit;
 
 public class NekobaaTests
 {
-    /// <summary>The Nekobaa shop: a good dearer than the player's 30 points is refused by the server (the game's dialog, no
-    /// points taken); a tap on the 10-point good buys it, and the server takes the points and adds the coins.</summary>
+    /// <summary>The Nekobaa shop: a tap on the 10-point good buys it, and the server takes the points and adds the coins (the
+    /// page shows the points left once its dialog is closed); a good dearer than the 20 left is refused by the server (the
+    /// game's dialog, whose OK goes to the title; no points taken).</summary>
     [Fact]
     public void GoodIsBoughtWithPointsAndRefusedWithTooFew()
     {
@@ -14,12 +15,14 @@ public class NekobaaTests
         {
             StartTests.Register(folder);
             string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneNekobaa&to=2317;frames 100;"
-                + "call OnClickSelectProduct common_name_73;frames 100;show;call OnClickBuyConfirmOk;frames 100;call OnClickDialogYes;frames 100;"
-                + "call OnClickSelectProduct x5000;frames 100;call OnClickBuyConfirmOk;frames 100");
-            int refused = run.IndexOf("[call] NekobaaPageManager.OnClickBuyConfirmOk");
+                + "call OnClickSelectProduct x5000;frames 100;call OnClickBuyConfirmOk;frames 100;call OnClickConfirmDialogYes;frames 60;show;"
+                + "call OnClickSelectProduct common_name_73;frames 100;show;call OnClickBuyConfirmOk;frames 100;call OnClickConfirmDialogYes;frames 300");
+            int refused = run.LastIndexOf("[call] NekobaaPageManager.OnClickBuyConfirmOk");
             Assert.True(refused > 0, run);
+            Assert.Contains("  pointValue: 20\n", run.Substring(0, refused));
             Assert.Contains("  needPoint: 500\n", run.Substring(0, refused));
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", run.Substring(refused));
+            Assert.Contains("[scene] SceneTitle", run.Substring(refused));
             Assert.DoesNotContain("Exception", run);
             string state = File.ReadAllText(Path.Combine(folder, "p", "server-state.json"));
             Assert.Contains("\"jewel_normal\":20,", state);
