@@ -366,6 +366,7 @@ public class InAppGameManager : SingleObject<InAppGameManager>
         var missionData = ed.GetMissionInfo(missionId);
         ed.userInfo.missionId = missionId;
         ed.userInfo.enemySets = LoadEnemySet(missionData.mapList);
+        ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(missionData.subMission);
 
         ed.userInfo.selectMissionData.SetInAppMissionData(
             (int)missionId, missionData.publicID, ed.GetLanguageData(missionData.title));

@@ -4,17 +4,24 @@ using Xunit;
 
 public class FirstPlayTests
 {
-    /// <summary>A new player's first run plays the in-app first battle with drags (one released off the map, which the
-    /// game cancels) to its clear, which the server records (player/firstplay), then the downloader and the tutorial
-    /// (the back refused, each stage's touch, the tutorial gacha, whose unit detail ends it); the server keeps the
-    /// tutorial as ended (tutorial_id 7) and the game logs in anew to Home; the second run goes straight to Home.</summary>
+    /// <summary>A new player's first run registers and quits inside the in-app first battle after a turn; the next login
+    /// plays the first battle again (first_play_flag still false), set up as the first time, with drags to its clear,
+    /// which the server records (player/firstplay), then the downloader and the tutorial (the back refused, each stage's
+    /// touch, the tutorial gacha, whose unit detail ends it); the server keeps the tutorial as ended (tutorial_id 7) and
+    /// the game logs in anew to Home; the run after goes straight to Home. (Every other test's registration plays the
+    /// first battle in the first run, a drag released off the map cancelled first.)</summary>
     [Fact]
     public void FirstBattleAndTutorialRunToHomeOnce()
     {
         string folder = Path.Combine(Path.GetTempPath(), "firstplay-test-" + Guid.NewGuid().ToString("N"));
         try
         {
-            string first = StartTests.Register(folder);
+            string quit = StartTests.Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;"
+                + "call OnClickPlayerConfirmationOK;frames 400;drag 360 250 360 700 10;frames 300");
+            Assert.Contains("[scene] SceneBattle\n", quit);
+            Assert.DoesNotContain("Exception", quit);
+            string first = StartTests.Run(folder, "call OnClickNextPage;frames 600;" + StartTests.FirstBattleToHome);
+            Assert.DoesNotContain("Exception", first);
             int battle = first.IndexOf("[scene] SceneBattle\n"), download = first.IndexOf("[scene] SceneDownLoader");
             Assert.True(0 < battle && battle < download && download < first.IndexOf("[scene] SceneHome"), first);
             int back = first.IndexOf("[call] HomeManager.OnClickBackButton"), touch = first.IndexOf("[call] TutorialPageManager.OnClickTouchEvent");

@@ -30,9 +30,14 @@ public class StartTests
     /// the tutorial (a back refused, a touch on each stage's focus, the tutorial gacha) and goes on to Home.</summary>
     internal static string Register(string folder, params (string, string)[] settings) => Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput;call OnClickPlayerRegist;frames 30;"
         + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 400;"
-        + "drag 360 250 360 100 10;frames 30;" + string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 7)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;" + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 6))
+        + "drag 360 250 360 100 10;frames 30;" + FirstBattleToHome, settings);
+
+    /// <summary>The in-app first battle played to its clear by drags (its enemies' moves are drawn anew each run: 4 or 7
+    /// drags clear it in most runs, 10 at worse draws; those after the clear do nothing), the downloader's yes and the
+    /// tutorial to its end and Home.</summary>
+    internal static readonly string FirstBattleToHome = string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 13)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;" + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 6))
         + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 60;"
-        + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;frames 350", settings);
+        + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;frames 350";
 
     /// <summary>The shop's stamina recovery with jewels (to the rank's 30), from the login.</summary>
     internal const string StaminaRecovery = "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100";
