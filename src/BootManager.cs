@@ -1111,6 +1111,7 @@ public class BootManager : ManagerPageBase
                     SingleObject<ProjectManager>.instance.CreateSystemTextManager();
                     SingleObject<ProjectManager>.instance.CreatePurchaseManager();
                     SingleObject<ProjectManager>.instance.CreateTutorialManager();
+                    SingleObject<ProjectManager>.instance.CreateCriAudioManager();
                     // Third-party SDK singletons are created only once. A later boot, such as a
                     // return through Boot_Top, reuses them.
                     if (!SingleObject<GrowthPushManager>.isInstance)
