@@ -164,6 +164,9 @@ namespace GameServer
                 answer = account == null ? new CommonData { status_code = (int)StatusCode.Unauthorized } : handler(request, account);
                 if (account != null) RecoverPvPEnergy(account);
                 if (account != null && answer.status_code == 0) Advance(call, account);
+                // The album (u_chara_book) holds each unit and material that the player has held.
+                if (account != null) foreach (var held in account.player.u_chara.Values.Select(c => c.chara_id).Concat(account.player.u_chara_material.Values.Select(m => m.chara_id)))
+                    account.player.u_chara_book.TryAdd(held.ToString(), new CharaBookData { chara_id = held, get_flag = 1 });
             }
             if (answer.status_code == 0) answer.status_code = (int)StatusCode.OK;
             answer.date = DateTime.Now;
