@@ -12,7 +12,9 @@ public class CoopTests
     /// both (mission/startmultihost: A's stamina spent, B's start kept). In the battle (BattleProcessMulti) each turn
     /// waits for B's turn end; A's buddies attack by drags, B's buddy by B's action events, until the clear, whose result
     /// goes to the server (mission/resultmultihost: A's mission cleared), and B's device sends its own
-    /// (mission/resultmultiguest, with the hash that A's guest info list handed on: B's mission cleared).</summary>
+    /// (mission/resultmultiguest, with the hash that A's guest info list handed on: B's mission cleared). The other way
+    /// round, B's device hosts and A joins it as a guest: B's player list (its player and A's join data) reaches A's
+    /// standby, which names both, and A's battle holds B's units beside its own.</summary>
     [Fact]
     public void HostedRoomIsJoinedStartedAndCleared()
     {
@@ -40,6 +42,18 @@ public class CoopTests
             Assert.Equal(5u, host.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetUInt32());
             Assert.Equal(1, host.GetProperty("player").GetProperty("u_mission").GetProperty("10101").GetProperty("clear_flag").GetInt32());
             Assert.Equal(1, guest.GetProperty("player").GetProperty("u_mission").GetProperty("10101").GetProperty("clear_flag").GetInt32());
+
+            var asB = new[] { asA[0], ("UNITY_DEVICE_ID", "b") };
+            StartTests.Run(Path.Combine(folder, "b"), StartTests.StaminaRecovery, asB);
+            run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickMultiStart;frames 200;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;"
+                + "peer as 2 Tester b;peer ConnectStart _0;frames 5;peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;"
+                + "call OpenReloadRoom;frames 200;call OnClickMultiRoom;frames 200;show;peer startmultihost 10101;frames 900;show", asA);
+            int room = run.IndexOf(".OnClickMultiRoom\n");
+            Assert.True(room > 0, run);
+            Assert.Contains("PlayerNameValue0: Tester\n  PlayerNameValue1: Tester\n  PlayerNameValue2: -", run.Substring(room));
+            battle = run.IndexOf("[scene] SceneBattle\n");
+            Assert.True(battle > room, run);
+            Assert.Equal(3, run.Substring(battle).Split('\n').Count(l => l.StartsWith("  unit hp")));
         }
         finally
         {
