@@ -593,10 +593,15 @@ public class UIManager : SingleObject< UIManager >
 		CreateBeginnerIcon( _parent, Vector3.zero, _rank, _param, _prefab, GameConfig.ObjectLayer.AppMainLayer );
 	}
 
-	/// <summary> ビギナーアチーブメントを開く </summary>
+	/// <summary> ビギナーアチーブメント (チュートリアルのカテゴリ) の一覧を開く </summary>
 	public void OpenBeginnerAchievement()
 	{
-		sm.LoadScene( SceneList.SceneAchievements, TransitMode.Achievements_PageTopMenu );
+		nm.AchievementList( res =>
+		{
+			if( !NetworkManager.IsConflictResponseOk( (StatusCode)res.status_code ) ){ return; }
+			ed.achieveCategory = (int)ShinobiAchievementsAsset.AchievementsCategory.Tutorial;
+			sm.LoadScene( SceneList.SceneAchievements, TransitMode.Achievements_PageListNotAchieved );
+		} );
 	}
 
 	#endregion
