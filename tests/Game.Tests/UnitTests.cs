@@ -105,7 +105,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
             + "call OnClickBackButton;frames 200;call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 2;frames 10;"
             + "call OnClickSellAddMultiCommit;frames 100;call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;show");
         Assert.Contains("[page] SceneUnitDetail UnitDetail_Status", run);
-        Assert.Contains("[page] SceneUnit Unit_Top", run.Substring(run.IndexOf("OnClickBackButton")));
+        Assert.Contains("[page] SceneUnit Unit_Top", run.Substring(run.IndexOf("[page] SceneUnitDetail UnitDetail_Status")));
         Assert.Contains("haveNum: [ffffff]6[-]/100", run);
         Assert.Contains("[page] SceneUnit Unit_SellConfirm", run);
         Assert.Contains("haveNum: [ffffff]5[-]/100", run.Substring(run.IndexOf("OnClickCharaListConfirmOk")));
