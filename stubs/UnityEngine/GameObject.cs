@@ -130,9 +130,12 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         internal T GetComponentInChildren<T>(bool includeInactive)
         {
-            // A placeholder whose tree holds another kind of T's family holds that kind in T's place, and answers null.
+            // A placeholder whose tree holds another kind of T's family holds that kind in T's place, and answers null. An
+            // active one holds T on a child of its own, as a prefab does (hiding it hides not the object): none while hidden.
             var found = Tree(includeInactive).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-            return found != null ? found : Tree(includeInactive).Any(g => g.components.Any(c => Siblings(c.GetType(), typeof(T)))) ? default : (T)(object)Blank(typeof(T));
+            if (found != null || Tree(includeInactive).Any(g => g.components.Any(c => Siblings(c.GetType(), typeof(T))))) return found;
+            if (!ActiveChain || !placeholder) return (T)(object)Blank(typeof(T));
+            return Tree(true).Any(g => g.components.OfType<T>().Any()) ? default : (T)(object)Placeholders.Child(this, typeof(T).Name).Blank(typeof(T));
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();
