@@ -47,9 +47,11 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
     {
         string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 1;frames 200;"
             + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 2;call OnClickSelectChara 3;frames 10;call OnClickMixAddMultiCommit;frames 200;"
-            + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 100");
+            + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 300");
         Assert.Contains("[page] SceneMix Mix_RareConfirm", run);
         Assert.Contains("[page] SceneUnitDetail UnitDetail_Mix_UXView", run);
+        Assert.Contains("[page] SceneUnitDetail UnitDetail_Status_Mix", run);
+        Assert.DoesNotContain("Common_NetworkError", run);
         var player = Status();
         Assert.Equal(20, player.GetProperty("u_chara").GetProperty("4").GetProperty("chara_level").GetInt32());
         Assert.False(player.GetProperty("u_chara").TryGetProperty("5", out _));
@@ -59,7 +61,8 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
 
     /// <summary>The evolution of unit 4 at its maximum level: with 9800 coins after the mix the game greys its button out
     /// (not enough coin); after a draw and the sale of the drawn unit it evolves 4 into unit 2 on the server, which takes
-    /// the recipe's five materials and 10000 coins.</summary>
+    /// the recipe's five materials and 10000 coins; its result shows, and the evolved unit's detail and the album
+    /// (each unit and material held, six of six) open from the list.</summary>
     [Fact]
     public void EvolveNeedsTheCoinAndTakesTheMaterials()
     {
@@ -69,12 +72,17 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
             + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 100;" + evolve
             + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;call OnClickGashaStart;frames 100;"
             + "call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;call OnClickSelectChara 2;frames 10;call OnClickSellAddMultiCommit;frames 100;"
-            + "call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;" + evolve + "call OnClickEvolveButton;frames 100");
+            + "call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;" + evolve + "call OnClickEvolveButton;frames 300;"
+            + "call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 0;frames 200;call LoadSceneFromString ?scene=SceneUnit&to=1219;frames 200;show");
         int poor = run.IndexOf("[page] SceneEvolve Evolve_Top"), rich = run.LastIndexOf("[page] SceneEvolve Evolve_Top");
         Assert.True(poor > 0 && rich > poor, run);
         Assert.Contains("label: comnon_name_494", run.Substring(poor, rich - poor));
         Assert.Contains("label: common_name_369", run.Substring(rich));
-        Assert.Contains("[page] SceneUnitDetail UnitDetail_Evolve_UXView", run.Substring(rich));
+        Assert.Contains("[page] SceneUnitDetail UnitDetail_Status_Evolve", run.Substring(rich));
+        Assert.Contains("[page] SceneUnitDetail UnitDetail_Status\n", run.Substring(rich));
+        Assert.Contains("albumNum: 6/6", run);
+        Assert.DoesNotContain("Common_NetworkError", run);
+        Assert.DoesNotContain("is inactive", run);
         var player = Status();
         Assert.Equal(2, player.GetProperty("u_chara").GetProperty("4").GetProperty("chara_id").GetInt32());
         Assert.Equal(100, player.GetProperty("u_status").GetProperty("coin").GetInt32());
