@@ -32,6 +32,7 @@ public class CoopTests
             int battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > joined, run);
             Assert.Contains("[scene] SceneBattleResult", run.Substring(battle));
+            Assert.DoesNotContain("Common_NetworkError", run.Substring(battle));
 
             using var doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "state.json")));
             var accounts = doc.RootElement.EnumerateObject().Select(p => p.Value).ToList();
