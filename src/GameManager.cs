@@ -495,10 +495,10 @@ public partial class GameManager : MonoBehaviour
 
 
 	// 発動率チェック
-	private int turnRand = -1;
+	private int turnRand = 0;
 	/// <summary>
 	/// Compares the value drawn on the previous call, not a fresh one, against rate scaled to
-	/// 0..9999, then draws the next value. turnRand starts at -1, so the first call always succeeds
+	/// 0..9999, then draws the next value. turnRand starts at 0, so the first call always succeeds
 	/// for any rate above 0. With rate 0.25 the check passes when the stored value is below 2500.
 	/// </summary>
 	public bool IsTurnRandCheck(float rate) {
@@ -508,7 +508,7 @@ public partial class GameManager : MonoBehaviour
 		// 発動チェックに使う乱数を生成しておく
 		turnRand = RandomRange(0,10000);
 
-		// A rate of 0 never passes once a real value is stored; a rate of 1 or more always passes.
+		// A rate of 0 never passes; a rate of 1 or more always passes.
 		return (_rand < (int)((float)rate*10000.0f));
 	}
 

@@ -29,36 +29,47 @@ namespace GameServer
         static MissionStart Started(JsonElement request, Account a) =>
             a.mission_start != null && request.GetProperty("hash").GetString() == a.mission_start.hash ? a.mission_start : null;
 
-        /// <summary>A cleared solo mission: the coins picked up (at most the mission's maxCoin), exp as much as the
-        /// stamina spent, the rank that the exp reaches, and the mission's clear flag. A hash other than the started
-        /// mission's means the game's data differs from the server's (Conflict).</summary>
+        /// <summary>A cleared solo mission, as Cleared keeps it. A hash other than the started mission's means the game's
+        /// data differs from the server's (Conflict).</summary>
         CommonData ResultSolo(JsonElement request, Account a)
         {
             var started = Started(request, a);
             if (started == null) return new CommonData { status_code = (int)StatusCode.Conflict };
-            var mission = Missions[started.mission_id];
-            var s = a.player.u_status;
-            var coin = request.GetProperty("get_coin").GetUInt32();
-            s.coin += mission.maxCoin == 0 ? coin : Math.Min(coin, mission.maxCoin);
-            s.player_exp += (uint)mission.stamina;
-            RankUp(s);
-            a.player.u_mission ??= new Dictionary<string, MissionData>();
-            a.player.u_mission[started.mission_id.ToString()] = new MissionData { mission_id = started.mission_id, clear_flag = 1 };
-            a.mission_start = null;
             return new NetworkManager.ResResultSolo
             {
+                u_mission_sub = Cleared(request, a, started, out var subs),
                 item_save_info = Saved(a, new CharaData[0], new uint[0]),
                 u_mission_limited = new Dictionary<string, MissionLimitedData>(),
-                u_mission_sub = new Dictionary<string, MissionSubData>(),
-                // The sub-missions that the game says the battle achieved.
-                mission_sub_event_info = request.GetProperty("mission_sub_id_list").EnumerateArray().Select(id => id.GetUInt32())
-                    .ToDictionary(id => id.ToString(), id => new MissionSubEventInfoData { mission_sub_id = id, info = new Dictionary<string, EventInfoData>() }),
+                mission_sub_event_info = subs,
                 stage_event_info = new Dictionary<string, EventInfoData>(),
                 drop_event_info = new Dictionary<string, EventInfoData>(),
                 u_mission_drop_complete = new Dictionary<string, MissionDropCompleteData>(),
                 drop_luck_event_info = new Dictionary<string, EventInfoData>(),
                 drop_complete_event_info = new Dictionary<string, EventInfoData>(),
             };
+        }
+
+        /// <summary>A cleared mission (solo, co-op host, tower): the coins picked up (at most the mission's maxCoin), exp as
+        /// much as the stamina spent, the rank that the exp reaches, the clear flag, and the sub-missions cleared (those of
+        /// the mission's that the game sends: subs) kept with those cleared before, which it returns; the mission ends.</summary>
+        Dictionary<string, MissionSubData> Cleared(JsonElement request, Account a, MissionStart started, out Dictionary<string, MissionSubEventInfoData> subs)
+        {
+            var mission = Missions[started.mission_id];
+            var s = a.player.u_status;
+            var coin = request.GetProperty("get_coin").GetUInt32();
+            s.coin += mission.maxCoin == 0 ? coin : Math.Min(coin, mission.maxCoin);
+            s.player_exp += (uint)mission.stamina;
+            RankUp(s);
+            subs = request.GetProperty("mission_sub_id_list").EnumerateArray().Select(e => e.GetUInt32()).Where(sub => mission.subMission.Any(m => m.id == sub))
+                .ToDictionary(sub => sub.ToString(), sub => new MissionSubEventInfoData { mission_sub_id = sub, info = new Dictionary<string, EventInfoData>() });
+            a.player.u_mission_sub ??= new Dictionary<string, Dictionary<string, MissionSubData>>();
+            var key = started.mission_id.ToString();
+            var cleared = a.player.u_mission_sub.TryGetValue(key, out var had) ? had : a.player.u_mission_sub[key] = new Dictionary<string, MissionSubData>();
+            foreach (var sub in subs.Values) cleared[sub.mission_sub_id.ToString()] = new MissionSubData(started.mission_id, sub.mission_sub_id);
+            a.player.u_mission ??= new Dictionary<string, MissionData>();
+            a.player.u_mission[key] = new MissionData { mission_id = started.mission_id, clear_flag = 1 };
+            a.mission_start = null;
+            return cleared;
         }
 
         /// <summary>The rank that the player's exp reaches (a rank's totalExp is the exp that ends it, up to the table's last

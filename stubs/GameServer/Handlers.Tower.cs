@@ -30,33 +30,17 @@ namespace GameServer
             return new NetworkManager.ResStartSRoad { u_status = s, hash = a.mission_start.hash, enemy_sets = EnemySets(mission) };
         }
 
-        /// <summary>A cleared tower mission: every map cleared, the coins picked up (at most the mission's maxCoin), exp
-        /// as much as the stamina spent, the rank that the exp reaches, and the sub-missions cleared (those of the
-        /// mission's that the game sends); the units come back as they are (no unit exp here). Another hash: Conflict.</summary>
+        /// <summary>A cleared tower mission: every map cleared, and as Cleared keeps it; the units come back as they are (no
+        /// unit exp here). Another hash: Conflict.</summary>
         CommonData ResultSRoad(JsonElement request, Account a)
         {
             var started = Started(request, a);
             if (started == null) return new CommonData { status_code = (int)StatusCode.Conflict };
-            var mission = Missions[started.mission_id];
-            var s = a.player.u_status;
-            var coin = request.GetProperty("get_coin").GetUInt32();
-            s.coin += mission.maxCoin == 0 ? coin : Math.Min(coin, mission.maxCoin);
-            s.player_exp += (uint)mission.stamina;
-            RankUp(s);
-            var subs = request.GetProperty("mission_sub_id_list").EnumerateArray().Select(e => e.GetUInt32())
-                .Where(sub => mission.subMission.Any(m => m.id == sub)).ToList();
-            a.player.u_mission_sub ??= new Dictionary<string, Dictionary<string, MissionSubData>>();
-            var key = started.mission_id.ToString();
-            var cleared = a.player.u_mission_sub.TryGetValue(key, out var had) ? had : a.player.u_mission_sub[key] = new Dictionary<string, MissionSubData>();
-            foreach (var sub in subs) cleared[sub.ToString()] = new MissionSubData(started.mission_id, sub);
-            a.player.u_mission ??= new Dictionary<string, MissionData>();
-            a.player.u_mission[key] = new MissionData { mission_id = started.mission_id, clear_flag = 1 };
-            a.mission_start = null;
             return new NetworkManager.ResResultSRoad
             {
-                u_sroad = ClearMaps(a, started.mission_id, (ushort)mission.mapCount),
-                u_mission_sub = cleared,
-                mission_sub_event_info = subs.ToDictionary(sub => sub.ToString(), sub => new MissionSubEventInfoData { mission_sub_id = sub, info = new Dictionary<string, EventInfoData>() }),
+                u_sroad = ClearMaps(a, started.mission_id, (ushort)Missions[started.mission_id].mapCount),
+                u_mission_sub = Cleared(request, a, started, out var subs),
+                mission_sub_event_info = subs,
                 mission_event_info = new Dictionary<string, EventInfoData>(),
                 drop_event_info = new Dictionary<string, EventInfoData>(),
                 mission_bonus_event_info = new Dictionary<string, EventInfoData>(),

@@ -11,11 +11,11 @@ public class BattleTests
 {
     /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery and
     /// 90 exp from the debug page), given up from the menu; an event mission lost, continued and lost again, declined;
-    /// then the first again: the battle loads its map, units and enemies, opens its main page and, played by a tap on the
-    /// skill icon (one on a unit whose turn it is not first) and drags
+    /// then the first again: the battle loads its map, units and enemies, opens its main page and, played by two taps on
+    /// the skill icon (the special attack; one on a unit whose turn it is not first) and drags
     /// (each turn's unit dragged to the touch area's top edge below the enemies; no auto), goes to its clear and the result
-    /// screen without a fault; the result raises A's rank, shows the helper met for the first time, sends him a friend
-    /// request and goes home.</summary>
+    /// screen without a fault; the result pays the mission's coins, keeps its sub-missions, raises A's rank, shows the
+    /// helper met for the first time, sends him a friend request and goes home.</summary>
     [Fact]
     public void SoloBattlePlaysToItsResultAndHome()
     {
@@ -43,7 +43,7 @@ public class BattleTests
             Assert.Contains("  unit hp 853 at", lost);
             Assert.Matches(@"\[page\] SceneBattle Battle_Continue\n(.*\n)*\[call\] CommonPageManager.OnClickDialogNo\n(.*\n)*\[scene\] SceneHome", lost);
             Assert.Contains("\"stone_free\":46,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
-            string run = StartTests.Run(a, start + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 300;show;"
+            string run = StartTests.Run(a, start + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 300;show;"
                 + string.Concat(Enumerable.Repeat("drag 320 300 290 964;frames 300;", 8))
                 + "call OnClickConfirmDialogYes;frames 30;call OnClickDialog;frames 30;call OnClickStartDropAction;frames 100;call OnClickRequestOK;frames 30;call OnClickFriendDialogYes;frames 60;call OnClickConfirmDialogYes;frames 30;call SetMoveNextScecen;frames 100", asA);
             int battle = run.IndexOf("[scene] SceneBattle\n");
@@ -54,15 +54,20 @@ public class BattleTests
             // next takes it to an enemy, which loses HP; the next drags start
             // on empty ground, which takes the turn's unit. The drag after the victory sends the result and opens the
             // reward page; the server holds the mission as cleared.
-            // A tap on the icon of a unit whose turn it is not changes nothing; on the turn's unit's, its skill (chakra 2 of a
-            // bar of 1), which beats the enemy that a plain attack leaves at 70.
-            Assert.Contains("  unit hp 853 at 128 421 (turn), chakra 2, Skill, icon 107 121\n  unit hp 853 at 256 421, chakra 1, Attack,", inBattle);
+            // A tap on the icon of a unit whose turn it is not changes nothing; two on the turn's unit's, its special attack
+            // (chakra 2, two bars of 1), which beats the enemy in its reach and spends the chakra.
+            Assert.Contains("  unit hp 853 at 128 421 (turn), chakra 2, Secret, icon 107 121\n  unit hp 853 at 256 421, chakra 1, Attack,", inBattle);
             int skill = inBattle.IndexOf("[drag] 128,420 -> 260,964\n");
-            Assert.Single(Regex.Matches(inBattle.Substring(skill, inBattle.IndexOf("[drag]", skill + 1) - skill), "  enemy hp "));
+            string secret = inBattle.Substring(skill, inBattle.IndexOf("[drag]", skill + 1) - skill);
+            Assert.Single(Regex.Matches(secret, "  enemy hp "));
+            Assert.Matches("chakra [01], Attack, icon 107 121", secret);
             Assert.Contains("[page] SceneBattleResult BattleResult_MainReward", inBattle);
             Assert.DoesNotContain("Exception", inBattle);
             string state = File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", "");
             Assert.Contains("\"10101\":{\"mission_id\":10101,\"clear_flag\":1", state);
+            // Its maxCoin (300) paid, and its sub-mission "no continue" kept.
+            Assert.Contains("\"coin\":10300,", state);
+            Assert.Matches(@"""u_mission_sub"":\{""10101"":\{(""\d+"":\{[^}]*\},)*""101012"":", state);
             // 90 + 25 exp end rank 1 (100): rank 2, and its stamina (31) is full.
             Assert.Contains("\"player_exp\":115,\"player_rank\":2", state);
             Assert.Contains("\"stamina\":31,", state);
