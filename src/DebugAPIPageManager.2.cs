@@ -761,8 +761,11 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		charaList.Add(array[index]);
 		// The three AddChara requests are chained so each chunk is sent only after the previous
 		// one succeeds; the first failure stops the chain and shows the failure result. Exactly
-		// charaList[0], [1] and [2] are read, so charaList must hold at least three chunks when
-		// this runs.
+		// charaList[0], [1] and [2] are read: with fewer units the chunks left are sent empty.
+		while (charaList.Count < 3)
+		{
+			charaList.Add(new Dictionary<string, Net.EventInfoData>());
+		}
 		this.nm.AddChara(charaList[0], delegate(Net.CommonData res)
 		{
 			StatusCode status_code = (StatusCode)res.status_code;

@@ -21,8 +21,18 @@ namespace GameServer
             calls["apidebug/modmission.json"] = (r, a) => DebugPlayer(a, () => ModDebugList(a.player.u_mission, r, "add_mod_mission_list"));
             calls["apidebug/moditem.json"] = (r, a) => DebugPlayer(a, () => ModDebugItem(a, r.GetProperty("type").GetUInt32(), r.GetProperty("num").GetUInt32()));
             calls["apidebug/modstamina.json"] = (r, a) => DebugPlayer(a, () => a.player.u_status.stamina = r.GetProperty("stamina").GetUInt32());
-            calls["apidebug/modplayerrank.json"] = (r, a) => DebugPlayer(a, () => a.player.u_status.player_rank = r.GetProperty("player_rank").GetUInt32());
-            calls["apidebug/addplayerexp.json"] = (r, a) => DebugPlayer(a, () => a.player.u_status.player_exp += r.GetProperty("add_player_exp").GetUInt32());
+            // The rank starts at the exp that ends the rank below it; exp added reaches the ranks it ends.
+            calls["apidebug/modplayerrank.json"] = (r, a) => DebugPlayer(a, () =>
+            {
+                var s = a.player.u_status;
+                s.player_rank = r.GetProperty("player_rank").GetUInt32();
+                s.player_exp = rankTable.FirstOrDefault(t => t.rank == s.player_rank - 1)?.totalExp ?? 0;
+            });
+            calls["apidebug/addplayerexp.json"] = (r, a) => DebugPlayer(a, () =>
+            {
+                a.player.u_status.player_exp += r.GetProperty("add_player_exp").GetUInt32();
+                RankUp(a.player.u_status);
+            });
             calls["apidebug/modpvpenergy.json"] = (r, a) => DebugPlayer(a, () => a.player.u_status.pvp_energy = r.GetProperty("pvp_energy").GetUInt32());
             calls["apidebug/modtutorial.json"] = (r, a) => DebugPlayer(a, () => a.player.tutorial_id = r.GetProperty("tutorial_id").GetInt32());
             calls["apidebug/modfirstplay.json"] = (r, a) => DebugPlayer(a, () => a.player.first_play_flag = r.GetProperty("first_play_flag").GetBoolean());
@@ -31,6 +41,53 @@ namespace GameServer
                 var id = r.GetProperty("g_ticket_id").GetUInt32();
                 a.player.u_g_ticket[id.ToString()] = new GashaTicketPossessData { g_ticket_id = id, g_ticket_num = r.GetProperty("g_ticket_num").GetUInt32() };
             });
+            calls["apidebug/modpvppoint.json"] = (r, a) => DebugPlayer(a, () =>
+            {
+                var id = r.GetProperty("pvp_id").GetUInt32();
+                if (!a.player.u_pvp.TryGetValue(id.ToString(), out var pvp)) a.player.u_pvp[id.ToString()] = pvp = new PlayerPvPData { pvp_id = id };
+                pvp.pvp_point = r.GetProperty("pvp_point").GetUInt32();
+            });
+            // The league record of the cycle takes the counts, points, title and final status asked for.
+            calls["apidebug/modrtpvp2.json"] = (r, a) => DebugPlayer(a, () =>
+            {
+                var record = StringUtil.Deserialize<RtPvP2Data>(r.GetRawText(), true);
+                record.final_status = r.GetProperty("rtpvp2_final_status").GetByte();
+                if (a.rtpvp2.TryGetValue(record.rtpvp2_id.ToString(), out var old)) (record.ranking, record.total_win_count, record.final_count) = (old.ranking, old.total_win_count, old.final_count);
+                a.rtpvp2[record.rtpvp2_id.ToString()] = record;
+            });
+            calls["apidebug/resetgasha.json"] = (r, a) => DebugPlayer(a, () =>
+            {
+                a.player.u_gasha_rare_counter_each.Clear();
+                a.player.u_gasha_stepup.Clear();
+                a.player.u_gasha_free.Clear();
+            });
+            calls["apidebug/addbox.json"] = (r, a) =>
+            {
+                foreach (var e in StringUtil.Deserialize<Dictionary<string, EventInfoData>>(r.GetProperty("add_box_list").GetRawText(), true).Values)
+                    AddBox(a, new BoxData(e), "Debug");
+                return new NetworkManager.ResDebugAddBox { box_hash = Hash(a.box), box_count = (uint)Untaken(a).Count };
+            };
+            // A request to the player from the first other player on the server who is not its partner yet; none left:
+            // refused.
+            calls["apidebug/addfriendrequest.json"] = (r, a) =>
+            {
+                var other = accounts.Values.FirstOrDefault(o => o != a && !a.friend.ContainsKey(o.player_id.ToString()));
+                if (other == null) return new CommonData { status_code = (int)StatusCode.NoDataPlayerId };
+                Relate(other, a, FriendStatus.Accept_Friend);
+                Relate(a, other, FriendStatus.Not_Friend);
+                return new NetworkManager.ResAddFriendRequest { friend_accept_count = Count(a, FriendStatus.Accept_Friend) };
+            };
+            // The helper's points wait for the next login's date, which reports and credits them.
+            calls["apidebug/addsupportpassive.json"] = (r, a) =>
+            {
+                a.support_passive.AddRange(r.GetProperty("add_friend_point_list").EnumerateArray().Select(p => p.GetUInt32()));
+                return new CommonData();
+            };
+            calls["apidebug/delplayer.json"] = (r, a) =>
+            {
+                accounts.Remove(a.uuid);
+                return new CommonData();
+            };
             calls["apidebug/modlogincount.json"] = (r, a) => DebugPlayer(a, () =>
             {
                 a.login_total_count = r.GetProperty("login_total_count").GetUInt32();
@@ -64,7 +121,7 @@ namespace GameServer
         }
 
         /// <summary>Sets the count of an item, by the debug page's item types: 2 jewels (free), 3 normal, 4 rare and
-        /// 5 special gems, 6 coin, 7 friend points.</summary>
+        /// 5 special gems, 6 coin, 7 friend points, 8 gacha tickets.</summary>
         void ModDebugItem(Account a, uint type, uint num)
         {
             var s = a.player.u_status;
@@ -76,6 +133,11 @@ namespace GameServer
                 case 5: s.jewel_special = num; break;
                 case 6: s.coin = num; break;
                 case 7: s.friend_point = num; break;
+                // The tickets that the ticket gachas take.
+                case 8:
+                    foreach (var id in Master.m_gasha_g_ticket.Values.SelectMany(g => new[] { g.type1_g_ticket_id, g.type2_g_ticket_id }).Distinct())
+                        a.player.u_g_ticket[id.ToString()] = new GashaTicketPossessData { g_ticket_id = id, g_ticket_num = num };
+                    break;
             }
         }
     }

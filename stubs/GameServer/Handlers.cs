@@ -35,6 +35,8 @@ namespace GameServer
             public string country;
             /// <summary>The token of the last jewel purchase check, which the purchase's data must carry.</summary>
             public string purchase_token;
+            /// <summary>The friend points of the helper's uses that the next login's date reports.</summary>
+            public List<uint> support_passive = new List<uint>();
         }
 
         readonly string assetBundleUrl, startUp, newPlayer, statePath;
@@ -220,8 +222,13 @@ namespace GameServer
                 if (a.last_login != default) bonus = LoginBonus(a);
                 a.last_login = DateTime.Now;
             }
+            var support = a.support_passive.ToArray();
+            a.support_passive.Clear();
+            a.player.u_status.friend_point += (uint)support.Sum(p => p);
             return new NetworkManager.ResDate
             {
+                support_passive_friend_count = (uint)support.Length,
+                support_passive_friend_point = (uint)support.Sum(p => p),
                 login_total_count = a.login_total_count,
                 login_continuity_count = a.login_continuity_count,
                 login_continuity_flag = bonus.continuity,

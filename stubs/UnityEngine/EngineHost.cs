@@ -31,6 +31,10 @@ namespace UnityEngine
         /// or 0: none). An array that the code sized holds a blank in each place without asking.</summary>
         public static Func<System.Reflection.FieldInfo, int?> Elements;
 
+        /// <summary>A component type → whether it is a scene's root class (a screen's manager), which a part of that scene
+        /// refers to above it and a prefab holds none of (the code hands it on).</summary>
+        public static Func<Type, bool> Root;
+
         /// <summary>A component field → whether the object's own Awake sets it from an object it made (the scenes hold none there).</summary>
         public static Func<System.Reflection.FieldInfo, bool> SetInAwake;
 

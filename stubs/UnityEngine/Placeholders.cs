@@ -199,6 +199,9 @@ namespace UnityEngine
             return list;
         }
 
+        static Component Above(GameObject owner, Type t) =>
+            owner.components.FirstOrDefault(t.IsInstanceOfType) ?? (owner.transform.parent is Transform p ? Above(p.gameObject, t) : null);
+
         internal static void Fill(object target, GameObject owner, string path = "")
         {
             if (chain.Count > 12) return;
@@ -212,12 +215,17 @@ namespace UnityEngine
                     if (f.IsDefined(typeof(HideInInspector)) && typeof(Object).IsAssignableFrom(f.FieldType)) continue;
                     var v = f.GetValue(target);
                     // A component that the code makes from the prefab beside it (field X, GameObject XPrefab) is not in
-                    // the scene (a Transform there is the place the code puts it); a reference to the component being
-                    // filled is that component.
+                    // the scene (a Transform there is the place the code puts it); a reference to a component being
+                    // filled, or to a scene's root, is that component, on the object or one above it (a list's manager);
+                    // a prefab holds no scene's root.
                     if (v == null && typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Transform) && fields.Any(p => p.Name == f.Name + "Prefab" && p.FieldType == typeof(GameObject))) continue;
                     // Nor is one that the object's own Awake sets.
                     if (v == null && typeof(Component).IsAssignableFrom(f.FieldType) && EngineHost.SetInAwake?.Invoke(f) == true) continue;
-                    if (v == null && chain.Contains(f.FieldType) && owner.components.FirstOrDefault(f.FieldType.IsInstanceOfType) is Component self) { f.SetValue(target, self); continue; }
+                    if (v == null && (chain.Contains(f.FieldType) || EngineHost.Root?.Invoke(f.FieldType) == true))
+                    {
+                        f.SetValue(target, Above(owner, f.FieldType));
+                        continue;
+                    }
                     var t = f.FieldType;
                     // A plain class that the code made already (a field initializer) is filled inside, as the scene would.
                     if (v != null && Serialized.IsPlain(v.GetType()) && !v.GetType().IsValueType && !chain.Contains(v.GetType())) Fill(v, owner, path + f.Name + " ");
