@@ -76,6 +76,8 @@ namespace GameServer
                 ["shop/pvpenergy.json"] = PvPEnergy,
                 ["shop/jewelshop.json"] = JewelShop,
                 ["shop/jewelshoplist.json"] = JewelShopList,
+                ["shop/jewelshoplimited.json"] = JewelShopLimited,
+                ["shop/jewelshoplimitedlist.json"] = JewelShopLimitedList,
                 ["shop/androidcheck.json"] = AndroidCheck,
                 ["shop/androidverify.json"] = AndroidVerify,
                 ["gasha/rare.json"] = GashaRare,
@@ -197,8 +199,25 @@ namespace GameServer
                 box_count = (uint)a.box.Values.Count(b => b.pflag == 0),
                 friend_new_count = (uint)a.friend.Values.Count(f => f.friend_status == (int)FriendStatus.Not_Friend),
                 friend_accept_count = (uint)a.friend.Values.Count(f => f.friend_status == (int)FriendStatus.Accept_Friend),
-                present_info = new PresentInfoData[0],
+                present_info = Away(a) >= SpecialDays ? new[] { Gift(a, new PresentInfoData(), 1000, GameConfig.PresentItemType.Coin, "Special login bonus") } : new PresentInfoData[0],
             };
+        }
+
+        /// <summary>The comeback rule: a player away this many days gets the comeback bonus at the day's login, one
+        /// away a year also the special one at its auth.</summary>
+        const double ComebackDays = 30, SpecialDays = 365;
+
+        static double Away(Account a) => a.last_login == default ? 0 : (DateTime.Now - a.last_login).TotalDays;
+
+        /// <summary>A bonus as the game shows it (its one entry, the first login back), put in the box.</summary>
+        static T Gift<T>(Account a, T info, uint num, GameConfig.PresentItemType type, string title) where T : PresentInfoData
+        {
+            var entry = new EventInfoData(1, num, (uint)type);
+            AddBox(a, new BoxData(entry), title);
+            info.message_title = title;
+            info.login_count = 1;
+            info.event_info = new Dictionary<string, EventInfoData> { ["1"] = entry };
+            return info;
         }
 
         CommonData Player(JsonElement request, Account a)
@@ -214,8 +233,11 @@ namespace GameServer
         {
             var today = DateTime.Now.Date;
             (byte continuity, byte total) bonus = (0, 0);
+            LoginBonusComebackInfoData comeback = null;
             if (a.last_login.Date != today)
             {
+                if (Away(a) >= ComebackDays) comeback = Gift(a, new LoginBonusComebackInfoData(), 5, GameConfig.PresentItemType.Jewel, "Comeback bonus");
+                a.player.comeback_flag = (byte)(comeback != null ? 1 : 0);
                 a.login_continuity_count = a.last_login.Date == today.AddDays(-1) ? a.login_continuity_count + 1 : 1;
                 a.login_total_count++;
                 if (a.last_login != default) bonus = LoginBonus(a);
@@ -230,6 +252,7 @@ namespace GameServer
                 box_hash = Hash(a.box),
                 box_count = (uint)a.box.Values.Count(b => b.pflag == 0),
                 u_status = a.player.u_status,
+                loginbonus_comeback_info = comeback,
             };
         }
 
