@@ -145,6 +145,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
                     loadBalancingPeer.Send(() => PhotonCloud.JoinLobby(loadBalancingPeer, lobby));
                     break;
                 case StatusCode.Disconnect:
+                    if (State != ClientState.Disconnecting) break;   // a new connection was started since (Connect)
                     LeftRoom();
                     State = ClientState.Disconnected;
                     break;

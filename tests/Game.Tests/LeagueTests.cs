@@ -16,8 +16,7 @@ public class LeagueTests
 
     /// <summary>The friend battle's meeting: the game's league matching (UIManager.ConnectMultiLeague) makes the host's
     /// room under its room id; a second client in the same process finds the room by that id, joins and sends its team
-    /// and the guest's "Rph"; the host takes the team as its opponent's and gets the key. For a rematch the host makes the
-    /// same room in the rematch lobby.</summary>
+    /// and the guest's "Rph"; the host takes the team as its opponent's and gets the key.</summary>
     [Fact]
     public void FriendBattleRoomIsMetByASecondClient()
     {
@@ -49,15 +48,6 @@ public class LeagueTests
             Assert.Equal(("Bob", 202ul), (ed.otherLeagueTeam.playerName, ed.otherLeagueTeam.playerID));
             guest.Client.SetRequestSyncSingle(MultiplayManager.SyncKeyString.LeagueHost);
             Wait(() => host.LastSyancKey == MultiplayManager.SyncKeyString.LeagueHost);
-
-            // The rematch (the friend battle result's lobby "_FR0000"): the host makes the last battle's room again there.
-            ed.lastFriendBattleRoomName = host.CurrentRoom.Name;
-            host.ConnectStop();
-            guest.ConnectStop();
-            um.ConnectMultiLeague(MultiplayManager.LEAGUE_FRIEND_REMATCH_LOBBY_PREFIX + "0000");
-            Wait(() => host.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered);
-            Assert.True(guest.ConnectStart(MultiplayManager.LEAGUE_FRIEND_REMATCH_LOBBY_PREFIX + "0000"));
-            Wait(() => guest.RoomInfoList.ContainsKey(ed.lastFriendBattleRoomName));
         }
         finally
         {
@@ -72,21 +62,23 @@ public class LeagueTests
     /// the player's record, three units go into the league team, the matching finds no one in its time and meets the
     /// CPU opponent (rtpvp2/starthost), and the league battle against it is played by drags to its end: the VS result's
     /// tap reports the win (rtpvp2/result), whose title points and league coin the league result counts (10 over the first
-    /// title's 100). Back at the league top, a second match is given up: a loss, 5 points taken. The record holds both.</summary>
+    /// title's 100). Back at the league top, a second match is given up: a loss, 5 points taken. The record holds both.
+    /// Then a friend battle against B's device (the host's peer), given up; on the result page B's device ends its battle
+    /// (ConnectStop) and joins the rematch room that the page makes again, and both accept: the rematch battle starts.</summary>
     [Fact]
     public void LeagueMatchAgainstTheCpuIsPlayedToItsResult()
     {
         string folder = Path.Combine(Path.GetTempPath(), "league-test-" + Guid.NewGuid().ToString("N"));
         try
         {
-            StartTests.Register(folder);
-            StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 300;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100");
+            var (a, asA) = StartTests.RegisterTwo(folder);
+            StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 300;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100", asA);
             string drags = string.Concat(Enumerable.Repeat("drag 128 420 200 964;frames 150;drag 128 420 340 964;frames 150;", 10));
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
+            string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
                 + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
                 + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;frames 1000;show;" + drags + "frames 300;show;"
                 + "call OnClickRewardNextButton;frames 300;call OnClickLeagueConfirm;frames 1000;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 300;show;"
-                + "call OnClickRewardNextButton;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RecordButton;frames 200;show");
+                + "call OnClickRewardNextButton;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RecordButton;frames 200;show", asA);
             Assert.Contains("[page] SceneLeague League_TopUnlock", run);
             int matching = run.IndexOf("[page] SceneLeague League_Matching");
             Assert.True(matching > 0, run);
@@ -104,6 +96,16 @@ public class LeagueTests
             Assert.True(record > lost, run);
             Assert.Contains("winCountLabel: 1\n", run.Substring(record));
             Assert.Contains("loseCountLabel: 1\n", run.Substring(record));
+
+            const string team = "{\"playerID\":2,\"playerName\":\"Peer\",\"playerRank\":1,\"titleId\":3,\"teamCharacters\":[{\"chara_id\":1,\"chara_level\":1},null,null,null,null,null]}";
+            run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickFriendBattle;frames 60;call OnClickMatching_FriendBattleHost;frames 200;"
+                + "peer as 2 Peer b;peer ConnectStart _FB0000;frames 10;peer JoinRoom Rm_u1;frames 30;peer SendDataJson LeagueTeam " + team + ";frames 30;peer SetRequestSyncSingle Rph;frames 30;"
+                + "call OcClickStartButton;frames 200;peer practicestartguest 1;frames 900;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 10;peer ConnectStop;frames 400;"
+                + "call OnClickRematchButton;frames 10;peer ConnectStart _FR0000;frames 60;peer JoinRoom Rm_u1;frames 60;peer SetRequestSyncSingle Rpg;frames 100;peer practicestartguest 1;frames 900", asA);
+            int rematch = run.IndexOf("[call] LeagueResultPageManager.OnClickRematchButton");
+            int fought = run.IndexOf("[scene] SceneBattle"), result = run.IndexOf("[page] SceneLeagueResult LeagueResult_FriendBattle");
+            Assert.True(fought > 0 && result > fought && rematch > result, run);
+            Assert.Contains("[scene] SceneBattle", run.Substring(rematch));
         }
         finally
         {
