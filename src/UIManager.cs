@@ -487,7 +487,9 @@ public class UIManager : SingleObject< UIManager >
 		switch( mode )
 		{
 			case TransitMode.Unit_Top: case TransitMode.Unit_MixSelect: case TransitMode.Unit_EvolveSelect: case TransitMode.Unit_ExceedLimitSelect:
-				ed.SetSelectCharaData( _icon.charaNo );
+				// a stacked material has no chara_no: it goes by its id, as the home's sample unit does
+				if( ed.GetPlayerCharaData( _icon.charaNo ) != null ){ ed.SetSelectCharaData( _icon.charaNo ); }
+				else{ ed.SetSelectCharaData( _icon.id ); }
 				sm.LoadScene( next, to );
 				return true;
 		}

@@ -1,6 +1,6 @@
 // Stands in for Unity's GameObject: components, active state, the GetComponent family, AddComponent, SendMessage.
 // A placeholder (an object the engine built for a scene or prefab, see Placeholders.cs) answers GetComponent<T>() and
-// GetComponentInChildren<T>() with a blank T made on the spot.
+// GetComponentInChildren<T>() with a blank T made on the spot (on a child of its own for the latter).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -130,9 +130,12 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         internal T GetComponentInChildren<T>(bool includeInactive)
         {
-            // A placeholder whose tree holds another kind of T's family holds that kind in T's place, and answers null.
-            var found = Tree(includeInactive).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-            return found != null ? found : Tree(includeInactive).Any(g => g.components.Any(c => Siblings(c.GetType(), typeof(T)))) ? default : (T)(object)Blank(typeof(T));
+            // A placeholder whose tree holds another kind of T's family holds that kind in T's place, and answers null; so
+            // does one whose T (made on a child of its own, below the object as Unity finds it) has been hidden. Its own T
+            // answers while it is inactive.
+            var found = Tree(includeInactive).SelectMany(g => g.components).OfType<T>().FirstOrDefault() ?? components.OfType<T>().FirstOrDefault();
+            return found != null ? found : Tree(true).SelectMany(g => g.components).OfType<T>().Any() || Tree(includeInactive).Any(g => g.components.Any(c => Siblings(c.GetType(), typeof(T)))) ? default
+                : (T)(object)(placeholder && typeof(Component).IsAssignableFrom(typeof(T)) ? Placeholders.Child(this, typeof(T).Name) : this).Blank(typeof(T));
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();

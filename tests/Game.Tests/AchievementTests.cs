@@ -5,8 +5,8 @@ using Xunit;
 
 public class AchievementTests
 {
-    /// <summary>A gacha draw achieves the first draw's achievement on the server; the achievements screen receives its
-    /// reward, which the server puts in the box. With friend points near their limit, the box refuses that present on
+    /// <summary>A rare gacha draw (one of its banner's units) achieves the first draw's achievement on the server; the
+    /// achievements screen receives its reward, which the server puts in the box. With friend points near their limit, the box refuses that present on
     /// the game's own error page.</summary>
     [Fact]
     public void GachaDrawAchievesAndTheRewardGoesToTheBox()
@@ -20,6 +20,7 @@ public class AchievementTests
             Assert.Contains("[page] SceneAchievements Achievements_PageApplyAllRewardConfirm", run);
             Assert.DoesNotContain("Exception", run);
             var account = PresentBoxTests.Account(folder);
+            Assert.Contains((int)account["player"]["u_chara"]["5"]["chara_id"], new[] { 2, 3 }); // the rare gacha's pool: its banner's units
             Assert.Equal(1, (int)account["u_achievement"]["2001"]["0000-00-00"]["send_flag"]);
             var box = account["box"].AsObject().Single().Value;
             Assert.Equal((7, 100, 0), ((int)box["type"], (int)box["num"], (int)box["pflag"]));

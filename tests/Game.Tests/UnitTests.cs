@@ -1,10 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using Xunit;
 
-/// <summary>The unit jobs, each from a player who registered (the tutorial's draw) and drew two more units (1, 4, 5 and 6
-/// of the same kind, 1 in a team): the list's taps lead to the mix, whose level-up the server makes, the evolution and the sell.</summary>
+/// <summary>The unit jobs, each from a player who registered (the tutorial's draw) and had the debug page add two more units (1, 4, 5
+/// and 6 of the same kind, 1 in a team; the list's default sort, rarity up, puts 2 and 3 first): the list's taps lead to the mix, whose level-up the server makes, the evolution and the sell.</summary>
 public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
 {
     public class Player : IDisposable
@@ -13,8 +14,8 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         public Player()
         {
             StartTests.Register(Folder);
-            const string draw = "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;call OnClickGashaStart;frames 100;";
-            StartTests.Run(Folder, "call OnClickNextPage;frames 300;" + draw + draw);
+            const string add = "call OnClickAddChara;frames 30;input inputCharaId 1;frames 10;call OnClickAddCharaStart;frames 60;";
+            StartTests.Run(Folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;" + add + add);
         }
         public void Dispose() => Directory.Delete(Folder, true);
     }
@@ -45,8 +46,8 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
     [Fact]
     public void MixLevelsTheBaseUpWithTwoMaterials()
     {
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 1;frames 200;"
-            + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 2;call OnClickSelectChara 3;frames 10;call OnClickMixAddMultiCommit;frames 200;"
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 3;frames 200;"
+            + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 4;call OnClickSelectChara 5;frames 10;call OnClickMixAddMultiCommit;frames 200;"
             + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 100");
         Assert.Contains("[page] SceneMix Mix_RareConfirm", run);
         Assert.Contains("[page] SceneUnitDetail UnitDetail_Mix_UXView", run);
@@ -58,41 +59,55 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
     }
 
     /// <summary>The evolution of unit 4 at its maximum level: with 9800 coins after the mix the game greys its button out
-    /// (not enough coin); after a draw and the sale of the drawn unit it evolves 4 into unit 2 on the server, which takes
-    /// the recipe's five materials and 10000 coins.</summary>
+    /// (not enough coin); after the debug page sets the coin to 10000 it evolves 4 into unit 2 on the server, which takes
+    /// the recipe's five materials and 10000 coins. Then the materials' list: its unit 90 awakens into 91 (chara/awakematerial),
+    /// refused by the game at 0 coins, done after the debug page sets the coin to 10000.</summary>
     [Fact]
     public void EvolveNeedsTheCoinAndTakesTheMaterials()
     {
-        const string evolve = "call LoadSceneFromString ?scene=SceneUnit&to=1221;frames 200;call OnClickSelectChara 0;frames 200;show;";
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 1;frames 200;"
-            + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 2;call OnClickSelectChara 3;frames 10;call OnClickMixAddMultiCommit;frames 200;"
+        const string evolve = "call LoadSceneFromString ?scene=SceneUnit&to=1221;frames 200;call OnClickSelectChara 2;frames 200;show;";
+        const string material = "call LoadSceneFromString ?scene=SceneUnit&to=1221;frames 200;call OnClickMaterialButton;frames 200;call OnClickSelectChara 0;frames 200;show;";
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 3;frames 200;"
+            + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 4;call OnClickSelectChara 5;frames 10;call OnClickMixAddMultiCommit;frames 200;"
             + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 100;" + evolve
-            + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;call OnClickGashaStart;frames 100;"
-            + "call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;call OnClickSelectChara 2;frames 10;call OnClickSellAddMultiCommit;frames 100;"
-            + "call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;" + evolve + "call OnClickEvolveButton;frames 100");
-        int poor = run.IndexOf("[page] SceneEvolve Evolve_Top"), rich = run.LastIndexOf("[page] SceneEvolve Evolve_Top");
+            + "call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickModItem;frames 30;call OnClickModItemSelectCoin;frames 30;"
+            + "input itemNumInput 10000;call OnClickModItemInputOK;frames 60;" + evolve + "call OnClickEvolveButton;frames 100;"
+            + material + "call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickModItem;frames 30;call OnClickModItemSelectCoin;frames 30;"
+            + "input itemNumInput 10000;call OnClickModItemInputOK;frames 60;" + material + "call OnClickEvolveButton;frames 200");
+        int poor = run.IndexOf("[page] SceneEvolve Evolve_Top"), rich = run.IndexOf("[page] SceneEvolve Evolve_Top", poor + 1), end = run.IndexOf("OnClickMaterialButton");
+        // The material awakening: unit 90 with two more of it into 91, for 200 coins, refused by the game with none left.
+        int none = run.IndexOf("[page] SceneEvolve Evolve_Top", end), paid = run.IndexOf("[page] SceneEvolve Evolve_Top", none + 1);
+        Assert.True(none > 0 && paid > none, run);
+        Assert.Contains("PriceLabel: 200", run.Substring(none, paid - none));
+        Assert.Contains("label: comnon_name_494", run.Substring(none, paid - none));
+        Assert.Contains("[page] SceneUnitDetail UnitDetail", run.Substring(paid));
         Assert.True(poor > 0 && rich > poor, run);
         Assert.Contains("label: comnon_name_494", run.Substring(poor, rich - poor));
-        Assert.Contains("label: common_name_369", run.Substring(rich));
-        Assert.Contains("[page] SceneUnitDetail UnitDetail_Evolve_UXView", run.Substring(rich));
+        Assert.Contains("label: common_name_369", run.Substring(rich, end - rich));
+        Assert.Contains("[page] SceneUnitDetail UnitDetail_Evolve_UXView", run.Substring(rich, end - rich));
         var player = Status();
         Assert.Equal(2, player.GetProperty("u_chara").GetProperty("4").GetProperty("chara_id").GetInt32());
-        Assert.Equal(100, player.GetProperty("u_status").GetProperty("coin").GetInt32());
-        Assert.Equal(3, player.GetProperty("u_chara_material").GetProperty("90").GetProperty("num").GetInt32());
+        Assert.Equal(9800, player.GetProperty("u_status").GetProperty("coin").GetInt32());
+        Assert.Equal(0, player.GetProperty("u_chara_material").GetProperty("90").GetProperty("num").GetInt32());
+        Assert.Equal(1, player.GetProperty("u_chara_material").GetProperty("91").GetProperty("num").GetInt32());
     }
 
-    /// <summary>The sell: unit 5 chosen, the rare warning and the sell confirmation answered yes; the server pays its
-    /// price and the list is rebuilt from the units left.</summary>
+    /// <summary>The sell: a unit 1 chosen (the fifth icon), the rare warning and the sell confirmation answered yes; the server pays its
+    /// price and the list is rebuilt from the units left. Before it, the unit list sorted by attack.</summary>
     [Fact]
     public void SellPaysForTheChosenUnit()
     {
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 2;frames 10;"
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSortButton;frames 60;"
+            + "call OnClickSortCategory 2;call OnClickSortOrderDown;call OnClickSortFilterDecision;frames 60;show;"
+            + "call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 4;frames 10;"
             + "call OnClickSellAddMultiCommit;frames 100;call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;show");
+        // The unit list's sort window, attack down: the four of unit 1 (attack 100), then the two of unit 3 (80).
+        Assert.Contains("sortlabel: 100\n  sortlabel: 100\n  sortlabel: 100\n  sortlabel: 100\n  sortlabel: 80\n  sortlabel: 80\n", run);
         Assert.Contains("haveNum: [ffffff]6[-]/100", run);
         Assert.Contains("[page] SceneUnit Unit_SellConfirm", run);
         Assert.Contains("haveNum: [ffffff]5[-]/100", run.Substring(run.IndexOf("OnClickCharaListConfirmOk")));
         var player = Status();
-        Assert.False(player.GetProperty("u_chara").TryGetProperty("5", out _));
+        Assert.Equal(5, player.GetProperty("u_chara").EnumerateObject().Count());
         Assert.Equal(10300, player.GetProperty("u_status").GetProperty("coin").GetInt32());
     }
 }
