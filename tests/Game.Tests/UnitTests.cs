@@ -92,14 +92,14 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         Assert.Equal(1, player.GetProperty("u_chara_material").GetProperty("91").GetProperty("num").GetInt32());
     }
 
-    /// <summary>The sell: a unit 1 chosen (the fifth icon), the rare warning and the sell confirmation answered yes; the server pays its
+    /// <summary>The sell: a unit 1 chosen (the first icon, the list sorted by attack, down, as the unit list was), the rare warning and the sell confirmation answered yes; the server pays its
     /// price and the list is rebuilt from the units left. Before it, the unit list sorted by attack.</summary>
     [Fact]
     public void SellPaysForTheChosenUnit()
     {
         string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSortButton;frames 60;"
             + "call OnClickSortCategory 2;call OnClickSortOrderDown;call OnClickSortFilterDecision;frames 60;show;"
-            + "call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 4;frames 10;"
+            + "call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 0;frames 10;"
             + "call OnClickSellAddMultiCommit;frames 100;call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;show");
         // The unit list's sort window, attack down: the four of unit 1 (attack 100), then the two of unit 3 (80).
         Assert.Contains("sortlabel: 100\n  sortlabel: 100\n  sortlabel: 100\n  sortlabel: 100\n  sortlabel: 80\n  sortlabel: 80\n", run);
