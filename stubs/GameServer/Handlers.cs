@@ -37,7 +37,7 @@ namespace GameServer
             public string purchase_token;
         }
 
-        readonly string assetBundleUrl, startUp, newPlayer, statePath;
+        readonly string assetBundleUrl, bannerUrl, startUp, newPlayer, statePath;
         readonly List<RankTableData> rankTable;
         /// <summary>Rare gacha id → the chara ids it draws from, each as likely (the rates are the server's).</summary>
         readonly Dictionary<string, uint[]> gashaRare;
@@ -45,16 +45,18 @@ namespace GameServer
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         readonly Dictionary<string, Func<JsonElement, Account, CommonData>> calls;
 
+        /// <param name="bannerUrl">Where the server answers a banner's image, the path that the startup's banner names after it.</param>
         /// <param name="startUp">The JSON of the ResStartUp's master tables.</param>
         /// <param name="newPlayer">The JSON of the ResPlayer that a registration starts from.</param>
         /// <param name="statePath">The file the accounts are kept in between runs; null keeps them in memory only.</param>
         /// <param name="rankTable">The JSON of the rank table that the game's master data carries (each rank's stamina).</param>
         /// <param name="gashaRare">The JSON of the rare gachas' draw lists.</param>
-        public Handlers(string assetBundleUrl, string startUp, string newPlayer, string statePath, string rankTable, string gashaRare)
+        public Handlers(string assetBundleUrl, string bannerUrl, string startUp, string newPlayer, string statePath, string rankTable, string gashaRare)
         {
             this.gashaRare = StringUtil.Deserialize<Dictionary<string, uint[]>>(gashaRare, true);
             this.rankTable = StringUtil.Deserialize<List<RankTableData>>(rankTable, true);
             this.assetBundleUrl = assetBundleUrl;
+            this.bannerUrl = bannerUrl;
             this.startUp = startUp;
             this.newPlayer = newPlayer;
             this.statePath = statePath;
@@ -178,11 +180,12 @@ namespace GameServer
         // --- base ---
 
         /// <summary>The master tables from startup.json; those that the game's ResStartUp leaves null are there empty,
-        /// so that the game never meets a null.</summary>
+        /// so that the game never meets a null; a banner's image at this server.</summary>
         CommonData StartUp()
         {
             var answer = StringUtil.Deserialize<NetworkManager.ResStartUp>(startUp, true);
             answer.base_url_assetbundle = assetBundleUrl;
+            foreach (var b in answer.m_banner.Values) b.banner_img_url = bannerUrl + b.banner_img_url;
             return answer;
         }
 

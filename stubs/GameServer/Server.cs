@@ -1,5 +1,6 @@
 // Stands in for the game's server: an HttpListener on 127.0.0.1 that answers api/<group>/<name>.json (and the debug API, apidebug/<name>.json) as the game expects
-// (the request class and the response class as JSON through GameStateXML's RJ128), serves the asset bundles under ab/ and the web view's pages under webview/.
+// (the request class and the response class as JSON through GameStateXML's RJ128), serves the asset bundles under ab/, the web view's pages under webview/
+// and the banners' images (a master data file as it is, whose path the startup's banner names) under banner/.
 using System;
 using System.IO;
 using System.Net;
@@ -16,6 +17,7 @@ namespace GameServer
         readonly HttpListener listener = new HttpListener();
         Bundles bundles;
         Handlers handlers;
+        string data;
 
         /// <summary>The address the game is pointed at, e.g. http://127.0.0.1:5123/.</summary>
         public string Url { get; }
@@ -30,9 +32,9 @@ namespace GameServer
         /// the GAME_SERVER_STATE setting names, if set) and answers on a thread of its own.</summary>
         public void Start()
         {
-            var data = Path.Combine(AppContext.BaseDirectory, "GameServerData");
+            data = Path.Combine(AppContext.BaseDirectory, "GameServerData");
             bundles = new Bundles(Path.Combine(data, "boot"), Path.Combine(data, "master"));
-            handlers = new Handlers(Url + "ab/", File.ReadAllText(Path.Combine(data, "startup.json")), File.ReadAllText(Path.Combine(data, "newplayer.json")),
+            handlers = new Handlers(Url + "ab/", Url + "banner/", File.ReadAllText(Path.Combine(data, "startup.json")), File.ReadAllText(Path.Combine(data, "newplayer.json")),
                 Environment.GetEnvironmentVariable("GAME_SERVER_STATE"), File.ReadAllText(Path.Combine(data, "master", "masterdata", "ranktablebin", "ranktable.bytes")),
                 File.ReadAllText(Path.Combine(data, "gasharare.json")));
             listener.Start();
@@ -84,6 +86,8 @@ namespace GameServer
                 else
                     response.StatusCode = 404;
             }
+            else if (path.StartsWith("banner/") && File.Exists(Path.Combine(data, "master", path.Substring(7))))
+                Write(response, "image/png", File.ReadAllBytes(Path.Combine(data, "master", path.Substring(7))));
             else if (path.StartsWith("webview/") && handlers.Page(path.Substring(8), context.Request.QueryString) is string page)
                 Write(response, "text/plain", Encoding.UTF8.GetBytes(page));
             else

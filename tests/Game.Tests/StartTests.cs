@@ -52,7 +52,7 @@ public class StartTests
         return (Path.Combine(folder, "a"), new[] { state, ("UNITY_DEVICE_ID", "a") });
     }
 
-    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens the achievements, renames the player, opens the jewel history, recovers stamina with jewels, keeps a birthday and opens the gacha and its detail.</summary>
+    /// <summary>The start: a first run registers (an empty name is refused) and reaches Home; a second run logs in as the saved player, opens Home's news banner and a news detail, the achievements, renames the player, opens the jewel history, recovers stamina with jewels, keeps a birthday and opens the event stages from Home's banner, then the gacha and its detail.</summary>
     [Fact]
     public void FirstRunRegistersAndSecondRunLogsIn()
     {
@@ -66,9 +66,15 @@ public class StartTests
             Assert.DoesNotContain("Connect_PlayerConfirmation", first.Substring(0, valid));
             Assert.Contains("[scene] SceneHome", first.Substring(valid));
 
-            string second = Run(folder, "call OnClickNextPage;frames 300;call OnClickAchievements;frames 200");
+            // Home's banner reel holds the startup's two banners: the second (the arrow) opens the news in the web view, where
+            // the news entry's row opens its detail; the close goes back to Home.
+            string second = Run(folder, "call OnClickNextPage;frames 300;call OnClickBannerRight;frames 30;call OnClickHomeBanner;frames 30;"
+                + "call OpenNewsDetailWebview 1;frames 30;call OnClickWebviewClose;frames 30;call OnClickAchievements;frames 200");
             Assert.Contains("[scene] SceneHome", second);
             Assert.DoesNotContain("Connect_PlayerRegist", second);
+            int news = second.IndexOf("/webview/news?"), detail = second.IndexOf("/webview/news/detail?");
+            Assert.True(news > 0 && detail > news, second);
+            Assert.Contains("news_id=1\nWebView page: news 1: ", second.Substring(detail));
             // Home's achievements button opens the achievements screen on its top menu.
             Assert.Contains("[page] SceneAchievements Achievements_PageTopMenu", second);
             Assert.DoesNotContain("Exception", second);
@@ -106,8 +112,10 @@ public class StartTests
 
             // The gacha screen opens on its top with the rare gacha the startup tables hold; its detail opens the server's page
             // of the gacha and its units in the web view, whose close goes back to the gacha (its back then goes home).
-            string gacha = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;"
+            // First Home's first banner goes where it says, the event stages' list.
+            string gacha = Run(folder, "call OnClickNextPage;frames 300;call OnClickHomeBanner;frames 200;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;"
                 + "call OnClickRareGashaDetail;frames 30;call OnClickWebviewClose;frames 30;call OnClickBackButton;frames 200");
+            Assert.Contains("[page] SceneMission Mission_Event_Stage", gacha);
             Assert.Contains("[page] SceneGacha Gasha_Top", gacha);
             Assert.Contains("WebView page: Rare: units 1\n", gacha);
             Assert.Contains("[scene] SceneHome", gacha.Substring(gacha.IndexOf("[call] WebviewPageManager.OnClickWebviewClose")));
