@@ -33,7 +33,7 @@ public class TransferTests
             Assert.Contains("[scene] SceneBoot", run.Substring(right));
             string login = StartTests.Run(Path.Combine(folder, "second"), "call OnClickNextPage;frames 300;call OnClickDialogYes;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;show", second);
             Assert.DoesNotContain("Connect_PlayerRegist", login);
-            Assert.Contains("label: Tester", login);
+            Assert.True(login.Contains("label: Tester"), login);
             Assert.DoesNotContain("Exception", run + login);
         }
         finally

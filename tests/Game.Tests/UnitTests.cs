@@ -87,7 +87,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         Assert.True(poor > 0 && rich > poor, run);
         Assert.Contains("label: comnon_name_494", run.Substring(poor, rich - poor));
         Assert.Contains("label: common_name_369", run.Substring(rich, end - rich));
-        Assert.Contains("[page] SceneUnitDetail UnitDetail_Status_Evolve", run.Substring(rich, end - rich));
+        Assert.Contains("[page] SceneUnitDetail UnitDetail_Evolve_UXView", run.Substring(rich, end - rich));
         Assert.Contains("[page] SceneUnitDetail UnitDetail_Status\n", run.Substring(paid));
         Assert.Contains("albumNum: 6/6", run);
         Assert.DoesNotContain("Common_NetworkError", run);
@@ -106,7 +106,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
     public void AllChangeSetsTheTeamWithinItsCost()
     {
         string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneLocation&to=1500;frames 200;call OnClickUnitMemberAllChangeButton;frames 200;show;"
-            + "call OnClickSelectChara 1;call OnClickSelectChara 5;call OnClickSelectChara 2;frames 10;show;call OnClickAddMultiCommit;frames 200;call OnClickBackButton;frames 200");
+            + "call OnClickSelectChara 3;call OnClickSelectChara 1;call OnClickSelectChara 4;frames 10;show;call OnClickAddMultiCommit;frames 200;call OnClickBackButton;frames 200");
         Assert.Contains("TotalCostMax: 13/30", run);
         Assert.Contains("TotalCostMax: 26/30", run.Substring(run.IndexOf("OnClickSelectChara")));
         var team = Status().GetProperty("u_chara_team_mission").GetProperty("1");
