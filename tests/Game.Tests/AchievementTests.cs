@@ -6,7 +6,7 @@ using Xunit;
 public class AchievementTests
 {
     /// <summary>A rare gacha draw (one of its banner's units) achieves the first draw's achievement on the server; the
-    /// achievements screen receives its reward, which the server puts in the box. With friend points near their limit, the box refuses that present on
+    /// achievements screen receives its reward, which the server puts in the box; the category's achieved tab lists it, the not-achieved tab after it does not. With friend points near their limit, the box refuses that present on
     /// the game's own error page.</summary>
     [Fact]
     public void GachaDrawAchievesAndTheRewardGoesToTheBox()
@@ -16,8 +16,13 @@ public class AchievementTests
         {
             StartTests.Register(folder);
             StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 50;call OnClickGashaStart;frames 100");
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickAchievements;frames 200;call OnClickReceiveAll;frames 100");
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickAchievements;frames 200;call OnClickReceiveAll;frames 100;"
+                + "call OnClickkReceiveAllRewardConfirmOk;frames 60;call OnClickSelectCategoryItem;frames 150;call OnClickAchieve;frames 150;show;call OnClickNotAchieve;frames 150;show");
             Assert.Contains("[page] SceneAchievements Achievements_PageApplyAllRewardConfirm", run);
+            // The received 2001 is on the achieved tab only: the not-achieved tab after it lists its own rows.
+            var tabs = run.Split("[show]");
+            Assert.Contains("achievement_title_2001", tabs[1]);
+            Assert.DoesNotContain("achievement_title_2001", tabs[2]);
             Assert.DoesNotContain("Exception", run);
             var account = PresentBoxTests.Account(folder);
             Assert.Contains((int)account["player"]["u_chara"]["5"]["chara_id"], new[] { 2, 3 }); // the rare gacha's pool: its banner's units
