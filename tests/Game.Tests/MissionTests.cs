@@ -6,11 +6,13 @@ using Xunit;
 public class MissionTests
 {
     const string ToLocation = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-        + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;";
+        + "call OnClickSoloMode;frames 400;call OnClickSelectFriend;frames 200;";
 
     /// <summary>A's solo start of the first story mission with B's unit as helper: with too little stamina the server refuses
     /// and the game's dialog leads back to the title; after the shop's recovery the start spends the mission's stamina on
-    /// the server (the team changed by the deck arrow is kept there) and goes through SceneBattleLoader to SceneBattle.</summary>
+    /// the server (the team changed by the deck arrow is kept there) and goes through SceneBattleLoader to SceneBattle.
+    /// Between them, the trial list's row opens its stage's news and leads to the trial mission's play mode (its row, not
+    /// a hidden list's: the side story's lists sit under their pages' roots).</summary>
     [Fact]
     public void SoloStartSpendsStamina()
     {
@@ -26,7 +28,11 @@ public class MissionTests
             Assert.Contains("[scene] SceneTitle", refused.Substring(start));
             Assert.Equal(20u, Player(statePath).GetProperty("u_status").GetProperty("stamina").GetUInt32());
 
-            StartTests.Run(a, StartTests.StaminaRecovery, asA);
+            string trial = StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneMission&to=1406;frames 200;call OnClickTrialButton;frames 100;"
+                + "call OnClickDisableOpenNews;frames 60;call OnClickWebviewClose;frames 60;call OnClickSelectEventStage 0;frames 150;call OnClickSelectEventMission;frames 100", asA);
+            Assert.Contains("WebView page: news 1", trial);
+            Assert.Contains("[page] SceneMission Mission_Event_Mission_Trial\n", trial);
+            Assert.Contains("[call] InfiniteScrollEventMissionListItem.OnClickSelectEventMission\n[page] SceneMission Mission_PlayMode", trial);
             string started = StartTests.Run(a, ToLocation + "call OnClickDeckRightButton;frames 100;call OnClickMissionStartButton;frames 400", asA);
             int loader = started.IndexOf("[scene] SceneBattleLoader");
             Assert.True(loader > 0, started);
