@@ -31,9 +31,9 @@ public class TransferTests
             Assert.Contains("[page] SceneTitle Title_InputSecretCode", run.Substring(run.IndexOf("WRONG999"), right - run.IndexOf("WRONG999")));
             // The right code: the success window, whose OK starts the game anew; the second device then logs in as that player.
             Assert.Contains("[scene] SceneBoot", run.Substring(right));
-            string login = StartTests.Run(Path.Combine(folder, "second"), "call OnClickNextPage;frames 300;call OnClickDialogYes;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;show", second);
+            string login = StartTests.Run(Path.Combine(folder, "second"), "call OnClickNextPage;frames 300;call OnClickDialogYes;frames 300;call LoadSceneFromString ?scene=SceneHome&to=1100;frames 200;show", second);
             Assert.DoesNotContain("Connect_PlayerRegist", login);
-            Assert.True(login.Contains("label: Tester"), login);
+            Assert.True(login.Contains("name: Tester"), login);
             Assert.DoesNotContain("Exception", run + login);
         }
         finally
