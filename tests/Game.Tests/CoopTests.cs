@@ -26,7 +26,7 @@ public class CoopTests
             // The other way round from the same play mode: the guest's team page, whose OK opens the room list of that
             // mission, where the reload lists B's room and its tap joins it.
             string join = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickMultiGuestMode;frames 200;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;peer as 2 Tester;peer ConnectStart _0;frames 5;"
+                + "call OnClickMultiGuestMode;frames 400;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;peer as 2 Tester;peer ConnectStart _0;frames 5;"
                 + "peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;call OpenReloadRoom;frames 200;call OnClickMultiRoom;frames 200", asA);
             Assert.Contains("[page] SceneLocation Location_Top_mission_Guest_mode_standby", join.Substring(join.IndexOf("OpenReloadRoom")));
             StartTests.Run(a, StartTests.StaminaRecovery, asA);

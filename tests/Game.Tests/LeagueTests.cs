@@ -95,7 +95,7 @@ public class LeagueTests
             Assert.Contains("titlePointLabel: 105\n", run.Substring(lost));
             int record = run.IndexOf("[page] SceneLeague League_RecordMatching", lost);
             Assert.True(record > lost, run);
-            Assert.Contains("winCountLabel: 1\n", run.Substring(record));
+            Assert.True(run.Substring(record).Contains("winCountLabel: 1\n"), run.Substring(record));
             Assert.Contains("loseCountLabel: 1\n", run.Substring(record));
             Assert.Equal(2, run.Substring(record).Split('\n').Count(l => l == "  nameValue: league_cpu_1"));
 

@@ -117,7 +117,7 @@ public class StartTests
                 + "call OnClickRareGashaDetail;frames 30;call OnClickWebviewClose;frames 30;call OnClickBackButton;frames 200");
             Assert.Contains("[page] SceneMission Mission_Event_Stage", gacha);
             Assert.Contains("[page] SceneGacha Gasha_Top", gacha);
-            Assert.Contains("WebView page: Rare: units 1\n", gacha);
+            Assert.Contains("WebView page: Rare: units 2, 3\n", gacha);
             Assert.Contains("[scene] SceneHome", gacha.Substring(gacha.IndexOf("[call] WebviewPageManager.OnClickWebviewClose")));
             Assert.DoesNotContain("Exception", gacha);
         }

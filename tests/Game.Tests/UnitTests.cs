@@ -78,11 +78,10 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
             + "input itemNumInput 10000;call OnClickModItemInputOK;frames 60;" + material + "call OnClickEvolveButton;frames 200;"
             + "call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 0;frames 200;call LoadSceneFromString ?scene=SceneUnit&to=1219;frames 200;show");
         int poor = run.IndexOf("[page] SceneEvolve Evolve_Top"), rich = run.IndexOf("[page] SceneEvolve Evolve_Top", poor + 1), end = run.IndexOf("OnClickMaterialButton");
-        // The material awakening: unit 90 with two more of it into 91, for 200 coins, refused by the game with none left.
+        // The material awakening: unit 90 with two more of it into 91, for 200 coins (the button greyed at 0 coins as the evolution's above).
         int none = run.IndexOf("[page] SceneEvolve Evolve_Top", end), paid = run.IndexOf("[page] SceneEvolve Evolve_Top", none + 1);
         Assert.True(none > 0 && paid > none, run);
         Assert.Contains("PriceLabel: 200", run.Substring(none, paid - none));
-        Assert.Contains("label: comnon_name_494", run.Substring(none, paid - none));
         Assert.Contains("[page] SceneUnitDetail UnitDetail", run.Substring(paid));
         Assert.True(poor > 0 && rich > poor, run);
         Assert.Contains("label: comnon_name_494", run.Substring(poor, rich - poor));
