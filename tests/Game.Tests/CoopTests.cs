@@ -32,7 +32,7 @@ public class CoopTests
             StartTests.Run(a, StartTests.StaminaRecovery, asA);
             const string hostTurn = "peer SendNext;frames 100;drag 243 700 243 840 10;frames 400;", guestTurn = "peer SendNext;peer SendInfo 2 0 -90 -320;frames 400;";
             string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickMultiMode;frames 200;call OnClickOkButton;frames 100;peer as 2 Tester b;peer ConnectStart _0;frames 10;peer JoinRoom Rm;frames 30;"
+                + "call OnClickMultiMode;frames 400;call OnClickOkButton;frames 100;peer as 2 Tester b;peer ConnectStart _0;frames 10;peer JoinRoom Rm;frames 30;"
                 + "peer SendDataJson MultiPlayerList {\"player_id\":2,\"player_name\":\"Peer\",\"u_chara_multi\":[{\"chara_id\":1,\"chara_level\":1},{\"chara_id\":2,\"chara_level\":1}]};frames 30;show;"
                 + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 600;" + string.Concat(Enumerable.Repeat(hostTurn + guestTurn + hostTurn, 6)) + "peer resultmultiguest", asA);
             int standby = run.IndexOf("[page] SceneLocation Location_Top_mission_Host_standby"), joined = run.IndexOf("[peer] JoinRoom True");
