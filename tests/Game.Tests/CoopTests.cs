@@ -58,7 +58,7 @@ public class CoopTests
                 + "call OpenReloadRoom;frames 200;call OnClickMultiRoom;frames 200;show;peer startmultihost 10101;frames 900;show", asA);
             int room = run.IndexOf(".OnClickMultiRoom\n");
             Assert.True(room > 0, run);
-            Assert.Contains("PlayerNameValue0: Tester\n  PlayerNameValue1: Tester\n  PlayerNameValue2: -", run.Substring(room));
+            Assert.True(run.Substring(room).Contains("PlayerNameValue0: Tester\n  PlayerNameValue1: Tester\n  PlayerNameValue2: -"), run);
             battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > room, run);
             Assert.Equal(3, run.Substring(battle).Split('\n').Count(l => l.StartsWith("  unit hp")));

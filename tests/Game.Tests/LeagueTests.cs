@@ -73,11 +73,11 @@ public class LeagueTests
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
             StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 300;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100", asA);
-            string drags = string.Concat(Enumerable.Repeat("drag 128 420 200 964;frames 150;drag 128 420 340 964;frames 150;", 10));
+            string drags = string.Concat(Enumerable.Repeat("drag 128 420 200 964;frames 150;drag 128 420 340 964;frames 150;", 16));
             string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
                 + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
-                + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;frames 1000;show;" + drags + "frames 300;show;"
-                + "call OnClickRewardNextButton;frames 300;call OnClickLeagueConfirm;frames 1000;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 300;show;"
+                + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;until Battle_Main 9000;frames 100;show;" + drags + "frames 300;show;"
+                + "call OnClickRewardNextButton;frames 300;call OnClickLeagueConfirm;until Battle_Main 9000;frames 100;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 300;show;"
                 + "call OnClickRewardNextButton;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RecordButton;frames 200;show", asA);
             Assert.Contains("[page] SceneLeague League_TopUnlock", run);
             int matching = run.IndexOf("[page] SceneLeague League_Matching");
