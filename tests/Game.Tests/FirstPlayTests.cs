@@ -4,7 +4,8 @@ using Xunit;
 
 public class FirstPlayTests
 {
-    /// <summary>A new player's first run registers and quits inside the in-app first battle after a turn; the next login
+    /// <summary>A new player's first run registers and quits inside the in-app first battle after a turn, its guide's first
+    /// step (the app's resources) shown and passed by a tap; the next login
     /// plays the first battle again (first_play_flag still false), set up as the first time, with drags to its clear,
     /// which the server records (player/firstplay), then the downloader and the tutorial (the back refused, each stage's
     /// touch, the tutorial gacha, whose unit detail ends it); the server keeps the tutorial as ended (tutorial_id 7) and
@@ -17,8 +18,9 @@ public class FirstPlayTests
         try
         {
             string quit = StartTests.Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;"
-                + "call OnClickPlayerConfirmationOK;frames 400;drag 360 250 360 700 10;frames 300");
+                + "call OnClickPlayerConfirmationOK;frames 400;drag 360 600 360 600 1;frames 30;drag 360 250 360 700 10;frames 300");
             Assert.Contains("[scene] SceneBattle\n", quit);
+            Assert.Contains("[page] TutorialManager Tutorial_NaviMessageRight", quit.Substring(quit.IndexOf("[scene] SceneBattle\n")));
             Assert.DoesNotContain("Exception", quit);
             string first = StartTests.Run(folder, "call OnClickNextPage;frames 600;" + StartTests.FirstBattleToHome);
             Assert.DoesNotContain("Exception", first);

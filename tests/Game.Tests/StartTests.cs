@@ -32,7 +32,8 @@ public class StartTests
         + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 400;"
         + "drag 360 250 360 100 10;frames 30;" + FirstBattleToHome, settings);
 
-    /// <summary>The in-app first battle played to its clear by drags (its enemies' moves are drawn anew each run: 4 or 7
+    /// <summary>The in-app first battle played to its clear by drags (the first passes its guide's message if no drag
+    /// before did; its enemies' moves are drawn anew each run: 4 or 7
     /// drags clear it in most runs, 10 at worse draws; those after the clear do nothing), the downloader's yes and the
     /// tutorial to its end and Home.</summary>
     internal static readonly string FirstBattleToHome = string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 13)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;" + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 6))
