@@ -131,11 +131,12 @@ namespace UnityEngine
         internal T GetComponentInChildren<T>(bool includeInactive)
         {
             // A placeholder whose tree holds another kind of T's family holds that kind in T's place, and answers null; so
-            // does one whose T (made on a child of its own, below the object as Unity finds it) has been hidden. Its own T
-            // answers while it is inactive.
+            // does one whose T (made on a child of its own, below the object as Unity finds it, which has been active if the
+            // object has: the record's row item awakes in a row hidden as soon as made) has been hidden. Its own T answers
+            // while it is inactive.
             var found = Tree(includeInactive).SelectMany(g => g.components).OfType<T>().FirstOrDefault() ?? components.OfType<T>().FirstOrDefault();
             return found != null ? found : Tree(true).SelectMany(g => g.components).OfType<T>().Any() || Tree(includeInactive).Any(g => g.components.Any(c => Siblings(c.GetType(), typeof(T)))) ? default
-                : (T)(object)(placeholder && typeof(Component).IsAssignableFrom(typeof(T)) ? Placeholders.Child(this, typeof(T).Name) : this).Blank(typeof(T));
+                : (T)(object)(placeholder && typeof(Component).IsAssignableFrom(typeof(T)) ? Placeholders.Child(this, typeof(T).Name, wasActive) : this).Blank(typeof(T));
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();

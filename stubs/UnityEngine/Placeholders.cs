@@ -150,9 +150,9 @@ namespace UnityEngine
         static Type[] Types(System.Text.Json.JsonElement e) =>
             e.TryGetProperty("components", out var c) ? c.EnumerateArray().Select(x => Named(x.GetString())).ToArray() : new Type[0];
 
-        internal static GameObject Child(GameObject parent, string name)
+        internal static GameObject Child(GameObject parent, string name, bool wasActive = false)
         {
-            var go = new GameObject(name) { placeholder = true };
+            var go = new GameObject(name) { placeholder = true, wasActive = wasActive };
             go.transform.SetParent(parent.transform, false);
             return go;
         }

@@ -62,7 +62,8 @@ public class LeagueTests
     /// the player's record, three units go into the league team, the matching finds no one in its time and meets the
     /// CPU opponent (rtpvp2/starthost), and the league battle against it is played by drags to its end: the VS result's
     /// tap reports the win (rtpvp2/result), whose title points and league coin the league result counts (10 over the first
-    /// title's 100). Back at the league top, a second match is given up: a loss, 5 points taken. The record page opens.
+    /// title's 100). Back at the league top, a second match is given up: a loss, 5 points taken. The record holds both, a
+    /// row each.
     /// Then a friend battle against B's device (the host's peer), given up; on the result page B's device ends its battle
     /// (ConnectStop) and joins the rematch room that the page makes again, and both accept: the rematch battle starts.</summary>
     [Fact]
@@ -94,6 +95,9 @@ public class LeagueTests
             Assert.Contains("titlePointLabel: 105\n", run.Substring(lost));
             int record = run.IndexOf("[page] SceneLeague League_RecordMatching", lost);
             Assert.True(record > lost, run);
+            Assert.True(run.Substring(record).Contains("winCountLabel: 1\n"), run.Substring(record));
+            Assert.Contains("loseCountLabel: 1\n", run.Substring(record));
+            Assert.Equal(2, run.Substring(record).Split('\n').Count(l => l == "  nameValue: league_cpu_1"));
 
             const string team = "{\"playerID\":2,\"playerName\":\"Peer\",\"playerRank\":1,\"titleId\":3,\"teamCharacters\":[{\"chara_id\":1,\"chara_level\":1},null,null,null,null,null]}";
             run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickFriendBattle;frames 60;call OnClickMatching_FriendBattleHost;frames 200;"
