@@ -21,14 +21,14 @@ public class RejoinTests
             Assert.Contains("  unit hp 8", quit);
             Assert.Contains(" at 256 421 (turn), ", quit);
 
-            string rejoin = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickDialogNo;frames 30;call OnClickCustumDialogNo;frames 30;call OnClickDialogYes;frames 800;show", asA);
+            string rejoin = StartTests.Run(a, "call OnClickNextPage;until Common_DialogWindow;call OnClickDialogNo;frames 30;call OnClickCustumDialogNo;frames 30;call OnClickDialogYes;frames 800;show", asA);
             Assert.Contains("[page] SceneDownLoader DownLoader_CheckRejoin\n[page] CommonManager Common_DialogWindow\n[call] CommonPageManager.OnClickDialogNo\n"
                 + "[page] CommonManager Common_CustumDialogWindow\n[call] CommonPageManager.OnClickCustumDialogNo\n[page] CommonManager Common_DialogWindow\n[call] CommonPageManager.OnClickDialogYes", rejoin);
             Assert.Contains("[scene] SceneBattle", rejoin);
             Assert.EndsWith(quit, rejoin.Substring(0, rejoin.LastIndexOf('\n') + 1));
             Assert.DoesNotContain("Exception", rejoin);
 
-            string again = StartTests.Run(a, "call OnClickNextPage;frames 500", asA);
+            string again = StartTests.Run(a, "call OnClickNextPage;until Home_Home", asA);
             Assert.Contains("[page] SceneDownLoader DownLoader_CheckRejoin\n[page] SceneDownLoader Transit_NONE\n[scene] SceneHome", again);
         }
         finally
