@@ -12,7 +12,9 @@ public class MissionTests
     /// and the game's dialog leads back to the title; after the shop's recovery the start spends the mission's stamina on
     /// the server (the team changed by the deck arrow is kept there) and goes through SceneBattleLoader to SceneBattle.
     /// Between them, the trial list's row opens its stage's news and leads to the trial mission's play mode (its row, not
-    /// a hidden list's: the side story's lists sit under their pages' roots).</summary>
+    /// a hidden list's: the side story's lists sit under their pages' roots). Then, after the debug page's clear of the normal
+    /// missions, the side story's list (its banner art served: no network error page), the level button to its hard list
+    /// and the hard stage's mission start as the story's (the team list first rolls to the main team, which the start waits for).</summary>
     [Fact]
     public void SoloStartSpendsStamina()
     {
@@ -40,6 +42,12 @@ public class MissionTests
             var player = Player(statePath);
             Assert.Equal(5u, player.GetProperty("u_status").GetProperty("stamina").GetUInt32());
             Assert.Equal(1, player.GetProperty("u_chara_team_mission").GetProperty("2").GetProperty("main_team_flag").GetInt32());
+            string side = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickDialogNo;frames 30;call OnClickCustumDialogYes;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90000;frames 100;call OnClickOpenNormalMission;frames 60;call OnClickFrameConfirmWindowYes;frames 30;"
+                + "call LoadSceneFromString ?scene=SceneMission&to=1406;frames 200;call OnClickSideStoryButton;frames 100;call OnClickLevelChangeButton;frames 100;call OnClickSelectHardStage;frames 100;call OnClickSelectHardMission;frames 100;"
+                + "call OnClickSoloMode;until Friend_Top_Support;frames 30;call OnClickSelectFriend;until Location_Top_mission_Solo_Setting;frames 200;call OnClickMissionStartButton;until Battle_Main", asA);
+            Assert.DoesNotContain("Common_NetworkError", side);
+            Assert.Contains("[page] SceneMission Mission_Story_Mission_SideStoryHard\n", side);
+            Assert.Contains("[scene] SceneBattle\n", side);
         }
         finally
         {
