@@ -72,8 +72,8 @@ public class MissionInfo
 	}
 
 	/// <summary>
-	/// The enemies of this map that carry a drop card: each enemy number of the map's drop data
-	/// counts the enemies of the map's enemy set in order from 0.
+	/// The enemies of this map that carry a drop card: each enemy of the map's drop data is the unit id
+	/// of a carrier in the map's enemy set, as a beaten carrier books its drop (excludeDrops).
 	/// </summary>
 	public DistributeMapEggs DistributeMapEggs(int mapIndex, uint mapId, EnemySetData[] enemySets, List<Net.DropUnitData> drops)
 	{
@@ -124,25 +124,12 @@ public class MissionInfo
 	}
 
 	/// <summary>
-	/// The wave entry and the place within it of the enemyNo-th enemy the set brings out.
+	/// The first wave entry of the set that brings out the enemy unit enemyId, and its first place.
 	/// </summary>
-	private static bool FindEnemy(EnemySetData enemySet, int enemyNo, out int waveIndex, out int index)
+	private static bool FindEnemy(EnemySetData enemySet, int enemyId, out int waveIndex, out int index)
 	{
-		for (int i = 0; i < enemySet.enemySet.Count; ++i)
-		{
-			WaveInfo wave = enemySet.enemySet[i];
-			if (!wave.enabled || wave.isCommand()) continue;
-			int count = wave.GetCount();
-			if (enemyNo < count)
-			{
-				waveIndex = i;
-				index = enemyNo;
-				return true;
-			}
-			enemyNo -= count;
-		}
-		waveIndex = -1;
-		index = -1;
-		return false;
+		waveIndex = enemySet.enemySet.FindIndex(wave => wave.enabled && !wave.isCommand() && wave.id == enemyId);
+		index = waveIndex < 0 ? -1 : 0;
+		return 0 <= waveIndex;
 	}
 }

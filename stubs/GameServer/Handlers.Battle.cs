@@ -1,5 +1,5 @@
-// Stands in for the game's server: the end of a solo battle (its result, a continue, giving up), from the mission the
-// player started (startsolo's hash) and the mission master data.
+// Stands in for the game's server: the end of a solo battle (its result with the drops, a continue, giving up), from the
+// mission the player started (startsolo's hash and drops) and the mission master data.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +25,35 @@ namespace GameServer
             return map.enemySetList.Select(e => (uint)e.enemySetId).FirstOrDefault();
         }).ToArray();
 
+        /// <summary>For a mission with drop units (missionDropComplete), one of them on each map, carried by an enemy of the
+        /// map's drawn set (named by its unit id, as the game books a beaten carrier); none for a mission without.</summary>
+        static DropUnitData[] Drops(MissionInfo mission, uint[] sets)
+        {
+            var table = mission.missionDropComplete.dropUnits.Where(id => id != 0).ToArray();
+            return table.Length == 0 ? new DropUnitData[0] : sets.Select((set, i) =>
+            {
+                var carriers = StringUtil.Deserialize<EnemySetData>(DataFile("master/enemysetdatabin/enemyset.bundle/enemyset_" + set), true).enemySet.Where(w => w.enabled && !w.isCommand()).ToArray();
+                return new DropUnitData { map_id = mission.mapList[i], enemy = new[] { (uint)carriers[Random.Shared.Next(carriers.Length)].id }, ids = new[] { table[Random.Shared.Next(table.Length)] } };
+            }).ToArray();
+        }
+
+        /// <summary>The started mission's drops but those the game excludes (per map, the carriers it did not beat), added
+        /// to the player's units.</summary>
+        static CharaData[] Dropped(JsonElement request, Account a, MissionStart started)
+        {
+            var excluded = request.TryGetProperty("exclude_drop_units", out var ex) && ex.ValueKind == JsonValueKind.Array ? ex.EnumerateArray()
+                .SelectMany(e => e.GetProperty("enemy").EnumerateArray().Select(n => (e.GetProperty("map_id").GetUInt32(), n.GetUInt32()))).ToList() : new();
+            var charas = new List<CharaData>();
+            foreach (var drop in started.drops ?? new DropUnitData[0])
+                for (int i = 0; i < drop.enemy.Length; i++)
+                    if (!excluded.Remove((drop.map_id, drop.enemy[i])))
+                    {
+                        var chara = new CharaData(drop.ids[i]) { chara_no = NextCharaNo(a) };
+                        charas.Add(a.player.u_chara[chara.chara_no.ToString()] = chara);
+                    }
+            return charas.ToArray();
+        }
+
         /// <summary>The started mission that the request's hash names, or null.</summary>
         static MissionStart Started(JsonElement request, Account a) =>
             a.mission_start != null && request.GetProperty("hash").GetString() == a.mission_start.hash ? a.mission_start : null;
@@ -35,14 +64,15 @@ namespace GameServer
         {
             var started = Started(request, a);
             if (started == null) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var dropped = Dropped(request, a, started);
             return new NetworkManager.ResResultSolo
             {
                 u_mission_sub = Cleared(request, a, started, out var subs),
-                item_save_info = Saved(a, new CharaData[0], new uint[0]),
+                item_save_info = Saved(a, dropped, new uint[0]),
                 u_mission_limited = new Dictionary<string, MissionLimitedData>(),
                 mission_sub_event_info = subs,
                 stage_event_info = new Dictionary<string, EventInfoData>(),
-                drop_event_info = new Dictionary<string, EventInfoData>(),
+                drop_event_info = dropped.Select((c, i) => new EventInfoData((uint)i + 1, 1, 1, c)).ToDictionary(e => e.seq.ToString()),
                 u_mission_drop_complete = new Dictionary<string, MissionDropCompleteData>(),
                 drop_luck_event_info = new Dictionary<string, EventInfoData>(),
                 drop_complete_event_info = new Dictionary<string, EventInfoData>(),

@@ -15,7 +15,7 @@ public class BattleTests
     /// the skill icon (the special attack; one on a unit whose turn it is not first) and drags
     /// (each turn's unit dragged to the touch area's top edge below the enemies; no auto), goes to its clear and the result
     /// screen without a fault; the result pays the mission's coins, keeps its sub-missions, raises A's rank, shows the
-    /// helper met for the first time, sends him a friend request and goes home.</summary>
+    /// helper met for the first time (after the drop view of the unit dropped), sends him a friend request and goes home.</summary>
     [Fact]
     public void SoloBattlePlaysToItsResultAndHome()
     {
@@ -45,7 +45,7 @@ public class BattleTests
             Assert.Contains("\"stone_free\":46,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
             string run = StartTests.Run(a, start + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 300;show;"
                 + string.Concat(Enumerable.Repeat("drag 320 300 290 964;frames 300;", 8))
-                + "call OnClickConfirmDialogYes;frames 30;call OnClickDialog;frames 30;call OnClickStartDropAction;frames 100;call OnClickRequestOK;frames 30;call OnClickFriendDialogYes;frames 60;call OnClickConfirmDialogYes;frames 30;call SetMoveNextScecen;frames 100", asA);
+                + "call OnClickConfirmDialogYes;frames 30;call OnClickDialog;frames 30;call OnClickStartDropAction;frames 100;" + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 60;", 3)) + "call OnClickRequestOK;frames 30;call OnClickFriendDialogYes;frames 60;call OnClickConfirmDialogYes;frames 30;call SetMoveNextScecen;frames 100", asA);
             int battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > 0, run);
             string inBattle = run.Substring(battle);
@@ -68,6 +68,9 @@ public class BattleTests
             // Its maxCoin (300) paid, and its sub-mission "no continue" kept.
             Assert.Contains("\"coin\":10300,", state);
             Assert.Matches(@"""u_mission_sub"":\{""10101"":\{(""\d+"":\{[^}]*\},)*""101012"":", state);
+            // The drop drawn at the start (unit 3, carried by an enemy) shows in the drop view, whose taps end it; A holds it.
+            Assert.Matches(@"OnClickStartDropAction\n(.*\n)*\[drag\] (.*\n)*\[page\] SceneBattleResult BattleResult_FirstMeeting", inBattle);
+            Assert.Contains("\"5\":{\"chara_no\":5,\"chara_exp\":0,\"growth_count\":0,\"favorite_flag\":0,\"chara_id\":3,", state);
             // 90 + 25 exp end rank 1 (100): rank 2, and its stamina (31) is full.
             Assert.Contains("\"player_exp\":115,\"player_rank\":2", state);
             Assert.Contains("\"stamina\":31,", state);
