@@ -29,9 +29,10 @@ public class TransferTests
             // The wrong code: the game's failure window, back to the input.
             Assert.Contains("[page] CommonManager Common_ConfirmFrameWindow", run.Substring(0, right));
             Assert.Contains("[page] SceneTitle Title_InputSecretCode", run.Substring(run.IndexOf("WRONG999"), right - run.IndexOf("WRONG999")));
-            // The right code: the success window, whose OK starts the game anew; the second device then logs in as that player.
+            // The right code: the success window, whose OK starts the game anew; the second device then logs in as that player
+            // (its first Home plays the event's demo, as a new device's does, which ends on the event's stages).
             Assert.Contains("[scene] SceneBoot", run.Substring(right));
-            string login = StartTests.Run(Path.Combine(folder, "second"), "call OnClickNextPage;frames 300;call OnClickDialogYes;frames 300;call LoadSceneFromString ?scene=SceneHome&to=1100;frames 200;show", second);
+            string login = StartTests.Run(Path.Combine(folder, "second"), "call OnClickNextPage;until Common_DialogWindow;call OnClickDialogYes;until Mission_Event_Stage;frames 30;call LoadSceneFromString ?scene=SceneHome&to=1100;until Home_Home;frames 30;show", second);
             Assert.DoesNotContain("Connect_PlayerRegist", login);
             Assert.True(login.Contains("name: Tester"), login);
             Assert.DoesNotContain("Exception", run + login);
