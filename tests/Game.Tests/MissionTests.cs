@@ -32,7 +32,7 @@ public class MissionTests
 
             string trial = StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneMission&to=1406;frames 200;call OnClickTrialButton;frames 100;"
                 + "call OnClickDisableOpenNews;frames 60;call OnClickWebviewClose;frames 60;call OnClickSelectEventStage 0;frames 150;call OnClickSelectEventMission;frames 100", asA);
-            Assert.Contains("WebView page: news 1", trial);
+            Assert.True(trial.Contains("WebView page: news 1"), trial);
             Assert.Contains("[page] SceneMission Mission_Event_Mission_Trial\n", trial);
             Assert.Contains("[call] InfiniteScrollEventMissionListItem.OnClickSelectEventMission\n[page] SceneMission Mission_PlayMode", trial);
             string started = StartTests.Run(a, ToLocation + "call OnClickDeckRightButton;frames 100;call OnClickMissionStartButton;frames 400", asA);
