@@ -25,7 +25,7 @@ public class BattleTests
             var (a, asA) = StartTests.RegisterTwo(folder);
             StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickAddPlayerExp;frames 30;input addExpInput 90;call OnClickAddPlayerExpInputOk;frames 60", asA);
             const string start = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickSoloMode;frames 400;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;";
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;";
             // Given up from the menu (the back button), its dialog's no first: the server ends the mission, the game goes
             // home; the stamina is recovered again there.
             string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
@@ -36,7 +36,7 @@ public class BattleTests
             // Lost: the event mission 20102's enemies (1002) beat the team in their first turn; the continue page's yes and
             // its confirmation's have the server take a jewel and refill the team; lost again, its no gives the mission up.
             string lost = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickEventMission;frames 200;call OnClickSelectEventStage;frames 100;call OnClickSelectEventMission;frames 100;"
-                + "call OnClickSoloMode;frames 400;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;drag 320 300 90 250;frames 300;call OnClickDialogYes;frames 60;"
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;drag 320 300 90 250;frames 300;call OnClickDialogYes;frames 60;"
                 + "call OnClickCustumDialogYes;frames 200;show;drag 320 300 550 250;frames 300;drag 320 300 90 250;frames 300;call OnClickDialogNo;frames 300;"
                 + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
             Assert.Contains("[page] SceneBattle Battle_ContinueConfirm\n[page] CommonManager Common_CustumDialogWindow\n[call] CommonPageManager.OnClickCustumDialogYes\n", lost);

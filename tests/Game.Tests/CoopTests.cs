@@ -26,13 +26,13 @@ public class CoopTests
             // The other way round from the same play mode: the guest's team page, whose OK opens the room list of that
             // mission, where the reload lists B's room and its tap joins it.
             string join = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickMultiGuestMode;frames 400;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;peer as 2 Tester;peer ConnectStart _0;frames 5;"
+                + "call OnClickMultiGuestMode;frames 200;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;peer as 2 Tester;peer ConnectStart _0;frames 5;"
                 + "peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;call OpenReloadRoom;frames 200;call OnClickMultiRoom;until Location_Top_mission_Guest_mode_standby", asA);
             Assert.Contains("[page] SceneLocation Location_Top_mission_Guest_mode_standby", join.Substring(join.IndexOf("OpenReloadRoom")));
             StartTests.Run(a, StartTests.StaminaRecovery, asA);
             const string hostTurn = "peer SendNext;frames 100;drag 243 700 243 840 10;frames 400;", guestTurn = "peer SendNext;peer SendInfo 2 0 -90 -320;frames 400;";
             string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickMultiMode;frames 400;call OnClickOkButton;frames 100;peer as 2 Tester b;peer ConnectStart _0;frames 10;peer JoinRoom Rm;frames 30;"
+                + "call OnClickMultiMode;frames 200;call OnClickOkButton;frames 100;peer as 2 Tester b;peer ConnectStart _0;frames 10;peer JoinRoom Rm;frames 30;"
                 + "peer SendDataJson MultiPlayerList {\"player_id\":2,\"player_name\":\"Peer\",\"u_chara_multi\":[{\"chara_id\":1,\"chara_level\":1},{\"chara_id\":2,\"chara_level\":1}]};until PlayerNameValue1:Peer;show;"
                 + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 600;" + string.Concat(Enumerable.Repeat(hostTurn + guestTurn + hostTurn, 6)) + "peer resultmultiguest", asA);
             int standby = run.IndexOf("[page] SceneLocation Location_Top_mission_Host_standby"), joined = run.IndexOf("[peer] JoinRoom True");

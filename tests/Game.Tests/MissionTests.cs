@@ -6,7 +6,7 @@ using Xunit;
 public class MissionTests
 {
     const string ToLocation = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-        + "call OnClickSoloMode;frames 400;call OnClickSelectFriend;frames 200;";
+        + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;";
 
     /// <summary>A's solo start of the first story mission with B's unit as helper: with too little stamina the server refuses
     /// and the game's dialog leads back to the title; after the shop's recovery the start spends the mission's stamina on
