@@ -148,8 +148,9 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) => SendMessage(methodName, null);
-        // Calls the method on every MonoBehaviour of an active object; an error if none has it, as Unity's RequireReceiver.
-        public void SendMessage(string methodName, object value)
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        // Calls the method on every MonoBehaviour of an active object; an error if none has it, with RequireReceiver.
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;
             bool received = false;
@@ -165,7 +166,7 @@ namespace UnityEngine
                     break;
                 }
             }
-            if (!received) Debug.LogError($"SendMessage {methodName} has no receiver!");
+            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
 
         public static GameObject Find(string name)
@@ -180,4 +181,6 @@ namespace UnityEngine
             return Loop.Live.FirstOrDefault(g => g.activeInHierarchy && g.m_Name == name);
         }
     }
+
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -219,7 +219,7 @@ namespace UnityEngine
     public struct Ray
     {
         internal Vector3 origin, direction;
-        internal Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
         public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 

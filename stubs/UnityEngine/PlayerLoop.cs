@@ -178,6 +178,20 @@ namespace UnityEngine
                 if (!mb.destroyed && mb.isActiveAndEnabled && (!needStarted || mb.started)) Call(mb, name);
         }
 
+        // The physics step's trigger messages: a box collider on an object with a Rigidbody and another box that meets it,
+        // either of them a trigger, send OnTriggerEnter (and OnTriggerExit once they part) to both objects.
+        static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
+        static void Triggers()
+        {
+            var boxes = Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()).Where(c => c.enabled).ToList();
+            var now = boxes.Where(a => a.gameObject.components.OfType<Rigidbody>().Any())
+                .SelectMany(a => boxes.Where(b => b != a && (a.isTrigger || b.isTrigger) && a.Overlaps(b)).Select(b => (a, b))).ToHashSet();
+            foreach (var (a, b) in now.Except(touching)) { a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver); b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver); }
+            foreach (var (a, b) in touching.Except(now).Where(p => !p.Item1.destroyed && !p.Item2.destroyed).ToList())
+            { a.gameObject.SendMessage("OnTriggerExit", b, SendMessageOptions.DontRequireReceiver); b.gameObject.SendMessage("OnTriggerExit", a, SendMessageOptions.DontRequireReceiver); }
+            touching = now;
+        }
+
         internal static void Frame()
         {
             frame++;
@@ -191,6 +205,7 @@ namespace UnityEngine
                 mb.started = true;
                 if (Call(mb, "Start") is IEnumerator routine && mb.isActiveAndEnabled) mb.StartCoroutine(routine);
             }
+            Triggers();
             var list = Running();
             updating = true;
             Each(list, "Update", true);

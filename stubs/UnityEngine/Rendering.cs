@@ -240,6 +240,13 @@ namespace UnityEngine
         public Vector3 size { get; set; } = Vector3.one;
         public Vector3 center { get; set; }
 
+        // Whether its box and the other's meet in the world, each box taken by its centre and scaled size (unrotated).
+        internal bool Overlaps(BoxCollider other)
+        {
+            Vector3 a = transform.TransformPoint(center), b = other.transform.TransformPoint(other.center), s = transform.lossyScale, t = other.transform.lossyScale;
+            return Math.Abs(a.x - b.x) * 2 < Math.Abs(size.x * s.x) + Math.Abs(other.size.x * t.x) && Math.Abs(a.y - b.y) * 2 < Math.Abs(size.y * s.y) + Math.Abs(other.size.y * t.y);
+        }
+
         // The ray against the box in its own space (slab test).
         internal override bool Hit(Ray ray, out float distance)
         {
