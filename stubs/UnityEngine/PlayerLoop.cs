@@ -1,6 +1,6 @@
 // Stands in for Unity's player loop and Time: the life-cycle calls (Awake, OnEnable, Start, Update, LateUpdate,
-// OnDisable, OnDestroy), the coroutine steps and the end-of-frame destruction, with a fixed step of 1/30 s a frame
-// (realtimeSinceStartup also runs on within a frame).
+// OnDisable, OnDestroy), the physics step's trigger messages, the coroutine steps and the end-of-frame destruction, with a
+// fixed step of 1/30 s a frame (realtimeSinceStartup also runs on within a frame).
 using System;
 using System.Collections;
 using System.Collections.Generic;
