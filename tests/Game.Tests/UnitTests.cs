@@ -73,9 +73,9 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
             + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 4;call OnClickSelectChara 5;frames 10;call OnClickMixAddMultiCommit;frames 200;"
             + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 100;" + evolve
             + "call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickModItem;frames 30;call OnClickModItemSelectCoin;frames 30;"
-            + "input itemNumInput 10000;call OnClickModItemInputOK;frames 60;" + evolve + "call OnClickEvolveButton;frames 300;"
+            + "input itemNumInput 10000;call OnClickModItemInputOK;frames 60;" + evolve + "call OnClickEvolveButton;until UnitDetail_Status_Evolve;"
             + material + "call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickModItem;frames 30;call OnClickModItemSelectCoin;frames 30;"
-            + "input itemNumInput 10000;call OnClickModItemInputOK;frames 60;" + material + "call OnClickEvolveButton;frames 200;"
+            + "input itemNumInput 10000;call OnClickModItemInputOK;frames 60;" + material + "call OnClickEvolveButton;until UnitDetail_Status_Evolve;"
             + "call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 0;frames 200;call LoadSceneFromString ?scene=SceneUnit&to=1219;frames 200;show");
         int poor = run.IndexOf("[page] SceneEvolve Evolve_Top"), rich = run.IndexOf("[page] SceneEvolve Evolve_Top", poor + 1), end = run.IndexOf("OnClickMaterialButton");
         // The material awakening: unit 90 with two more of it into 91, for 200 coins (the button greyed at 0 coins as the evolution's above).
@@ -86,7 +86,8 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         Assert.True(poor > 0 && rich > poor, run);
         Assert.Contains("label: comnon_name_494", run.Substring(poor, rich - poor));
         Assert.Contains("label: common_name_369", run.Substring(rich, end - rich));
-        Assert.Contains("[page] SceneUnitDetail UnitDetail_Evolve_UXView", run.Substring(rich, end - rich));
+        // The evolution's show, then its result.
+        Assert.Matches("(?s)SceneUnitDetail UnitDetail_Evolve_UXView\n.*SceneUnitDetail UnitDetail_Status_Evolve\n", run.Substring(rich, end - rich));
         Assert.Contains("[page] SceneUnitDetail UnitDetail_Status\n", run.Substring(paid));
         Assert.Contains("albumNum: 6/6", run);
         Assert.DoesNotContain("Common_NetworkError", run);
