@@ -63,7 +63,7 @@ public class LeagueTests
     /// CPU opponent (rtpvp2/starthost), and the league battle against it is played by drags to its end: the VS result's
     /// tap reports the win (rtpvp2/result), whose title points and league coin the league result counts (10 over the first
     /// title's 100). Back at the league top, a second match is given up: a loss, 5 points taken. The record holds both, a
-    /// row each.
+    /// row each; the title ranking lists a league's titles and the player's title its players.
     /// Then a friend battle against B's device (the host's peer), given up; on the result page B's device ends its battle
     /// (ConnectStop) and joins the rematch room that the page makes again, and both accept: the rematch battle starts.</summary>
     [Fact]
@@ -98,6 +98,14 @@ public class LeagueTests
             Assert.True(run.Substring(record).Contains("winCountLabel: 1\n"), run.Substring(record));
             Assert.Contains("loseCountLabel: 1\n", run.Substring(record));
             Assert.Equal(2, run.Substring(record).Split('\n').Count(l => l == "  nameValue: league_cpu_1"));
+
+            // The title ranking: a league's plate lists its titles, the player's title's plate its players.
+            run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RankingButton;frames 60;"
+                + "call OnClickLeagueSelectRanking_TitleButton;frames 100;call OnClickRankingPlate 0;frames 100;show;call OnClickRankingPlate 2;frames 200;show", asA);
+            int titles = run.IndexOf("[page] SceneLeague League_RankingTitleSelectTitle"), players = run.IndexOf("[page] SceneLeague League_RankingTitleTotal");
+            Assert.True(titles > 0 && players > titles, run);
+            Assert.Contains("titleLabel: league_title_5\n", run.Substring(titles, players - titles));
+            Assert.Contains("titlePointLabel: 105\n", run.Substring(players));
 
             const string team = "{\"playerID\":2,\"playerName\":\"Peer\",\"playerRank\":1,\"titleId\":3,\"teamCharacters\":[{\"chara_id\":1,\"chara_level\":1},null,null,null,null,null]}";
             run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickFriendBattle;frames 60;call OnClickMatching_FriendBattleHost;frames 200;"
