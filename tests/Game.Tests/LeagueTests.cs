@@ -89,7 +89,7 @@ public class LeagueTests
             Assert.True(won > matching && lost > won, run);
             string win = run.Substring(won, lost - won);
             Assert.Contains("nameValue: league_cpu_1", win);
-            Assert.Contains("getTitlePointLabel: 10\n", win);
+            Assert.True(win.Contains("getTitlePointLabel: 10\n"), win);
             Assert.Contains("titlePointLabel: 110\n", win);
             Assert.Contains("getCoinLabel: 1\n", win);
             Assert.Contains("titlePointLabel: 105\n", run.Substring(lost));
@@ -110,8 +110,8 @@ public class LeagueTests
             const string team = "{\"playerID\":2,\"playerName\":\"Peer\",\"playerRank\":1,\"titleId\":3,\"teamCharacters\":[{\"chara_id\":1,\"chara_level\":1},null,null,null,null,null]}";
             run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickFriendBattle;frames 60;call OnClickMatching_FriendBattleHost;frames 200;"
                 + "peer as 2 Peer b;peer ConnectStart _FB0000;frames 10;peer JoinRoom Rm_u1;frames 30;peer SendDataJson LeagueTeam " + team + ";frames 30;peer SetRequestSyncSingle Rph;frames 30;"
-                + "call OcClickStartButton;frames 200;peer practicestartguest 1;frames 900;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 10;peer ConnectStop;frames 400;"
-                + "call OnClickRematchButton;frames 10;peer ConnectStart _FR0000;frames 60;peer JoinRoom Rm_u1;frames 60;peer SetRequestSyncSingle Rpg;frames 100;peer practicestartguest 1;frames 900", asA);
+                + "call OcClickStartButton;frames 200;peer practicestartguest 1;until Battle_Main;frames 100;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 10;peer ConnectStop;until LeagueResult_FriendBattle;frames 100;"
+                + "call OnClickRematchButton;frames 10;peer ConnectStart _FR0000;frames 60;peer JoinRoom Rm_u1;frames 60;peer SetRequestSyncSingle Rpg;frames 100;peer practicestartguest 1;until Battle_Main", asA);
             int rematch = run.IndexOf("[call] LeagueResultPageManager.OnClickRematchButton");
             int fought = run.IndexOf("[scene] SceneBattle"), result = run.IndexOf("[page] SceneLeagueResult LeagueResult_FriendBattle");
             Assert.True(fought > 0 && result > fought && rematch > result, run);
