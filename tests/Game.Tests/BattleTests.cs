@@ -25,7 +25,7 @@ public class BattleTests
             var (a, asA) = StartTests.RegisterTwo(folder);
             StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickAddPlayerExp;frames 30;input addExpInput 90;call OnClickAddPlayerExpInputOk;frames 60", asA);
             const string start = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;frames 800;";
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;";
             // Given up from the menu (the back button), its dialog's no first: the server ends the mission, the game goes
             // home; the stamina is recovered again there.
             string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
