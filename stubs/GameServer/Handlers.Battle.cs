@@ -54,6 +54,10 @@ namespace GameServer
             return charas.ToArray();
         }
 
+        /// <summary>The units dropped as the result's drop events (drop_event_info), which the result's drop view shows.</summary>
+        static Dictionary<string, EventInfoData> DropEvents(CharaData[] dropped) =>
+            dropped.Select((c, i) => new EventInfoData((uint)i + 1, 1, 1, c)).ToDictionary(e => e.seq.ToString());
+
         /// <summary>The started mission that the request's hash names, or null.</summary>
         static MissionStart Started(JsonElement request, Account a) =>
             a.mission_start != null && request.GetProperty("hash").GetString() == a.mission_start.hash ? a.mission_start : null;
@@ -72,7 +76,7 @@ namespace GameServer
                 u_mission_limited = new Dictionary<string, MissionLimitedData>(),
                 mission_sub_event_info = subs,
                 stage_event_info = new Dictionary<string, EventInfoData>(),
-                drop_event_info = dropped.Select((c, i) => new EventInfoData((uint)i + 1, 1, 1, c)).ToDictionary(e => e.seq.ToString()),
+                drop_event_info = DropEvents(dropped),
                 u_mission_drop_complete = new Dictionary<string, MissionDropCompleteData>(),
                 drop_luck_event_info = new Dictionary<string, EventInfoData>(),
                 drop_complete_event_info = new Dictionary<string, EventInfoData>(),

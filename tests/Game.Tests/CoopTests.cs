@@ -12,7 +12,7 @@ public class CoopTests
     /// both (mission/startmultihost: A's stamina spent, B's start kept). In the battle (BattleProcessMulti) each turn
     /// waits for B's turn end; A's buddies attack by drags, B's buddy by B's action events, until the clear, whose result
     /// goes to the server (mission/resultmultihost: A's mission cleared), and B's device sends its own
-    /// (mission/resultmultiguest, with the hash that A's guest info list handed on: B's mission cleared). The other way
+    /// (mission/resultmultiguest, with the hash that A's guest info list handed on: B's mission cleared, its drop held). The other way
     /// round, B's device hosts and A joins it as a guest: B's player list (its player and A's join data) reaches A's
     /// standby, which names both, and A's battle holds B's units beside its own. Before that,
     /// A joins a room of B's from the same mission's guest mode.</summary>
@@ -50,6 +50,8 @@ public class CoopTests
             Assert.Equal(5u, host.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetUInt32());
             Assert.Equal(1, host.GetProperty("player").GetProperty("u_mission").GetProperty("10101").GetProperty("clear_flag").GetInt32());
             Assert.Equal(1, guest.GetProperty("player").GetProperty("u_mission").GetProperty("10101").GetProperty("clear_flag").GetInt32());
+            // The guest's drop, drawn at the host's start (unit 3), is added to its units at its result.
+            Assert.Equal(3u, guest.GetProperty("player").GetProperty("u_chara").GetProperty("5").GetProperty("chara_id").GetUInt32());
 
             var asB = new[] { asA[0], ("UNITY_DEVICE_ID", "b") };
             StartTests.Run(Path.Combine(folder, "b"), StartTests.StaminaRecovery, asB);
