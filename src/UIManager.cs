@@ -695,13 +695,15 @@ public class UIManager : SingleObject< UIManager >
 		if( after != before ){ mm.SendDataJson( MultiplayManager.JsonDataKind.MultiPlayerList, after ); }
 	}
 
-	/// <summary> 子: 親の開始 (startmultihost) で届いたゲスト情報リストから自分の開始情報 (hash) を受け取る </summary>
+	/// <summary> 子: 親の開始 (startmultihost) で届いたゲスト情報リストから自分の開始情報 (hash とドロップ) を受け取る </summary>
 	private void ReceiveGuestInfoList( string _json )
 	{
 		Dictionary<string, Net.GuestPlayerinfoData> list = StringUtil.Deserialize<Dictionary<string, Net.GuestPlayerinfoData>>( _json, false );
 		Net.GuestPlayerinfoData own;
 		if( list == null || !list.TryGetValue( ed.getPlayerId.ToString(), out own ) ){ return; }
 		ed.userInfo.hash = own.hash;
+		if( own.drop_units != null ){ ed.userInfo.dropUnitsData = new List<Net.DropUnitData>( own.drop_units ); }
+		if( own.drop_gems != null ){ ed.userInfo.dropGemsData = new List<Net.DropGemData>( own.drop_gems ); }
 		isReceiveMissionDataGuest = true;
 	}
 
