@@ -7,8 +7,8 @@ public class FirstPlayTests
     /// <summary>A new player's first run registers and quits inside the in-app first battle after a turn, its guide's first
     /// step (the app's resources) shown and passed by a tap; the next login
     /// plays the first battle again (first_play_flag still false), set up as the first time, with drags to its clear,
-    /// which the server records (player/firstplay), then the downloader and the tutorial (the back refused, each stage's
-    /// touch, the tutorial gacha, whose unit detail ends it); the server keeps the tutorial as ended (tutorial_id 7) and
+    /// which the server records (player/firstplay), then the downloader and the tutorial (the back refused, the first stage's
+    /// story mission battle, each next stage's touch, the tutorial gacha, whose unit detail ends it); the server keeps the tutorial as ended (tutorial_id 7) and
     /// the game logs in anew to Home; the run after goes straight to Home. (Every other test's registration plays the
     /// first battle in the first run, a drag released off the map cancelled first.)</summary>
     [Fact]
@@ -26,12 +26,12 @@ public class FirstPlayTests
             Assert.DoesNotContain("Exception", first);
             int battle = first.IndexOf("[scene] SceneBattle\n"), download = first.IndexOf("[scene] SceneDownLoader");
             Assert.True(0 < battle && battle < download && download < first.IndexOf("[scene] SceneHome"), first);
-            int back = first.IndexOf("[call] HomeManager.OnClickBackButton"), touch = first.IndexOf("[call] TutorialPageManager.OnClickTouchEvent");
-            Assert.True(0 < back && back < touch, first);
-            Assert.DoesNotContain("[scene]", first.Substring(back, touch - back));
+            int back = first.IndexOf("[call] HomeManager.OnClickBackButton"), story = first.IndexOf("[call] HomeListItemStory.OnClickStoryMission");
+            Assert.True(0 < back && back < story, first);
+            Assert.DoesNotContain("[scene]", first.Substring(back, story - back));
             int draw = first.IndexOf("[call] GashaPageManager.OnClickGashaStart"), detail = first.IndexOf("[scene] SceneUnitDetail");
             int connect = first.IndexOf("[scene] SceneConnect", detail), home = first.LastIndexOf("[scene] SceneHome");
-            Assert.True(touch < draw && draw < detail && detail < connect && connect < home, first);
+            Assert.True(story < draw && draw < detail && detail < connect && connect < home, first);
             string state = File.ReadAllText(Path.Combine(folder, "p", "server-state.json"));
             Assert.Contains("\"tutorial_id\":7", state);
             Assert.Contains("\"first_play_flag\":true", state);
