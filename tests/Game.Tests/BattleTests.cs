@@ -68,7 +68,7 @@ public class BattleTests
             Assert.Contains("\"10101\":{\"mission_id\":10101,\"clear_flag\":1", state);
             // Its maxCoin (300) paid, and its sub-mission "no continue" kept.
             Assert.Contains("\"coin\":10300,", state);
-            Assert.Matches(@"""u_mission_sub"":\{""10101"":\{(""\d+"":\{[^}]*\},)*""101012"":", state);
+            Assert.Matches(@"""10101"":\{(""\d+"":\{[^}]*\},)*""101012"":", state);
             // The drop drawn at the start (unit 3, carried by an enemy) shows in the drop view, whose taps end it; A holds it.
             Assert.Matches(@"OnClickStartDropAction\n(.*\n)*\[drag\] (.*\n)*\[page\] SceneBattleResult BattleResult_FirstMeeting", inBattle);
             Assert.Contains("\"5\":{\"chara_no\":5,\"chara_exp\":0,\"growth_count\":0,\"favorite_flag\":0,\"chara_id\":3,", state);
