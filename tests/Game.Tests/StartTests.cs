@@ -27,17 +27,18 @@ public class StartTests
     }
 
     /// <summary>A first run in folder: it registers the player Tester, an empty name refused first, agrees to the first download, walks
-    /// the tutorial (a back refused, its first stage's mission battle, a touch on each next stage's focus, the tutorial gacha) and goes on to Home.</summary>
+    /// the tutorial (a back refused, its first and third stages' mission battles, a touch on each other stage's focus, the tutorial gacha) and goes on to Home.</summary>
     internal static string Register(string folder, params (string, string)[] settings) => Run(folder, "call OnClickAgreementCheckOk;frames 30;call OnClickNextPage;frames 100;input playerRegistNameInput;call OnClickPlayerRegist;frames 30;"
         + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 400;"
         + "drag 360 250 360 100 10;frames 30;" + FirstBattleToHome, settings);
 
-    /// <summary>The tutorial's first stage: Home's story item (the reel's, not Home's own handler), the story, its stage 1000 and
-    /// mission, the tutorial's helper and the start; in the battle, taps pass the guide's messages (GetTutorial0) and drags beat
-    /// its one enemy (spares: the guide's next message, the victory's tap); the result goes on to Home at the next stage.</summary>
+    /// <summary>The tutorial's first and third stages: Home's story item (the reel's, not Home's own handler), the story, its stage 1000 and
+    /// its newest mission (100001, then 100002), the tutorial's helper and the start; in the battle, taps pass the guide's messages
+    /// (GetTutorial0, then GetTutorial1) and drags beat its one enemy (spares: the guide's next message, the victory's tap); the
+    /// result goes on to Home at the next stage.</summary>
     internal static readonly string TutorialBattle = "call OnClickStoryMission 2;frames 100;call OnClickMissionStoryCommonStoryButton;until Mission_Story_Stage_Normal;frames 100;"
         + "call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;call OnClickSoloMode;until Friend_Top_Support;frames 200;call OnClickSelectFriend;frames 200;"
-        + "call OnClickMissionStartButton;until Battle_Main;frames 300;" + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 30;", 5))
+        + "call OnClickMissionStartButton;until Battle_Main;frames 300;" + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 30;", 8))
         + string.Concat(Enumerable.Repeat("drag 128 420 256 900;frames 300;", 3)) + "drag 128 420 256 900;until Home_Home;frames 30;";
 
     /// <summary>The in-app first battle played to its clear by drags (the first passes its guide's message if no drag
@@ -45,7 +46,7 @@ public class StartTests
     /// drags clear it in most runs, 10 at worse draws; those after the clear do nothing), the downloader's yes and the
     /// tutorial to its end and Home, whose event demo (a new device's first Home plays it) ends on the event's stages.</summary>
     internal static readonly string FirstBattleToHome = string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 13)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;"
-        + TutorialBattle + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 5))
+        + TutorialBattle + "call OnClickTouchEvent;frames 15;" + TutorialBattle + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 3))
         + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 60;"
         + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;until Mission_Event_Stage";
 
@@ -75,11 +76,15 @@ public class StartTests
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", first.Substring(empty, valid - empty));
             Assert.DoesNotContain("Connect_PlayerConfirmation", first.Substring(0, valid));
             Assert.Contains("[scene] SceneHome", first.Substring(valid));
-            // The tutorial's first stage leads into its mission battle, whose guide (GetTutorial0) shows its messages, and the
-            // result goes on to Home at the next stage.
-            int start = first.IndexOf("[call] LocationPageManager.OnClickMissionStartButton"), result = first.IndexOf("[scene] SceneBattleResult");
-            Assert.True(start > 0 && result > start && first.IndexOf("[call] TutorialPageManager.OnClickTouchEvent", result) > 0, first);
-            Assert.Contains("[page] TutorialManager Tutorial_NaviMessageRight", first.Substring(start, result - start));
+            // The tutorial's first and third stages lead into their mission battles, whose guides (GetTutorial0, GetTutorial1) show
+            // their messages; each result goes on to Home at the next stage.
+            for (int start = 0, result = 0, i = 0; i < 2; i++)
+            {
+                start = first.IndexOf("[call] LocationPageManager.OnClickMissionStartButton", result + 1);
+                result = first.IndexOf("[scene] SceneBattleResult", start + 1);
+                Assert.True(start > 0 && result > start && first.IndexOf("[call] TutorialPageManager.OnClickTouchEvent", result) > 0, first);
+                Assert.Contains("[page] TutorialManager Tutorial_NaviMessageRight", first.Substring(start, result - start));
+            }
 
             // Home's banner reel holds the startup's two banners: the second (the arrow) opens the news in the web view, where
             // the news entry's row opens its detail; the close goes back to Home.
