@@ -7,8 +7,8 @@ public class FirstPlayTests
     /// <summary>A new player's first run registers and quits inside the in-app first battle after a turn, its guide's first
     /// step (the app's resources) shown and passed by a tap; the next login
     /// plays the first battle again (first_play_flag still false), set up as the first time, with drags to its clear,
-    /// which the server records (player/firstplay), then the downloader and the tutorial (the back refused, the first stage's
-    /// story mission battle, each next stage's touch, the tutorial gacha, whose unit detail ends it); the server keeps the tutorial as ended (tutorial_id 7) and
+    /// which the server records (player/firstplay), then the downloader and the tutorial (the back refused, the first and third
+    /// stages' story mission battles, each other stage's touch, the tutorial gacha, whose unit detail ends it); the server keeps the tutorial as ended (tutorial_id 7) and
     /// the game logs in anew to Home; the run after goes straight to Home. (Every other test's registration plays the
     /// first battle in the first run, a drag released off the map cancelled first.)</summary>
     [Fact]
