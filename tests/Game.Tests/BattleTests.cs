@@ -30,7 +30,7 @@ public class BattleTests
             // home; the stamina is recovered again there.
             string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
                 + "call OnClickDialogYes;frames 300;" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
-            Assert.Contains("[page] SceneBattle Battle_GiveUpConfirm\n[page] CommonManager Common_DialogWindow\n[call] CommonPageManager.OnClickDialogNo\n[page] SceneBattle Battle_Menu", giveUp);
+            StartTests.InOrder(giveUp, "[page] SceneBattle Battle_GiveUpConfirm\n", "[page] CommonManager Common_DialogWindow\n", "[call] CommonPageManager.OnClickDialogNo\n", "[page] SceneBattle Battle_Menu");
             Assert.Matches(@"OnClickDialogYes\n(.*\n)*\[scene\] SceneHome", giveUp);
             Assert.DoesNotContain("mission_start", File.ReadAllText(Path.Combine(folder, "state.json")));
             // Lost: the event mission 20102's enemies (1002) beat the team in their first turn (or their second, whose drag
@@ -40,7 +40,7 @@ public class BattleTests
                 + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 100;drag 320 300 90 250;until Battle_Continue 900;drag 320 300 90 250;until Battle_Continue 900;call OnClickDialogYes;frames 60;"
                 + "call OnClickCustumDialogYes;frames 200;show;drag 320 300 550 250;frames 300;drag 320 300 90 250;until Battle_Continue 900;drag 320 300 90 250;until Battle_Continue 900;call OnClickDialogNo;frames 300;"
                 + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
-            Assert.True(lost.Contains("[page] SceneBattle Battle_ContinueConfirm\n[page] CommonManager Common_CustumDialogWindow\n[call] CommonPageManager.OnClickCustumDialogYes\n"), lost);
+            StartTests.InOrder(lost, "[page] SceneBattle Battle_ContinueConfirm\n", "[page] CommonManager Common_CustumDialogWindow\n", "[call] CommonPageManager.OnClickCustumDialogYes\n");
             Assert.Contains("  unit hp 853 at", lost);
             Assert.Matches(@"\[page\] SceneBattle Battle_Continue\n(.*\n)*\[call\] CommonPageManager.OnClickDialogNo\n(.*\n)*\[scene\] SceneHome", lost);
             Assert.Contains("\"stone_free\":46,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));

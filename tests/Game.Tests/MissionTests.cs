@@ -34,7 +34,7 @@ public class MissionTests
                 + "call OnClickDisableOpenNews;frames 60;call OnClickWebviewClose;frames 60;call OnClickSelectEventStage 0;frames 150;call OnClickSelectEventMission;frames 100", asA);
             Assert.True(trial.Contains("WebView page: news 1"), trial);
             Assert.Contains("[page] SceneMission Mission_Event_Mission_Trial\n", trial);
-            Assert.Contains("[call] InfiniteScrollEventMissionListItem.OnClickSelectEventMission\n[page] SceneMission Mission_PlayMode", trial);
+            StartTests.InOrder(trial, "[call] InfiniteScrollEventMissionListItem.OnClickSelectEventMission\n", "[page] SceneMission Mission_PlayMode");
             string started = StartTests.Run(a, ToLocation + "call OnClickDeckRightButton;frames 100;call OnClickMissionStartButton;frames 400", asA);
             int loader = started.IndexOf("[scene] SceneBattleLoader");
             Assert.True(loader > 0, started);

@@ -22,14 +22,14 @@ public class RejoinTests
             Assert.Contains(" at 256 421 (turn), ", quit);
 
             string rejoin = StartTests.Run(a, "call OnClickNextPage;until Common_DialogWindow;call OnClickDialogNo;frames 30;call OnClickCustumDialogNo;frames 30;call OnClickDialogYes;until Battle_Main;frames 300;show", asA);
-            Assert.Contains("[page] SceneDownLoader DownLoader_CheckRejoin\n[page] CommonManager Common_DialogWindow\n[call] CommonPageManager.OnClickDialogNo\n"
-                + "[page] CommonManager Common_CustumDialogWindow\n[call] CommonPageManager.OnClickCustumDialogNo\n[page] CommonManager Common_DialogWindow\n[call] CommonPageManager.OnClickDialogYes", rejoin);
+            StartTests.InOrder(rejoin, "[page] SceneDownLoader DownLoader_CheckRejoin\n", "[page] CommonManager Common_DialogWindow\n", "[call] CommonPageManager.OnClickDialogNo\n",
+                "[page] CommonManager Common_CustumDialogWindow\n", "[call] CommonPageManager.OnClickCustumDialogNo\n", "[page] CommonManager Common_DialogWindow\n", "[call] CommonPageManager.OnClickDialogYes");
             Assert.Contains("[scene] SceneBattle", rejoin);
             Assert.EndsWith(quit, rejoin.Substring(0, rejoin.LastIndexOf('\n') + 1));
             Assert.DoesNotContain("Exception", rejoin);
 
             string again = StartTests.Run(a, "call OnClickNextPage;until Home_Home", asA);
-            Assert.Contains("[page] SceneDownLoader DownLoader_CheckRejoin\n[page] SceneDownLoader Transit_NONE\n[scene] SceneHome", again);
+            StartTests.InOrder(again, "[page] SceneDownLoader DownLoader_CheckRejoin\n", "[page] SceneDownLoader Transit_NONE\n", "[scene] SceneHome");
         }
         finally
         {

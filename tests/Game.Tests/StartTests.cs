@@ -50,6 +50,19 @@ public class StartTests
         + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 60;"
         + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;until Mission_Event_Stage";
 
+    /// <summary>Asserts that the lines stand in text in this order; other lines may stand between them (a notification that the
+    /// clock times, a log that a load's end times).</summary>
+    internal static void InOrder(string text, params string[] lines)
+    {
+        int at = 0;
+        foreach (string line in lines)
+        {
+            at = text.IndexOf(line, at);
+            Assert.True(at >= 0, line + " is missing or out of order in:\n" + text);
+            at += line.Length;
+        }
+    }
+
     /// <summary>The shop's stamina recovery with jewels (to the rank's 30), from the login.</summary>
     internal const string StaminaRecovery = "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneShop&to=2309;frames 100;call OnClickDialogYes;frames 100;call OnClickConfirmDialogYes;frames 100";
 

@@ -15,9 +15,7 @@ public class StoryTests
             string first = StartTests.Register(folder);
             int home = first.LastIndexOf("[scene] SceneHome\n");
             Assert.True(home > 0, first);
-            // (In order, not as one block: the PvP energy's notification, timed by the clock, may print between the lines.)
-            int demo = first.IndexOf("[scene] SceneStoryPlayer\n", home);
-            Assert.True(demo > home && first.IndexOf("[page] SceneStoryPlayer EventDemo", demo) > demo, first.Substring(home));
+            StartTests.InOrder(first.Substring(home), "[scene] SceneStoryPlayer\n", "[page] SceneStoryPlayer Transit_NONE\n", "[page] SceneStoryPlayer EventDemo");
 
             string second = StartTests.Run(folder, "call OnClickNextPage;frames 300");
             Assert.Contains("[page] SceneHome Home_Home", second);
