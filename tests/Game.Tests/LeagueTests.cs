@@ -89,14 +89,18 @@ public class LeagueTests
             Assert.True(won > matching && lost > won, run);
             string win = run.Substring(won, lost - won);
             Assert.Contains("nameValue: league_cpu_1", win);
-            Assert.True(win.Contains("getTitlePointLabel: 10\n"), win);
-            Assert.Contains("titlePointLabel: 110\n", win);
-            Assert.Contains("getCoinLabel: 1\n", win);
-            Assert.Contains("titlePointLabel: 105\n", run.Substring(lost));
+            // The battle's end depends on the draws (the CPU's units move, the drags aim at two points): a win (the game's
+            // result 1 in the server's log) counts 10 title points and a league coin, a draw or a loss at the first title none.
+            bool victory = System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Path.Combine(folder, "state.json")), @"""rtpvp2_log"":\[\{[^}]*""result"":(\d+)").Groups[1].Value == "1";
+            Assert.True(win.Contains(victory ? "getTitlePointLabel: 10\n" : "getTitlePointLabel: 0\n"), win);
+            Assert.Contains(victory ? "titlePointLabel: 110\n" : "titlePointLabel: 100\n", win);
+            Assert.Contains(victory ? "getCoinLabel: 1\n" : "getCoinLabel: 0\n", win);
+            string points = victory ? "titlePointLabel: 105\n" : "titlePointLabel: 100\n";
+            Assert.Contains(points, run.Substring(lost));
             int record = run.IndexOf("[page] SceneLeague League_RecordMatching", lost);
             Assert.True(record > lost, run);
-            Assert.True(run.Substring(record).Contains("winCountLabel: 1\n"), run.Substring(record));
-            Assert.Contains("loseCountLabel: 1\n", run.Substring(record));
+            Assert.True(run.Substring(record).Contains(victory ? "winCountLabel: 1\n" : "winCountLabel: 0\n"), run.Substring(record));
+            if (victory) Assert.Contains("loseCountLabel: 1\n", run.Substring(record));
             Assert.Equal(2, run.Substring(record).Split('\n').Count(l => l == "  nameValue: league_cpu_1"));
 
             // The title ranking: a league's plate lists its titles, the player's title's plate its players.
@@ -105,7 +109,7 @@ public class LeagueTests
             int titles = run.IndexOf("[page] SceneLeague League_RankingTitleSelectTitle"), players = run.IndexOf("[page] SceneLeague League_RankingTitleTotal");
             Assert.True(titles > 0 && players > titles, run);
             Assert.Contains("titleLabel: league_title_5\n", run.Substring(titles, players - titles));
-            Assert.Contains("titlePointLabel: 105\n", run.Substring(players));
+            Assert.Contains(points, run.Substring(players));
 
             const string team = "{\"playerID\":2,\"playerName\":\"Peer\",\"playerRank\":1,\"titleId\":3,\"teamCharacters\":[{\"chara_id\":1,\"chara_level\":1},null,null,null,null,null]}";
             run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickFriendBattle;frames 60;call OnClickMatching_FriendBattleHost;frames 200;"
