@@ -33,11 +33,11 @@ public class StartTests
         + "drag 360 250 360 100 10;frames 30;" + FirstBattleToHome, settings);
 
     /// <summary>The tutorial's first and third stages: Home's story item (the reel's, not Home's own handler), the story, its stage 1000 and
-    /// its newest mission (100001, then 100002), the tutorial's helper and the start; in the battle, taps pass the guide's messages
+    /// its newest mission (100001, then 100002), the tutorial's helper (its row shown) and the start; in the battle, taps pass the guide's messages
     /// (GetTutorial0, then GetTutorial1) and drags beat its one enemy (spares: the guide's next message, the victory's tap); the
     /// result goes on to Home at the next stage.</summary>
     internal static readonly string TutorialBattle = "call OnClickStoryMission 2;frames 100;call OnClickMissionStoryCommonStoryButton;until Mission_Story_Stage_Normal;frames 100;"
-        + "call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;call OnClickSoloMode;until Friend_Top_Support;frames 200;call OnClickSelectFriend;frames 200;"
+        + "call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;call OnClickSoloMode;until Friend_Top_Support;frames 200;show;call OnClickSelectFriend;frames 200;"
         + "call OnClickMissionStartButton;until Battle_Main;frames 300;" + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 30;", 8))
         + string.Concat(Enumerable.Repeat("drag 128 420 256 900;frames 300;", 3)) + "drag 128 420 256 900;until Home_Home;frames 30;";
 
@@ -98,6 +98,8 @@ public class StartTests
                 Assert.True(start > 0 && result > start && first.IndexOf("[call] TutorialPageManager.OnClickTouchEvent", result) > 0, first);
                 Assert.Contains("[page] TutorialManager Tutorial_NaviMessageRight", first.Substring(start, result - start));
             }
+            // The tutorial's helper rows show their units' name keys (units 10496, then 10023).
+            InOrder(first, "nameValue: unit_name_10496\n", "nameValue: unit_name_10023\n");
 
             // Home's banner reel holds the startup's two banners: the second (the arrow) opens the news in the web view, where
             // the news entry's row opens its detail; the close goes back to Home.
