@@ -63,13 +63,16 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
     /// <summary>The evolution of unit 4 at its maximum level: with 9800 coins after the mix the game greys its button out
     /// (not enough coin); after the debug page sets the coin to 10000 it evolves 4 into unit 2 on the server, which takes
     /// the recipe's five materials and 10000 coins. Then the materials' list: its unit 90 awakens into 91 (chara/awakematerial),
-    /// refused by the game at 0 coins, done after the debug page sets the coin to 10000.</summary>
+    /// refused by the game at 0 coins, done after the debug page sets the coin to 10000. First the header's help on the evolution's
+    /// and the limit break's lists opens each list's entry (4/1, 4/8 of homehelpdata2) and closes.</summary>
     [Fact]
     public void EvolveNeedsTheCoinAndTakesTheMaterials()
     {
         const string evolve = "call LoadSceneFromString ?scene=SceneUnit&to=1221;frames 200;call OnClickSelectChara 2;frames 200;show;";
         const string material = "call LoadSceneFromString ?scene=SceneUnit&to=1221;frames 200;call OnClickMaterialButton;frames 200;call OnClickSelectChara 0;frames 200;show;";
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 3;frames 200;"
+        const string help = "call OnClickHelpButton;frames 60;call OnClickCloseOtherMenuHelpDescription;frames 60;";
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1221;frames 200;" + help
+            + "call LoadSceneFromString ?scene=SceneUnit&to=1222;frames 200;" + help + "call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 3;frames 200;"
             + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 4;call OnClickSelectChara 5;frames 10;call OnClickMixAddMultiCommit;frames 200;"
             + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 100;" + evolve
             + "call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickModItem;frames 30;call OnClickModItemSelectCoin;frames 30;"
@@ -77,6 +80,10 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
             + material + "call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickModItem;frames 30;call OnClickModItemSelectCoin;frames 30;"
             + "input itemNumInput 10000;call OnClickModItemInputOK;frames 60;" + material + "call OnClickEvolveButton;until UnitDetail_Status_Evolve;"
             + "call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 0;frames 200;call LoadSceneFromString ?scene=SceneUnit&to=1219;frames 200;show");
+        int mix = run.IndexOf("[page] SceneUnit Unit_MixSelect");
+        StartTests.InOrder(run.Substring(0, mix), "[page] SceneUnit Unit_EvolveSelect", "[call] SceneLabelContents.OnClickHelpButton", "[page] CommonManager Common_OtherMenu_HelpDescription",
+            "[page] CommonManager Transit_NONE", "[page] SceneUnit Unit_ExceedLimitSelect", "[call] SceneLabelContents.OnClickHelpButton", "[page] CommonManager Common_OtherMenu_HelpDescription", "[page] CommonManager Transit_NONE");
+        Assert.DoesNotContain("Exception", run.Substring(0, mix));
         int poor = run.IndexOf("[page] SceneEvolve Evolve_Top"), rich = run.IndexOf("[page] SceneEvolve Evolve_Top", poor + 1), end = run.IndexOf("OnClickMaterialButton");
         // The material awakening: unit 90 with two more of it into 91, for 200 coins (the button greyed at 0 coins as the evolution's above).
         int none = run.IndexOf("[page] SceneEvolve Evolve_Top", end), paid = run.IndexOf("[page] SceneEvolve Evolve_Top", none + 1);
