@@ -26,7 +26,7 @@ public class FirstPlayTests
             Assert.DoesNotContain("Exception", first);
             int battle = first.IndexOf("[scene] SceneBattle\n"), download = first.IndexOf("[scene] SceneDownLoader");
             Assert.True(0 < battle && battle < download && download < first.IndexOf("[scene] SceneHome"), first);
-            int back = first.IndexOf("[call] HomeManager.OnClickBackButton"), story = first.IndexOf("[call] HomeListItemStory.OnClickStoryMission");
+            int back = first.IndexOf("[call] HomeManager.OnClickBackButton"), story = first.IndexOf("[call] HomeListItemEvent.OnClickEventMission");
             Assert.True(0 < back && back < story, first);
             Assert.DoesNotContain("[scene]", first.Substring(back, story - back));
             int draw = first.IndexOf("[call] GashaPageManager.OnClickGashaStart"), detail = first.IndexOf("[scene] SceneUnitDetail");

@@ -11,8 +11,9 @@ public class MissionTests
     /// <summary>A's solo start of the first story mission with B's unit as helper: with too little stamina the server refuses
     /// and the game's dialog leads back to the title; after the shop's recovery the start spends the mission's stamina on
     /// the server (the team changed by the deck arrow is kept there) and goes through SceneBattleLoader to SceneBattle.
-    /// Between them, the trial list's row opens its stage's news and leads to the trial mission's play mode (its row, not
-    /// a hidden list's: the side story's lists sit under their pages' roots). Then, after the debug page's clear of the normal
+    /// Between them, the level button gives the game's "no stages" dialog, whose OK goes back to the story, and the trial
+    /// list's row opens its stage's news and leads to the trial mission's play mode (its row, not a hidden list's: the side
+    /// story's lists sit under their pages' roots). Then, after the debug page's clear of the normal
     /// missions, the side story's list (its banner art served: no network error page), the level button to its hard list
     /// and the hard stage's mission start as the story's (the team list first rolls to the main team, which the start waits for).</summary>
     [Fact]
@@ -30,8 +31,12 @@ public class MissionTests
             Assert.Contains("[scene] SceneTitle", refused.Substring(start));
             Assert.Equal(20u, Player(statePath).GetProperty("u_status").GetProperty("stamina").GetUInt32());
 
-            string trial = StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneMission&to=1406;frames 200;call OnClickTrialButton;frames 100;"
+            string trial = StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneMission&to=1401;frames 200;call OnClickLevelChangeButton;frames 100;"
+                + "call OnClickConfirmDialogYes;frames 60;call OnClickTrialButton;frames 100;"
                 + "call OnClickDisableOpenNews;frames 60;call OnClickWebviewClose;frames 60;call OnClickSelectEventStage 0;frames 150;call OnClickSelectEventMission;frames 100", asA);
+            // The hard list has no stage before the story's stage 1 is cleared (the tutorial's cleared stage is no story stage).
+            StartTests.InOrder(trial, "[call] MissionPageManager.OnClickLevelChangeButton\n", "[page] CommonManager Common_ConfirmDialogWindow\n",
+                "[call] CommonPageManager.OnClickConfirmDialogYes\n", "[page] SceneMission Mission_Story_Stage_Normal\n");
             Assert.True(trial.Contains("WebView page: news 1"), trial);
             Assert.Contains("[page] SceneMission Mission_Event_Mission_Trial\n", trial);
             StartTests.InOrder(trial, "[call] InfiniteScrollEventMissionListItem.OnClickSelectEventMission\n", "[page] SceneMission Mission_PlayMode");

@@ -32,12 +32,12 @@ public class StartTests
         + "call OnClickConfirmDialogYes;frames 30;input playerRegistNameInput Tester;call OnClickPlayerRegist;frames 100;call OnClickPlayerConfirmationOK;frames 400;"
         + "drag 360 250 360 100 10;frames 30;" + FirstBattleToHome, settings);
 
-    /// <summary>The tutorial's first and third stages: Home's story item (the reel's, not Home's own handler), the story, its stage 1000 and
-    /// its newest mission (100001, then 100002), the tutorial's helper and the start; in the battle, taps pass the guide's messages
+    /// <summary>The tutorial's first and third stages: Home's event item (the reel's, not Home's own handler), the event stages, its stage 1000
+    /// and its newest mission (100001, then 100002), the tutorial's helper and the start; in the battle, taps pass the guide's messages
     /// (GetTutorial0, then GetTutorial1) and drags beat its one enemy (spares: the guide's next message, the victory's tap); the
     /// result goes on to Home at the next stage.</summary>
-    internal static readonly string TutorialBattle = "call OnClickStoryMission 2;frames 100;call OnClickMissionStoryCommonStoryButton;until Mission_Story_Stage_Normal;frames 100;"
-        + "call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;call OnClickSoloMode;until Friend_Top_Support;frames 200;call OnClickSelectFriend;frames 200;"
+    internal static readonly string TutorialBattle = "call OnClickEventMission 2;until Mission_Event_Stage;frames 100;"
+        + "call OnClickSelectEventStage 0;frames 100;call OnClickSelectEventMission;frames 100;call OnClickSoloMode;until Friend_Top_Support;frames 200;call OnClickSelectFriend;frames 200;"
         + "call OnClickMissionStartButton;until Battle_Main;frames 300;" + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 30;", 8))
         + string.Concat(Enumerable.Repeat("drag 128 420 256 900;frames 300;", 3)) + "drag 128 420 256 900;until Home_Home;frames 30;";
 
