@@ -20,7 +20,8 @@ public class DebugTests
         + "call OnClickOpenNormalMission;" + Y + "call OnClickModChara;frames 30;input inputLevel 15;input inputLuck 3;frames 10;call OnClickModCharaStart;" + Y;
 
     /// <summary>The debug pages change the player on the server: stamina, then PvP energy below its maximum, which
-    /// schedules the energy notification; a unit id the master data lacks is refused (the game's failure dialog); the skill viewer plays a unit's skill.</summary>
+    /// schedules the energy notification; a unit id the master data lacks is refused (the game's failure dialog); the skill viewer plays a unit's skill;
+    /// the story demo plays a story mission's story.</summary>
     [Fact]
     public void DebugPagesChangeThePlayer()
     {
@@ -42,12 +43,18 @@ public class DebugTests
             Assert.Contains("[page] CommonManager Common_ConfirmFrameWindow", run.Substring(run.IndexOf("[call] DebugAPIPageManager.OnClickAddCharaStart"), run.IndexOf("OnClickModPlayerRank") - run.IndexOf("[call] DebugAPIPageManager.OnClickAddCharaStart")));
             Assert.DoesNotContain("\"chara_id\":99999", state);
 
-            // The add-chara page's skill viewer plays the typed unit's skill on the viewer's enemy and comes back.
+            // The add-chara page's skill viewer plays the typed unit's skill on the viewer's enemy and comes back. Then the story
+            // demo's first row opens story stage 1 (the row's number is its public id), its first mission's stories and plays one.
             string viewer = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;"
-                + "call OnClickAddChara;frames 30;input inputCharaId 2;frames 10;call OnClickSkillViewerButton;frames 500");
+                + "call OnClickAddChara;frames 30;input inputCharaId 2;frames 10;call OnClickSkillViewerButton;frames 500;"
+                + "call LoadSceneFromString ?scene=SceneDebugAPI&to=90000;frames 100;call OnClickStoryDemo;frames 60;call OnClickStage 0;frames 60;"
+                + "call OnClickMission 0;frames 60;call OnClickStory;frames 60");
             int open = viewer.IndexOf("[page] SceneSkillViewer SkillViewer_PageSkillView");
             Assert.True(open > 0, viewer);
             Assert.Contains("[page] SceneDebugAPI Debug_AddChara", viewer.Substring(open));
+            StartTests.InOrder(viewer.Substring(open), "[call] InfiniteScrollDebugStageListItem.OnClickStage\n", "[page] SceneDebugAPI Debug_StoryDemoMissionSelect\n",
+                "[call] InfiniteScrollDebugMissionListItem.OnClickMission\n", "[page] SceneDebugAPI Debug_StoryDemoStorySelect\n",
+                "[call] InfiniteScrollDebugStoryListItem.OnClickStory\n", "[page] SceneDebugAPI Debug_StoryDemoPlayer\n");
             Assert.DoesNotContain("Exception", viewer.Substring(open));
         }
         finally
