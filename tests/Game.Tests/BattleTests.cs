@@ -24,12 +24,14 @@ public class BattleTests
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
             StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickAddPlayerExp;frames 30;input addExpInput 90;call OnClickAddPlayerExpInputOk;frames 60", asA);
-            const string start = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
+            const string start = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickConfirmDialogYes;frames 30;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
                 + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;";
             // Given up from the menu (the back button), its dialog's no first: the server ends the mission, the game goes
-            // home; the stamina is recovered again there.
+            // home; the stamina is recovered again there. The mission screen's first visit showed the hard stages' opening
+            // dialog, whose OK (start's) clears its back key's action: the battle's first back opens the menu.
             string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
                 + "call OnClickDialogYes;frames 300;" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
+            Assert.Matches(@"\[page\] CommonManager Common_ConfirmDialogWindow\n(.*\n)*\[call\] BattlePageManager.OnClickBackButton\n((?!\[call\]).*\n)*\[page\] SceneBattle Battle_Menu\n", giveUp);
             StartTests.InOrder(giveUp, "[page] SceneBattle Battle_GiveUpConfirm\n", "[page] CommonManager Common_DialogWindow\n", "[call] CommonPageManager.OnClickDialogNo\n", "[page] SceneBattle Battle_Menu");
             Assert.Matches(@"OnClickDialogYes\n(.*\n)*\[scene\] SceneHome", giveUp);
             Assert.DoesNotContain("mission_start", File.ReadAllText(Path.Combine(folder, "state.json")));
