@@ -58,14 +58,16 @@ public class LeagueTests
         }
     }
 
-    /// <summary>The CPU match: a rare draw reaches the league's unlocking achievement; from Home the league opens on
-    /// the player's record, three units go into the league team, the matching finds no one in its time and meets the
-    /// CPU opponent (rtpvp2/starthost), and the league battle against it is played by drags to its end: the VS result's
-    /// tap reports the win (rtpvp2/result), whose title points and league coin the league result counts (10 over the first
-    /// title's 100). Back at the league top, a second match is given up: a loss, 5 points taken. The record holds both, a
-    /// row each; the title ranking lists a league's titles and the player's title its players.
-    /// Then a friend battle against B's device (the host's peer), given up; on the result page B's device ends its battle
-    /// (ConnectStop) and joins the rematch room that the page makes again, and both accept: the rematch battle starts.</summary>
+    /// <summary>The league: a rare draw reaches the league's unlocking achievement. First a friend battle, hosted before
+    /// any CPU match has set the league team (a new player's team holds its first unit), against B's device (the host's
+    /// peer), given up; on the result page B's device ends its battle (ConnectStop) and joins the rematch room that the
+    /// page makes again, and both accept: the rematch battle starts.
+    /// Then the CPU match: from Home the league opens on the player's record, the unit list's clear and three taps make
+    /// the league team, the matching finds no one in its time and meets the CPU opponent (rtpvp2/starthost), and the
+    /// league battle against it is played by drags to its end: the VS result's tap reports the win (rtpvp2/result), whose
+    /// title points and league coin the league result counts (10 over the first title's 100). A later run makes the team
+    /// the same way (the first run's units chosen, taken out by the clear) and its match is given up: a loss, 5 points
+    /// taken. The record holds both, a row each; the title ranking lists a league's titles and the player's title its players.</summary>
     [Fact]
     public void LeagueMatchAgainstTheCpuIsPlayedToItsResult()
     {
@@ -74,11 +76,23 @@ public class LeagueTests
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
             StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 300;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100", asA);
+            const string team = "{\"playerID\":2,\"playerName\":\"Peer\",\"playerRank\":1,\"titleId\":3,\"teamCharacters\":[{\"chara_id\":1,\"chara_level\":1},null,null,null,null,null]}";
+            string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickFriendBattle;frames 60;call OnClickMatching_FriendBattleHost;frames 200;"
+                + "peer as 2 Peer b;peer ConnectStart _FB0000;frames 10;peer JoinRoom Rm_u1;frames 30;peer SendDataJson LeagueTeam " + team + ";frames 30;peer SetRequestSyncSingle Rph;frames 30;"
+                + "call OcClickStartButton;frames 200;peer practicestartguest 1;until Battle_Main;frames 100;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 10;peer ConnectStop;until LeagueResult_FriendBattle;frames 100;"
+                + "call OnClickRematchButton;frames 10;peer ConnectStart _FR0000;frames 60;peer JoinRoom Rm_u1;frames 60;peer SetRequestSyncSingle Rpg;frames 100;peer practicestartguest 1;until Battle_Main;frames 100;"
+                + "call OnClickBackButton;frames 10;call GameGiveUpExit;frames 10;peer ConnectStop;until LeagueResult_FriendBattle", asA);
+            int rematch = run.IndexOf("[call] LeagueResultPageManager.OnClickRematchButton");
+            int fought = run.IndexOf("[scene] SceneBattle"), result = run.IndexOf("[page] SceneLeagueResult LeagueResult_FriendBattle");
+            Assert.True(fought > 0 && result > fought && rematch > result, run);
+            Assert.Contains("[scene] SceneBattle", run.Substring(rematch));
+
             string drags = string.Concat(Enumerable.Repeat("drag 128 420 200 964;frames 150;drag 128 420 340 964;frames 150;", 16));
-            string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
-                + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
-                + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;until Battle_Main 9000;frames 100;show;" + drags + "frames 300;show;"
-                + "call OnClickRewardNextButton;frames 300;call OnClickLeagueConfirm;until Battle_Main 9000;frames 100;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 300;show;"
+            const string brigade = "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
+                + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickLeagueAddMultiUnitsClear;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
+                + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;until Battle_Main 9000;frames 100;";
+            run = StartTests.Run(a, brigade + "show;" + drags + "frames 300;show;call OnClickRewardNextButton;frames 300", asA);
+            run += StartTests.Run(a, brigade + "call OnClickBackButton;frames 10;call GameGiveUpExit;frames 300;show;"
                 + "call OnClickRewardNextButton;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RecordButton;frames 200;show", asA);
             Assert.Contains("[page] SceneLeague League_TopUnlock", run);
             int matching = run.IndexOf("[page] SceneLeague League_Matching");
@@ -111,15 +125,6 @@ public class LeagueTests
             Assert.Contains("titleLabel: league_title_5\n", run.Substring(titles, players - titles));
             Assert.Contains(points, run.Substring(players));
 
-            const string team = "{\"playerID\":2,\"playerName\":\"Peer\",\"playerRank\":1,\"titleId\":3,\"teamCharacters\":[{\"chara_id\":1,\"chara_level\":1},null,null,null,null,null]}";
-            run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickFriendBattle;frames 60;call OnClickMatching_FriendBattleHost;frames 200;"
-                + "peer as 2 Peer b;peer ConnectStart _FB0000;frames 10;peer JoinRoom Rm_u1;frames 30;peer SendDataJson LeagueTeam " + team + ";frames 30;peer SetRequestSyncSingle Rph;frames 30;"
-                + "call OcClickStartButton;frames 200;peer practicestartguest 1;until Battle_Main;frames 100;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 10;peer ConnectStop;until LeagueResult_FriendBattle;frames 100;"
-                + "call OnClickRematchButton;frames 10;peer ConnectStart _FR0000;frames 60;peer JoinRoom Rm_u1;frames 60;peer SetRequestSyncSingle Rpg;frames 100;peer practicestartguest 1;until Battle_Main", asA);
-            int rematch = run.IndexOf("[call] LeagueResultPageManager.OnClickRematchButton");
-            int fought = run.IndexOf("[scene] SceneBattle"), result = run.IndexOf("[page] SceneLeagueResult LeagueResult_FriendBattle");
-            Assert.True(fought > 0 && result > fought && rematch > result, run);
-            Assert.Contains("[scene] SceneBattle", run.Substring(rematch));
         }
         finally
         {
