@@ -75,11 +75,15 @@ public class LeagueTests
             var (a, asA) = StartTests.RegisterTwo(folder);
             StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 300;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 100", asA);
             string drags = string.Concat(Enumerable.Repeat("drag 128 420 200 964;frames 150;drag 128 420 340 964;frames 150;", 16));
-            string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
+            string run = StartTests.Run(a, out string errors, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
                 + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
                 + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;until Battle_Main 9000;frames 100;show;" + drags + "frames 300;show;"
                 + "call OnClickRewardNextButton;frames 300;call OnClickLeagueConfirm;until Battle_Main 9000;frames 100;call OnClickBackButton;frames 10;call GameGiveUpExit;frames 300;show;"
                 + "call OnClickRewardNextButton;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RecordButton;frames 200;show", asA);
+            // The unit icons that the league fills while they are hidden (the matching's places, the record's rows) load when
+            // they show, and the league battle's labels ask GameManager's object for their font, which answers.
+            Assert.DoesNotContain("is inactive", errors);
+            Assert.DoesNotContain("has no receiver", errors);
             Assert.Contains("[page] SceneLeague League_TopUnlock", run);
             int matching = run.IndexOf("[page] SceneLeague League_Matching");
             Assert.True(matching > 0, run);
@@ -104,12 +108,16 @@ public class LeagueTests
             Assert.Equal(2, run.Substring(record).Split('\n').Count(l => l == "  nameValue: league_cpu_1"));
 
             // The title ranking: a league's plate lists its titles, the player's title's plate its players.
-            run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RankingButton;frames 60;"
+            run = StartTests.Run(a, out errors, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RankingButton;frames 60;"
                 + "call OnClickLeagueSelectRanking_TitleButton;frames 100;call OnClickRankingPlate 0;frames 100;show;call OnClickRankingPlate 2;frames 200;show", asA);
             int titles = run.IndexOf("[page] SceneLeague League_RankingTitleSelectTitle"), players = run.IndexOf("[page] SceneLeague League_RankingTitleTotal");
             Assert.True(titles > 0 && players > titles, run);
             Assert.Contains("titleLabel: league_title_5\n", run.Substring(titles, players - titles));
             Assert.Contains(points, run.Substring(players));
+            // Its rows, filled before they show, load their icons when they show (the first list, rebuilt at once, is called back by none).
+            Assert.Contains("nameLabel: Tester\n", run.Substring(players));
+            Assert.DoesNotContain("is inactive", errors);
+            Assert.DoesNotContain("Exception", errors);
 
             const string team = "{\"playerID\":2,\"playerName\":\"Peer\",\"playerRank\":1,\"titleId\":3,\"teamCharacters\":[{\"chara_id\":1,\"chara_level\":1},null,null,null,null,null]}";
             run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickFriendBattle;frames 60;call OnClickMatching_FriendBattleHost;frames 200;"

@@ -7,7 +7,10 @@ using Xunit;
 public class StartTests
 {
     /// <summary>Runs the host, as README's start command does, with the typed commands on its input (and further settings).</summary>
-    internal static string Run(string folder, string commands, params (string name, string value)[] settings)
+    internal static string Run(string folder, string commands, params (string name, string value)[] settings) => Run(folder, out _, commands, settings);
+
+    /// <summary>The same, giving also the errors that the game logged (Debug.LogError and the engine's own).</summary>
+    internal static string Run(string folder, out string errorLog, string commands, params (string name, string value)[] settings)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
@@ -17,12 +20,13 @@ public class StartTests
             start.Environment[name] = Path.Combine(folder, sub);
         foreach (var (name, value) in settings) start.Environment[name] = value;
         using var host = Process.Start(start);
-        // The errors the game logs are read too (not kept), so that a run that logs many does not stall on a full pipe.
+        // The errors the game logs are read too, so that a run that logs many does not stall on a full pipe.
         var errors = host.StandardError.ReadToEndAsync();
         host.StandardInput.Write(commands.Replace(';', '\n') + "\nquit\n");
         host.StandardInput.Close();
         string output = host.StandardOutput.ReadToEnd();
         Assert.True(host.WaitForExit(120000));
+        errorLog = errors.Result;
         return output;
     }
 
