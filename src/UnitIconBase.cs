@@ -2873,8 +2873,9 @@ public class UnitIconBase : LongPressBase
         if (unitIconBase != null)
         {
             // The entry is only removed while a target exists (count above 1), so leaving a
-            // collider never drops the drag source.
-            if (ed.GetSelectUnitIconBases.Count > 1)
+            // collider never drops the drag source, and only when the icon left is that target:
+            // leaving a place passed over on the way keeps the newer one that replaced it.
+            if (ed.GetSelectUnitIconBases.Count > 1 && ed.GetSelectUnitIconBases[ed.GetSelectUnitIconBases.Count - 1] == unitIconBase)
             {
                 ed.ClearLastSelectUnitIconBase();
             }

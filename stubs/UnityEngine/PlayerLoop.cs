@@ -178,14 +178,18 @@ namespace UnityEngine
                 if (!mb.destroyed && mb.isActiveAndEnabled && (!needStarted || mb.started)) Call(mb, name);
         }
 
-        // The physics step's trigger messages: a box collider on an object with a Rigidbody and another box that meets it,
-        // either of them a trigger, send OnTriggerEnter (and OnTriggerExit once they part) to both objects.
+        // The physics step's trigger messages: a box collider on an object with a Rigidbody and another box that meets it
+        // send OnTriggerEnter (and OnTriggerExit once they part) to both objects. Unity asks either of them to be a
+        // trigger; here both must be: the touch areas whose place a scene would give (the blank ones, the common dialogs'
+        // and the other pages' buttons and icons) all sit at the origin, over the screen's middle, where a dragged team
+        // card's icon would meet them on its way and take one for its target; the boxes the game makes triggers are the
+        // cards' icons (ListItemUnitBase), the ones a dragged icon is to meet.
         static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
         static void Triggers()
         {
             var boxes = Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()).Where(c => c.enabled).ToList();
             var now = boxes.Where(a => a.gameObject.components.OfType<Rigidbody>().Any())
-                .SelectMany(a => boxes.Where(b => b != a && (a.isTrigger || b.isTrigger) && a.Overlaps(b)).Select(b => (a, b))).ToHashSet();
+                .SelectMany(a => boxes.Where(b => b != a && a.isTrigger && b.isTrigger && a.Overlaps(b)).Select(b => (a, b))).ToHashSet();
             foreach (var (a, b) in now.Except(touching)) { a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver); b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver); }
             foreach (var (a, b) in touching.Except(now).Where(p => !p.Item1.destroyed && !p.Item2.destroyed).ToList())
             { a.gameObject.SendMessage("OnTriggerExit", b, SendMessageOptions.DontRequireReceiver); b.gameObject.SendMessage("OnTriggerExit", a, SendMessageOptions.DontRequireReceiver); }
