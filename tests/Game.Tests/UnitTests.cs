@@ -101,20 +101,21 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
 
     /// <summary>The location's all-change starts from the team (units 1 and 2, cost 13 of 30): units 4 and 3 tapped
     /// come in (26), unit 5 would go over the cost and is refused; the commit sets the team, and the position change's
-    /// drags swap its first two, then the second and the fourth, which the server keeps when the location is left.</summary>
+    /// drags swap its first two, the second and the fourth, then the second and the third, which the server keeps when the location is left.</summary>
     [Fact]
     public void AllChangeSetsTheTeamWithinItsCost()
     {
         string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneLocation&to=1500;frames 200;call OnClickUnitMemberAllChangeButton;frames 200;show;"
             + "call OnClickSelectChara 3;call OnClickSelectChara 1;call OnClickSelectChara 4;frames 10;show;call OnClickAddMultiCommit;frames 200;"
-            + "call OnClickUnitPositionChangeButton;frames 60;drag 320 789 320 1100;drag 320 789 320 687;drag 320 687 320 483;frames 30;show;call OnClickUnitPositionChangeButton;frames 60;call OnClickBackButton;frames 200");
+            + "call OnClickUnitPositionChangeButton;frames 60;drag 320 789 320 1100;drag 320 789 320 687;drag 320 687 320 483;drag 320 687 320 585;frames 30;show;call OnClickUnitPositionChangeButton;frames 60;call OnClickBackButton;frames 200");
         Assert.Contains("TotalCostMax: 13/30", run);
         Assert.Contains("TotalCostMax: 26/30", run.Substring(run.IndexOf("OnClickSelectChara")));
         // The position change: unit 1's icon dropped off the card changes nothing, onto unit 2's (cost 5) swaps them; then
-        // it goes from the second place over the third onto the fourth, over 10 frames, and swaps with unit 3 there.
+        // it goes from the second place over the third onto the fourth, over 10 frames, and swaps with unit 3 there; then
+        // unit 3 from the second onto the third, which lies over the middle of the screen.
         Assert.Equal("5", System.Text.RegularExpressions.Regex.Match(run, @"(?s)320,687\n.*?CostValue: (\d)").Groups[1].Value);
         var team = Status().GetProperty("u_chara_team_mission").GetProperty("1");
-        Assert.Equal("2 3 4 1 0", string.Join(" ", new[] { 1, 2, 3, 4, 5 }.Select(i => team.GetProperty("member" + i + "_chara_no").GetInt32())));
+        Assert.Equal("2 4 3 1 0", string.Join(" ", new[] { 1, 2, 3, 4, 5 }.Select(i => team.GetProperty("member" + i + "_chara_no").GetInt32())));
     }
 
     /// <summary>A unit's detail from the list goes back to the list. The sell: a unit 1 chosen (the first icon, the list sorted by attack, down, as the unit list was), the rare warning and the sell confirmation answered yes; the server pays its
