@@ -436,15 +436,31 @@ public class UIManager : SingleObject< UIManager >
 		}, ( res ) => {} );
 	}
 
-	/// <summary> マルチ (子) でミッション開始 (成功でバトルローダーへ) </summary>
+	/// <summary> マルチ (子) でミッション開始 (成功で敵セットを置いてバトルローダーへ) </summary>
 	public void OnClickSelectMissionStageMultiGuest()
 	{
 		isReceiveMissionDataGuest = false;
 		nm.StartMultiGuest( ( res ) => {
 			if( !NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) ){ return; }
 			mm.StandbyToBattle();
-			sm.LoadScene( SceneList.SceneBattleLoader, TransitMode.BattleLoader_PageTop );
+			StartCoroutine( LoadGuestBattle() );
 		}, ( res ) => {} );
+	}
+
+	/// <summary> The guest's start carries no enemy sets (the battle reads ed.userInfo.enemySets, else the last solo
+	/// start's): each map's first, as the league's battle setup takes them for a battle both devices play. </summary>
+	private System.Collections.IEnumerator LoadGuestBattle()
+	{
+		List<uint> mapList = ed.GetMissionInfo( (uint)ed.userInfo.selectMissionData.mission_id ).mapList;
+		uint[] enemySets = new uint[ mapList.Count ];
+		for( int i = 0; i < mapList.Count; i++ )
+		{
+			int index = i;
+			yield return StartCoroutine( AssetBundleResource.ABRManager.instance.LoadMapInfo( mapList[ i ], ( mi ) => { enemySets[ index ] = (uint)mi.enemySetList[ 0 ].enemySetId; } ) );
+		}
+		ed.userInfo.enemySets = enemySets;
+		ed.userInfo.Save();
+		sm.LoadScene( SceneList.SceneBattleLoader, TransitMode.BattleLoader_PageTop );
 	}
 
 	/// <summary> 極限Lvのバトル開始 </summary>
