@@ -6,16 +6,18 @@ using Xunit;
 
 public class CoopTests
 {
-    /// <summary>A co-op room met and started, and its battle played to the clear: A hosts a room for the first story
-    /// mission from the standby OK, B's device (the host's peer, a second multiplay manager in the same process) joins it
+    /// <summary>Co-op rooms met and started, and their battles played to the clear. First A as a guest: A joins a room of
+    /// B's from the first story mission's guest mode; then B's device (the host's peer, a second multiplay manager in the
+    /// same process) hosts and A joins it from Home: B's player list (its player and A's join data) reaches A's standby,
+    /// which names both; B's start (mission/startmultihost) hands A its hash and drop, and A's battle (its last start the
+    /// tutorial's, on another map) holds B's units beside its own and the host's enemies; both aim at the touch area's top
+    /// edge below them until the clear, whose result (mission/resultmultiguest) adds A's drop: the drop view, and A holds
+    /// unit 3. Then A hosts a room for the story's next mission (10101 is cleared) from the standby OK, B's device joins it
     /// from the lobby and sends its join data, which A's standby shows; A's start has the server start the mission for
-    /// both (mission/startmultihost: A's stamina spent, B's start kept). In the battle (BattleProcessMulti) each turn
-    /// waits for B's turn end; A's buddies attack by drags, B's buddy by B's action events, until the clear, whose result
-    /// goes to the server (mission/resultmultihost: A's mission cleared), and B's device sends its own
-    /// (mission/resultmultiguest, with the hash that A's guest info list handed on: B's mission cleared, its drop held). The other way
-    /// round, B's device hosts and A joins it as a guest: B's player list (its player and A's join data) reaches A's
-    /// standby, which names both, and A's battle holds B's units beside its own. Before that,
-    /// A joins a room of B's from the same mission's guest mode.</summary>
+    /// both (A's stamina spent, B's start kept). In the battle (BattleProcessMulti) each turn waits for B's turn end; A's
+    /// buddies attack by drags, B's buddy by B's action events, until the clear, whose result goes to the server
+    /// (mission/resultmultihost: A's mission cleared), and B's device sends its own (mission/resultmultiguest, with the
+    /// hash that A's guest info list handed on: B's mission cleared, its drop held).</summary>
     [Fact]
     public void HostedRoomIsJoinedStartedAndCleared()
     {
@@ -23,22 +25,43 @@ public class CoopTests
         try
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
-            // The other way round from the same play mode: the guest's team page, whose OK opens the room list of that
-            // mission, where the reload lists B's room and its tap joins it.
+            // From the play mode: the guest's team page, whose OK opens the room list of that mission, where the reload
+            // lists B's room and its tap joins it.
             string join = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
                 + "call OnClickMultiGuestMode;frames 200;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;peer as 2 Tester;peer ConnectStart _0;frames 5;"
                 + "peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;call OpenReloadRoom;frames 200;call OnClickMultiRoom;until Location_Top_mission_Guest_mode_standby", asA);
             Assert.Contains("[page] SceneLocation Location_Top_mission_Guest_mode_standby", join.Substring(join.IndexOf("OpenReloadRoom")));
+
+            var asB = new[] { asA[0], ("UNITY_DEVICE_ID", "b") };
+            StartTests.Run(Path.Combine(folder, "b"), StartTests.StaminaRecovery, asB);
+            const string peerTurn = "peer SendNext;peer SendInfo 2 0 -35 -465;frames 400;", ownTurn = "peer SendNext;frames 100;drag 320 300 290 964 10;frames 400;";
+            string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickMultiStart;frames 200;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;"
+                + "peer as 2 Tester b;peer ConnectStart _0;frames 5;peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;"
+                + "call OpenReloadRoom;frames 200;call OnClickMultiRoom;until PlayerNameValue1:Tester;show;peer startmultihost 10101;until Battle_Main;frames 100;show;"
+                + string.Concat(Enumerable.Repeat(peerTurn + ownTurn, 9)) + "call OnClickDialog;frames 100;call OnClickStartDropAction;frames 200;"
+                + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 60;", 3)), asA);
+            int room = run.IndexOf(".OnClickMultiRoom\n");
+            Assert.True(room > 0, run);
+            Assert.True(run.Substring(room).Contains("PlayerNameValue0: Tester\n  PlayerNameValue1: Tester\n  PlayerNameValue2: -"), run);
+            int battle = run.IndexOf("[scene] SceneBattle\n"), result = run.IndexOf("[scene] SceneBattleResult");
+            Assert.True(battle > room && result > battle, run);
+            var field = run.Substring(battle, result - battle).Split('\n');
+            Assert.Equal(3, field.Count(l => l.StartsWith("  unit hp")));
+            Assert.Equal(2, field.Count(l => l.StartsWith("  enemy hp 200 ")));
+            // The drop view holds the result until its taps; A holds the drop, unit 3.
+            Assert.Matches(@"OnClickStartDropAction\n(.*\n)*\[drag\] (.*\n)*\[page\] SceneBattleResult BattleResult_FirstMeeting", run);
+            Assert.Contains("\"5\":{\"chara_no\":5,\"chara_exp\":0,\"growth_count\":0,\"favorite_flag\":0,\"chara_id\":3,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
+
             StartTests.Run(a, StartTests.StaminaRecovery, asA);
             const string hostTurn = "peer SendNext;frames 100;drag 243 700 243 840 10;frames 400;", guestTurn = "peer SendNext;peer SendInfo 2 0 -90 -320;frames 400;";
-            string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
+            run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
                 + "call OnClickMultiMode;frames 200;call OnClickOkButton;frames 100;peer as 2 Tester b;peer ConnectStart _0;frames 10;peer JoinRoom Rm;frames 30;"
                 + "peer SendDataJson MultiPlayerList {\"player_id\":2,\"player_name\":\"Peer\",\"u_chara_multi\":[{\"chara_id\":1,\"chara_level\":1},{\"chara_id\":2,\"chara_level\":1}]};until PlayerNameValue1:Peer;show;"
                 + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 600;" + string.Concat(Enumerable.Repeat(hostTurn + guestTurn + hostTurn, 6)) + "peer resultmultiguest", asA);
             int standby = run.IndexOf("[page] SceneLocation Location_Top_mission_Host_standby"), joined = run.IndexOf("[peer] JoinRoom True");
             Assert.True(standby > 0 && joined > standby, run);
             Assert.Contains("PlayerNameValue1: Peer", run.Substring(joined));
-            int battle = run.IndexOf("[scene] SceneBattle\n");
+            battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > joined, run);
             Assert.Contains("[scene] SceneBattleResult", run.Substring(battle));
             Assert.DoesNotContain("Common_NetworkError", run.Substring(battle));
@@ -47,23 +70,12 @@ public class CoopTests
             var accounts = doc.RootElement.EnumerateObject().Select(p => p.Value).ToList();
             var host = accounts.Single(x => x.GetProperty("player_id").GetUInt64() == 1);
             var guest = accounts.Single(x => x.GetProperty("player_id").GetUInt64() == 2);
-            Assert.Equal(5u, host.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetUInt32());
-            Assert.Equal(1, host.GetProperty("player").GetProperty("u_mission").GetProperty("10101").GetProperty("clear_flag").GetInt32());
-            Assert.Equal(1, guest.GetProperty("player").GetProperty("u_mission").GetProperty("10101").GetProperty("clear_flag").GetInt32());
+            // 10102's 5 stamina spent.
+            Assert.Equal(25u, host.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetUInt32());
+            Assert.Equal(1, host.GetProperty("player").GetProperty("u_mission").GetProperty("10102").GetProperty("clear_flag").GetInt32());
+            Assert.Equal(1, guest.GetProperty("player").GetProperty("u_mission").GetProperty("10102").GetProperty("clear_flag").GetInt32());
             // The guest's drop, drawn at the host's start (unit 3), is added to its units at its result.
             Assert.Equal(3u, guest.GetProperty("player").GetProperty("u_chara").GetProperty("5").GetProperty("chara_id").GetUInt32());
-
-            var asB = new[] { asA[0], ("UNITY_DEVICE_ID", "b") };
-            StartTests.Run(Path.Combine(folder, "b"), StartTests.StaminaRecovery, asB);
-            run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickMultiStart;frames 200;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;"
-                + "peer as 2 Tester b;peer ConnectStart _0;frames 5;peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;"
-                + "call OpenReloadRoom;frames 200;call OnClickMultiRoom;until PlayerNameValue1:Tester;show;peer startmultihost 10101;until Battle_Main;frames 100;show", asA);
-            int room = run.IndexOf(".OnClickMultiRoom\n");
-            Assert.True(room > 0, run);
-            Assert.True(run.Substring(room).Contains("PlayerNameValue0: Tester\n  PlayerNameValue1: Tester\n  PlayerNameValue2: -"), run);
-            battle = run.IndexOf("[scene] SceneBattle\n");
-            Assert.True(battle > room, run);
-            Assert.Equal(3, run.Substring(battle).Split('\n').Count(l => l.StartsWith("  unit hp")));
         }
         finally
         {
