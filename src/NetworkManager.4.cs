@@ -68,13 +68,16 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             resultMultiGuestData = (ResResultMultiGuest)resData;
                             SetResResultMultiGuest(resultMultiGuestData);
 
-                            // Count is never negative, so this check only rewrites 0 as 0. For a
-                            // guest, clearList is never filled and stays empty.
+                            // Count is never negative, so this check only rewrites 0 as 0.
                             int meetingCount = resultMultiGuestData.mission_meeting_event_info.Count;
                             List<bool> clearList = new List<bool>();
                             if (meetingCount <= 0)
                             {
                                 meetingCount = 0;
+                            }
+                            for (int i = 0; i < 3; i++)
+                            {
+                                clearList.Add(ed.userInfo.selectMissionData.subMisisons[i].clear);
                             }
 
                             Net.PlayerStatusData playerStatusData = resultMultiGuestData.item_save_info.u_status;
@@ -135,9 +138,9 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             // and a drop below the held count shows 0.
                             int totalStone = Mathf.Clamp(((int)playerStatusData.stone_free - (int)ed.getPlayerFreeJewel), 0, (int)int.MaxValue);
                             // A guest gets no coin, exp, campaign or sub-mission data here. Both
-                            // clear lists are the same empty list, coins and exp are 0,
-                            // multipliers are 1.0, and the rank before and after are both the
-                            // current rank.
+                            // clear lists are the same list (the sub-missions as they stood),
+                            // coins and exp are 0, multipliers are 1.0, and the rank before and
+                            // after are both the current rank.
                             ed.missionResultData = new ExternalData.MissionResultData(
                                 clearList,
                                 clearList,

@@ -448,7 +448,8 @@ public class UIManager : SingleObject< UIManager >
 	}
 
 	/// <summary> The guest's start carries no enemy sets (the battle reads ed.userInfo.enemySets, else the last solo
-	/// start's): each map's first, as the league's battle setup takes them for a battle both devices play. </summary>
+	/// start's): each map's first, as the league's battle setup takes them for a battle both devices play. The battle mode
+	/// is co-op, set before the save as the host's start sets it (else the battle is a solo one and its result resultsolo). </summary>
 	private System.Collections.IEnumerator LoadGuestBattle()
 	{
 		List<uint> mapList = ed.GetMissionInfo( (uint)ed.userInfo.selectMissionData.mission_id ).mapList;
@@ -459,6 +460,7 @@ public class UIManager : SingleObject< UIManager >
 			yield return StartCoroutine( AssetBundleResource.ABRManager.instance.LoadMapInfo( mapList[ i ], ( mi ) => { enemySets[ index ] = (uint)mi.enemySetList[ 0 ].enemySetId; } ) );
 		}
 		ed.userInfo.enemySets = enemySets;
+		ed.battleMode = GameConfig.BattleMode.Multi;
 		ed.userInfo.Save();
 		sm.LoadScene( SceneList.SceneBattleLoader, TransitMode.BattleLoader_PageTop );
 	}

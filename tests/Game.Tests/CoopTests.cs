@@ -10,14 +10,15 @@ public class CoopTests
     /// B's from the first story mission's guest mode; then B's device (the host's peer, a second multiplay manager in the
     /// same process) hosts and A joins it from Home: B's player list (its player and A's join data) reaches A's standby,
     /// which names both; B's start (mission/startmultihost) hands A its hash and drop, and A's battle (its last start the
-    /// tutorial's, on another map) holds B's units beside its own and the host's enemies; both aim at the touch area's top
-    /// edge below them until the clear, whose result (mission/resultmultiguest) adds A's drop: the drop view, and A holds
-    /// unit 3. Then A hosts a room for the story's next mission (10101 is cleared) from the standby OK, B's device joins it
-    /// from the lobby and sends its join data, which A's standby shows; A's start has the server start the mission for
-    /// both (A's stamina spent, B's start kept). In the battle (BattleProcessMulti) each turn waits for B's turn end; A's
-    /// buddies attack by drags, B's buddy by B's action events, until the clear, whose result goes to the server
-    /// (mission/resultmultihost: A's mission cleared), and B's device sends its own (mission/resultmultiguest, with the
-    /// hash that A's guest info list handed on: B's mission cleared, its drop held).</summary>
+    /// tutorial's, on another map) holds B's units beside its own and the host's enemies (B's unit goes to its action
+    /// event's point); both aim at the touch area's top edge below them until the clear, whose result
+    /// (mission/resultmultiguest: no exp) adds A's drop: the drop view, and A holds unit 3. Then A hosts a room for the
+    /// story's next mission (10101 is cleared) from the standby OK, B's device joins it from the lobby and sends its join
+    /// data, which A's standby shows; A's start has the server start the mission for both (A's stamina spent, B's start
+    /// kept). In the battle (BattleProcessMulti) each turn waits for B's turn end; A's buddies attack by drags, B's buddy
+    /// by B's action events, until the clear, whose result goes to the server (mission/resultmultihost: A's mission
+    /// cleared), and B's device sends its own (mission/resultmultiguest, with the hash that A's guest info list handed on:
+    /// B's mission cleared, its drop held).</summary>
     [Fact]
     public void HostedRoomIsJoinedStartedAndCleared()
     {
@@ -34,22 +35,28 @@ public class CoopTests
 
             var asB = new[] { asA[0], ("UNITY_DEVICE_ID", "b") };
             StartTests.Run(Path.Combine(folder, "b"), StartTests.StaminaRecovery, asB);
+            uint expBefore = Status(folder, 1).GetProperty("player_exp").GetUInt32();
             const string peerTurn = "peer SendNext;peer SendInfo 2 0 -35 -465;frames 400;", ownTurn = "peer SendNext;frames 100;drag 320 300 290 964 10;frames 400;";
             string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickMultiStart;frames 200;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;"
                 + "peer as 2 Tester b;peer ConnectStart _0;frames 5;peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;"
                 + "call OpenReloadRoom;frames 200;call OnClickMultiRoom;until PlayerNameValue1:Tester;show;peer startmultihost 10101;until Battle_Main;frames 100;show;"
-                + string.Concat(Enumerable.Repeat(peerTurn + ownTurn, 9)) + "call OnClickDialog;frames 100;call OnClickStartDropAction;frames 200;"
+                + peerTurn + "show;" + ownTurn + string.Concat(Enumerable.Repeat(peerTurn + ownTurn, 8)) + "call OnClickDialog;frames 100;call OnClickStartDropAction;frames 200;"
                 + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 60;", 3)), asA);
             int room = run.IndexOf(".OnClickMultiRoom\n");
             Assert.True(room > 0, run);
             Assert.True(run.Substring(room).Contains("PlayerNameValue0: Tester\n  PlayerNameValue1: Tester\n  PlayerNameValue2: -"), run);
             int battle = run.IndexOf("[scene] SceneBattle\n"), result = run.IndexOf("[scene] SceneBattleResult");
             Assert.True(battle > room && result > battle, run);
-            var field = run.Substring(battle, result - battle).Split('\n');
+            var field = run.Substring(battle, run.IndexOf("[peer] SendNext", battle) - battle).Split('\n');
             Assert.Equal(3, field.Count(l => l.StartsWith("  unit hp")));
             Assert.Equal(2, field.Count(l => l.StartsWith("  enemy hp 200 ")));
+            // B's unit (place 0) leaves its place (row 421) for the point of B's action event before A's first drag.
+            string peerAction = run.Substring(battle, run.IndexOf("[drag]", battle) - battle);
+            Assert.Matches(@"\[peer\] SendInfo (.*\n)*\[show\](.*\n)*  unit hp \d+ at \d+ (?!421,)\d+", peerAction);
             // The drop view holds the result until its taps; A holds the drop, unit 3.
             Assert.Matches(@"OnClickStartDropAction\n(.*\n)*\[drag\] (.*\n)*\[page\] SceneBattleResult BattleResult_FirstMeeting", run);
+            // A's result went as a guest's (mission/resultmultiguest): no exp, where a solo result pays the stamina's.
+            Assert.Equal(expBefore, Status(folder, 1).GetProperty("player_exp").GetUInt32());
             Assert.Contains("\"5\":{\"chara_no\":5,\"chara_exp\":0,\"growth_count\":0,\"favorite_flag\":0,\"chara_id\":3,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
 
             StartTests.Run(a, StartTests.StaminaRecovery, asA);
@@ -81,5 +88,12 @@ public class CoopTests
         {
             Directory.Delete(folder, true);
         }
+    }
+
+    /// <summary>The server's u_status of a player.</summary>
+    static JsonElement Status(string folder, ulong player)
+    {
+        using var doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "state.json")));
+        return doc.RootElement.EnumerateObject().Single(p => p.Value.GetProperty("player_id").GetUInt64() == player).Value.GetProperty("player").GetProperty("u_status").Clone();
     }
 }
