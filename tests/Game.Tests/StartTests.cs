@@ -33,20 +33,37 @@ public class StartTests
         + "drag 360 250 360 100 10;frames 30;" + FirstBattleToHome, settings);
 
     /// <summary>The tutorial's first and third stages: Home's story item (the reel's, not Home's own handler), the story, its stage 1000 and
-    /// its newest mission (100001, then 100002), the tutorial's helper and the start; in the battle, taps pass the guide's messages
-    /// (GetTutorial0, then GetTutorial1) and drags beat its one enemy (spares: the guide's next message, the victory's tap); the
-    /// result goes on to Home at the next stage.</summary>
-    internal static readonly string TutorialBattle = "call OnClickStoryMission 2;frames 100;call OnClickMissionStoryCommonStoryButton;until Mission_Story_Stage_Normal;frames 100;"
+    /// its newest mission (100001, then 100002), the tutorial's helper and the start; in the battle the guide's steps (GetTutorial0, then
+    /// GetTutorial1) are walked to its last and the battle to its clear; the result goes on to Home at the next stage.</summary>
+    internal static string TutorialBattle(string guide) => "call OnClickStoryMission 2;frames 100;call OnClickMissionStoryCommonStoryButton;until Mission_Story_Stage_Normal;frames 100;"
         + "call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;call OnClickSoloMode;until Friend_Top_Support;frames 200;call OnClickSelectFriend;frames 200;"
-        + "call OnClickMissionStartButton;until Battle_Main;frames 300;" + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 30;", 8))
-        + string.Concat(Enumerable.Repeat("drag 128 420 256 900;frames 300;", 3)) + "drag 128 420 256 900;until Home_Home;frames 30;";
+        + "call OnClickMissionStartButton;until Battle_Main;frames 300;" + guide + "until Home_Home;frames 30;";
+
+    /// <summary>The guides' touches: a tap above the map passes a message; the attack drags the unit whose turn it is from the map's
+    /// right onto the enemies' one entrance, where each wave of the tutorial's maps comes in (its enemies pushed apart within the reach of
+    /// an attack there); a tap on a unit's icon (the front of the first or second pair) changes its skill, a slide down from it changes
+    /// its pair.</summary>
+    static string Taps(int n) => string.Concat(Enumerable.Repeat("drag 320 1100 320 1100 1;frames 15;", n));
+    const string Attack = "drag 600 500 256 957;frames 300;", Icon0 = "drag 106 121 106 121 1;frames 15;", Icon1 = "drag 320 121 320 121 1;frames 15;";
+
+    /// <summary>GetTutorial0: the first attack on one; the next turn's icon touch and skill change and the attack on the three of the
+    /// second wave; the boss wave's messages and the helper's attack on the boss and its minion; the chakra filled, two skill changes
+    /// and the special attack on the boss; the last messages (show) and the last step (a tap on the victory).</summary>
+    internal static readonly string Guide0 = Taps(5) + Attack + Taps(3) + Icon1 + Taps(2) + Attack + Taps(4) + "frames 200;" + Taps(5) + Attack + Taps(3)
+        + "frames 100;" + Taps(4) + Icon0 + Taps(1) + Icon0 + Taps(2) + Attack + Taps(2) + "show;drag 600 500 256 957;";
+
+    /// <summary>GetTutorial1: the first attack; the buddy change (a slide down on the second pair's icon) and its back unit's attack;
+    /// the helper's attack; the second floor's messages and the last step (show), where the helper, still coming in from the right
+    /// off the field, has the turn (its drag finds no one), then the first pair's attack to the clear and a tap on the victory.</summary>
+    internal static readonly string Guide1 = Taps(8) + Attack + Taps(3) + "drag 320 130 320 100 3;frames 60;" + Taps(2) + Attack + Taps(5) + Attack
+        + Taps(6) + "frames 200;" + Taps(3) + "show;" + Attack + Attack + "drag 600 500 256 957;";
 
     /// <summary>The in-app first battle played to its clear by drags (the first passes its guide's message if no drag
     /// before did; its enemies' moves are drawn anew each run: 4 or 7
     /// drags clear it in most runs, 10 at worse draws; those after the clear do nothing), the downloader's yes and the
     /// tutorial to its end and Home, whose event demo (a new device's first Home plays it) ends on the event's stages.</summary>
     internal static readonly string FirstBattleToHome = string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 13)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;"
-        + TutorialBattle + "call OnClickTouchEvent;frames 15;" + TutorialBattle + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 3))
+        + TutorialBattle(Guide0) + "call OnClickTouchEvent;frames 15;" + TutorialBattle(Guide1) + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 3))
         + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 60;"
         + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;until Mission_Event_Stage";
 
@@ -89,14 +106,18 @@ public class StartTests
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", first.Substring(empty, valid - empty));
             Assert.DoesNotContain("Connect_PlayerConfirmation", first.Substring(0, valid));
             Assert.Contains("[scene] SceneHome", first.Substring(valid));
-            // The tutorial's first and third stages lead into their mission battles, whose guides (GetTutorial0, GetTutorial1) show
-            // their messages; each result goes on to Home at the next stage.
+            // The tutorial's first and third stages lead into their mission battles, whose guides (GetTutorial0, GetTutorial1) play to
+            // their last steps: each group of messages opens the guide's window (11 in the first, the last after the special attack; 6 in
+            // the second, the last on its second floor), the last step's attack clears the battle and the result goes on to Home at the
+            // next stage.
             for (int start = 0, result = 0, i = 0; i < 2; i++)
             {
                 start = first.IndexOf("[call] LocationPageManager.OnClickMissionStartButton", result + 1);
                 result = first.IndexOf("[scene] SceneBattleResult", start + 1);
                 Assert.True(start > 0 && result > start && first.IndexOf("[call] TutorialPageManager.OnClickTouchEvent", result) > 0, first);
-                Assert.Contains("[page] TutorialManager Tutorial_NaviMessageRight", first.Substring(start, result - start));
+                string battle = first.Substring(start, result - start);
+                Assert.Equal(i == 0 ? 11 : 6, battle.Split("[page] TutorialManager Tutorial_NaviMessageRight").Length - 1);
+                InOrder(battle, "[show] scene SceneBattle page Battle_Main", i == 0 ? "mapFloorLabel: 1/1" : "mapFloorLabel: 2/2");
             }
 
             // Home's banner reel holds the startup's two banners: the second (the arrow) opens the news in the web view, where

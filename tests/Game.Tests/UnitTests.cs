@@ -99,21 +99,21 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         Assert.Equal(1, player.GetProperty("u_chara_material").GetProperty("91").GetProperty("num").GetInt32());
     }
 
-    /// <summary>The location's all-change starts from the team (units 1 and 2, cost 13 of 30): units 4 and 3 tapped
-    /// come in (26), unit 5 would go over the cost and is refused; the commit sets the team, and the position change's
+    /// <summary>The location's all-change starts from the team (units 2, 1 and 3, cost 18 of 30): unit 4 tapped comes
+    /// into the free place (26), unit 5 would go over the cost and is refused; the commit sets the team, and the position change's
     /// drag swaps its first two, which the server keeps when the location is left.</summary>
     [Fact]
     public void AllChangeSetsTheTeamWithinItsCost()
     {
         string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneLocation&to=1500;frames 200;call OnClickUnitMemberAllChangeButton;frames 200;show;"
-            + "call OnClickSelectChara 3;call OnClickSelectChara 1;call OnClickSelectChara 4;frames 10;show;call OnClickAddMultiCommit;frames 200;"
+            + "call OnClickSelectChara 3;call OnClickSelectChara 4;frames 10;show;call OnClickAddMultiCommit;frames 200;"
             + "call OnClickUnitPositionChangeButton;frames 60;drag 320 789 320 1100;drag 320 789 320 687;frames 30;show;call OnClickUnitPositionChangeButton;frames 60;call OnClickBackButton;frames 200");
-        Assert.Contains("TotalCostMax: 13/30", run);
+        Assert.Contains("TotalCostMax: 18/30", run);
         Assert.Contains("TotalCostMax: 26/30", run.Substring(run.IndexOf("OnClickSelectChara")));
-        // The position change: unit 1's icon dropped off the card changes nothing, onto unit 2's (cost 5) swaps them.
-        Assert.Equal("5", System.Text.RegularExpressions.Regex.Match(run, @"(?s)320,687\n.*?CostValue: (\d)").Groups[1].Value);
+        // The position change: unit 2's icon dropped off the card changes nothing, onto unit 4's (cost 8) swaps them.
+        Assert.Equal("8", System.Text.RegularExpressions.Regex.Match(run, @"(?s)320,687\n.*?CostValue: (\d)").Groups[1].Value);
         var team = Status().GetProperty("u_chara_team_mission").GetProperty("1");
-        Assert.Equal("2 1 4 3 0", string.Join(" ", new[] { 1, 2, 3, 4, 5 }.Select(i => team.GetProperty("member" + i + "_chara_no").GetInt32())));
+        Assert.Equal("4 2 1 3 0", string.Join(" ", new[] { 1, 2, 3, 4, 5 }.Select(i => team.GetProperty("member" + i + "_chara_no").GetInt32())));
     }
 
     /// <summary>A unit's detail from the list goes back to the list. The sell: a unit 1 chosen (the first icon, the list sorted by attack, down, as the unit list was), the rare warning and the sell confirmation answered yes; the server pays its
