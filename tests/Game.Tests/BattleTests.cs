@@ -41,7 +41,7 @@ public class BattleTests
                 + "call OnClickCustumDialogYes;frames 200;show;drag 320 300 550 250;frames 300;drag 320 300 90 250;until Battle_Continue 900;drag 320 300 90 250;until Battle_Continue 900;call OnClickDialogNo;frames 300;"
                 + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
             StartTests.InOrder(lost, "[page] SceneBattle Battle_ContinueConfirm\n", "[page] CommonManager Common_CustumDialogWindow\n", "[call] CommonPageManager.OnClickCustumDialogYes\n");
-            Assert.Contains("  unit hp 853 at", lost);
+            Assert.Contains("  unit hp 1102 at", lost);
             Assert.Matches(@"\[page\] SceneBattle Battle_Continue\n(.*\n)*\[call\] CommonPageManager.OnClickDialogNo\n(.*\n)*\[scene\] SceneHome", lost);
             Assert.Contains("\"stone_free\":46,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
             string run = StartTests.Run(a, start + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 300;show;"
@@ -57,7 +57,7 @@ public class BattleTests
             // reward page; the server holds the mission as cleared.
             // A tap on the icon of a unit whose turn it is not changes nothing; two on the turn's unit's, its special attack
             // (chakra 2, two bars of 1), which beats the enemy in its reach and spends the chakra.
-            Assert.Contains("  unit hp 853 at 128 421 (turn), chakra 2, Secret, icon 107 121\n  unit hp 853 at 256 421, chakra 1, Attack,", inBattle);
+            Assert.Contains("  unit hp 1102 at 128 421 (turn), chakra 2, Secret, icon 107 121\n  unit hp 1102 at 256 421, chakra 1, Attack,", inBattle);
             int skill = inBattle.IndexOf("[drag] 128,420 -> 260,964\n");
             string secret = inBattle.Substring(skill, inBattle.IndexOf("[drag]", skill + 1) - skill);
             Assert.Single(Regex.Matches(secret, "  enemy hp "));

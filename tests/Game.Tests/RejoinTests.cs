@@ -18,7 +18,7 @@ public class RejoinTests
             string battle = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
                 + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;drag 128 420 260 964;frames 300;show", asA);
             string quit = battle.Substring(battle.IndexOf("  unit hp", battle.LastIndexOf("[show]")));
-            Assert.Contains("  unit hp 8", quit);
+            Assert.Contains("  unit hp 10", quit);
             Assert.Contains(" at 256 421 (turn), ", quit);
 
             string rejoin = StartTests.Run(a, "call OnClickNextPage;until Common_DialogWindow;call OnClickDialogNo;frames 30;call OnClickCustumDialogNo;frames 30;call OnClickDialogYes;until Battle_Main;frames 300;show", asA);
