@@ -6,7 +6,7 @@ using Xunit;
 public class MissionTests
 {
     const string ToLocation = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-        + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;";
+        + "call OnClickSoloMode;until Friend_Top_Support;frames 30;call OnClickSelectFriend;until Location_Top_mission_Solo_Setting;frames 200;";
 
     /// <summary>A's solo start of the first story mission with B's unit as helper: with too little stamina the server refuses
     /// and the game's dialog leads back to the title; after the shop's recovery the start spends the mission's stamina on
@@ -24,7 +24,7 @@ public class MissionTests
         try
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
-            string refused = StartTests.Run(a, ToLocation + "call OnClickMissionStartButton;frames 100;call OnClickConfirmDialogYes;frames 200", asA);
+            string refused = StartTests.Run(a, ToLocation + "call OnClickMissionStartButton;until Common_ConfirmDialogWindow;frames 30;call OnClickConfirmDialogYes;until SceneTitle", asA);
             int start = refused.IndexOf("[call] LocationPageManager.OnClickMissionStartButton");
             Assert.True(start > 0, refused);
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", refused.Substring(start));
@@ -40,7 +40,7 @@ public class MissionTests
             Assert.True(trial.Contains("WebView page: news 1"), trial);
             Assert.Contains("[page] SceneMission Mission_Event_Mission_Trial\n", trial);
             StartTests.InOrder(trial, "[call] InfiniteScrollEventMissionListItem.OnClickSelectEventMission\n", "[page] SceneMission Mission_PlayMode");
-            string started = StartTests.Run(a, ToLocation + "call OnClickDeckRightButton;frames 100;call OnClickMissionStartButton;frames 400", asA);
+            string started = StartTests.Run(a, ToLocation + "call OnClickDeckRightButton;frames 100;call OnClickMissionStartButton;until Battle_Main", asA);
             int loader = started.IndexOf("[scene] SceneBattleLoader");
             Assert.True(loader > 0, started);
             Assert.Contains("[scene] SceneBattle\n", started.Substring(loader));

@@ -130,7 +130,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
     [Fact]
     public void SellPaysForTheChosenUnit()
     {
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 0;frames 100;call OnClickBackButton;frames 200;call OnClickSortButton;frames 60;"
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 0;until UnitDetail_Status;frames 30;call OnClickBackButton;until Unit_Top;frames 60;call OnClickSortButton;frames 60;"
             + "call OnClickSortCategory 2;call OnClickSortOrderDown;call OnClickSortFilterDecision;frames 60;show;"
             + "call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 0;frames 10;"
             + "call OnClickSellAddMultiCommit;frames 100;call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;show");
