@@ -29,7 +29,7 @@ public class CoopTests
             // From the play mode: the guest's team page, whose OK opens the room list of that mission, where the reload
             // lists B's room and its tap joins it.
             string join = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickMultiGuestMode;frames 200;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;peer as 2 Tester;peer ConnectStart _0;frames 5;"
+                + "call OnClickMultiGuestMode;frames 200;call OnClickOkButton;until Common_ConfirmDialogWindow;frames 10;call OnClickConfirmDialogYes;frames 10;peer as 2 Tester;peer ConnectStart _0;frames 5;"
                 + "peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;call OpenReloadRoom;frames 200;call OnClickMultiRoom;until Location_Top_mission_Guest_mode_standby", asA);
             Assert.Contains("[page] SceneLocation Location_Top_mission_Guest_mode_standby", join.Substring(join.IndexOf("OpenReloadRoom")));
 
@@ -37,7 +37,7 @@ public class CoopTests
             StartTests.Run(Path.Combine(folder, "b"), StartTests.StaminaRecovery, asB);
             uint expBefore = Status(folder, 1).GetProperty("player_exp").GetUInt32();
             const string peerTurn = "peer SendNext;peer SendInfo 2 0 -35 -465;frames 400;", ownTurn = "peer SendNext;frames 100;drag 320 300 290 964 10;frames 400;";
-            string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickMultiStart;frames 200;call OnClickOkButton;frames 200;call OnClickConfirmDialogYes;frames 10;"
+            string run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickMultiStart;frames 200;call OnClickOkButton;until Common_ConfirmDialogWindow;frames 10;call OnClickConfirmDialogYes;frames 10;"
                 + "peer as 2 Tester b;peer ConnectStart _0;frames 5;peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;"
                 + "call OpenReloadRoom;frames 200;call OnClickMultiRoom;until PlayerNameValue1:Tester;show;peer startmultihost 10101;until Battle_Main;frames 100;show;"
                 + peerTurn + "show;" + ownTurn + string.Concat(Enumerable.Repeat(peerTurn + ownTurn, 8)) + "call OnClickDialog;frames 100;call OnClickStartDropAction;frames 200;"
