@@ -120,8 +120,14 @@ public class BattlePageManager : ManagerPageBase
 		}
 		if (ed.battleMode == GameConfig.BattleMode.Tower)
 		{
+			// The teams' units as they were before the result (the saved result replaces them), for its teams' exp page.
+			var before = ed.GetTowerTeamAllCharaDatas();
 			nm.ResultSRoad(ed.userInfo.hash, ed.GetUsedTowerTeam(), ed.GetTowerAnalysis(), ed.getSubMissionAchievements.ToArray(),
-				ed.userInfo.selectMissionData.getCoin, (uint)GameManager.instance.getMaxCombo, toResult);
+				ed.userInfo.selectMissionData.getCoin, (uint)GameManager.instance.getMaxCombo, res =>
+			{
+				ed.sroadResultData.beforeCharas = before;
+				toResult(res);
+			});
 			return;
 		}
 		sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);

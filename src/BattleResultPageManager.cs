@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -33,6 +34,42 @@ public class BattleResultPageManager : ManagerPageBase
 	public Transform rootPageBattleResultFirstMeeting;
 	public DataPageBattleResultFirstMeeting dataPageBattleResultFirstMeeting = new DataPageBattleResultFirstMeeting();
 
+	[Serializable]
+	public class DataPageBattleResultTowerReward
+	{
+		/// <summary>The rewards, a row a floor.</summary>
+		public InfiniteScrollMapRewardList rewardList;
+	}
+
+	public Transform rootPageBattleResultTowerMapReward;
+	public DataPageBattleResultTowerReward dataPageBattleResultTowerMapReward = new DataPageBattleResultTowerReward();
+	public Transform rootPageBattleResultTowerFirstClearReward;
+	public DataPageBattleResultTowerReward dataPageBattleResultTowerFirstClearReward = new DataPageBattleResultTowerReward();
+
+	[Serializable]
+	public class DataPageBattleResultTowerRareBossReward
+	{
+		public ResultTowerRareBossReward rareBossReward;
+		/// <summary>A floor's rare boss reward (ResultTowerRareBossRewardItem), one a floor in itemGrid.</summary>
+		public GameObject itemPrefab;
+		public UIGrid itemGrid;
+	}
+
+	public Transform rootPageBattleResultTowerRareBossReward;
+	public DataPageBattleResultTowerRareBossReward dataPageBattleResultTowerRareBossReward = new DataPageBattleResultTowerRareBossReward();
+
+	[Serializable]
+	public class DataPageBattleResultTowerGetCharaExp
+	{
+		/// <summary>A team's units before and after the result (ResultTowerTeamItem), one a team in teamGrid.</summary>
+		public GameObject teamItemPrefab;
+		public UIGrid teamGrid;
+	}
+
+	public Transform rootPageBattleResultTowerGetCharaExp;
+	public DataPageBattleResultTowerGetCharaExp dataPageBattleResultTowerGetCharaExp = new DataPageBattleResultTowerGetCharaExp();
+	private PageBattleResultTowerGetCharaExp pageBattleResultTowerGetCharaExp;
+
 	/// <summary>
 	/// The friend row the request confirmation is about.
 	/// </summary>
@@ -55,6 +92,10 @@ public class BattleResultPageManager : ManagerPageBase
 		pages.AddPage(new PageBattleResultMainReward(this, rootPageBattleResultMainReward, resultHostDialog));
 		pages.AddPage(new PageBattleResultFirstMeeting(this, rootPageBattleResultFirstMeeting));
 		pages.AddPage(new PageBattleResultFriendRequestConfirm(this, null));
+		pages.AddPage(new PageBattleResultTowerReward(this, rootPageBattleResultTowerMapReward, TransitMode.BattleResult_TowerMapReward, dataPageBattleResultTowerMapReward));
+		pages.AddPage(new PageBattleResultTowerReward(this, rootPageBattleResultTowerFirstClearReward, TransitMode.BattleResult_TowerFirstClearReward, dataPageBattleResultTowerFirstClearReward));
+		pages.AddPage(new PageBattleResultTowerRareBossReward(this, rootPageBattleResultTowerRareBossReward));
+		pages.AddPage(pageBattleResultTowerGetCharaExp = new PageBattleResultTowerGetCharaExp(this, rootPageBattleResultTowerGetCharaExp));
 		cm.SceneFadeOut(() =>
 		{
 			TransitPage(CheckStartTransitMode(TransitMode.BattleResult_MainRewardPrepare, ed.transitParam));
@@ -212,6 +253,157 @@ public class BattleResultPageManager : ManagerPageBase
 	}
 
 	/// <summary>
+	/// The tower's rewards of the floors cleared: the maps' (map_event_info) or, on the floors cleared for the first time,
+	/// the first clear's (map_first_event_info).
+	/// </summary>
+	public class PageBattleResultTowerReward : PageBase
+	{
+		private readonly TransitMode mode;
+		private readonly DataPageBattleResultTowerReward data;
+
+		public PageBattleResultTowerReward(ManagerPageBase mpb, Transform root, TransitMode mode, DataPageBattleResultTowerReward data) : base(mpb, root)
+		{
+			this.mode = mode;
+			this.data = data;
+		}
+
+		public override bool isOnTransitMode(TransitMode transitMode)
+		{
+			return transitMode == mode;
+		}
+
+		public override void Start()
+		{
+			base.Start();
+			ExternalData.SRoadResultData result = mpb.ed.sroadResultData;
+			data.rewardList.Initialize(mode == TransitMode.BattleResult_TowerMapReward ? result.map_event_info : result.map_first_event_info);
+		}
+	}
+
+	/// <summary>
+	/// The tower's rare bosses: a floor each, stamped with its reward where the run met one (rare_map_event_info), grayed
+	/// where not; the whole grayed when it met none.
+	/// </summary>
+	public class PageBattleResultTowerRareBossReward : PageBase
+	{
+		private ResultTowerRareBossRewardItem[] items;
+
+		public PageBattleResultTowerRareBossReward(ManagerPageBase mpb, Transform root) : base(mpb, root)
+		{
+		}
+
+		public override bool isOnTransitMode(TransitMode transitMode)
+		{
+			return transitMode == TransitMode.BattleResult_TowerRareBossReward;
+		}
+
+		public override void Start()
+		{
+			base.Start();
+			var data = ((BattleResultPageManager)mpb).dataPageBattleResultTowerRareBossReward;
+			if (items == null)
+			{
+				items = CreateItems<ResultTowerRareBossRewardItem>(data.itemPrefab, data.itemGrid, mpb.ed.GetMissionInfo(mpb.ed.missionId).mapCount);
+				foreach (ResultTowerRareBossRewardItem item in items)
+				{
+					item.Initialize();
+				}
+			}
+			Dictionary<string, Net.MapEventInfoData> rare = mpb.ed.sroadResultData.rare_map_event_info ?? new Dictionary<string, Net.MapEventInfoData>();
+			for (int i = 0; i < items.Length; i++)
+			{
+				Net.MapEventInfoData map;
+				bool met = rare.TryGetValue((i + 1).ToString(), out map) && map.info.Count > 0;
+				if (met)
+				{
+					items[i].SetState(i + 1, new List<Net.EventInfoData>(map.info.Values)[0]);
+				}
+				else
+				{
+					items[i].SetActive(false);
+				}
+				items[i].SetStamp(met);
+			}
+			data.rareBossReward.SetEnabled(rare.Count > 0);
+		}
+	}
+
+	/// <summary>
+	/// The tower's teams with their units before and after the result's exp (a team with no unit hidden): the gauges fill
+	/// and the level-ups play; a tap skips them.
+	/// </summary>
+	public class PageBattleResultTowerGetCharaExp : PageBase
+	{
+		private ResultTowerTeamItem[] teams;
+
+		public PageBattleResultTowerGetCharaExp(ManagerPageBase mpb, Transform root) : base(mpb, root)
+		{
+		}
+
+		public override bool isOnTransitMode(TransitMode transitMode)
+		{
+			return transitMode == TransitMode.BattleResult_TowerGetCharaExp;
+		}
+
+		public override void Start()
+		{
+			base.Start();
+			var data = ((BattleResultPageManager)mpb).dataPageBattleResultTowerGetCharaExp;
+			if (teams == null)
+			{
+				// Six places a team, as the teams' units before the result are listed.
+				teams = CreateItems<ResultTowerTeamItem>(data.teamItemPrefab, data.teamGrid, mpb.ed.sroadResultData.beforeCharas.Count / 6);
+				foreach (ResultTowerTeamItem team in teams)
+				{
+					team.InitUnitItems();
+					team.InitIconInUnitItems();
+				}
+			}
+			for (int i = 0; i < teams.Length; i++)
+			{
+				teams[i].teamName.text = string.Format(mpb.ed.GetLanguageData(LanguageConfig.TowerPageManager.TowerTeamNo), (i + 1).ToString());
+				teams[i].gameObject.SetActive(teams[i].SetUnitIconItems(i));
+			}
+			data.teamGrid.Reposition();
+			foreach (ResultTowerTeamItem team in teams)
+			{
+				team.StartEffects();
+			}
+		}
+
+		/// <summary>
+		/// Skips the effects still playing; false when none was.
+		/// </summary>
+		public bool SkipEffects()
+		{
+			bool running = false;
+			foreach (ResultTowerTeamItem team in teams)
+			{
+				if (team.IsRunningEffects())
+				{
+					running = true;
+					team.SkipEffects();
+				}
+			}
+			return running;
+		}
+	}
+
+	/// <summary>
+	/// count copies of the prefab in the grid, as their T.
+	/// </summary>
+	private static T[] CreateItems<T>(GameObject prefab, UIGrid grid, int count) where T : Component
+	{
+		T[] items = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			items[i] = GameObjectExtension.Instantiate<T>(prefab, grid.transform);
+		}
+		grid.Reposition();
+		return items;
+	}
+
+	/// <summary>
 	/// A row of the players met asks to send a friend request (the result's rows only ask: isOK).
 	/// </summary>
 	public void OpenFriendRequestConfirmWindow(FriendListItem friendListItem, bool isOK)
@@ -221,10 +413,37 @@ public class BattleResultPageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// The result is over (the rewards counted, or the players met seen: its next button): back home.
+	/// The result's next button (the rewards counted, or the players met seen): back home. The tower's result goes on
+	/// through its pages first: the maps' rewards, the first clear's (when there is one), the rare bosses, the teams' exp
+	/// (whose first tap skips the effects still playing).
 	/// </summary>
 	public void SetMoveNextScecen()
 	{
+		if (ed.battleMode == GameConfig.BattleMode.Tower)
+		{
+			switch (transitMode)
+			{
+			case TransitMode.BattleResult_MainReward:
+				sm.TransitTo(TransitMode.BattleResult_TowerMapReward);
+				return;
+			case TransitMode.BattleResult_TowerMapReward:
+				sm.TransitTo(ed.sroadResultData.map_first_event_info != null && ed.sroadResultData.map_first_event_info.Count > 0
+					? TransitMode.BattleResult_TowerFirstClearReward : TransitMode.BattleResult_TowerRareBossReward);
+				return;
+			case TransitMode.BattleResult_TowerFirstClearReward:
+				sm.TransitTo(TransitMode.BattleResult_TowerRareBossReward);
+				return;
+			case TransitMode.BattleResult_TowerRareBossReward:
+				sm.TransitTo(TransitMode.BattleResult_TowerGetCharaExp);
+				return;
+			case TransitMode.BattleResult_TowerGetCharaExp:
+				if (pageBattleResultTowerGetCharaExp.SkipEffects())
+				{
+					return;
+				}
+				break;
+			}
+		}
 		sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
 	}
 

@@ -18,7 +18,8 @@ namespace GameServer
         {
             var s = a.player.u_status;
             var id = request.GetProperty("mission_id").GetUInt32();
-            var team = request.GetProperty("team_chara_nos").GetString().Split(',').Select(ulong.Parse).Where(no => no != 0).ToList();
+            var places = request.GetProperty("team_chara_nos").GetString().Split(',').Select(ulong.Parse).ToArray();
+            var team = places.Where(no => no != 0).ToList();
             if (!Missions.TryGetValue(id, out var mission)) return new CommonData { status_code = (int)StatusCode.Conflict };
             if (team.Count == 0 || team.Any(no => !a.player.u_chara.ContainsKey(no.ToString()))) return new CommonData { status_code = (int)StatusCode.Conflict };
             var cost = (uint)mission.stamina;
@@ -26,32 +27,83 @@ namespace GameServer
             var over = Math.Min(s.stamina_over, cost);
             s.stamina_over -= over;
             s.stamina -= cost - over;
-            a.mission_start = new MissionStart { mission_id = id, hash = Guid.NewGuid().ToString("N") };
+            a.mission_start = new MissionStart { mission_id = id, hash = Guid.NewGuid().ToString("N"), team = places };
             return new NetworkManager.ResStartSRoad { u_status = s, hash = a.mission_start.hash, enemy_sets = EnemySets(mission) };
         }
 
-        /// <summary>A cleared tower mission: every map cleared, and as Cleared keeps it; the units come back as they are (no
-        /// unit exp here). Another hash: Conflict.</summary>
+        /// <summary>A cleared tower mission: every map cleared, and as Cleared keeps it; each map's reward (the mission's
+        /// mapClearReward, on the floor of its map) and, on the maps never cleared before, the first clear's
+        /// (sroadmapclearreward), given as their kind says; the units of the teams used (team_order, of the start's teams)
+        /// gain as much exp as the player. Another hash: Conflict.</summary>
         CommonData ResultSRoad(JsonElement request, Account a)
         {
             var started = Started(request, a);
             if (started == null) return new CommonData { status_code = (int)StatusCode.Conflict };
+            var mission = Missions[started.mission_id];
+            var before = a.player.u_sroad?.GetValueOrDefault(started.mission_id.ToString())?.clear_map_max ?? 0;
+            var firstClear = SRoadMapClearRewards.FirstOrDefault(r => r.missionId == started.mission_id)?.rewardList ?? new List<SRoadMapClearRewardData>();
+            var teams = request.GetProperty("team_order").GetString().Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse);
+            var units = teams.SelectMany(t => started.team.Skip((t - 1) * 6).Take(6)).Where(no => a.player.u_chara.ContainsKey(no.ToString()))
+                .Select(no => a.player.u_chara[no.ToString()]).Distinct().ToList();
+            foreach (var chara in units) GainExp(chara, (uint)mission.stamina);
             return new NetworkManager.ResResultSRoad
             {
-                u_sroad = ClearMaps(a, started.mission_id, (ushort)Missions[started.mission_id].mapCount),
+                map_event_info = MapRewards(a, mission, mission.mapClearReward.Select(r => (r.mapId, (RewardCommon)r.mapClearRewards)), 0),
+                map_first_event_info = MapRewards(a, mission, firstClear.SelectMany(r => r.reward.Select(reward => (r.mapId, reward))), before),
+                u_sroad = ClearMaps(a, started.mission_id, (ushort)mission.mapCount),
                 u_mission_sub = Cleared(request, a, started, out var subs),
                 mission_sub_event_info = subs,
                 mission_event_info = new Dictionary<string, EventInfoData>(),
                 drop_event_info = new Dictionary<string, EventInfoData>(),
                 mission_bonus_event_info = new Dictionary<string, EventInfoData>(),
                 hit_bonus_event_info = new Dictionary<string, EventInfoData>(),
-                map_event_info = new Dictionary<string, MapEventInfoData>(),
                 rare_map_event_info = new Dictionary<string, MapEventInfoData>(),
-                map_first_event_info = new Dictionary<string, MapEventInfoData>(),
                 item_save_info = Saved(a, a.player.u_chara.Values, new uint[0]),
                 box_hash = Hash(a.box),
                 box_count = (uint)Untaken(a).Count,
             };
+        }
+
+        List<SRoadMapClearReward> sroadMapClearRewards;
+
+        /// <summary>The tower's first-clear rewards, from the sroadmapclearrewarddata bundle's data file.</summary>
+        List<SRoadMapClearReward> SRoadMapClearRewards => sroadMapClearRewards ??= StringUtil.Deserialize<List<SRoadMapClearReward>>(
+            DataFile("master/masterdata/sroadmapclearrewarddata/sroadmapclearreward.bytes"), true);
+
+        /// <summary>The rewards of the maps (by map id) on the floors past the first `after` (a map's floor is the first of
+        /// the mission's maps with its id, as the tower page lists them), by floor number: coin and jewels go to the player's
+        /// status, the rest to the present box.</summary>
+        static Dictionary<string, MapEventInfoData> MapRewards(Account a, MissionInfo mission, IEnumerable<(uint mapId, RewardCommon reward)> rewards, int after)
+        {
+            var maps = new Dictionary<string, MapEventInfoData>();
+            foreach (var (mapId, reward) in rewards)
+            {
+                var floor = mission.mapList.IndexOf(mapId) + 1;
+                if (floor <= after) continue;
+                var map = maps.TryGetValue(floor.ToString(), out var had) ? had : maps[floor.ToString()] = new MapEventInfoData(mapId, new Dictionary<string, EventInfoData>());
+                foreach (var item in reward.GetRewardItemTypes())
+                {
+                    var e = new EventInfoData((uint)map.info.Count + 1, item.num, item.itemType, item.itemType == (uint)GameConfig.PresentItemType.GashaTicket ? item.value : 0);
+                    if (item.itemType == (uint)GameConfig.PresentItemType.Charactor) { e.chara_id = item.value; e.chara_level = 1; }
+                    map.info[e.seq.ToString()] = e;
+                    switch ((GameConfig.PresentItemType)item.itemType)
+                    {
+                        case GameConfig.PresentItemType.Coin: a.player.u_status.coin += item.num; break;
+                        case GameConfig.PresentItemType.Jewel: a.player.u_status.stone_free += item.num; break;
+                        default: AddBox(a, new BoxData(e), "Tower reward"); break;
+                    }
+                }
+            }
+            return maps;
+        }
+
+        /// <summary>A unit's exp gained: its levels up to its maximum (the exp past it is lost).</summary>
+        static void GainExp(CharaData chara, uint gained)
+        {
+            var unit = Units[chara.chara_id];
+            var exp = chara.chara_exp + gained;
+            for (var max = unit.GetMaxLevel(chara); chara.chara_level < max && exp >= unit.GetExp(chara.chara_level); chara.chara_level++) exp -= (uint)unit.GetExp(chara.chara_level);
+            chara.chara_exp = chara.chara_level < unit.GetMaxLevel(chara) ? exp : 0;
         }
 
         /// <summary>Gives the started tower mission up: it ends without reward, keeping the maps cleared before
