@@ -1,14 +1,55 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using Xunit;
 
 public class TowerTests
 {
+    /// <summary>The rest of both floors after team 1's first decide (README's tower lines), to the result's first page.</summary>
+    static readonly string Floors = string.Concat(Enumerable.Repeat("call OnClickBattleTower_DecideButton;frames 150;", 12))
+        + "drag 360 600 360 600 1;frames 100;drag 360 600 360 600 1;frames 100;drag 360 600 360 600 1;until BattleResult_TowerMapReward;";
+
+    /// <summary>The result's next button on each tower page (the first clear's after the map rewards on a first clear; twice on
+    /// the teams' exp: the skip, then home).</summary>
+    static string ResultPages(bool firstClear) => "frames 30;show;call SetMoveNextScecen;" + (firstClear ? "until BattleResult_TowerFirstClearReward;show;call SetMoveNextScecen;" : "")
+        + "until BattleResult_TowerRareBossReward;show;call SetMoveNextScecen;until BattleResult_TowerGetCharaExp;show;call SetMoveNextScecen;frames 30;call SetMoveNextScecen;until Home_Home";
+
+    static void AssertResultPages(string run, bool firstClear)
+    {
+        int main = run.IndexOf("[page] SceneBattleResult BattleResult_MainReward"), map = run.IndexOf("[page] SceneBattleResult BattleResult_TowerMapReward"),
+            rare = run.IndexOf("[page] SceneBattleResult BattleResult_TowerRareBossReward"), exp = run.IndexOf("[page] SceneBattleResult BattleResult_TowerGetCharaExp");
+        Assert.True(main > 0 && map > main && rare > map && exp > rare && run.IndexOf("[scene] SceneHome", exp) > exp, run);
+        Assert.Equal(firstClear, run.Contains("[page] SceneBattleResult BattleResult_TowerFirstClearReward"));
+        // The skip: the first tap on the teams' exp leaves the page on.
+        Assert.Matches(@"BattleResult_TowerGetCharaExp\n(.*\n)*\[call\] BattleResultPageManager.SetMoveNextScecen\n\[call\] BattleResultPageManager.SetMoveNextScecen\n", run);
+    }
+
+    /// <summary>The server's state after the runs: the stamina left, both floors cleared, one first-clear unit in the box,
+    /// units 1 to 4 at the level and exp given.</summary>
+    static void AssertServer(string folder, int stamina, int level, int exp)
+    {
+        foreach (var a in JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject())
+        {
+            var player = a.Value.GetProperty("player");
+            Assert.Equal(stamina, player.GetProperty("u_status").GetProperty("stamina").GetInt32());
+            Assert.Equal(2, player.GetProperty("u_sroad").GetProperty("30101").GetProperty("clear_map_max").GetInt32());
+            var rewards = a.Value.GetProperty("box").EnumerateObject().Where(b => b.Value.GetProperty("message_title").GetString() == "Tower reward").ToList();
+            Assert.Single(rewards);
+            Assert.Equal(3, rewards[0].Value.GetProperty("chara_id").GetInt32());
+            foreach (var no in new[] { "1", "2", "3", "4" })
+            {
+                Assert.Equal(level, player.GetProperty("u_chara").GetProperty(no).GetProperty("chara_level").GetInt32());
+                Assert.Equal(exp, player.GetProperty("u_chara").GetProperty(no).GetProperty("chara_exp").GetInt32());
+            }
+        }
+    }
+
     /// <summary>The tower from Home's reel: the first confirm warns and opens the team page; with no team the game's own
     /// check refuses the floor (the empty-team warning); the auto team then fills team 1, and the start has the server
     /// (sroad/start) spend the floor's 10 stamina, and the tower battle open with the team's HP (1100: units 1 to 4, the tutorial's draw among them)
-    /// on its team picker, whose arrows turn to the next and previous team.</summary>
+    /// on its team picker, whose arrows turn to the next and previous team; both floors played, the result's tower pages, and
+    /// a second run's (no first clear's reward).</summary>
     [Fact]
     public void TowerFloorStartsWithTheTeamAfterTheEmptyTeamIsRefused()
     {
@@ -20,7 +61,8 @@ public class TowerTests
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;"
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickTowerBrigade_AutoBrigadeTeam;frames 60;call OnClickDialogYes;frames 60;"
                 + "call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;show;call OnClickTowerConfirmTeam_StartBattleButton;frames 300;"
-                + "call OnClickBattleTower_RightButton;frames 60;call OnClickBattleTower_DecideButton;frames 150;show;call OnClickBattleTower_LeftButton;frames 60;call OnClickBattleTower_DecideButton;frames 150;show");
+                + "call OnClickBattleTower_RightButton;frames 60;call OnClickBattleTower_DecideButton;frames 150;show;call OnClickBattleTower_LeftButton;frames 60;call OnClickBattleTower_DecideButton;frames 150;show;"
+                + "call ChangeAuto;frames 100;" + Floors + ResultPages(true));
             int refused = run.IndexOf("[page] SceneTower Tower_EmptyBrigadeWarning"), confirm = run.IndexOf("[page] SceneTower Tower_ConfirmTeam");
             Assert.True(refused > 0 && confirm > refused, run);
             Assert.Contains("teamTotalHp: 1100", run.Substring(confirm));
@@ -36,11 +78,18 @@ public class TowerTests
             Assert.DoesNotContain("(turn)", run.Substring(battle, left - battle));
             Assert.Contains("maxLabel: 1100\n", run.Substring(left));
             Assert.Contains("(turn)", run.Substring(left));
-            foreach (var a in JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject())
-            {
-                Assert.Equal(10, a.Value.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetInt32());
-                Assert.Equal(30101, a.Value.GetProperty("mission_start").GetProperty("mission_id").GetInt32());
-            }
+            // Both floors cleared, the result walks the map rewards (floor 1's coin 100), the first clear's (floor 1's unit 3),
+            // the rare bosses and the teams' exp (its first tap skips the effects) to home; the server paid the rewards (the
+            // unit in the box) and team 1's four units the exp of a level.
+            AssertResultPages(run, true);
+            Assert.Contains("rewardItemName0: common_name_72 common_name_463100", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerMapReward")));
+            Assert.Contains("rewardItemName0: unit_name_3 ", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerFirstClearReward")));
+            AssertServer(folder, 10, 2, 0);
+            // A second run: the map reward again, no first clear's; the units gain the exp but no level.
+            run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;until Tower_Top;frames 60;call OnClickTowerTop_ConfirmButton;until Tower_ConfirmTeam;"
+                + "call OnClickTowerConfirmTeam_StartBattleButton;until Battle_Main;frames 300;call OnClickBattleTower_DecideButton;frames 150;call ChangeAuto;frames 100;" + Floors + ResultPages(false));
+            AssertResultPages(run, false);
+            AssertServer(folder, 0, 2, 10);
         }
         finally
         {
