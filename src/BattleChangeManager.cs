@@ -3,7 +3,8 @@ using BuddyUnit = GameManager.BuddyUnit;
 
 /// <summary>
 /// Swaps a buddy's front and back units: the plate icons slide into each other's place over
-/// cChangeTime, then the back unit takes the front's place on the field. A drag on a plate icon
+/// cChangeTime, then the back unit takes the front's place on the field (its buddy status and stand motion, the
+/// connect links rebuilt: GameManager.ChangeEndMotion). A drag on a plate icon
 /// previews the slide.
 /// </summary>
 public class BattleChangeManager
@@ -55,6 +56,7 @@ public class BattleChangeManager
 			BuddyUnit buddy = changeBuddy;
 			changeBuddy = null;
 			Swap(buddy);
+			GameManager.instance.ChangeEndMotion(buddy.front, true);
 		}
 	}
 

@@ -143,15 +143,21 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// The continue's confirmation: too few jewels offer the jewel shop (its way back is this page); else the server
-	/// takes the jewels (continue.json) and the battle goes on with the team's HP refilled. No gives the mission up.
+	/// The continue's confirmation: too few jewels offer the jewel purchase over the battle (its close comes back to
+	/// this page, which asks again); else the server takes the jewels (continue.json) and the battle goes on with the
+	/// team's HP refilled. No gives the mission up.
 	/// </summary>
 	private void ContinueConfirm()
 	{
 		sm.TransitTo(TransitMode.Battle_ContinueConfirm);
 		if (ed.getPlayerJewel <= 0)
 		{
-			um.CheckJewellPurchaseDialog(CommonManager.CommonDialogType.JewelPurchase, () => GiveUp(MissionGiveUpType.Continue));
+			cm.OpenCommonDialog(CommonManager.CommonDialogType.JewelPurchase, close =>
+			{
+				close();
+				pm.ppm.OpenJewelPurchaseBattle();
+				StartCoroutine(ContinueConfirmAfterPurchase());
+			}, close => { close(); GiveUp(MissionGiveUpType.Continue); });
 			return;
 		}
 		cm.OpenCommonDialog(CommonManager.CommonDialogType.BattleContinueConfirm, close =>
@@ -162,6 +168,12 @@ public class BattlePageManager : ManagerPageBase
 				if (NetworkManager.IsMissionResponseOk((StatusCode)res.status_code)) GameManager.instance.CallContinue();
 			});
 		}, close => { close(); GiveUp(MissionGiveUpType.Continue); }, ed.getPlayerJewel);
+	}
+
+	private System.Collections.IEnumerator ContinueConfirmAfterPurchase()
+	{
+		yield return new WaitUntil(() => pm.ppm.transitMode == TransitMode.Purchase_None);
+		ContinueConfirm();
 	}
 
 	/// <summary>

@@ -194,7 +194,7 @@ public partial class GameManager : MonoBehaviour
 		taskList.Add(taskData);
 	}
 
-	void ChangeEndMotion(CharacterUnit unit, bool last) {
+	public void ChangeEndMotion(CharacterUnit unit, bool last) {
 		unit.CreateBuddyStatus();
 
 		SelectStandMotion(unit);

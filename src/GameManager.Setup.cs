@@ -227,6 +227,8 @@ public partial class GameManager : MonoBehaviour
 		itemMng.SetCreateMount(type => CreateFieldEffect(EfItemMount));
 		itemMng.SetCreateLevelUp(type => CreateFieldEffect(EfItemLevelUp));
 		itemMng.SetCreateUse(type => CreateFieldEffect(EfItemUse));
+		itemMng.SetCommit((type, level) => process.UsePotion(type, level));
+		itemMng.SetResult((type, level, position) => process.GetPotion(type, level, position));
 	}
 
 	/// <summary>

@@ -43,6 +43,8 @@ public interface IBattleProcessAccessor
 	void IsWaveTurn();
 	void NextBossSetting(CharacterUnit unit);
 	void InterruptedInternal(Net.BattleInterruptedData interruptedData);
+	void UsePotion(BattleItemManager.PotionType type, GameBattle.GameUtility.ItemLevelType itemLevel);
+	void GetPotion(BattleItemManager.PotionType type, GameBattle.GameUtility.ItemLevelType itemLevel, Vector2 position);
 	void Report(BattleCompute.ComputeResult result);
 	HpBar CreateHpBar();
 	SpriteEffectController CreateShadowEffect(CharacterUnit unit);

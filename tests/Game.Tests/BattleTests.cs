@@ -28,22 +28,33 @@ public class BattleTests
                 + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;";
             // Given up from the menu (the back button), its dialog's no first: the server ends the mission, the game goes
             // home; the stamina is recovered again there. The battle's first back opens the menu.
+            // The debug page then leaves A one jewel, which the continue below spends.
             string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
-                + "call OnClickDialogYes;frames 300;" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
+                + "call OnClickDialogYes;frames 300;" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length) + ";" + Jewels(1), asA);
             Assert.Matches(@"\[call\] BattlePageManager.OnClickBackButton\n((?!\[call\]).*\n)*\[page\] SceneBattle Battle_Menu\n", giveUp);
             StartTests.InOrder(giveUp, "[page] SceneBattle Battle_GiveUpConfirm\n", "[page] CommonManager Common_DialogWindow\n", "[call] CommonPageManager.OnClickDialogNo\n", "[page] SceneBattle Battle_Menu");
             Assert.Matches(@"OnClickDialogYes\n(.*\n)*\[scene\] SceneHome", giveUp);
             Assert.DoesNotContain("mission_start", File.ReadAllText(Path.Combine(folder, "state.json")));
             // Lost: the event mission 20102's enemies (1002) beat the team in their first turn (or their second, whose drag
             // the continue page takes as nothing); the continue page's yes and
-            // its confirmation's have the server take a jewel and refill the team; lost again, its no gives the mission up.
+            // its confirmation's have the server take the jewel and refill the team. Lost again with no jewel, the yes opens
+            // the jewel purchase over the battle (its list; a product's purchase is unpaid: the game's cancel dialog), whose
+            // close comes back to the confirmation in the same battle; its no gives the mission up.
             string lost = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickEventMission;frames 200;call OnClickSelectEventStage;frames 100;call OnClickSelectEventMission;frames 100;"
                 + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 100;drag 320 300 90 250;until Battle_Continue 900;drag 320 300 90 250;until Battle_Continue 900;call OnClickDialogYes;frames 60;"
-                + "call OnClickCustumDialogYes;frames 200;show;drag 320 300 550 250;frames 300;drag 320 300 90 250;until Battle_Continue 900;drag 320 300 90 250;until Battle_Continue 900;call OnClickDialogNo;frames 300;"
-                + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
+                + "call OnClickCustumDialogYes;frames 200;show;drag 320 300 550 250;frames 300;drag 320 300 90 250;until Battle_Continue 900;drag 320 300 90 250;until Battle_Continue 900;call OnClickDialogYes;frames 60;"
+                + "call OnClickCustumDialogYes;frames 200;show;call OnClickSelectPurchase;frames 60;call OnClickConfirmDialogYes;frames 30;call OnClickCancelOKButton;frames 60;show;call OnClickDialogNo;frames 300;"
+                + Jewels(47) + ";" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
             StartTests.InOrder(lost, "[page] SceneBattle Battle_ContinueConfirm\n", "[page] CommonManager Common_CustumDialogWindow\n", "[call] CommonPageManager.OnClickCustumDialogYes\n");
             Assert.Contains("  unit hp 1102 at", lost);
-            Assert.Matches(@"\[page\] SceneBattle Battle_Continue\n(.*\n)*\[call\] CommonPageManager.OnClickDialogNo\n(.*\n)*\[scene\] SceneHome", lost);
+            int purchase = lost.IndexOf("[call] JewellPurchaseListItem.OnClickSelectPurchase\n"), back = lost.IndexOf("[call] PurchasePageManager.OnClickCancelOKButton\n");
+            Assert.True(purchase > 0 && back > purchase, lost);
+            Assert.Contains("[show] scene SceneBattle page Battle_ContinueConfirm\n", lost.Substring(lost.LastIndexOf("[show]", purchase)));
+            Assert.Contains("  name: 10\n", lost.Substring(lost.LastIndexOf("[show]", purchase), purchase - lost.LastIndexOf("[show]", purchase)));
+            StartTests.InOrder(lost.Substring(purchase), "[page] CommonManager Common_ConfirmDialogWindow\n", "[call] PurchasePageManager.OnClickCancelOKButton\n",
+                "[page] CommonManager Common_DialogWindow\n", "[show] scene SceneBattle page Battle_ContinueConfirm\n", "[call] CommonPageManager.OnClickDialogNo\n", "[scene] SceneHome");
+            Assert.DoesNotContain("  name: 10\n", lost.Substring(back, lost.IndexOf("[call] CommonPageManager.OnClickDialogNo", back) - back));
+            Assert.DoesNotContain("[scene]", lost.Substring(lost.IndexOf("[scene] SceneBattle\n") + 1, lost.IndexOf("[call] CommonPageManager.OnClickDialogNo", back) - lost.IndexOf("[scene] SceneBattle\n") - 1));
             Assert.Contains("\"stone_free\":46,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
             string run = StartTests.Run(a, start + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 300;show;"
                 + string.Concat(Enumerable.Repeat("drag 320 300 290 964;frames 300;", 8))
@@ -82,12 +93,26 @@ public class BattleTests
             Assert.True(met > 0 && inBattle.IndexOf("[page] SceneBattleResult BattleResult_Friend_RequestConfirm") > met, inBattle);
             Assert.Contains("\"friend\":{\"2\":{\"friend_status\":2,", state);
             Assert.Contains("[scene] SceneHome", inBattle.Substring(met));
+
+            // The side story's mission 70101 plays map 6, whose heal potion (full level) comes out after the first turn
+            // where the second unit's drag (128 600) takes it: the team's HP, lowered by the enemies' first answer, is full
+            // again before their next.
+            string item = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSideStoryButton;frames 100;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;drag 128 420 500 700;frames 300;show;drag 256 420 128 600;frames 40;show", asA);
+            int taken = item.LastIndexOf("[drag] 256,420 -> 128,600");
+            Assert.True(taken > 0, item);
+            Assert.DoesNotMatch("  unit hp 1102 at 256 421 \\(turn\\)", item.Substring(0, taken));
+            Assert.Contains("  unit hp 1102 at 128 600 (turn)", item.Substring(taken));
+            Assert.DoesNotContain("Exception", item.Substring(item.IndexOf("[scene] SceneBattle\n")));
         }
         finally
         {
             Directory.Delete(folder, true);
         }
     }
+
+    /// <summary>The debug page's setting of A's jewels (free).</summary>
+    static string Jewels(int n) => "call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickModItem;frames 30;call OnClickModItemSelectJewel;frames 20;input itemNumInput " + n + ";call OnClickModItemInputOK;frames 60";
 
     /// <summary>An enemy's choice of target: the nearest (or farthest) unit other than the one it names, or the one with
     /// the least HP.</summary>
