@@ -138,6 +138,8 @@ public partial class GameManager : MonoBehaviour
 	{
 		process = p;
 		initialize();
+		// A battle left and rejoined (the login's rejoin) takes back its saved state (drops, waves, turn; a tower's teams and floor).
+		if (ed.isInterrupted) p.InterruptedSetUp();
 		processStartUp = startUp;
 		processLoadEnd = loadEnd;
 	}

@@ -42,6 +42,7 @@ public interface IBattleProcessAccessor
 	void SetMapGimmick();
 	void IsWaveTurn();
 	void NextBossSetting(CharacterUnit unit);
+	void InterruptedSetUp();
 	void InterruptedInternal(Net.BattleInterruptedData interruptedData);
 	void UsePotion(BattleItemManager.PotionType type, GameBattle.GameUtility.ItemLevelType itemLevel);
 	void GetPotion(BattleItemManager.PotionType type, GameBattle.GameUtility.ItemLevelType itemLevel, Vector2 position);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using Xunit;
 
@@ -8,7 +9,8 @@ public class TowerTests
     /// <summary>The tower from Home's reel: the first confirm warns and opens the team page; with no team the game's own
     /// check refuses the floor (the empty-team warning); the auto team then fills team 1, and the start has the server
     /// (sroad/start) spend the floor's 10 stamina, and the tower battle open with the team's HP (1100: units 1 to 4, the tutorial's draw among them)
-    /// on its team picker, whose arrows turn to the next and previous team.</summary>
+    /// on its team picker, whose arrows turn to the next and previous team. Left after a turn, the battle is rejoined at the
+    /// next login as it stood; given up, team 1 is changed by hand on the unit list and plays the next start.</summary>
     [Fact]
     public void TowerFloorStartsWithTheTeamAfterTheEmptyTeamIsRefused()
     {
@@ -20,7 +22,8 @@ public class TowerTests
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;"
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickTowerBrigade_AutoBrigadeTeam;frames 60;call OnClickDialogYes;frames 60;"
                 + "call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;show;call OnClickTowerConfirmTeam_StartBattleButton;frames 300;"
-                + "call OnClickBattleTower_RightButton;frames 60;call OnClickBattleTower_DecideButton;frames 150;show;call OnClickBattleTower_LeftButton;frames 60;call OnClickBattleTower_DecideButton;frames 150;show");
+                + "call OnClickBattleTower_RightButton;frames 60;call OnClickBattleTower_DecideButton;frames 150;show;call OnClickBattleTower_LeftButton;frames 60;call OnClickBattleTower_DecideButton;frames 150;show;"
+                + "drag 128 420 260 964;frames 300;call OnClickBattleTower_DecideButton;frames 150;show");
             int refused = run.IndexOf("[page] SceneTower Tower_EmptyBrigadeWarning"), confirm = run.IndexOf("[page] SceneTower Tower_ConfirmTeam");
             Assert.True(refused > 0 && confirm > refused, run);
             Assert.Contains("teamTotalHp: 1100", run.Substring(confirm));
@@ -36,9 +39,34 @@ public class TowerTests
             Assert.DoesNotContain("(turn)", run.Substring(battle, left - battle));
             Assert.Contains("maxLabel: 1100\n", run.Substring(left));
             Assert.Contains("(turn)", run.Substring(left));
+            // Left after the first turn (the next decide saves the battle), the next login offers the tower battle again
+            // (sroad/rejoin), whose yes goes back into it as it stood: the floor, the team's HP, the units and enemies
+            // where they were (the team picker waits for the next turn).
+            string quit = run.Substring(run.LastIndexOf("[show]"));
+            // Given up, the team page's all units then opens the unit list with team 1 chosen (its HP on the picker); a tap
+            // takes unit 1 out, and the commit makes the three the team, saved: the confirm shows its HP, and it plays the next start.
+            string rejoin = StartTests.Run(folder, "call OnClickNextPage;until Common_DialogWindow;call OnClickDialogYes;until Battle_Main;frames 300;show;"
+                + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogYes;until Home_Home;frames 100;call OnClickTower;frames 200;call OnClickTowerTop_BrigadeButton;frames 60;"
+                + "call OnClickTowerBrigade_SetAllUnits;frames 200;show;call OnClickSelectChara 0;frames 30;show;call OnClickTowerAddMultiCommit;frames 200;call OnClickBackButton;frames 60;"
+                + "call OnClickTowerTop_ConfirmButton;frames 60;show;call OnClickTowerConfirmTeam_StartBattleButton;frames 300;call OnClickBattleTower_DecideButton;frames 150;show");
+            StartTests.InOrder(rejoin, "[page] SceneDownLoader DownLoader_CheckRejoin\n", "[call] CommonPageManager.OnClickDialogYes\n", "[scene] SceneBattle\n");
+            int giveUp = rejoin.IndexOf("[call] BattlePageManager.OnClickBackButton");
+            string back = rejoin.Substring(rejoin.LastIndexOf("[show]", giveUp), giveUp - rejoin.LastIndexOf("[show]", giveUp));
+            string Field(string show) => string.Join("\n", show.Split('\n').Where(l => l.StartsWith("  unit hp") || l.StartsWith("  enemy hp") || l.StartsWith("  mapFloorLabel") || l.StartsWith("  nowLabel"))
+                .Select(l => System.Text.RegularExpressions.Regex.Replace(l, @" \(turn\)|, chakra .*", "")));
+            Assert.Contains("  mapFloorLabel: 1/2", Field(quit));
+            Assert.DoesNotContain(" at 128 421", Field(quit));
+            Assert.Equal(Field(quit), Field(back));
+            Assert.DoesNotContain("Exception", rejoin);
+            int picked = rejoin.IndexOf("[call] UnitIconBase.OnClickSelectChara"), commit = rejoin.IndexOf("[call] UIManager.OnClickTowerAddMultiCommit");
+            Assert.True(giveUp < picked && picked < commit, rejoin);
+            Assert.Contains("  TotalHPLabel: 1100\n", rejoin.Substring(giveUp, picked - giveUp));
+            Assert.Contains("  TotalHPLabel: 850\n", rejoin.Substring(picked, commit - picked));
+            Assert.Contains("teamTotalHp: 850", rejoin.Substring(commit));
+            Assert.Contains("(turn)", rejoin.Substring(rejoin.LastIndexOf("[scene] SceneBattle\n")));
             foreach (var a in JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject())
             {
-                Assert.Equal(10, a.Value.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetInt32());
+                Assert.Equal(0, a.Value.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetInt32());
                 Assert.Equal(30101, a.Value.GetProperty("mission_start").GetProperty("mission_id").GetInt32());
             }
         }
