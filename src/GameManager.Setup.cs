@@ -138,6 +138,8 @@ public partial class GameManager : MonoBehaviour
 	{
 		process = p;
 		initialize();
+		// A battle left and rejoined (the login's rejoin) takes back its saved state (drops, waves, turn; a tower's teams and floor).
+		if (ed.isInterrupted) p.InterruptedSetUp();
 		processStartUp = startUp;
 		processLoadEnd = loadEnd;
 	}
@@ -227,6 +229,8 @@ public partial class GameManager : MonoBehaviour
 		itemMng.SetCreateMount(type => CreateFieldEffect(EfItemMount));
 		itemMng.SetCreateLevelUp(type => CreateFieldEffect(EfItemLevelUp));
 		itemMng.SetCreateUse(type => CreateFieldEffect(EfItemUse));
+		itemMng.SetCommit((type, level) => process.UsePotion(type, level));
+		itemMng.SetResult((type, level, position) => process.GetPotion(type, level, position));
 	}
 
 	/// <summary>

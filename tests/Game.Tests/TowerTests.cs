@@ -6,6 +6,26 @@ using Xunit;
 
 public class TowerTests
 {
+    /// <summary>One registration (a new player at Home) that each test copies into its own folder.</summary>
+    static readonly Lazy<string> Registered = new(() =>
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "tower-player-" + Guid.NewGuid().ToString("N"));
+        StartTests.Register(folder);
+        return folder;
+    });
+
+    internal static string CopyOfRegistered()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "tower-test-" + Guid.NewGuid().ToString("N"));
+        foreach (var file in Directory.GetFiles(Registered.Value, "*", SearchOption.AllDirectories))
+        {
+            var to = Path.Combine(folder, Path.GetRelativePath(Registered.Value, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+        return folder;
+    }
+
     /// <summary>The rest of both floors after team 1's first decide (README's tower lines), to the result's first page.</summary>
     static readonly string Floors = string.Concat(Enumerable.Repeat("call OnClickBattleTower_DecideButton;frames 150;", 12))
         + "drag 360 600 360 600 1;frames 100;drag 360 600 360 600 1;frames 100;drag 360 600 360 600 1;until BattleResult_TowerMapReward;";
@@ -53,10 +73,9 @@ public class TowerTests
     [Fact]
     public void TowerFloorStartsWithTheTeamAfterTheEmptyTeamIsRefused()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "tower-test-" + Guid.NewGuid().ToString("N"));
+        string folder = CopyOfRegistered();
         try
         {
-            StartTests.Register(folder);
             string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;frames 200;call OnClickTowerTop_ConfirmButton;frames 60;"
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;"
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickTowerBrigade_AutoBrigadeTeam;frames 60;call OnClickDialogYes;frames 60;"
@@ -90,6 +109,59 @@ public class TowerTests
                 + "call OnClickTowerConfirmTeam_StartBattleButton;until Battle_Main;frames 300;call OnClickBattleTower_DecideButton;frames 150;call ChangeAuto;frames 100;" + Floors + ResultPages(false));
             AssertResultPages(run, false);
             AssertServer(folder, 0, 2, 10);
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+}
+
+/// <summary>The tower battle left and rejoined, and a team picked by hand (a class of its own, so that it runs beside TowerTests on a copy of its registration).</summary>
+public class TowerRejoinTests
+{
+    /// <summary>The auto team's start; left after a turn, the battle is rejoined at the next login as it stood; given up, team 1 is
+    /// changed by hand on the unit list and plays the next start.</summary>
+    [Fact]
+    public void TowerBattleIsRejoinedAsItStoodAndATeamIsPickedByHand()
+    {
+        string folder = TowerTests.CopyOfRegistered();
+        try
+        {
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;frames 200;call OnClickTowerTop_ConfirmButton;frames 60;"
+                + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickTowerBrigade_AutoBrigadeTeam;frames 60;call OnClickDialogYes;frames 60;"
+                + "call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;call OnClickTowerConfirmTeam_StartBattleButton;until Battle_Main;frames 300;"
+                + "call OnClickBattleTower_DecideButton;frames 150;drag 128 420 260 964;frames 300;call OnClickBattleTower_DecideButton;frames 150;show");
+            // Left after the first turn (the next decide saves the battle), the next login offers the tower battle again
+            // (sroad/rejoin), whose yes goes back into it as it stood: the floor, the team's HP, the units and enemies
+            // where they were (the team picker waits for the next turn).
+            string quit = run.Substring(run.LastIndexOf("[show]"));
+            // Given up, the team page's all units then opens the unit list with team 1 chosen (its HP on the picker); a tap
+            // takes unit 1 out, and the commit makes the three the team, saved: the confirm shows its HP, and it plays the next start.
+            string rejoin = StartTests.Run(folder, "call OnClickNextPage;until Common_DialogWindow;call OnClickDialogYes;until Battle_Main;frames 300;show;"
+                + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogYes;until Home_Home;frames 100;call OnClickTower;frames 200;call OnClickTowerTop_BrigadeButton;frames 60;"
+                + "call OnClickTowerBrigade_SetAllUnits;frames 200;show;call OnClickSelectChara 0;frames 30;show;call OnClickTowerAddMultiCommit;frames 200;call OnClickBackButton;frames 60;"
+                + "call OnClickTowerTop_ConfirmButton;frames 60;show;call OnClickTowerConfirmTeam_StartBattleButton;frames 300;call OnClickBattleTower_DecideButton;frames 150;show");
+            StartTests.InOrder(rejoin, "[page] SceneDownLoader DownLoader_CheckRejoin\n", "[call] CommonPageManager.OnClickDialogYes\n", "[scene] SceneBattle\n");
+            int giveUp = rejoin.IndexOf("[call] BattlePageManager.OnClickBackButton");
+            string back = rejoin.Substring(rejoin.LastIndexOf("[show]", giveUp), giveUp - rejoin.LastIndexOf("[show]", giveUp));
+            string Field(string show) => string.Join("\n", show.Split('\n').Where(l => l.StartsWith("  unit hp") || l.StartsWith("  enemy hp") || l.StartsWith("  mapFloorLabel") || l.StartsWith("  nowLabel"))
+                .Select(l => System.Text.RegularExpressions.Regex.Replace(l, @" \(turn\)|, chakra .*", "")));
+            Assert.Contains("  mapFloorLabel: 1/2", Field(quit));
+            Assert.DoesNotContain(" at 128 421", Field(quit));
+            Assert.Equal(Field(quit), Field(back));
+            Assert.DoesNotContain("Exception", rejoin);
+            int picked = rejoin.IndexOf("[call] UnitIconBase.OnClickSelectChara"), commit = rejoin.IndexOf("[call] UIManager.OnClickTowerAddMultiCommit");
+            Assert.True(giveUp < picked && picked < commit, rejoin);
+            Assert.Contains("  TotalHPLabel: 1100\n", rejoin.Substring(giveUp, picked - giveUp));
+            Assert.Contains("  TotalHPLabel: 850\n", rejoin.Substring(picked, commit - picked));
+            Assert.Contains("teamTotalHp: 850", rejoin.Substring(commit));
+            Assert.Contains("(turn)", rejoin.Substring(rejoin.LastIndexOf("[scene] SceneBattle\n")));
+            foreach (var a in JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject())
+            {
+                Assert.Equal(0, a.Value.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetInt32());
+                Assert.Equal(30101, a.Value.GetProperty("mission_start").GetProperty("mission_id").GetInt32());
+            }
         }
         finally
         {
