@@ -42,18 +42,20 @@ public class BattleInfoConnecter
 	private readonly Action<ConnectInfo> receiveInfo;
 	private readonly Action receiveNext;
 	private readonly Action receiveGiveUpCall;
+	private readonly Action<int, int> receiveStamp;
 	private bool isMulti = true;
 	private bool isPause;
 	private bool isWaitNext;
 	private int nextCount;
 	private int selectorIndex;
 
-	public BattleInfoConnecter(Action<ConnectInfo> receiveInfo, Action receiveNext, Action receiveGiveUp, Action receiveGiveUpCall, Action receiveContinue)
+	public BattleInfoConnecter(Action<ConnectInfo> receiveInfo, Action receiveNext, Action receiveGiveUp, Action receiveGiveUpCall, Action receiveContinue, Action<int, int> receiveStamp)
 	{
 		this.receiveInfo = receiveInfo;
 		this.receiveNext = receiveNext;
 		this.receiveGiveUpCall = receiveGiveUpCall;
-		manager.SetReceiveInfoCallback(ReceiveInfo, ReceiveNext, receiveGiveUp, receiveContinue, null, receiveGiveUpCall);
+		this.receiveStamp = receiveStamp;
+		manager.SetReceiveInfoCallback(ReceiveInfo, ReceiveNext, receiveGiveUp, receiveContinue, null, receiveGiveUpCall, null, ReceiveStamp);
 	}
 
 	private static MultiplayManager manager { get { return SingleObject<MultiplayManager>.instance; } }
@@ -221,5 +223,19 @@ public class BattleInfoConnecter
 	{
 		++nextCount;
 		DisconnectNextCheck();
+	}
+
+	/// <summary>
+	/// A player's stamp goes on with the player's place in the room order (as currentIndex gives this player's).
+	/// </summary>
+	private void ReceiveStamp(string userId, int stampId)
+	{
+		for (int i = 0; i < manager.PlayerCountInRoom; ++i)
+		{
+			if (manager.GetPlayerByIndex(i).UserId == userId)
+			{
+				receiveStamp(i, stampId);
+			}
+		}
 	}
 }

@@ -1,26 +1,44 @@
 using UnityEngine;
 
 /// <summary>
-/// Stamp buttons of the multi battle. After a stamp is sent the buttons wait interval seconds;
-/// the reset calls end the wait at once.
+/// The stamp sheet of the multi battle (MultiStampController) with the player's stamps. After a stamp is sent the
+/// sheet's page waits interval seconds, the time a stamp shows; the reset calls end the wait at once.
 /// </summary>
-public class BattleMultiStamp : MonoBehaviour
+public class BattleMultiStamp : LanguageUtil
 {
+	public MultiStampController multiStampController;
+
 	[System.NonSerialized]
 	public float interval;
 
 	public void Initialize()
 	{
-		interval = 0f;
+		multiStampController.Initialize(ed.GetMultiStampDataList(ed.getPlayerRank), StartInterval);
+		ResetMultiStampInterval();
+	}
+
+	private void StartInterval()
+	{
+		interval = ed.playerParamInfo.stampTime;
+		multiStampController.SetTargetActive(false);
+	}
+
+	private void Update()
+	{
+		if (interval <= 0f) return;
+		interval -= Time.deltaTime;
+		if (interval <= 0f) ResetMultiStampInterval();
 	}
 
 	public void ResetMultiStampInterval()
 	{
 		interval = 0f;
+		multiStampController.SetTargetActive(true);
 	}
 
 	public void ResetMultiStampIntervalAll()
 	{
-		ResetMultiStampInterval();
+		interval = 0f;
+		multiStampController.SetTargetActiveColliderAll(true);
 	}
 }

@@ -1354,4 +1354,9 @@ public partial class GameManager : MonoBehaviour
     {
         call_continue = true;
     }
+
+    void ReceiveStamp(int index, int stampId)
+    {
+        process.ReceiveStamp(index, stampId);
+    }
 }
