@@ -224,7 +224,7 @@ public class UIManager : SingleObject< UIManager >
 			case UnitMenuType.CharaList: sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_Top ); break;
 			case UnitMenuType.Album: sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_Album_Top ); break;
 			case UnitMenuType.Material: sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_Material ); break;
-			case UnitMenuType.TokkouChara: cm.OpenTokkouCharaListWithDetail(); break;
+			case UnitMenuType.TokkouChara: ed.tokkouStageInChara = ed.GetTokkouStageInChara(); cm.OpenTokkouCharaListWithStage(); break;
 		}
 		if( _callback != null ){ _callback( _menuId ); }
 	}
