@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class CoopTests
@@ -15,7 +16,8 @@ public class CoopTests
     /// (mission/resultmultiguest: no exp) adds A's drop: the drop view, and A holds unit 3. Then A hosts a room for the
     /// story's next mission (10101 is cleared) from the standby OK, B's device joins it from the lobby and sends its join
     /// data, which A's standby shows; A's start has the server start the mission for both (A's stamina spent, B's start
-    /// kept). In the battle (BattleProcessMulti) each turn waits for B's turn end; A's buddies attack by drags, B's buddy
+    /// kept). In the battle (BattleProcessMulti) each turn waits for B's turn end (a stamp that A taps meanwhile is not sent;
+    /// one at its turn reaches B's device, and B's shows over B's place); A's buddies attack by drags, B's buddy
     /// by B's action events, until the clear, whose result goes to the server (mission/resultmultihost: A's mission
     /// cleared), and B's device sends its own (mission/resultmultiguest, with the hash that A's guest info list handed on:
     /// B's mission cleared, its drop held).</summary>
@@ -61,15 +63,23 @@ public class CoopTests
 
             StartTests.Run(a, StartTests.StaminaRecovery, asA);
             const string hostTurn = "peer SendNext;frames 100;drag 243 700 243 840 10;frames 400;", guestTurn = "peer SendNext;peer SendInfo 2 0 -90 -320;frames 400;";
+            // A's first turn with the stamp menu open: a stamp tapped while the turns wait for B's turn end is not sent;
+            // one tapped at A's turn reaches B, and B's stamp shows over B's place.
+            const string stamps = "call OnClickOpenMultiStampMenu;frames 10;call OnClickMultiStampSelect;frames 10;peer SendNext;frames 100;call OnClickMultiStampSelect 1;frames 10;"
+                + "peer SendStamp 1;frames 5;show;call OnClickOpenMultiStampMenu;frames 10;drag 243 700 243 840 10;frames 400;";
             run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
                 + "call OnClickMultiMode;frames 200;call OnClickOkButton;frames 100;peer as 2 Tester b;peer ConnectStart _0;frames 10;peer JoinRoom Rm;frames 30;"
                 + "peer SendDataJson MultiPlayerList {\"player_id\":2,\"player_name\":\"Peer\",\"u_chara_multi\":[{\"chara_id\":1,\"chara_level\":1},{\"chara_id\":2,\"chara_level\":1}]};until PlayerNameValue1:Peer;show;"
-                + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 600;" + string.Concat(Enumerable.Repeat(hostTurn + guestTurn + hostTurn, 6)) + "peer resultmultiguest", asA);
+                + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 600;" + stamps + guestTurn + hostTurn + string.Concat(Enumerable.Repeat(hostTurn + guestTurn + hostTurn, 5)) + "peer resultmultiguest", asA);
             int standby = run.IndexOf("[page] SceneLocation Location_Top_mission_Host_standby"), joined = run.IndexOf("[peer] JoinRoom True");
             Assert.True(standby > 0 && joined > standby, run);
             Assert.Contains("PlayerNameValue1: Peer", run.Substring(joined));
             battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > joined, run);
+            string waited = run.Substring(battle, run.IndexOf("[peer] SendNext", battle) - battle);
+            Assert.Contains("[call] MultiStampItemButton.OnClickMultiStampSelect", waited);
+            StartTests.InOrder(run.Substring(battle), "[peer] SendNext", "[call] MultiStampItemButton.OnClickMultiStampSelect", "[peer] received stamp 2 from 1\n", "[show]", "  stamp 1 at place 1\n");
+            Assert.Equal(1, Regex.Matches(run, @"\[peer\] received stamp").Count);
             Assert.Contains("[scene] SceneBattleResult", run.Substring(battle));
             Assert.DoesNotContain("Common_NetworkError", run.Substring(battle));
 

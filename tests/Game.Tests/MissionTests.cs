@@ -11,7 +11,8 @@ public class MissionTests
     /// <summary>A's solo start of the first story mission with B's unit as helper: with too little stamina the server refuses
     /// and the game's dialog leads back to the title; after the shop's recovery the start spends the mission's stamina on
     /// the server (the team changed by the deck arrow is kept there) and goes through SceneBattleLoader to SceneBattle.
-    /// Between them, the level button gives the game's "no stages" dialog, whose OK goes back to the story, and the trial
+    /// Between them, the special-attack window lists the second event stage's units, from its button and from the unit
+    /// menu (the first stage's entry, expired, shows none), the level button gives the game's "no stages" dialog, whose OK goes back to the story, and the trial
     /// list's row opens its stage's news and leads to the trial mission's play mode (its row, not a hidden list's: the side
     /// story's lists sit under their pages' roots). Then, after the debug page's clear of the normal
     /// missions, the side story's list (its banner art served: no network error page), the level button to its hard list
@@ -31,9 +32,19 @@ public class MissionTests
             Assert.Contains("[scene] SceneTitle", refused.Substring(start));
             Assert.Equal(20u, Player(statePath).GetProperty("u_status").GetProperty("stamina").GetUInt32());
 
-            string trial = StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneMission&to=1401;frames 200;call OnClickLevelChangeButton;frames 100;"
+            string trial = StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneMission&to=1406;until Mission_Event_Stage;frames 100;call OnClickSelectEventStage 1;until Mission_Event_Mission;"
+                + "call OnClickTokkouButton;until Common_TokkouCharaListWithDetail;frames 30;show;call OnClickBackButton;frames 30;call OnClickBackButton;until Mission_Event_Stage;frames 100;call OnClickSelectEventStage 0;until Mission_Event_Mission;"
+                + "call OnClickTokkouButton;frames 30;call LoadSceneFromString ?scene=SceneUnitMenu&to=1200;until UnitMenu_Top;frames 100;call OnClickSelectUnitMenu;until Common_TokkouCharaListWithStage;frames 30;show;call OnClickBackButton;frames 30;"
+                + "call LoadSceneFromString ?scene=SceneMission&to=1401;frames 200;call OnClickLevelChangeButton;frames 100;"
                 + "call OnClickConfirmDialogYes;frames 60;call OnClickTrialButton;frames 100;"
                 + "call OnClickDisableOpenNews;frames 60;call OnClickWebviewClose;frames 60;call OnClickSelectEventStage 0;frames 150;call OnClickSelectEventMission;frames 100", asA);
+            // The second event stage's special attack (units 1 and 2, in force) opens its window from the stage's button,
+            // listing them by detail, and from the unit menu's row, by stage; the first stage's, expired, gives that stage no
+            // button and its unit (3) no row.
+            StartTests.InOrder(trial, "[call] TokkouButton.OnClickTokkouButton\n", "[page] CommonManager Common_TokkouCharaListWithDetail\n", "  firstName: unit_name_2\n", "  firstName: unit_name_1\n",
+                "host: SceneMission has no handler OnClickTokkouButton\n", "[page] CommonManager Common_TokkouCharaListWithStage\n", "  firstName: unit_name_2\n", "  firstName: unit_name_1\n", "[scene] SceneMission");
+            int byStage = trial.IndexOf("[page] CommonManager Common_TokkouCharaListWithStage");
+            Assert.DoesNotContain("unit_name_3", trial.Substring(byStage, trial.IndexOf("[call]", byStage) - byStage));
             // The hard list has no stage before the story's stage 1 is cleared (the tutorial's cleared stage is no story stage).
             StartTests.InOrder(trial, "[call] MissionPageManager.OnClickLevelChangeButton\n", "[page] CommonManager Common_ConfirmDialogWindow\n",
                 "[call] CommonPageManager.OnClickConfirmDialogYes\n", "[page] SceneMission Mission_Story_Stage_Normal\n");
