@@ -110,8 +110,9 @@ namespace UnityEngine
             if (e.TryGetProperty("children", out var children))
                 foreach (var c in children.EnumerateObject())
                 {
-                    var child = Child(go, c.Name);
-                    foreach (var t in Types(c.Value)) child.AddComponent(t, true);
+                    // A child that a component's field holds already (its placeholder, named after the field) is the one written.
+                    var child = go.transform.FindExisting(c.Name)?.gameObject ?? Child(go, c.Name);
+                    foreach (var t in Types(c.Value)) if (!child.components.Any(t.IsInstanceOfType)) child.AddComponent(t, true);
                     Parts(child, c.Value);
                 }
             if (e.TryGetProperty("fields", out var values))
@@ -316,7 +317,9 @@ namespace UnityEngine
             if (type.IsValueType || !Serialized.IsPlain(type)) return v;
             if (depth >= 10) return null;
             var plain = Serialized.New(type);
-            foreach (var f in Serialized.Of(type)) f.SetValue(plain, Map(f.GetValue(v), map, depth + 1));
+            // An engine's own (an AnimationCurve's keys) has its public fields copied, as JsonUtility reads them.
+            foreach (var f in type.Assembly == typeof(Object).Assembly ? type.GetFields(BindingFlags.Instance | BindingFlags.Public) : Serialized.Of(type))
+                f.SetValue(plain, Map(f.GetValue(v), map, depth + 1));
             return plain;
         }
     }
