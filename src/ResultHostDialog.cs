@@ -44,6 +44,7 @@ public class ResultHostDialog : LanguageUtil
 	public UILabel StaminaMaxLabel;         // スタミナMAX値
 
 	public DropViewController dropViewCtrl;
+	public DropCompleteController dropCompleteCtrl;
 
 	/// <summary>
 	/// 初期化
@@ -54,8 +55,10 @@ public class ResultHostDialog : LanguageUtil
 		sm.GetNowSceneCache().battleResultPageManager.dataPageBattleResultMainReward.okButton.SetActive(false);
 		sm.GetNowSceneCache().battleResultPageManager.dataPageBattleResultGuestReward.okButton.SetActive(false);
 
+		// Back from a first-time unit's detail: the drop view and the drop complete go on where they were.
 		if (dropViewCtrl.IsUpdateStart())
 		{
+			dropCompleteCtrl.InitializeBeforeDropViewController();
 			dropViewCtrl.Initialize();
 		}
 	}
@@ -531,12 +534,62 @@ public class ResultHostDialog : LanguageUtil
 				ResultReward.SetActive(false);
 				ResultRankUpParent.SetActive(false);
 				ResultDropsParent.SetActive(true);
+				// ドロップコンプリート: the mission's drop list beside the drop view, set up once the drop view has laid out
+				// its drops (the luck box at its next place).
+				dropCompleteCtrl.SetGetRareDropIndexCallback(dropViewCtrl.GetRareDropIndex);
+				dropCompleteCtrl.SetGetUXObjectCallback(dropViewCtrl.GetDropUxObject);
+				dropCompleteCtrl.SetSetSafePlaySECallback(dropViewCtrl.SetSafePlaySE);
+				dropCompleteCtrl.SetBoxIconParent(dropViewCtrl.cachedChildTransform);
+				dropViewCtrl.SetRaresCallback(dropCompleteCtrl.GetLuckDropRares);
+				dropViewCtrl.SetInitializedCallback(() =>
+				{
+					dropCompleteCtrl.SetBoxIconPosition(dropViewCtrl.GetLastIconPosition());
+					dropCompleteCtrl.SetDropIcons(dropViewCtrl.GetDrops());
+					dropCompleteCtrl.InitializeAfterDropViewController();
+				});
+				dropViewCtrl.SetSyncDropComplete(true);
+				dropViewCtrl.SetExitCallback(null);
+				dropCompleteCtrl.InitializeBeforeDropViewController();
 				dropViewCtrl.Initialize();
+				// The drop view's marks shown, the luck box is set; then the drop view's taps open the drops.
+				while (!dropViewCtrl.IsWaitDropComplete())
+					yield return null;
+				if (dropCompleteCtrl.isIdle)
+				{
+					dropCompleteCtrl.StartDropComplete();
+					while (!dropCompleteCtrl.isSyncDrop0)
+						yield return null;
+					dropCompleteCtrl.NextDropComplete();
+				}
+				dropViewCtrl.StartOpenTap();
+				while (!dropViewCtrl.IsEnd())
+					yield return null;
+				// The drops opened: the list ticks the units collected, the luck box opens, then the dialogs it asks for.
+				dropCompleteCtrl.NextDropComplete();
+				while (!dropCompleteCtrl.isEnd)
+				{
+					if (dropCompleteCtrl.isDialogOpen)
+					{
+						dropCompleteCtrl.OpenDialog();
+						cm.OpenPaymentDialog(ExternalData.PaymentItemType.DropComplete, string.Empty, ed.currentDropCompleteRewards.ConvertAll(reward => reward.boxData), () =>
+						{
+							cm.CloseDialog();
+							dropCompleteCtrl.CloseDialog();
+						});
+					}
+					if (dropCompleteCtrl.isNekobaaDialogOpen && cm.isPageOutPaymentDialog)
+					{
+						dropCompleteCtrl.OpenNekobaaDialog();
+						cm.pageManager.pageLimitedNekobaaDropWindow.Open(dropCompleteCtrl.CloseNekobaaDialog);
+					}
+					yield return null;
+				}
 				// The drop view's exit callback is the only thing that ends this wait.
 				dropViewCtrl.SetExitCallback(() => wait = false);
 				while (wait)
 					yield return null;
 				dropViewCtrl.Close();
+				dropCompleteCtrl.Close();
 				yield return null;
 			}
 		}

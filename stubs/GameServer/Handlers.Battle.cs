@@ -14,6 +14,9 @@ namespace GameServer
         /// <summary>Jewels that a continue spends.</summary>
         const uint ContinueJewels = 1;
 
+        /// <summary>Jewels that a mission's drop complete pays into the present box.</summary>
+        const uint DropCompleteJewels = 5;
+
         /// <summary>For each map of the mission, one of its enemy sets (map master data: the packed bundle mapdatabin/map),
         /// drawn by the sets' rates.</summary>
         static uint[] EnemySets(MissionInfo mission) => mission.mapList.Select(id =>
@@ -62,13 +65,14 @@ namespace GameServer
         static MissionStart Started(JsonElement request, Account a) =>
             a.mission_start != null && request.GetProperty("hash").GetString() == a.mission_start.hash ? a.mission_start : null;
 
-        /// <summary>A cleared solo mission, as Cleared keeps it. A hash other than the started mission's means the game's
+        /// <summary>A cleared solo mission, as Cleared keeps it, with its drop-complete record (DropComplete). A hash other than the started mission's means the game's
         /// data differs from the server's (Conflict).</summary>
         CommonData ResultSolo(JsonElement request, Account a)
         {
             var started = Started(request, a);
             if (started == null) return new CommonData { status_code = (int)StatusCode.Conflict };
             var dropped = Dropped(request, a, started);
+            var record = DropComplete(a, started.mission_id, dropped, out var luck, out var complete);
             return new NetworkManager.ResResultSolo
             {
                 u_mission_sub = Cleared(request, a, started, out var subs),
@@ -77,10 +81,48 @@ namespace GameServer
                 mission_sub_event_info = subs,
                 stage_event_info = new Dictionary<string, EventInfoData>(),
                 drop_event_info = DropEvents(dropped),
-                u_mission_drop_complete = new Dictionary<string, MissionDropCompleteData>(),
-                drop_luck_event_info = new Dictionary<string, EventInfoData>(),
-                drop_complete_event_info = new Dictionary<string, EventInfoData>(),
+                u_mission_drop_complete = record,
+                drop_luck_event_info = luck,
+                drop_complete_event_info = complete,
             };
+        }
+
+        /// <summary>The player's drop-complete record of a mission with drop info (missionDropComplete), as a result keeps
+        /// it: the slot of each of its dropUnits that a kept drop is gets set, the luck one when the luck reward is drawn (by
+        /// its luckDropRate, in tenths of a percent; jewels credited, as the game counts them, else into the box: luck), and
+        /// complete once every slot is set (and the luck one, for a mission with luck rewards); when complete first turns on,
+        /// its reward goes into the box (complete). The record as the result sends it; none for a mission without drop info.</summary>
+        Dictionary<string, MissionDropCompleteData> DropComplete(Account a, uint missionId, CharaData[] dropped, out Dictionary<string, EventInfoData> luck, out Dictionary<string, EventInfoData> complete)
+        {
+            luck = new Dictionary<string, EventInfoData>();
+            complete = new Dictionary<string, EventInfoData>();
+            var info = Missions[missionId].missionDropComplete;
+            var units = info.dropUnits.Take(3).ToArray();
+            bool hasLuck = info.luckDropRewards.Count > 0;
+            if (!units.Any(id => id != 0) && !hasLuck) return new Dictionary<string, MissionDropCompleteData>();
+            a.player.u_mission_drop_complete ??= new Dictionary<string, MissionDropCompleteData>();
+            var key = missionId.ToString();
+            var r = a.player.u_mission_drop_complete.TryGetValue(key, out var had) ? had : a.player.u_mission_drop_complete[key] = new MissionDropCompleteData(missionId);
+            bool Kept(int slot) => slot < units.Length && units[slot] != 0 && dropped.Any(c => c.chara_id == units[slot]);
+            if (Kept(0)) r.drop_normal_1_flag = 1;
+            if (Kept(1)) r.drop_normal_2_flag = 1;
+            if (Kept(2)) r.drop_normal_3_flag = 1;
+            if (hasLuck && Random.Shared.Next(1000) < info.luckDropRate)
+            {
+                var box = info.luckDropRewards[Random.Shared.Next(info.luckDropRewards.Count)].GetConvertRewardItem();
+                if (box.ItemType == GameConfig.PresentItemType.Jewel) a.player.u_status.stone_free += box.num; else AddBox(a, box, "Luck drop");
+                luck["1"] = new EventInfoData(1, box.num, box.type, box.g_ticket_id, box.id);
+                r.drop_luck_flag = 1;
+            }
+            var flags = new[] { r.drop_normal_1_flag, r.drop_normal_2_flag, r.drop_normal_3_flag };
+            if (r.drop_complete_flag == 0 && units.Select((id, i) => id == 0 || flags[i] != 0).All(set => set) && (!hasLuck || r.drop_luck_flag != 0))
+            {
+                r.drop_complete_flag = 1;
+                var box = new BoxData { type = (uint)GameConfig.PresentItemType.Jewel, num = DropCompleteJewels };
+                AddBox(a, box, "Drop complete");
+                complete["1"] = new EventInfoData(1, box.num, box.type);
+            }
+            return new Dictionary<string, MissionDropCompleteData> { [key] = r };
         }
 
         /// <summary>A cleared mission (solo, co-op host, tower): the coins picked up (at most the mission's maxCoin), exp as

@@ -1,6 +1,7 @@
 // Stands in for Unity's legacy Animation, AnimationClip, AnimationState, AnimationEvent, AnimationCurve, Animator and
 // ParticleSystem. Curves are kept but not applied (nothing is drawn); a playing clip's time advances with the frames
-// and its events are sent to the object, so the game's end-of-clip callbacks run. Particles only keep their state.
+// and its events are sent to the object, so the game's end-of-clip callbacks run. Particles only keep their state; a
+// system that does not loop stops after its duration.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,20 +141,28 @@ namespace UnityEngine
         bool playing, paused;
         internal int m_MaxParticles = 1000;
         internal bool m_Loop = true, m_PlayOnAwake = true;
-        internal float m_StartSize = 1f;
+        internal float m_StartSize = 1f, m_Duration = 5f;
         internal ParticleSystemSimulationSpace m_Space;
+        float playedTime;
         public int particleCount { get; private set; }
         public bool isPlaying => playing && !paused;
         public bool isStopped => !playing && !paused;
         public MainModule main => new MainModule(this);
         public TrailModule trails => new TrailModule();
-        public void Play() { playing = true; paused = false; }
+        public void Play() { if (!playing) playedTime = 0; playing = true; paused = false; }
         public void Stop() { playing = false; paused = false; }
         public void Pause() { paused = true; }
         public void Clear() => particleCount = 0;
         public void Simulate(float t) { paused = true; }
         public void Emit(int count) => particleCount = Math.Min(m_MaxParticles, particleCount + count);
         public void Emit(EmitParams emitParams, int count) => Emit(count);
+
+        // Advances a playing system by dt, as the player loop does after Update: one that does not loop stops after its
+        // duration.
+        internal void Advance(float dt)
+        {
+            if (isPlaying && !m_Loop && (playedTime += dt) >= m_Duration) Stop();
+        }
 
         public struct MainModule
         {

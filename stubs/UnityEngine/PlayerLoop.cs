@@ -223,6 +223,8 @@ namespace UnityEngine
             Coroutines.RemoveAll(c => c.done);
             foreach (var a in Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animation>()).ToList())
                 if (a.enabled && !a.destroyed) a.Advance(Time.deltaTime);
+            foreach (var p in Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<ParticleSystem>()).ToList())
+                if (!p.destroyed) p.Advance(Time.deltaTime);
             Each(list, "LateUpdate", true);
 
             var due = timed.Where(x => x.at <= Time.time).ToList();

@@ -15,7 +15,8 @@ public class BattleTests
     /// the skill icon (the special attack; one on a unit whose turn it is not first) and drags
     /// (each turn's unit dragged to the touch area's top edge below the enemies; no auto), goes to its clear and the result
     /// screen without a fault; the result pays the mission's coins, keeps its sub-missions, raises A's rank, shows the
-    /// helper met for the first time (after the drop view of the unit dropped), sends him a friend request and goes home.</summary>
+    /// helper met for the first time (after the drop view of the unit dropped and the drop complete's reward dialog), sends
+    /// him a friend request and goes home.</summary>
     [Fact]
     public void SoloBattlePlaysToItsResultAndHome()
     {
@@ -47,7 +48,8 @@ public class BattleTests
             Assert.Contains("\"stone_free\":46,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
             string run = StartTests.Run(a, start + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 300;show;"
                 + string.Concat(Enumerable.Repeat("drag 320 300 290 964;frames 300;", 8))
-                + "call OnClickConfirmDialogYes;frames 30;call OnClickDialog;frames 30;call OnClickStartDropAction;frames 100;" + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 60;", 3)) + "call OnClickRequestOK;frames 30;call OnClickFriendDialogYes;frames 60;call OnClickConfirmDialogYes;frames 30;call SetMoveNextScecen;frames 100", asA);
+                + "call OnClickConfirmDialogYes;frames 30;call OnClickDialog;frames 30;call OnClickStartDropAction;frames 100;" + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 60;", 3))
+                + "until Common_PaymentItem 900;call OnClickPaymentItemOk;frames 30;drag 360 600 360 600 1;frames 60;call OnClickRequestOK;frames 30;call OnClickFriendDialogYes;frames 60;call OnClickConfirmDialogYes;frames 30;call SetMoveNextScecen;frames 100", asA);
             int battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > 0, run);
             string inBattle = run.Substring(battle);
@@ -73,6 +75,11 @@ public class BattleTests
             // The drop drawn at the start (unit 3, carried by an enemy) shows in the drop view, whose taps end it; A holds it.
             Assert.Matches(@"OnClickStartDropAction\n(.*\n)*\[drag\] (.*\n)*\[page\] SceneBattleResult BattleResult_FirstMeeting", inBattle);
             Assert.Contains("\"5\":{\"chara_no\":5,\"chara_exp\":0,\"growth_count\":0,\"favorite_flag\":0,\"chara_id\":3,", state);
+            // The drop is the mission's one drop unit (its missionDropComplete): the server's record sets its slot and, all
+            // slots set, the complete, whose reward it puts in the box; the result shows it in its dialog after the drops.
+            Assert.Contains("\"u_mission_drop_complete\":{\"10101\":{\"mission_id\":10101,\"drop_normal_1_flag\":1,\"drop_normal_2_flag\":0,\"drop_normal_3_flag\":0,\"drop_luck_flag\":0,\"drop_complete_flag\":1}}", state);
+            Assert.Contains("\"message_title\":\"Dropcomplete\",\"message_detail\":\"\",\"num\":5,\"type\":2,\"pflag\":0,", state);
+            StartTests.InOrder(inBattle, "OnClickStartDropAction\n", "[page] CommonManager Common_PaymentItem\n", "[call] CommonPageManager.OnClickPaymentItemOk\n", "[page] SceneBattleResult BattleResult_FirstMeeting");
             // 90 + 25 exp end rank 1 (100): rank 2, and its stamina (31) is full.
             Assert.Contains("\"player_exp\":115,\"player_rank\":2", state);
             Assert.Contains("\"stamina\":31,", state);
