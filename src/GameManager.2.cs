@@ -205,6 +205,8 @@ public partial class GameManager : MonoBehaviour
         // friendly and back units and gimmicks are queued again, then everything is loaded in one
         // batch.
         srm.ListClear();
+        // The system effects are in the effect list too (a tower team's change mounts its units with their shadows).
+        esc.LoadLocalEffects();
 
         var mosc = SingleObject<MapObjSpriteCreate>.instance;
 

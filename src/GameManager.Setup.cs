@@ -138,6 +138,8 @@ public partial class GameManager : MonoBehaviour
 	{
 		process = p;
 		initialize();
+		// A battle left and rejoined takes up its saved state (the tower's teams, the selected team, the teams used).
+		p.InterruptedSetUp();
 		processStartUp = startUp;
 		processLoadEnd = loadEnd;
 	}

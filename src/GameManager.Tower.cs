@@ -242,7 +242,8 @@ public partial class GameManager : MonoBehaviour
 			for (int k = myDeck.Length - 1; 0 <= k; --k)
 			{
 				CharaData data = myDeck[k];
-				if (data == null) continue;
+				// An empty place is saved as a blank unit (chara number 0), as JsonUtility writes a null.
+				if (data == null || data.chara_no == 0) continue;
 
 				// myDeck holds two units per buddy: even entries are fronts, odd are backs, so
 				// entry 7 is the back of buddy 3.

@@ -42,6 +42,7 @@ public interface IBattleProcessAccessor
 	void SetMapGimmick();
 	void IsWaveTurn();
 	void NextBossSetting(CharacterUnit unit);
+	void InterruptedSetUp();
 	void InterruptedInternal(Net.BattleInterruptedData interruptedData);
 	void Report(BattleCompute.ComputeResult result);
 	HpBar CreateHpBar();

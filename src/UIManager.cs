@@ -512,6 +512,16 @@ public class UIManager : SingleObject< UIManager >
 				sm.LoadScene( next, to );
 				return true;
 		}
+		UnitPageManager upm = sm.GetNowSceneCache() as UnitPageManager;
+		if( mode == TransitMode.Unit_TowerAddMulti )
+		{
+			// 他の塔チームにいるユニットは確認してから (はいで選択に加わる)、ほかは空いている最初の位置 (1〜6) へ
+			int teamNo = ed.GetTowerTeamContainsCharacter( _icon.charaNo );
+			if( !ed.IsExistSelectChara( _icon ) && teamNo != 0 && teamNo != ed.currentTowerTeamNo ){ upm.OpenTowerConfirmAddMulti( _icon, _index ); return false; }
+			bool towerSelected = ed.SelectTowerTeamCharacterData( _icon, ref _index );
+			upm.UpdateUnitTowerAddMulti();
+			return towerSelected;
+		}
 		bool selected = !ed.IsExistSelectChara( _icon );
 		if( selected && ( mode == TransitMode.Unit_LeagueAddMulti || mode == TransitMode.Unit_LocationAddMulti ) )
 		{
@@ -521,7 +531,6 @@ public class UIManager : SingleObject< UIManager >
 		}
 		if( selected ){ ed.AddSelectCharaData( _icon, _index ); }
 		else{ ed.RemoveSelectChara( _icon ); }
-		UnitPageManager upm = sm.GetNowSceneCache() as UnitPageManager;
 		if( mode == TransitMode.Unit_LeagueAddMulti ){ upm.UpdateUnitLeagueAddMulti(); }
 		if( mode == TransitMode.Unit_LocationAddMulti ){ upm.UpdateUnitAddMulti(); }
 		if( mode == TransitMode.Unit_MixAddMulti ){ upm.UpdateUnitMixAddMulti(); }
@@ -559,7 +568,15 @@ public class UIManager : SingleObject< UIManager >
 		if( rares.Count > 0 ){ upm.pageSellRareConfirm.Open( rares, title, string.Format( ed.GetLanguageData( "system_791" ), 3 ), confirm, back ); }
 		else{ confirm(); }
 	}
-	public void OnClickTowerAddMultiCommit() { sm.LoadScene(); }
+	/// <summary> 選んだキャラを選択中の塔チームの位置 (1〜6) に置いて (他のチームからは外して) 保存し戻る </summary>
+	public void OnClickTowerAddMultiCommit()
+	{
+		ed.RemoveAllTowerTeamCharaNos( ed.currentTowerTeamNo );
+		List< ulong > charaNos = new List< ulong >( new ulong[ 6 ] );
+		ed.selectCharaList.ForEach( chara => { ed.RemoveTowerTeamCharaData( chara.chara_no ); charaNos[ chara.location_id - 1 ] = chara.chara_no; } );
+		ed.SetTowerTeamCharaDatas( charaNos, ed.currentTowerTeamNo );
+		sm.LoadScene();
+	}
 	/// <summary> 選んだキャラを選択中のリーグチームの位置に置いて戻る </summary>
 	public void OnClickLeagueAddMultiCommit()
 	{
@@ -577,7 +594,7 @@ public class UIManager : SingleObject< UIManager >
 
 	/// <summary> 隊をまとめて入れ替え (ユニット一覧へ) </summary>
 	public void OnClickUnitMemberAllChangeButton() { ed.SetUnitAddMultiDeckMembers(); sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LocationAddMulti ); }
-	public void OnClickUnitTowerMemberAllChangeButton() { sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_TowerAddMulti ); }
+	public void OnClickUnitTowerMemberAllChangeButton() { ed.SelectTowerTeamAllCharacterDatas(); sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_TowerAddMulti ); }
 	public void OnClickUnitLeagueMemberAllChangeButton() { ed.SelectLeagueTeamAllCharacterDatas(); sm.LoadScene( SceneList.SceneUnit, TransitMode.Unit_LeagueAddMulti ); }
 
 	/// <summary> プレゼントを受け取る (_receive を呼ぶ) </summary>

@@ -130,6 +130,7 @@ namespace GameServer
                 ["sroad/start.json"] = StartSRoad,
                 ["sroad/result.json"] = ResultSRoad,
                 ["sroad/giveup.json"] = GiveUpSRoad,
+                ["sroad/rejoin.json"] = Rejoin,
                 ["player/firstplay.json"] = FirstPlay,
                 ["player/tutorial.json"] = Tutorial,
                 ["rtpvp2/top.json"] = RtPvP2Top,
