@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class TowerTests
@@ -26,8 +27,8 @@ public class TowerTests
     }
 
     /// <summary>The server's state after the runs: the stamina left, both floors cleared, one first-clear unit in the box,
-    /// units 1 to 4 at the level and exp given.</summary>
-    static void AssertServer(string folder, int stamina, int level, int exp)
+    /// units 1 to 4 at level 2 and the exp given.</summary>
+    static void AssertServer(string folder, int stamina, params int[] exps)
     {
         foreach (var a in JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject())
         {
@@ -37,10 +38,10 @@ public class TowerTests
             var rewards = a.Value.GetProperty("box").EnumerateObject().Where(b => b.Value.GetProperty("message_title").GetString() == "Tower reward").ToList();
             Assert.Single(rewards);
             Assert.Equal(3, rewards[0].Value.GetProperty("chara_id").GetInt32());
-            foreach (var no in new[] { "1", "2", "3", "4" })
+            for (int no = 1; no <= 4; no++)
             {
-                Assert.Equal(level, player.GetProperty("u_chara").GetProperty(no).GetProperty("chara_level").GetInt32());
-                Assert.Equal(exp, player.GetProperty("u_chara").GetProperty(no).GetProperty("chara_exp").GetInt32());
+                Assert.Equal(2, player.GetProperty("u_chara").GetProperty(no.ToString()).GetProperty("chara_level").GetInt32());
+                Assert.Equal(exps[no - 1], player.GetProperty("u_chara").GetProperty(no.ToString()).GetProperty("chara_exp").GetInt32());
             }
         }
     }
@@ -84,12 +85,36 @@ public class TowerTests
             AssertResultPages(run, true);
             Assert.Contains("rewardItemName0: common_name_72 common_name_463100", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerMapReward")));
             Assert.Contains("rewardItemName0: unit_name_3 ", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerFirstClearReward")));
-            AssertServer(folder, 10, 2, 0);
-            // A second run: the map reward again, no first clear's; the units gain the exp but no level.
-            run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;until Tower_Top;frames 60;call OnClickTowerTop_ConfirmButton;until Tower_ConfirmTeam;"
-                + "call OnClickTowerConfirmTeam_StartBattleButton;until Battle_Main;frames 300;call OnClickBattleTower_DecideButton;frames 150;call ChangeAuto;frames 100;" + Floors + ResultPages(false));
+            AssertServer(folder, 10, 0, 0, 0, 0);
+            // A second run with team 2 picked by hand from the unit list: the list's first unit (unit 2) is in team 1,
+            // so the game asks first (no leaves it out, yes takes it); the commit makes it team 2 and takes it out of team 1.
+            run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;until Tower_Top;frames 60;call OnClickTowerTop_BrigadeButton;until Tower_BrigadeTeamTop;frames 30;"
+                + "call OnClickTowerBrigade_ChangeTeam 1;frames 30;call OnClickTowerBrigade_SetAllUnits;until Unit_TowerAddMulti;frames 30;call OnClickSelectChara 0;until Common_DialogWindow;show;"
+                + "call OnClickDialogNo;until Unit_TowerAddMulti;frames 30;show;call OnClickSelectChara 0;until Common_DialogWindow;call OnClickDialogYes;until Unit_TowerAddMulti;frames 30;show;"
+                + "call OnClickTowerAddMultiCommit;until Tower_BrigadeTeamTop;frames 30;call OnClickBackButton;until Tower_Top;frames 60;call OnClickTowerTop_ConfirmButton;until Tower_ConfirmTeam;show;"
+                + "call OnClickTowerConfirmTeam_StartBattleButton;until Battle_Main;frames 300;call OnClickBattleTower_RightButton;frames 60;show;"
+                + "call OnClickBattleTower_DecideButton;frames 150;call ChangeAuto;frames 100;call OnClickBattleTower_DecideButton;frames 150;call OnClickBattleTower_DecideButton;frames 150;show");
+            string[] picked = run.Split("[show]");
+            Assert.Contains("page Unit_TowerConfirmAddMulti", picked[1]);
+            Assert.Contains("TotalHPLabel: 0\n", picked[2]);
+            string hp = Regex.Match(picked[3], @"TotalHPLabel: (\d+)\n").Groups[1].Value;
+            Assert.NotEqual("0", hp);
+            Assert.Contains($"teamTotalHp: {hp}\n", picked[4]);
+            Assert.Contains($"maxLabel: {hp}\n", picked[5]);
+            Assert.Contains("(turn)", picked[6]);
+            Assert.DoesNotContain("Exception", run);
+            // Left after team 2's first turn, the battle is rejoined at the next login as it was saved at the turn's change:
+            // floor 1, team 2 (its HP), the enemies hit; it plays on to the result (the map reward again, no first clear's),
+            // and only team 2's unit gains the exp.
+            run = StartTests.Run(folder, "call OnClickNextPage;until Common_DialogWindow;call OnClickDialogYes;until Battle_Main;frames 300;show;"
+                + "call OnClickBattleTower_DecideButton;frames 150;call ChangeAuto;frames 100;" + Floors + ResultPages(false));
+            string rejoined = run.Substring(run.IndexOf("[show]"));
+            Assert.Contains($"maxLabel: {hp}\n", rejoined);
+            Assert.Contains("mapFloorLabel: 1/2\n", rejoined);
+            Assert.Contains("enemy hp ", rejoined);
+            Assert.DoesNotContain("enemy hp 200 ", rejoined.Substring(0, rejoined.IndexOf("[call]")));
             AssertResultPages(run, false);
-            AssertServer(folder, 0, 2, 10);
+            AssertServer(folder, 0, 0, 10, 0, 0);
         }
         finally
         {
