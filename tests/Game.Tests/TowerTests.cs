@@ -50,7 +50,7 @@ public class TowerTests
     /// check refuses the floor (the empty-team warning); the auto team then fills team 1, and the start has the server
     /// (sroad/start) spend the floor's 10 stamina, and the tower battle open with the team's HP (1100: units 1 to 4, the tutorial's draw among them)
     /// on its team picker, whose arrows turn to the next and previous team; both floors played, the result's tower pages, and
-    /// a second run's (no first clear's reward).</summary>
+    /// a second run's (no first clear's reward) with team 2 picked by hand, left after its turns and rejoined.</summary>
     [Fact]
     public void TowerFloorStartsWithTheTeamAfterTheEmptyTeamIsRefused()
     {
