@@ -515,7 +515,7 @@ public class UIManager : SingleObject< UIManager >
 		UnitPageManager upm = sm.GetNowSceneCache() as UnitPageManager;
 		if( mode == TransitMode.Unit_TowerAddMulti )
 		{
-			// 他の塔チームのユニットは確認してから (はいで選択)
+			// 他の塔チームにいるユニットは確認してから (はいで選択に加わる)、ほかは空いている最初の位置 (1〜6) へ
 			int teamNo = ed.GetTowerTeamContainsCharacter( _icon.charaNo );
 			if( !ed.IsExistSelectChara( _icon ) && teamNo != 0 && teamNo != ed.currentTowerTeamNo ){ upm.OpenTowerConfirmAddMulti( _icon, _index ); return false; }
 			bool towerSelected = ed.SelectTowerTeamCharacterData( _icon, ref _index );
@@ -568,16 +568,13 @@ public class UIManager : SingleObject< UIManager >
 		if( rares.Count > 0 ){ upm.pageSellRareConfirm.Open( rares, title, string.Format( ed.GetLanguageData( "system_791" ), 3 ), confirm, back ); }
 		else{ confirm(); }
 	}
-	/// <summary> 選んだキャラを選択中の塔チームの位置に置いて (他のチームからは外して) 保存し、戻る </summary>
+	/// <summary> 選んだキャラを選択中の塔チームの位置 (1〜6) に置いて (他のチームからは外して) 保存し戻る </summary>
 	public void OnClickTowerAddMultiCommit()
 	{
 		ed.RemoveAllTowerTeamCharaNos( ed.currentTowerTeamNo );
-		foreach( ExternalData.SelectUICharaData chara in ed.selectCharaList )
-		{
-			ed.RemoveTowerTeamCharaData( chara.chara_no );
-			ed.SetTowerTeamCharaData( chara.chara_no, chara.location_id, ed.currentTowerTeamNo );
-		}
-		ed.userInfo.Save( 0 );
+		List< ulong > charaNos = new List< ulong >( new ulong[ 6 ] );
+		ed.selectCharaList.ForEach( chara => { ed.RemoveTowerTeamCharaData( chara.chara_no ); charaNos[ chara.location_id - 1 ] = chara.chara_no; } );
+		ed.SetTowerTeamCharaDatas( charaNos, ed.currentTowerTeamNo );
 		sm.LoadScene();
 	}
 	/// <summary> 選んだキャラを選択中のリーグチームの位置に置いて戻る </summary>

@@ -2,30 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class TowerTests
 {
-    /// <summary>One registration (a new player at Home) that each test copies into its own folder.</summary>
-    static readonly Lazy<string> Registered = new(() =>
-    {
-        string folder = Path.Combine(Path.GetTempPath(), "tower-player-" + Guid.NewGuid().ToString("N"));
-        StartTests.Register(folder);
-        return folder;
-    });
-
-    internal static string CopyOfRegistered()
-    {
-        string folder = Path.Combine(Path.GetTempPath(), "tower-test-" + Guid.NewGuid().ToString("N"));
-        foreach (var file in Directory.GetFiles(Registered.Value, "*", SearchOption.AllDirectories))
-        {
-            var to = Path.Combine(folder, Path.GetRelativePath(Registered.Value, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(to));
-            File.Copy(file, to);
-        }
-        return folder;
-    }
-
     /// <summary>The rest of both floors after team 1's first decide (README's tower lines), to the result's first page.</summary>
     static readonly string Floors = string.Concat(Enumerable.Repeat("call OnClickBattleTower_DecideButton;frames 150;", 12))
         + "drag 360 600 360 600 1;frames 100;drag 360 600 360 600 1;frames 100;drag 360 600 360 600 1;until BattleResult_TowerMapReward;";
@@ -46,8 +27,8 @@ public class TowerTests
     }
 
     /// <summary>The server's state after the runs: the stamina left, both floors cleared, one first-clear unit in the box,
-    /// units 1 to 4 at the level and exp given.</summary>
-    static void AssertServer(string folder, int stamina, int level, int exp)
+    /// units 1 to 4 at level 2 and the exp given.</summary>
+    static void AssertServer(string folder, int stamina, params int[] exps)
     {
         foreach (var a in JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject())
         {
@@ -57,10 +38,10 @@ public class TowerTests
             var rewards = a.Value.GetProperty("box").EnumerateObject().Where(b => b.Value.GetProperty("message_title").GetString() == "Tower reward").ToList();
             Assert.Single(rewards);
             Assert.Equal(3, rewards[0].Value.GetProperty("chara_id").GetInt32());
-            foreach (var no in new[] { "1", "2", "3", "4" })
+            for (int no = 1; no <= 4; no++)
             {
-                Assert.Equal(level, player.GetProperty("u_chara").GetProperty(no).GetProperty("chara_level").GetInt32());
-                Assert.Equal(exp, player.GetProperty("u_chara").GetProperty(no).GetProperty("chara_exp").GetInt32());
+                Assert.Equal(2, player.GetProperty("u_chara").GetProperty(no.ToString()).GetProperty("chara_level").GetInt32());
+                Assert.Equal(exps[no - 1], player.GetProperty("u_chara").GetProperty(no.ToString()).GetProperty("chara_exp").GetInt32());
             }
         }
     }
@@ -69,13 +50,14 @@ public class TowerTests
     /// check refuses the floor (the empty-team warning); the auto team then fills team 1, and the start has the server
     /// (sroad/start) spend the floor's 10 stamina, and the tower battle open with the team's HP (1100: units 1 to 4, the tutorial's draw among them)
     /// on its team picker, whose arrows turn to the next and previous team; both floors played, the result's tower pages, and
-    /// a second run's (no first clear's reward).</summary>
+    /// a second run's (no first clear's reward) with team 2 picked by hand, left after its turns and rejoined.</summary>
     [Fact]
     public void TowerFloorStartsWithTheTeamAfterTheEmptyTeamIsRefused()
     {
-        string folder = CopyOfRegistered();
+        string folder = Path.Combine(Path.GetTempPath(), "tower-test-" + Guid.NewGuid().ToString("N"));
         try
         {
+            StartTests.Register(folder);
             string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;frames 200;call OnClickTowerTop_ConfirmButton;frames 60;"
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;"
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickTowerBrigade_AutoBrigadeTeam;frames 60;call OnClickDialogYes;frames 60;"
@@ -103,65 +85,36 @@ public class TowerTests
             AssertResultPages(run, true);
             Assert.Contains("rewardItemName0: common_name_72 common_name_463100", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerMapReward")));
             Assert.Contains("rewardItemName0: unit_name_3 ", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerFirstClearReward")));
-            AssertServer(folder, 10, 2, 0);
-            // A second run: the map reward again, no first clear's; the units gain the exp but no level.
-            run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;until Tower_Top;frames 60;call OnClickTowerTop_ConfirmButton;until Tower_ConfirmTeam;"
-                + "call OnClickTowerConfirmTeam_StartBattleButton;until Battle_Main;frames 300;call OnClickBattleTower_DecideButton;frames 150;call ChangeAuto;frames 100;" + Floors + ResultPages(false));
+            AssertServer(folder, 10, 0, 0, 0, 0);
+            // A second run with team 2 picked by hand from the unit list: the list's first unit (unit 2) is in team 1,
+            // so the game asks first (no leaves it out, yes takes it); the commit makes it team 2 and takes it out of team 1.
+            run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;until Tower_Top;frames 60;call OnClickTowerTop_BrigadeButton;until Tower_BrigadeTeamTop;frames 30;"
+                + "call OnClickTowerBrigade_ChangeTeam 1;frames 30;call OnClickTowerBrigade_SetAllUnits;until Unit_TowerAddMulti;frames 30;call OnClickSelectChara 0;until Common_DialogWindow;show;"
+                + "call OnClickDialogNo;until Unit_TowerAddMulti;frames 30;show;call OnClickSelectChara 0;until Common_DialogWindow;call OnClickDialogYes;until Unit_TowerAddMulti;frames 30;show;"
+                + "call OnClickTowerAddMultiCommit;until Tower_BrigadeTeamTop;frames 30;call OnClickBackButton;until Tower_Top;frames 60;call OnClickTowerTop_ConfirmButton;until Tower_ConfirmTeam;show;"
+                + "call OnClickTowerConfirmTeam_StartBattleButton;until Battle_Main;frames 300;call OnClickBattleTower_RightButton;frames 60;show;"
+                + "call OnClickBattleTower_DecideButton;frames 150;call ChangeAuto;frames 100;call OnClickBattleTower_DecideButton;frames 150;call OnClickBattleTower_DecideButton;frames 150;show");
+            string[] picked = run.Split("[show]");
+            Assert.Contains("page Unit_TowerConfirmAddMulti", picked[1]);
+            Assert.Contains("TotalHPLabel: 0\n", picked[2]);
+            string hp = Regex.Match(picked[3], @"TotalHPLabel: (\d+)\n").Groups[1].Value;
+            Assert.NotEqual("0", hp);
+            Assert.Contains($"teamTotalHp: {hp}\n", picked[4]);
+            Assert.Contains($"maxLabel: {hp}\n", picked[5]);
+            Assert.Contains("(turn)", picked[6]);
+            Assert.DoesNotContain("Exception", run);
+            // Left after team 2's first turn, the battle is rejoined at the next login as it was saved at the turn's change:
+            // floor 1, team 2 (its HP), the enemies hit; it plays on to the result (the map reward again, no first clear's),
+            // and only team 2's unit gains the exp.
+            run = StartTests.Run(folder, "call OnClickNextPage;until Common_DialogWindow;call OnClickDialogYes;until Battle_Main;frames 300;show;"
+                + "call OnClickBattleTower_DecideButton;frames 150;call ChangeAuto;frames 100;" + Floors + ResultPages(false));
+            string rejoined = run.Substring(run.IndexOf("[show]"));
+            Assert.Contains($"maxLabel: {hp}\n", rejoined);
+            Assert.Contains("mapFloorLabel: 1/2\n", rejoined);
+            Assert.Contains("enemy hp ", rejoined);
+            Assert.DoesNotContain("enemy hp 200 ", rejoined.Substring(0, rejoined.IndexOf("[call]")));
             AssertResultPages(run, false);
-            AssertServer(folder, 0, 2, 10);
-        }
-        finally
-        {
-            Directory.Delete(folder, true);
-        }
-    }
-}
-
-/// <summary>The tower battle left and rejoined, and a team picked by hand (a class of its own, so that it runs beside TowerTests on a copy of its registration).</summary>
-public class TowerRejoinTests
-{
-    /// <summary>The auto team's start; left after a turn, the battle is rejoined at the next login as it stood; given up, team 1 is
-    /// changed by hand on the unit list and plays the next start.</summary>
-    [Fact]
-    public void TowerBattleIsRejoinedAsItStoodAndATeamIsPickedByHand()
-    {
-        string folder = TowerTests.CopyOfRegistered();
-        try
-        {
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;frames 200;call OnClickTowerTop_ConfirmButton;frames 60;"
-                + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickTowerBrigade_AutoBrigadeTeam;frames 60;call OnClickDialogYes;frames 60;"
-                + "call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;call OnClickTowerConfirmTeam_StartBattleButton;until Battle_Main;frames 300;"
-                + "call OnClickBattleTower_DecideButton;frames 150;drag 128 420 260 964;frames 300;call OnClickBattleTower_DecideButton;frames 150;show");
-            // Left after the first turn (the next decide saves the battle), the next login offers the tower battle again
-            // (sroad/rejoin), whose yes goes back into it as it stood: the floor, the team's HP, the units and enemies
-            // where they were (the team picker waits for the next turn).
-            string quit = run.Substring(run.LastIndexOf("[show]"));
-            // Given up, the team page's all units then opens the unit list with team 1 chosen (its HP on the picker); a tap
-            // takes unit 1 out, and the commit makes the three the team, saved: the confirm shows its HP, and it plays the next start.
-            string rejoin = StartTests.Run(folder, "call OnClickNextPage;until Common_DialogWindow;call OnClickDialogYes;until Battle_Main;frames 300;show;"
-                + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogYes;until Home_Home;frames 100;call OnClickTower;frames 200;call OnClickTowerTop_BrigadeButton;frames 60;"
-                + "call OnClickTowerBrigade_SetAllUnits;frames 200;show;call OnClickSelectChara 0;frames 30;show;call OnClickTowerAddMultiCommit;frames 200;call OnClickBackButton;frames 60;"
-                + "call OnClickTowerTop_ConfirmButton;frames 60;show;call OnClickTowerConfirmTeam_StartBattleButton;frames 300;call OnClickBattleTower_DecideButton;frames 150;show");
-            StartTests.InOrder(rejoin, "[page] SceneDownLoader DownLoader_CheckRejoin\n", "[call] CommonPageManager.OnClickDialogYes\n", "[scene] SceneBattle\n");
-            int giveUp = rejoin.IndexOf("[call] BattlePageManager.OnClickBackButton");
-            string back = rejoin.Substring(rejoin.LastIndexOf("[show]", giveUp), giveUp - rejoin.LastIndexOf("[show]", giveUp));
-            string Field(string show) => string.Join("\n", show.Split('\n').Where(l => l.StartsWith("  unit hp") || l.StartsWith("  enemy hp") || l.StartsWith("  mapFloorLabel") || l.StartsWith("  nowLabel"))
-                .Select(l => System.Text.RegularExpressions.Regex.Replace(l, @" \(turn\)|, chakra .*", "")));
-            Assert.Contains("  mapFloorLabel: 1/2", Field(quit));
-            Assert.DoesNotContain(" at 128 421", Field(quit));
-            Assert.Equal(Field(quit), Field(back));
-            Assert.DoesNotContain("Exception", rejoin);
-            int picked = rejoin.IndexOf("[call] UnitIconBase.OnClickSelectChara"), commit = rejoin.IndexOf("[call] UIManager.OnClickTowerAddMultiCommit");
-            Assert.True(giveUp < picked && picked < commit, rejoin);
-            Assert.Contains("  TotalHPLabel: 1100\n", rejoin.Substring(giveUp, picked - giveUp));
-            Assert.Contains("  TotalHPLabel: 850\n", rejoin.Substring(picked, commit - picked));
-            Assert.Contains("teamTotalHp: 850", rejoin.Substring(commit));
-            Assert.Contains("(turn)", rejoin.Substring(rejoin.LastIndexOf("[scene] SceneBattle\n")));
-            foreach (var a in JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject())
-            {
-                Assert.Equal(0, a.Value.GetProperty("player").GetProperty("u_status").GetProperty("stamina").GetInt32());
-                Assert.Equal(30101, a.Value.GetProperty("mission_start").GetProperty("mission_id").GetInt32());
-            }
+            AssertServer(folder, 0, 0, 10, 0, 0);
         }
         finally
         {
