@@ -3494,7 +3494,7 @@ public class TutorialPageManager : ManagerPageBase
 			return;
 		}
 
-		SingleObject<WebViewManager>.instance.wvpm.OpenNewsDetailWebview(newsData.news_id);
+		SingleObject<WebViewManager>.instance.wvpm.OpenNewsAppealWebview(newsData.news_id);
 	}
 
 	public bool IsOpenNowNewsWindow()

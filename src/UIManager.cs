@@ -83,6 +83,8 @@ public class UIManager : SingleObject< UIManager >
 	private Queue< Action > popupQueue = new Queue< Action >();
 	/// <summary> 出しているポップアップの閉じる処理 </summary>
 	private Action popupClose;
+	/// <summary> 順番待ちを出し始めるところか </summary>
+	private bool isStartPopup;
 
 	#endregion
 
@@ -653,15 +655,38 @@ public class UIManager : SingleObject< UIManager >
 		else { isEndHomePopupAction = true; }
 	}
 
-	/// <summary> ホームのポップアップを出し始める </summary>
+	/// <summary> ホームのポップアップを順番待ちに入れて出し始める: お知らせ、毎日の説明 (閉じると一度の説明へ)、くじの当選 (閉じると説明へ。無ければ説明)、
+	/// 期限の近いガシャチケット、期限の近い限定母石。どれも出す時に自分の条件を見る </summary>
 	public void POPUP_StartQueues()
 	{
-		isEndHomePopupAction = false;
-		DequeuePOPUP_Action();
+		TutorialManager tm = SingleObject< TutorialManager >.instance;
+		if( tm.tpm.IsOpenNowNewsWindow() ){ EnqueuePOPUP_Action( tm.tpm.OpenNowNewsWindow ); }
+		EnqueuePOPUP_Action( tm.tpm.OpenNowDailyOnceDescriptionWindow );
+		if( ed.getLotteryId > 0 ){ EnqueuePOPUP_Action( () => tm.OpenLotteryWinDisplay( ed.GetLotteryWinMessage() ) ); }
+		else if( tm.tpm.IsOpenNowDescriptionWindow() ){ EnqueuePOPUP_Action( tm.tpm.OpenNowDescriptionWindow ); }
+		if( ed.CheckCloseToExpireGashaTicket() ){ EnqueuePOPUP_Action( () => cm.OpenCommonDialog( CommonManager.CommonDialogType.DeadlineCloseTicketPop, DequeuePOPUP_Action, DequeuePOPUP_Action ) ); }
+		bool isGemExpire = false;
+		foreach( Net.JewelLimitedData gem in ed.userInfo.playerData.u_jewel_limited.Values ){ isGemExpire |= ed.CheckCloseToExpireGemLimited( gem.jewel_limited_id ); }
+		if( isGemExpire ){ EnqueuePOPUP_Action( () => cm.OpenCommonDialog( CommonManager.CommonDialogType.DeadlineCloseGemLimited, DequeuePOPUP_Action, DequeuePOPUP_Action ) ); }
+		StartQueues();
 	}
 
-	public void POPUP_StartLeagueQueues() { POPUP_StartQueues(); }
-	public void POPUP_StartAchievementQueues() { POPUP_StartQueues(); }
+	/// <summary> リーグトップのポップアップ: リーグのフレームが変わっていればその知らせ </summary>
+	public void POPUP_StartLeagueQueues()
+	{
+		Net.RtPvP2FrameInfoData frame = ed.getFrameInfoData;
+		if( ed.userInfo.UpdateLeagueFrameId( frame ) ){ EnqueuePOPUP_Action( () => cm.OpenChangeFrameInfoWindow( frame, () => DequeuePOPUP_Action() ) ); }
+		StartQueues();
+	}
+
+	public void POPUP_StartAchievementQueues() { StartQueues(); }
+
+	/// <summary> 出し始めは通信中の表示が閉じてから (閉じる時に共通ダイアログも閉じるので) </summary>
+	private void StartQueues()
+	{
+		isEndHomePopupAction = false;
+		isStartPopup = true;
+	}
 
 	public void ResetEndHomePopupAction()
 	{
@@ -677,6 +702,7 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> 協力プレイで部屋に入っているか (マルチの接続の状態から。リーグはマッチングの更新が決める)。部屋では参加情報を送り合う </summary>
 	void Update()
 	{
+		if( isStartPopup && !sm.isConnectOpen ){ isStartPopup = false; DequeuePOPUP_Action(); }
 		ExternalData.MissionPlayMode mode = ed.GetMissionPlayMode();
 		if( mode != ExternalData.MissionPlayMode.MultiHost && mode != ExternalData.MissionPlayMode.MultiGuest ){ return; }
 		isInRoom = SingleObject<MultiplayManager>.isInstance && mm.Client != null && mm.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered;

@@ -36,6 +36,9 @@ public class WebviewPageManager : ManagerPageBase
 	/// <summary> ビューを開いた時の画面 </summary>
 	private TransitMode openedSceneTransit = TransitMode.Transit_NONE;
 
+	/// <summary> 開いているのが画面のお知らせか </summary>
+	private bool isAppeal;
+
 	/// <summary> Webビューのページ </summary>
 	private class PageWebview : PageBase
 	{
@@ -75,7 +78,8 @@ public class WebviewPageManager : ManagerPageBase
 	public void OpenFriendGashaDetailWebview( uint _gashaId ) { Open( WebviewType.GashaDetail, TransitMode.Webview_GashaWebview ); OpenServerWebview( "webview/gasha/detail", "&gasha_friend_id=" + _gashaId ); }
 	public void OpenTicketGashaDetailWebview( uint _gashaId ) { Open( WebviewType.GashaDetail, TransitMode.Webview_GashaWebview ); OpenServerWebview( "webview/gasha/detail", "&gasha_g_ticket_id=" + _gashaId ); }
 	public void OpenNewsDetailWebview( uint _newsId ) { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); OpenServerWebview( "webview/news/detail", "&news_id=" + _newsId ); }
-	public void OpenNewsAppealWebview( uint _newsId ) { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); OpenServerWebview( "webview/news/detail", "&news_id=" + _newsId ); }
+	/// <summary> 画面のお知らせ (見た回数を数え、閉じるとポップアップの次へ) </summary>
+	public void OpenNewsAppealWebview( uint _newsId ) { ed.userInfo.SetPlayNewsNo( (int)_newsId ); isAppeal = true; OpenNewsDetailWebview( _newsId ); }
 	public void OpenNewsEventWebview() { Open( WebviewType.News, TransitMode.Webview_NewsWebview ); OpenServerWebview( "webview/event" ); }
 	public void OpenUseJewelHistoryWebview() { Open( WebviewType.Info, TransitMode.Webview_Webview ); OpenServerWebview( "webview/jewelhistory" ); }
 
@@ -110,6 +114,7 @@ public class WebviewPageManager : ManagerPageBase
 		redrawTransit = TransitMode.Transit_NONE;
 		wvm.Close();
 		TransitPage( TransitMode.Transit_NONE );
+		if( isAppeal ){ isAppeal = false; SingleObject< UIManager >.instance.DequeuePOPUP_Action(); }
 	}
 
 	/// <summary> 読み込みが終わったビューの種類を確定する </summary>
