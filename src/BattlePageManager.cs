@@ -29,6 +29,22 @@ public class BattlePageManager : ManagerPageBase
 		SetParam(SceneList.SceneBattle);
 	}
 
+	/// <summary>
+	/// The battle pauses (GameManager.SetGamePause) while its menu and the pages opened from it are open, and goes on
+	/// once it leaves them: back on its main page, or the give-up's effect.
+	/// </summary>
+	public override void TransitPage(TransitMode _transitMode)
+	{
+		bool wasMenu = IsMenu(transitMode);
+		base.TransitPage(_transitMode);
+		if (IsMenu(_transitMode) != wasMenu) GameManager.instance.SetGamePause(!wasMenu);
+	}
+
+	private static bool IsMenu(TransitMode mode)
+	{
+		return mode == TransitMode.Battle_Menu || mode == TransitMode.Battle_GiveUpConfirm || mode == TransitMode.Battle_OtherMenu_Setting;
+	}
+
 	public void StartBattleMainMode()
 	{
 		sm.TransitTo(TransitMode.Battle_Main);

@@ -126,7 +126,7 @@ public class ManagerPageBase : MonoBehaviour
 	/// <summary> ページ遷移 (各ページが isOnTransitMode でON/OFFする。ヘッダーのあるシーンではその表示も更新する) </summary>
 	private bool isRedisplaying;
 
-	public void TransitPage( TransitMode _transitMode )
+	public virtual void TransitPage( TransitMode _transitMode )
 	{
 		// The same mode again shows its pages anew (SceneManager's redisplay of the current page): they start again,
 		// once (a page that asks for its own mode again as it starts is not started anew again).

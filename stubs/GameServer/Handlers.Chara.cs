@@ -15,14 +15,21 @@ namespace GameServer
     {
         static Dictionary<uint, Unit> units;
         static ExLimitMaterialTable exLimitMaterials;
+        static PlayerParamInfo playerParam;
+        static EvoAbilityTree evoAbilityTree;
 
         /// <summary>The unit master data that the game's bundle holds, by id.</summary>
         static Dictionary<uint, Unit> Units => units ??= JsonUtility.FromJson<SerializeListData<Unit>>(
             DataFile("master/masterdata/unitlistbin/unitlist.bytes")).datas.ToDictionary(u => u.id);
 
+        /// <summary>The player parameters the game boots with (the limit-break material prices, the luck-up items).</summary>
+        static PlayerParamInfo PlayerParam => playerParam ??= StringUtil.Deserialize<PlayerParamInfo>(DataFile("boot/playerparam/playerparam.bytes"), true);
+
         /// <summary>The limit-break material prices of the player parameters the game boots with.</summary>
-        static ExLimitMaterialTable ExLimitMaterials => exLimitMaterials ??= StringUtil.Deserialize<PlayerParamInfo>(
-            DataFile("boot/playerparam/playerparam.bytes"), true).exLimitMatTable;
+        static ExLimitMaterialTable ExLimitMaterials => exLimitMaterials ??= PlayerParam.exLimitMatTable;
+
+        /// <summary>The units whose materials raise a unit's abilities (the master data's evolution ability table).</summary>
+        static EvoAbilityTree EvoAbilityTree => evoAbilityTree ??= DataFile("master/masterdata/evolutionabilitytable/evolutionabilitytable.bytes").JsonToObject<EvoAbilityTree>();
 
         static ulong[] CharaNos(JsonElement request, string name) =>
             request.TryGetProperty(name, out var list) && list.ValueKind == JsonValueKind.Array ? list.EnumerateArray().Select(e => e.GetUInt64()).ToArray() : new ulong[0];
@@ -95,7 +102,10 @@ namespace GameServer
 
         /// <summary>Levels the base unit up with the material units: each gives its mixExp, more for its level (fully for
         /// a material unit, a quarter otherwise) and half again for the base's attribute; the coin is 100 times the base's
-        /// level a material. The materials go; experience past the maximum level is lost.</summary>
+        /// level a material. The materials go; experience past the maximum level is lost. The base gains what the mix page
+        /// shows (UnitDetailInfo.SetCharactorStatusDataMix): the material units' plus values, their luck where they are of
+        /// its kind (sameId and langId2), the stacked materials' drop plus values and luck-up values, and an ability a
+        /// material of its evolution tree (or one that raises its album), each capped as the page caps it.</summary>
         CommonData CharaGrowth(JsonElement request, Account a)
         {
             var baseNo = request.GetProperty("base_chara_no").GetUInt64();
@@ -116,6 +126,19 @@ namespace GameServer
             while (b.chara_level < max && exp >= unit.GetExp(b.chara_level)) exp -= (uint)unit.GetExp(b.chara_level++);
             b.chara_exp = b.chara_level < max ? exp : 0;
             b.growth_count++;
+
+            var charas = nos.Select(no => a.player.u_chara[no.ToString()]).ToList();
+            uint Plus(uint own, Func<CharaData, uint> chara, Func<Unit, uint> drop, Dictionary<int, uint> max) =>
+                Math.Min(own + (uint)charas.Sum(c => chara(c)) + (uint)materials.Sum(m => drop(Units[m.Key]) * m.Value), max[unit.rare]);
+            b.plus_s = Plus(b.plus_s, c => c.plus_s, u => u.dropPlus_s, GameConfig.rarePlusSValues);
+            b.plus_a = Plus(b.plus_a, c => c.plus_a, u => u.dropPlus_a, GameConfig.rarePlusAValues);
+            b.plus_d = Plus(b.plus_d, c => c.plus_d, u => u.dropPlus_d, GameConfig.rarePlusDValues);
+            b.plus_sp = Plus(b.plus_sp, c => c.plus_sp, u => u.dropPlus_sp, GameConfig.rarePlusSPValues);
+            b.luck = Plus(b.luck, c => Units[c.chara_id].sameId == unit.sameId && Units[c.chara_id].langId2 == unit.langId2 ? c.luck : 0,
+                u => u.type3 == 97 ? PlayerParam.m_luckUpItem.GetLuckUpItemValue(u.id) : 0, GameConfig.rareLuckValues);
+            var tree = EvoAbilityTree.Find(unit.id);
+            bool AbilityUp(uint id) => tree.Contains(id) || id >= 1 && unit.albumId >= 1 && Units[id].IsAbilityUpUnit(unit.albumId);
+            b.ability_count += Math.Min((uint)(charas.Count(c => AbilityUp(c.chara_id)) + materials.Where(m => AbilityUp(m.Key)).Sum(m => m.Value)), unit.abilityCount - b.ability_count);
 
             foreach (var no in nos) a.player.u_chara.Remove(no.ToString());
             Take(a, materials);

@@ -27,10 +27,16 @@ public class BattleTests
             const string start = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
                 + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;";
             // Given up from the menu (the back button), its dialog's no first: the server ends the mission, the game goes
-            // home; the stamina is recovered again there. The battle's first back opens the menu.
-            string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
+            // home; the stamina is recovered again there. The battle's first back opens the menu, which pauses the battle: a
+            // drag changes nothing; back on the main page the battle goes on, and the next drag plays the turn.
+            string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;show;drag 128 420 260 964;frames 300;show;call OnClickBackButton;frames 30;drag 128 420 260 964;frames 300;show;"
+                + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
                 + "call OnClickDialogYes;frames 300;" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
             Assert.Matches(@"\[call\] BattlePageManager.OnClickBackButton\n((?!\[call\]).*\n)*\[page\] SceneBattle Battle_Menu\n", giveUp);
+            StartTests.InOrder(giveUp, "[page] SceneBattle Battle_Menu\n", "[drag]", "[call] BattlePageManager.OnClickBackButton\n", "[page] SceneBattle Battle_Main\n", "[drag]");
+            var field = Regex.Matches(giveUp, @"(  (unit|enemy) hp .*\n)+");
+            Assert.Equal(field[0].Value, field[1].Value);
+            Assert.NotEqual(field[1].Value, field[2].Value);
             StartTests.InOrder(giveUp, "[page] SceneBattle Battle_GiveUpConfirm\n", "[page] CommonManager Common_DialogWindow\n", "[call] CommonPageManager.OnClickDialogNo\n", "[page] SceneBattle Battle_Menu");
             Assert.Matches(@"OnClickDialogYes\n(.*\n)*\[scene\] SceneHome", giveUp);
             Assert.DoesNotContain("mission_start", File.ReadAllText(Path.Combine(folder, "state.json")));

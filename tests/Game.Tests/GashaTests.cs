@@ -4,7 +4,7 @@ using Xunit;
 
 public class GashaTests
 {
-    /// <summary>The gacha's top labels its units by their name keys. An event draw: its show, whose lever is pulled, its result, the new unit's detail and back to the gacha, where
+    /// <summary>The gacha's top labels its units by their name keys and field skills. An event draw: its show, whose lever is pulled, its result, the new unit's detail and back to the gacha, where
     /// the jewels it cost are gone; the ticket gacha with no tickets of the kind asked shows the game's refusal.</summary>
     [Fact]
     public void EventDrawRunsThroughItsResult()
@@ -19,8 +19,8 @@ public class GashaTests
                 + "call OnClickSelectEventGasha Event;frames 30;show;call OnClickBackTicketGashaConfirm;frames 60;call OnclickSerectTicketGasha Ticket 0;frames 30;show");
             int view = run.IndexOf("[scene] SceneGashaView"), result = run.IndexOf("[scene] SceneGachaResult"), back = run.LastIndexOf("[scene] SceneGacha\n");
             Assert.True(0 < view && view < result && result < back, run);
-            // The rare gacha's units (2 and 3) are labelled by their name keys.
-            StartTests.InOrder(run, "charaName: unit_name_2\n", "charaName: unit_name_3\n", "[call] GashaButton.OnClickSelectEventGasha");
+            // The rare gacha's units (2 and 3) are labelled by their name keys, their cards by their field skill's explanation key.
+            StartTests.InOrder(run, "charaName: unit_name_2\n", "fieldInfo: field_skill_explanation_1\n", "charaName: unit_name_3\n", "fieldInfo: field_skill_explanation_1\n", "[call] GashaButton.OnClickSelectEventGasha");
             Assert.Contains("totalJewelNum: 50 ", run.Substring(0, view));
             Assert.Contains("totalJewelNum: 48 ", run.Substring(back));
             int ticket = run.IndexOf("[call] GashaButton.OnclickSerectTicketGasha");

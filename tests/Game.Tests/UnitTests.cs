@@ -42,19 +42,21 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
     }
 
     /// <summary>The mix: unit 4 as the base, 5 and 6 as materials; the game asks about the abilities and the rare
-    /// materials, the server levels 4 up to its maximum for 100 coins a material and level, and the materials go.</summary>
+    /// materials, the server levels 4 up to its maximum for 100 coins a material and level, adds the materials' luck
+    /// (1 each, of its kind) as the page showed it before the mix, and the materials go.</summary>
     [Fact]
     public void MixLevelsTheBaseUpWithTwoMaterials()
     {
         string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 3;frames 200;"
-            + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 4;call OnClickSelectChara 5;frames 10;call OnClickMixAddMultiCommit;frames 200;"
-            + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 300");
+            + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 4;call OnClickSelectChara 5;frames 10;call OnClickMixAddMultiCommit;frames 200;show;"
+            + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 300;show");
         Assert.Contains("[page] SceneMix Mix_RareConfirm", run);
         Assert.Contains("[page] SceneUnitDetail UnitDetail_Mix_UXView", run);
-        Assert.Contains("[page] SceneUnitDetail UnitDetail_Status_Mix", run);
+        StartTests.InOrder(run, "[show] scene SceneMix page Mix_Top", "LuckLabel: 2\n", "[show] scene SceneUnitDetail page UnitDetail_Status_Mix", "LuckLabel: 2\n");
         Assert.DoesNotContain("Common_NetworkError", run);
         var player = Status();
         Assert.Equal(20, player.GetProperty("u_chara").GetProperty("4").GetProperty("chara_level").GetInt32());
+        Assert.Equal(2, player.GetProperty("u_chara").GetProperty("4").GetProperty("luck").GetInt32());
         Assert.False(player.GetProperty("u_chara").TryGetProperty("5", out _));
         Assert.False(player.GetProperty("u_chara").TryGetProperty("6", out _));
         Assert.Equal(9800, player.GetProperty("u_status").GetProperty("coin").GetInt32());
@@ -125,17 +127,18 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         Assert.Equal("4 1 3 2 0", string.Join(" ", new[] { 1, 2, 3, 4, 5 }.Select(i => team.GetProperty("member" + i + "_chara_no").GetInt32())));
     }
 
-    /// <summary>A unit's detail from the list goes back to the list. The sell: a unit 1 chosen (the first icon, the list sorted by attack, down, as the unit list was), the rare warning and the sell confirmation answered yes; the server pays its
+    /// <summary>A unit's detail from the list (a unit 1, the third icon) shows its field skill's name and explanation keys and goes back to the list. The sell: a unit 1 chosen (the first icon, the list sorted by attack, down, as the unit list was), the rare warning and the sell confirmation answered yes; the server pays its
     /// price and the list is rebuilt from the units left. Before it, the unit list sorted by attack.</summary>
     [Fact]
     public void SellPaysForTheChosenUnit()
     {
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 0;until UnitDetail_Status;frames 30;call OnClickBackButton;until Unit_Top;frames 60;call OnClickSortButton;frames 60;"
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 2;until UnitDetail_Status;frames 30;show;call OnClickBackButton;until Unit_Top;frames 60;call OnClickSortButton;frames 60;"
             + "call OnClickSortCategory 2;call OnClickSortOrderDown;call OnClickSortFilterDecision;frames 60;show;"
             + "call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 0;frames 10;"
             + "call OnClickSellAddMultiCommit;frames 100;call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;show");
         // The unit list's sort window, attack down: the four of unit 1 (attack 100), then the two of unit 3 (80).
         Assert.Contains("[page] SceneUnit Unit_Top", run.Substring(run.IndexOf("[page] SceneUnitDetail UnitDetail_Status")));
+        StartTests.InOrder(run, "[show] scene SceneUnitDetail page UnitDetail_Status", "beforeMaxLevelLabel: 20\n", "fieldSkillName: field_skill_name_1\n  fieldSkillInfo: field_skill_explanation_1\n");
         Assert.Contains("sortlabel: 100\n  sortlabel: 100\n  sortlabel: 100\n  sortlabel: 100\n  sortlabel: 80\n  sortlabel: 80\n", run);
         Assert.Contains("haveNum: [ffffff]6[-]/100", run);
         Assert.Contains("[page] SceneUnit Unit_SellConfirm", run);
