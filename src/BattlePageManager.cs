@@ -175,6 +175,16 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
+	/// The menu's settings: the common settings dialog in its battle layout (no language change, no push or story
+	/// rows), as the other menu opens it; its close goes back to the menu.
+	/// </summary>
+	public void OnClickSetting()
+	{
+		sm.TransitTo(TransitMode.Battle_OtherMenu_Setting);
+		cm.OpenMenuSettingDialog(true, false, () => { cm.CloseDialog(); sm.TransitTo(TransitMode.Battle_Menu); });
+	}
+
+	/// <summary>
 	/// The server ends the mission without reward (giveup.json, a tower's sroad/giveup); from the menu the give-up effect plays first, a lost
 	/// battle's (whose defeat has played) leaves at once.
 	/// </summary>

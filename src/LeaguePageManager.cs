@@ -537,6 +537,33 @@ public partial class LeaguePageManager : ManagerPageBase {
         sm.TransitTo(TransitMode.League_SelectReward);
     }
 
+    /// <summary>報酬選択の称号報酬: リーグごとの称号の報酬へ (リーグのタブと矢印で切り替え)</summary>
+    public void OnClickLeagueSelectReward_TitleButton()
+    {
+        SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);
+        sm.TransitTo(TransitMode.League_RewardTitle);
+    }
+
+    /// <summary>報酬選択のランキング報酬へ</summary>
+    public void OnClickLeagueSelectReward_RankingButton()
+    {
+        SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);
+        sm.TransitTo(TransitMode.League_RewardRanking);
+    }
+
+    /// <summary>称号報酬の矢印: 次・前のリーグへ</summary>
+    public void OnClickLeagueRewardTitle_RightButton()
+    {
+        SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);
+        pageLeagueRewardTitle.ChangePage(PageLeagueRewardTitle.LeagueIdOffset.Plus);
+    }
+
+    public void OnClickLeagueRewardTitle_LeftButton()
+    {
+        SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);
+        pageLeagueRewardTitle.ChangePage(PageLeagueRewardTitle.LeagueIdOffset.Minus);
+    }
+
     public void OnClickLeagueTop_BrigadeButton()
     {
         SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);

@@ -187,7 +187,12 @@ public class UIManager : SingleObject< UIManager >
 			case 8: sm.TransitTo( TransitMode.OtherMenu_PrivacyPolicy ); break;
 			case 9: sm.TransitTo( TransitMode.OtherMenu_CopyRight ); break;
 			case 10: sm.TransitTo( TransitMode.OtherMenu_RightsExpression ); break;
-			case 11: sm.LoadScene( SceneList.SceneTitle, TransitMode.Title_Title ); break;
+			case 11:
+				sm.TransitTo( TransitMode.OtherMenu_GoToTitle );
+				cm.OpenCommonDialog( CommonManager.CommonDialogType.TitleConfirmationMove,
+					( Action close ) => { close(); sm.LoadScene( SceneList.SceneTitle, TransitMode.Title_Title ); },
+					( Action close ) => { close(); sm.TransitTo( TransitMode.OtherMenu_Top ); } );
+				break;
 			case 12: sm.TransitTo( TransitMode.OtherMenu_HelpSub ); break;
 			case 13: sm.TransitTo( TransitMode.OtherMenu_HelpDescription ); break;
 			case 14: Application.OpenURL( ed.agreementURL ); break;
@@ -381,6 +386,8 @@ public class UIManager : SingleObject< UIManager >
 		ed.userInfo.selectMissionData.SetMissionData( (int)_missionId, ed.IsMissionClear( _missionId ), missionInfo.publicID,
 			ed.GetLanguageData( missionInfo.langMissionTitleId ), ed.GetSubMissionProgress( _missionId ), false );
 		ed.userInfo.Save();
+		// スタミナが足りなければスタミナ回復へ
+		if( ed.getSelectMissionStamina > ed.getStamina ){ sm.TransitTo( TransitMode.Mission_StaminaRecovery ); return; }
 		if( _callback != null ){ _callback(); }
 	}
 
@@ -468,6 +475,8 @@ public class UIManager : SingleObject< UIManager >
 	/// <summary> 極限Lvのバトル開始 </summary>
 	public void StartTowerBattle()
 	{
+		// スタミナが足りなければスタミナ回復へ
+		if( ed.getSelectMissionStamina > ed.getStamina ){ sm.TransitTo( TransitMode.Tower_StaminaRecovery ); return; }
 		nm.StartSRoad( ed.selectedTowerMissionId, ed.GetTowerTeamAllCharaNos(), ( res ) => {
 			if( NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) )
 			{
