@@ -10,7 +10,7 @@ using IModuleAccessor = GameBattle.GameUtility.IModuleAccessor;
 public class BattleTests
 {
     /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery and
-    /// 90 exp from the debug page), given up from the menu; an event mission lost, continued and lost again, declined;
+    /// 90 exp from the debug page), given up from the menu (its settings' volume kept first); an event mission lost, continued and lost again, declined;
     /// then the first again: the battle loads its map, units and enemies, opens its main page and, played by two taps on
     /// the skill icon (the special attack; one on a unit whose turn it is not first) and drags
     /// (each turn's unit dragged to the touch area's top edge below the enemies; no auto), goes to its clear and the result
@@ -27,10 +27,13 @@ public class BattleTests
             const string start = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
                 + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;";
             // Given up from the menu (the back button), its dialog's no first: the server ends the mission, the game goes
-            // home; the stamina is recovered again there. The battle's first back opens the menu.
-            string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
+            // home; the stamina is recovered again there. The battle's first back opens the menu, whose settings open the
+            // common settings dialog; its OK keeps the BGM volume set there and goes back to the menu.
+            string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;call OnClickSetting;frames 30;input BgmSlider 0.25;call OnClickSettingOkButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
                 + "call OnClickDialogYes;frames 300;" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
             Assert.Matches(@"\[call\] BattlePageManager.OnClickBackButton\n((?!\[call\]).*\n)*\[page\] SceneBattle Battle_Menu\n", giveUp);
+            StartTests.InOrder(giveUp, "[page] SceneBattle Battle_Menu\n", "[page] SceneBattle Battle_OtherMenu_Setting\n", "[page] CommonManager Common_OtherMenu_Setting\n",
+                "[call] CommonPageManager.OnClickSettingOkButton\n", "[page] SceneBattle Battle_Menu\n", "[page] SceneBattle Battle_GiveUpConfirm\n");
             StartTests.InOrder(giveUp, "[page] SceneBattle Battle_GiveUpConfirm\n", "[page] CommonManager Common_DialogWindow\n", "[call] CommonPageManager.OnClickDialogNo\n", "[page] SceneBattle Battle_Menu");
             Assert.Matches(@"OnClickDialogYes\n(.*\n)*\[scene\] SceneHome", giveUp);
             Assert.DoesNotContain("mission_start", File.ReadAllText(Path.Combine(folder, "state.json")));
@@ -43,6 +46,7 @@ public class BattleTests
                 + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
             StartTests.InOrder(lost, "[page] SceneBattle Battle_ContinueConfirm\n", "[page] CommonManager Common_CustumDialogWindow\n", "[call] CommonPageManager.OnClickCustumDialogYes\n");
             Assert.Contains("  unit hp 1102 at", lost);
+            Assert.Contains("  BgmSlider: 0.25\n", lost);
             Assert.Matches(@"\[page\] SceneBattle Battle_Continue\n(.*\n)*\[call\] CommonPageManager.OnClickDialogNo\n(.*\n)*\[scene\] SceneHome", lost);
             Assert.Contains("\"stone_free\":46,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
             string run = StartTests.Run(a, start + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 300;show;"

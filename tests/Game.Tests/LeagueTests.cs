@@ -121,9 +121,24 @@ public class LeagueTests
             if (victory) Assert.Contains("loseCountLabel: 1\n", run.Substring(record));
             Assert.Equal(2, run.Substring(record).Split('\n').Count(l => l == "  nameValue: league_cpu_1"));
 
-            // The title ranking: a league's plate lists its titles, the player's title's plate its players.
-            run = StartTests.Run(a, out errors, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RankingButton;frames 60;"
+            // The reward choice: the title rewards open on the player's league (league 2: title 3's served reward); the arrow and
+            // league 1's tab turn to league 1 (the prelim's academy, no list), the left arrow back; the ranking rewards list none
+            // in the prelim but show the final's end. Then the title ranking: a league's plate lists its titles, the player's
+            // title's plate its players.
+            run = StartTests.Run(a, out errors, "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RewardButton;frames 60;"
+                + "call OnClickLeagueSelectReward_TitleButton;frames 100;show;call OnClickLeagueRewardTitle_RightButton;frames 100;show;call OnClickLeagueRewardTitle_LeftButton;frames 100;show;"
+                + "call OnClickLeagueTab 0;frames 100;show;call OnClickBackButton;frames 60;call OnClickLeagueSelectReward_RankingButton;frames 100;show;call OnClickBackButton;frames 60;call OnClickBackButton;frames 60;"
+                + "call OnClickLeagueTop_RankingButton;frames 60;"
                 + "call OnClickLeagueSelectRanking_TitleButton;frames 100;call OnClickRankingPlate 0;frames 100;show;call OnClickRankingPlate 2;frames 200;show", asA);
+            string[] rewards = run.Split("[show]");
+            Assert.Contains("[page] SceneLeague League_RewardTitle\n", rewards[0]);
+            Assert.Contains("leagueLabel: league_name_2\n  rewardValue: league_title_3\n", rewards[1]);
+            Assert.Contains("leagueLabel: league_name_1\n  leagueLabel: league_name_1\n", rewards[2]);
+            Assert.Contains("leagueLabel: league_name_2\n  rewardValue: league_title_3\n", rewards[3]);
+            Assert.Contains("[call] LeagueRewardTitleLeagueTab.OnClickLeagueTab\n", rewards[3]);
+            Assert.Contains("leagueLabel: league_name_1\n  leagueLabel: league_name_1\n", rewards[4]);
+            Assert.Contains("[page] SceneLeague League_RewardRanking\n", rewards[4]);
+            Assert.Contains("pereodValueLabel: 2099/12/31 ", rewards[5]);
             int titles = run.IndexOf("[page] SceneLeague League_RankingTitleSelectTitle"), players = run.IndexOf("[page] SceneLeague League_RankingTitleTotal");
             Assert.True(titles > 0 && players > titles, run);
             Assert.Contains("titleLabel: league_title_5\n", run.Substring(titles, players - titles));

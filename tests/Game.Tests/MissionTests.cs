@@ -5,12 +5,14 @@ using Xunit;
 
 public class MissionTests
 {
-    const string ToLocation = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-        + "call OnClickSoloMode;until Friend_Top_Support;frames 30;call OnClickSelectFriend;until Location_Top_mission_Solo_Setting;frames 200;";
+    const string ToMission = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;";
+    const string ToLocation = "call OnClickSoloMode;until Friend_Top_Support;frames 30;call OnClickSelectFriend;until Location_Top_mission_Solo_Setting;frames 200;";
 
-    /// <summary>A's solo start of the first story mission with B's unit as helper: with too little stamina the server refuses
-    /// and the game's dialog leads back to the title; after the shop's recovery the start spends the mission's stamina on
-    /// the server (the team changed by the deck arrow is kept there) and goes through SceneBattleLoader to SceneBattle.
+    /// <summary>A's solo start of the first story mission with B's unit as helper: with too little stamina its row opens the
+    /// stamina recovery, whose no goes on to the play mode, where the server refuses the start and the game's dialog leads back
+    /// to the title; the recovery's yes spends a jewel and goes on to the play mode, and the start spends the mission's stamina on
+    /// the server (the team changed by the deck arrow is kept there) and goes through SceneBattleLoader to SceneBattle; with no
+    /// jewel the recovery's yes opens its jewel error, whose no goes back to the list.
     /// Between them, the level button gives the game's "no stages" dialog, whose OK goes back to the story, and the trial
     /// list's row opens its stage's news and leads to the trial mission's play mode (its row, not a hidden list's: the side
     /// story's lists sit under their pages' roots). Then, after the debug page's clear of the normal
@@ -24,14 +26,15 @@ public class MissionTests
         try
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
-            string refused = StartTests.Run(a, ToLocation + "call OnClickMissionStartButton;until Common_ConfirmDialogWindow;frames 30;call OnClickConfirmDialogYes;until SceneTitle", asA);
+            string refused = StartTests.Run(a, ToMission + "call OnClickDialogNo;until Mission_PlayMode;frames 30;" + ToLocation + "call OnClickMissionStartButton;until Common_ConfirmDialogWindow;frames 30;call OnClickConfirmDialogYes;until SceneTitle", asA);
+            StartTests.InOrder(refused, "[page] SceneMission Mission_StaminaRecovery\n", "[call] CommonPageManager.OnClickDialogNo\n", "[page] SceneMission Mission_PlayMode\n");
             int start = refused.IndexOf("[call] LocationPageManager.OnClickMissionStartButton");
             Assert.True(start > 0, refused);
             Assert.Contains("[page] CommonManager Common_ConfirmDialogWindow", refused.Substring(start));
             Assert.Contains("[scene] SceneTitle", refused.Substring(start));
             Assert.Equal(20u, Player(statePath).GetProperty("u_status").GetProperty("stamina").GetUInt32());
 
-            string trial = StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneMission&to=1401;frames 200;call OnClickLevelChangeButton;frames 100;"
+            string trial = StartTests.Run(a, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneMission&to=1401;frames 200;call OnClickLevelChangeButton;frames 100;"
                 + "call OnClickConfirmDialogYes;frames 60;call OnClickTrialButton;frames 100;"
                 + "call OnClickDisableOpenNews;frames 60;call OnClickWebviewClose;frames 60;call OnClickSelectEventStage 0;frames 150;call OnClickSelectEventMission;frames 100", asA);
             // The hard list has no stage before the story's stage 1 is cleared (the tutorial's cleared stage is no story stage).
@@ -40,16 +43,22 @@ public class MissionTests
             Assert.True(trial.Contains("WebView page: news 1"), trial);
             Assert.Contains("[page] SceneMission Mission_Event_Mission_Trial\n", trial);
             StartTests.InOrder(trial, "[call] InfiniteScrollEventMissionListItem.OnClickSelectEventMission\n", "[page] SceneMission Mission_PlayMode");
-            string started = StartTests.Run(a, ToLocation + "call OnClickDeckRightButton;frames 100;call OnClickMissionStartButton;until Battle_Main", asA);
+            string started = StartTests.Run(a, ToMission + "call OnClickDialogYes;until Common_ConfirmDialogWindow;frames 30;call OnClickConfirmDialogYes;until Mission_PlayMode;frames 30;" + ToLocation + "call OnClickDeckRightButton;frames 100;call OnClickMissionStartButton;until Battle_Main", asA);
             int loader = started.IndexOf("[scene] SceneBattleLoader");
             Assert.True(loader > 0, started);
             Assert.Contains("[scene] SceneBattle\n", started.Substring(loader));
             var player = Player(statePath);
             Assert.Equal(5u, player.GetProperty("u_status").GetProperty("stamina").GetUInt32());
+            Assert.Equal(49u, player.GetProperty("u_status").GetProperty("stone_free").GetUInt32());
             Assert.Equal(1, player.GetProperty("u_chara_team_mission").GetProperty("2").GetProperty("main_team_flag").GetInt32());
-            string side = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickDialogNo;frames 30;call OnClickCustumDialogYes;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90000;frames 100;call OnClickOpenNormalMission;frames 60;call OnClickFrameConfirmWindowYes;frames 30;"
+            string side = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickDialogNo;frames 30;call OnClickCustumDialogYes;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90000;frames 100;"
+                + "call OnClickModItem;frames 20;call OnClickModItemSelectJewel;frames 20;input itemNumInput 0;call OnClickModItemInputOK;frames 60;call OnClickFrameConfirmWindowYes;frames 30;"
+                + "call LoadSceneFromString ?scene=SceneMission&to=1401;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;call OnClickDialogYes;until Common_CustumDialogWindow;frames 30;call OnClickCustumDialogNo;until Mission_Story_Mission_Normal;"
+                + "call LoadSceneFromString ?scene=SceneDebugAPI&to=90000;frames 100;call OnClickOpenNormalMission;frames 60;call OnClickFrameConfirmWindowYes;frames 30;"
                 + "call LoadSceneFromString ?scene=SceneMission&to=1406;frames 200;call OnClickSideStoryButton;frames 100;call OnClickLevelChangeButton;frames 100;call OnClickSelectHardStage;frames 100;call OnClickSelectHardMission;frames 100;"
                 + "call OnClickSoloMode;until Friend_Top_Support;frames 30;call OnClickSelectFriend;until Location_Top_mission_Solo_Setting;frames 200;call OnClickMissionStartButton;until Battle_Main", asA);
+            StartTests.InOrder(side, "[page] SceneMission Mission_StaminaRecovery\n", "[call] CommonPageManager.OnClickDialogYes\n", "[page] SceneMission Mission_StaminaRecoveryJewelError\n",
+                "[call] CommonPageManager.OnClickCustumDialogNo\n", "[page] SceneMission Mission_Story_Mission_Normal\n");
             Assert.DoesNotContain("Common_NetworkError", side);
             Assert.Contains("[page] SceneMission Mission_Story_Mission_SideStoryHard\n", side);
             Assert.Contains("[scene] SceneBattle\n", side);

@@ -145,9 +145,13 @@ public class StartTests
             Assert.Contains("[page] SceneOtherMenu OtherMenu_RenameConfirm", third);
             Assert.DoesNotContain("Exception", third);
             // Then the jewel page's history opens the server's page of the player's jewels in the web view; back is refused
-            // while it is open, and its close goes back to the menu, whose back works again.
+            // while it is open, and its close goes back to the menu, whose back works again. The menu's return to the title
+            // asks first: no stays on the menu, yes goes to the title.
             string menu = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;show;call OnClickSelectOtherMenu 3;frames 100;"
-                + "call OnClickOpenUseJewelHistory;frames 30;call OnClickBackButton;frames 30;call OnClickWebviewClose;frames 30;call OnClickBackButton;frames 60");
+                + "call OnClickOpenUseJewelHistory;frames 30;call OnClickBackButton;frames 30;call OnClickWebviewClose;frames 30;call OnClickBackButton;frames 60;"
+                + "call LoadSceneFromString ?scene=SceneOtherMenu&to=2400;frames 200;call OnClickSelectOtherMenu 11;frames 30;call OnClickDialogNo;frames 30;call OnClickSelectOtherMenu 11;frames 30;call OnClickDialogYes;until SceneTitle");
+            InOrder(menu, "[page] SceneOtherMenu OtherMenu_GoToTitle\n[page] CommonManager Common_DialogWindow\n", "[call] CommonPageManager.OnClickDialogNo\n[page] SceneOtherMenu OtherMenu_Top\n",
+                "[page] SceneOtherMenu OtherMenu_GoToTitle\n", "[call] CommonPageManager.OnClickDialogYes\n", "[scene] SceneTitle\n");
             Assert.Contains("Renamed", menu);
             int page = menu.IndexOf("WebView page: jewels: paid 0, free 50\n"), close = menu.IndexOf("[call] WebviewPageManager.OnClickWebviewClose");
             Assert.True(page > 0 && close > page, menu);
