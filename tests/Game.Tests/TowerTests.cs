@@ -47,8 +47,9 @@ public class TowerTests
     }
 
     /// <summary>The tower from Home's reel: the first confirm warns and opens the team page; with no team the game's own
-    /// check refuses the floor (the empty-team warning); the auto team then fills team 1, and the start has the server
-    /// (sroad/start) spend the floor's 10 stamina, and the tower battle open with the team's HP (1100: units 1 to 4, the tutorial's draw among them)
+    /// check refuses the floor (the empty-team warning); the auto team then fills team 1, and the start, with 5 stamina (the
+    /// debug page's), opens the stamina recovery, whose yes spends a jewel and goes back to the team confirmation; its start
+    /// has the server (sroad/start) spend the floor's 10 stamina, and the tower battle open with the team's HP (1100: units 1 to 4, the tutorial's draw among them)
     /// on its team picker, whose arrows turn to the next and previous team; both floors played, the result's tower pages, and
     /// a second run's (no first clear's reward) with team 2 picked by hand, left after its turns and rejoined.</summary>
     [Fact]
@@ -58,15 +59,18 @@ public class TowerTests
         try
         {
             StartTests.Register(folder);
-            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;frames 200;call OnClickTowerTop_ConfirmButton;frames 60;"
+            string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickModStamina;frames 30;"
+                + "input staminaInput 5;call OnClickStaminaInputOK;frames 60;call OnClickFrameConfirmWindowYes;frames 30;call OnClickTower;frames 200;call OnClickTowerTop_ConfirmButton;frames 60;"
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;"
                 + "call OnClickFrameConfirmWindowYes;frames 60;call OnClickTowerBrigade_AutoBrigadeTeam;frames 60;call OnClickDialogYes;frames 60;"
-                + "call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;show;call OnClickTowerConfirmTeam_StartBattleButton;frames 300;"
+                + "call OnClickBackButton;frames 60;call OnClickTowerTop_ConfirmButton;frames 60;show;call OnClickTowerConfirmTeam_StartBattleButton;frames 100;"
+                + "call OnClickDialogYes;until Common_ConfirmDialogWindow;frames 30;call OnClickConfirmDialogYes;until Tower_ConfirmTeam;frames 30;call OnClickTowerConfirmTeam_StartBattleButton;frames 300;"
                 + "call OnClickBattleTower_RightButton;frames 60;call OnClickBattleTower_DecideButton;frames 150;show;call OnClickBattleTower_LeftButton;frames 60;call OnClickBattleTower_DecideButton;frames 150;show;"
                 + "call ChangeAuto;frames 100;" + Floors + ResultPages(true));
             int refused = run.IndexOf("[page] SceneTower Tower_EmptyBrigadeWarning"), confirm = run.IndexOf("[page] SceneTower Tower_ConfirmTeam");
             Assert.True(refused > 0 && confirm > refused, run);
             Assert.Contains("teamTotalHp: 1100", run.Substring(confirm));
+            StartTests.InOrder(run, "[page] SceneTower Tower_StaminaRecovery\n", "[call] CommonPageManager.OnClickDialogYes\n", "[page] SceneTower Tower_ConfirmTeam\n", "[scene] SceneBattle\n");
             int battle = run.IndexOf("[scene] SceneBattle\n");
             Assert.True(battle > confirm, run);
             Assert.Contains("[page] SceneBattle Battle_Main", run.Substring(battle));
@@ -85,7 +89,8 @@ public class TowerTests
             AssertResultPages(run, true);
             Assert.Contains("rewardItemName0: common_name_72 common_name_463100", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerMapReward")));
             Assert.Contains("rewardItemName0: unit_name_3 ", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerFirstClearReward")));
-            AssertServer(folder, 10, 0, 0, 0, 0);
+            AssertServer(folder, 20, 0, 0, 0, 0);
+            Assert.Contains("\"stone_free\":49,", File.ReadAllText(Path.Combine(folder, "p", "server-state.json")).Replace(" ", ""));
             // A second run with team 2 picked by hand from the unit list: the list's first unit (unit 2) is in team 1,
             // so the game asks first (no leaves it out, yes takes it); the commit makes it team 2 and takes it out of team 1.
             run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call OnClickTower;until Tower_Top;frames 60;call OnClickTowerTop_BrigadeButton;until Tower_BrigadeTeamTop;frames 30;"
@@ -114,7 +119,7 @@ public class TowerTests
             Assert.Contains("enemy hp ", rejoined);
             Assert.DoesNotContain("enemy hp 200 ", rejoined.Substring(0, rejoined.IndexOf("[call]")));
             AssertResultPages(run, false);
-            AssertServer(folder, 0, 0, 10, 0, 0);
+            AssertServer(folder, 10, 0, 10, 0, 0);
         }
         finally
         {
