@@ -56,10 +56,11 @@ public class StartTests
     internal static readonly string Guide0 = Taps(5) + Attack + Taps(3) + Icon1 + Taps(2) + Attack + Taps(4) + "frames 200;" + Taps(5) + Attack + Taps(3)
         + "frames 100;" + Taps(4) + Icon0 + Taps(1) + Icon0 + Taps(2) + Attack + Taps(2) + "show;drag 600 500 256 957;";
 
-    /// <summary>GetTutorial1: the first attack; the buddy change (a slide down on the second pair's icon) and its back unit's attack;
+    /// <summary>GetTutorial1: the first attack; the buddy change (a slide down on the second pair's icon; show, while its end's buddy status
+    /// shows) and its back unit's attack;
     /// the helper's attack; the second floor's messages and the last step (show), where the helper, still coming in from the right
     /// off the field, has the turn (its drag finds no one), then the first pair's attack to the clear and a tap on the victory.</summary>
-    internal static readonly string Guide1 = Taps(8) + Attack + Taps(3) + "drag 320 130 320 100 3;frames 60;" + Taps(2) + Attack + Taps(5) + Attack
+    internal static readonly string Guide1 = Taps(8) + Attack + Taps(3) + "drag 320 130 320 100 3;frames 30;show;frames 30;" + Taps(2) + Attack + Taps(5) + Attack
         + Taps(6) + "frames 200;" + Taps(3) + "show;" + Attack + Attack + "drag 600 500 256 957;";
 
     /// <summary>The in-app first battle played to its clear by drags (the first passes its guide's message if no drag
@@ -122,6 +123,13 @@ public class StartTests
                 string battle = first.Substring(start, result - start);
                 Assert.Equal(i == 0 ? 11 : 6, battle.Split("[page] TutorialManager Tutorial_NaviMessageRight").Length - 1);
                 InOrder(battle, "[show] scene SceneBattle page Battle_Main", i == 0 ? "mapFloorLabel: 1/1" : "mapFloorLabel: 2/2");
+                // The buddy change's end (GameManager.ChangeEndMotion) shows the swapped-in back unit's buddy status over it: its
+                // buddy's skill (atkup:10).
+                if (i == 1)
+                {
+                    string change = battle.Substring(battle.IndexOf("[drag] 320,130 -> 320,100"));
+                    Assert.Contains("damageCount: :10\n", change.Substring(0, change.IndexOf("[drag]", 1)));
+                }
             }
             // The tutorial's helper rows show their units' name keys (units 10496, then 10023).
             InOrder(first, "nameValue: unit_name_10496\n", "nameValue: unit_name_10023\n");
