@@ -66,9 +66,9 @@ public class StartTests
 
     /// <summary>The in-app first battle played to its clear by drags (the first passes its guide's message if no drag
     /// before did; its enemies' moves are drawn anew each run: 4 or 7
-    /// drags clear it in most runs, 10 at worse draws; those after the clear do nothing), the downloader's yes and the
+    /// drags clear it in most runs, more at worse draws (a clean-clone CI run left one registration in it after 13); those after the clear do nothing), the downloader's yes and the
     /// tutorial to its end and Home, whose event demo (a new device's first Home plays it) ends on the event's stages.</summary>
-    internal static readonly string FirstBattleToHome = string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 13)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;"
+    internal static readonly string FirstBattleToHome = string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 20)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;"
         + TutorialBattle(Guide0) + "call OnClickTouchEvent;frames 15;" + TutorialBattle(Guide1) + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 3))
         + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 60;"
         + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;until Mission_Event_Stage";
