@@ -125,11 +125,11 @@ public class StartTests
                 Assert.Equal(i == 0 ? 11 : 6, battle.Split("[page] TutorialManager Tutorial_NaviMessageRight").Length - 1);
                 InOrder(battle, "[show] scene SceneBattle page Battle_Main", i == 0 ? "mapFloorLabel: 1/1" : "mapFloorLabel: 2/2");
                 // The buddy change's end (GameManager.ChangeEndMotion) shows the swapped-in back unit's buddy status over it: its
-                // buddy's skill (atkup:10).
+                // buddy's skill's name key and value (atkup:10).
                 if (i == 1)
                 {
                     string change = battle.Substring(battle.IndexOf("[drag] 320,130 -> 320,100"));
-                    Assert.Contains("damageCount: :10\n", change.Substring(0, change.IndexOf("[drag]", 1)));
+                    Assert.Contains("damageCount: buddy_skill_name_1:10\n", change.Substring(0, change.IndexOf("[drag]", 1)));
                 }
             }
             // The tutorial's helper rows show their units' name keys (units 10496, then 10023).

@@ -127,7 +127,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         Assert.Equal("4 1 3 2 0", string.Join(" ", new[] { 1, 2, 3, 4, 5 }.Select(i => team.GetProperty("member" + i + "_chara_no").GetInt32())));
     }
 
-    /// <summary>A unit's detail from the list (a unit 1, the third icon) shows its field skill's name and explanation keys and goes back to the list. The sell: a unit 1 chosen (the first icon, the list sorted by attack, down, as the unit list was), the rare warning and the sell confirmation answered yes; the server pays its
+    /// <summary>A unit's detail from the list (a unit 1, the third icon) shows its field and buddy skills' name and explanation keys and goes back to the list. The sell: a unit 1 chosen (the first icon, the list sorted by attack, down, as the unit list was), the rare warning and the sell confirmation answered yes; the server pays its
     /// price and the list is rebuilt from the units left. Before it, the unit list sorted by attack.</summary>
     [Fact]
     public void SellPaysForTheChosenUnit()
@@ -139,6 +139,7 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         // The unit list's sort window, attack down: the four of unit 1 (attack 100), then the two of unit 3 (80).
         Assert.Contains("[page] SceneUnit Unit_Top", run.Substring(run.IndexOf("[page] SceneUnitDetail UnitDetail_Status")));
         StartTests.InOrder(run, "[show] scene SceneUnitDetail page UnitDetail_Status", "beforeMaxLevelLabel: 20\n", "fieldSkillName: field_skill_name_1\n  fieldSkillInfo: field_skill_explanation_1\n");
+        StartTests.InOrder(run, "[show] scene SceneUnitDetail page UnitDetail_Status", "buddySkillName: buddy_skill_name_1\n  buddySkillInfo: buddy_skill_explanation_1\n", "[show] scene SceneUnit page Unit_Top");
         Assert.Contains("sortlabel: 100\n  sortlabel: 100\n  sortlabel: 100\n  sortlabel: 100\n  sortlabel: 80\n  sortlabel: 80\n", run);
         Assert.Contains("haveNum: [ffffff]6[-]/100", run);
         Assert.Contains("[page] SceneUnit Unit_SellConfirm", run);
