@@ -88,6 +88,9 @@ public class TowerTests
             // unit in the box) and team 1's four units the exp of a level.
             AssertResultPages(run, true);
             Assert.Contains("rewardItemName0: common_name_72 common_name_463100", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerMapReward")));
+            // The result's coins are what the server credited (the status' coin before and after): the clear's 200 (the
+            // mission's maxCoin) and floor 1's map reward once.
+            Assert.Contains("MoneyLabel: 300\n", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerMapReward")));
             Assert.Contains("rewardItemName0: unit_name_3 ", run.Substring(run.IndexOf("[page] SceneBattleResult BattleResult_TowerFirstClearReward")));
             AssertServer(folder, 20, 0, 0, 0, 0);
             Assert.Contains("\"stone_free\":49,", File.ReadAllText(Path.Combine(folder, "p", "server-state.json")).Replace(" ", ""));
