@@ -1,7 +1,8 @@
 // Stands in for the game's server: the league (rtpvp2) calls. The player's record in each open cycle (made at the
 // first title of the first league past the academy on the first visit), the league team, a started battle (host or
-// guest, against a player or a CPU of the league CPU data), its result (points by the league title master data) and the
-// log of the cycle's battles; the friend battle's start, result and log.
+// guest, against a player or a CPU of the league CPU data), its result (points by the league title master data, the
+// places by ranking points and their frames by the league ranking data) and the log of the cycle's battles; the friend
+// battle's start, result and log.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -117,7 +118,7 @@ namespace GameServer
 
         /// <summary>The league battle's result (GameConfig.LeagueResultType): a win adds title, ranking points and a league
         /// coin, a loss or giving up takes title points (not below the first title's); the title reached is the highest whose points
-        /// the player holds.</summary>
+        /// the player holds; then the cycle's players are placed anew.</summary>
         CommonData RtPvP2Result(JsonElement request, Account a)
         {
             var result = request.GetProperty("result").GetUInt32();
@@ -146,10 +147,29 @@ namespace GameServer
                     break;
             }
             r.title_id = Math.Max(r.title_id, LeagueTitles.Last(t => t.titlePoint <= r.title_pt).titleId);
+            RankLeague(battle.rtpvp2_id);
             answer.sa_correction_title_pt = r.title_pt;
             answer.sa_correction_ranking_pt = r.ranking_pt;
             answer.sa_correction_jewel_special = a.player.u_status.jewel_special;
             return answer;
+        }
+
+        /// <summary>Places the cycle's players who hold ranking points by them, as they stand, and gives each the frame that the
+        /// cycle's ranking data names for its place (none past its places), which the player's data carries (rtpvp2_frame_info).</summary>
+        void RankLeague(uint cycle)
+        {
+            string key = cycle.ToString();
+            var places = StringUtil.Deserialize<List<RTPvPChampCombinedRankingData>>(DataFile(Path.Combine("master", "rtpvpchampdatabin", "rtpvpchamprankingdatalist.bytes")), true)
+                .FirstOrDefault(c => c.rankingId == cycle)?.rankingDatas ?? new List<RTPvPChampRankingData>();
+            var ranked = accounts.Values.Where(p => p.rtpvp2.TryGetValue(key, out var r) && r.ranking_pt > 0)
+                .OrderByDescending(p => p.rtpvp2[key].ranking_pt).ToList();
+            for (int i = 0; i < ranked.Count; i++)
+            {
+                var r = ranked[i].rtpvp2[key];
+                r.ranking = (uint)i + 1;
+                var place = places.FirstOrDefault(d => d.rankingStart <= r.ranking && r.ranking <= d.rankingEnd);
+                ranked[i].player.rtpvp2_frame_info = new RtPvP2FrameInfoData { rtpvp2_id = cycle, ranking = r.ranking, frame_id = place?.frameId ?? 0 };
+            }
         }
 
         CommonData RtPvP2PracticeResult(JsonElement request, Account a) =>

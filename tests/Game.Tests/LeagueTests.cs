@@ -65,7 +65,8 @@ public class LeagueTests
     /// Then the CPU match: from Home the league opens on the player's record, the unit list's clear and three taps make
     /// the league team, the matching finds no one in its time and meets the CPU opponent (rtpvp2/starthost), and the
     /// league battle against it is played by drags to its end: the VS result's tap reports the win (rtpvp2/result), whose
-    /// title points and league coin the league result counts (10 over the first title's 100). A later run makes the team
+    /// title points and league coin the league result counts (10 over the first title's 100), and whose place in the cycle's
+    /// ranking gives a frame: the next login's league top shows its notice, once. A later run makes the team
     /// the same way (the first run's units chosen, taken out by the clear) and its match is given up: a loss, 5 points
     /// taken. The record holds both, a row each; the title ranking lists a league's titles and the player's title its players.</summary>
     [Fact]
@@ -88,11 +89,11 @@ public class LeagueTests
             Assert.Contains("[scene] SceneBattle", run.Substring(rematch));
 
             string drags = string.Concat(Enumerable.Repeat("drag 128 420 200 964;frames 150;drag 128 420 340 964;frames 150;", 16));
-            const string brigade = "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;call OnClickLeagueTop_BrigadeButton;frames 100;"
+            const string top = "call OnClickNextPage;frames 300;call OnClickLeague;frames 300;", brigade = "call OnClickLeagueTop_BrigadeButton;frames 100;"
                 + "call OnClickLeagueBrigade_SetAllUnits;frames 200;call OnClickLeagueAddMultiUnitsClear;call OnClickSelectChara 0;call OnClickSelectChara 1;call OnClickSelectChara 2;frames 10;"
                 + "call OnClickLeagueAddMultiCommit;frames 200;call OnClickBackButton;frames 100;call OnClickLeagueConfirm;until Battle_Main 9000;frames 100;";
-            run = StartTests.Run(a, out string errors, brigade + "show;" + drags + "frames 300;show;call OnClickRewardNextButton;frames 300", asA);
-            run += StartTests.Run(a, out string later, brigade + "call OnClickBackButton;frames 10;call GameGiveUpExit;frames 300;show;"
+            run = StartTests.Run(a, out string errors, top + brigade + "show;" + drags + "frames 300;show;call OnClickRewardNextButton;frames 300", asA);
+            run += StartTests.Run(a, out string later, top + "call OnClickChangeFrameInfoOk;frames 60;" + brigade + "call OnClickBackButton;frames 10;call GameGiveUpExit;frames 300;show;"
                 + "call OnClickRewardNextButton;frames 300;call OnClickLeagueTop_MenuButton;frames 60;call OnClickLeagueTop_RecordButton;frames 200;show", asA);
             // The unit icons that the league fills while they are hidden (the matching's places, the record's rows) load when
             // they show, and the league battle's labels ask GameManager's object for their font, which answers.
@@ -113,6 +114,11 @@ public class LeagueTests
             Assert.True(win.Contains(victory ? "getTitlePointLabel: 10\n" : "getTitlePointLabel: 0\n"), win);
             Assert.Contains(victory ? "titlePointLabel: 110\n" : "titlePointLabel: 100\n", win);
             Assert.Contains(victory ? "getCoinLabel: 1\n" : "getCoinLabel: 0\n", win);
+            // The win places the player first of the cycle by ranking points, in the cycle's ranking data's places 1-100, which
+            // name frame 1: the next login's league top shows the frame's notice once (its OK closes it); a draw or a loss, none.
+            Assert.DoesNotContain("Common_ChangeFrameInfoWindow", run.Substring(0, won));
+            Assert.Equal(victory ? 1 : 0, run.Split("[page] CommonManager Common_ChangeFrameInfoWindow").Length - 1);
+            Assert.Equal(victory, File.ReadAllText(Path.Combine(folder, "state.json")).Contains("\"rtpvp2_frame_info\":{\"rtpvp2_id\":1,\"ranking\":1,\"frame_id\":1}"));
             string points = victory ? "titlePointLabel: 105\n" : "titlePointLabel: 100\n";
             Assert.Contains(points, run.Substring(lost));
             int record = run.IndexOf("[page] SceneLeague League_RecordMatching", lost);
@@ -130,6 +136,7 @@ public class LeagueTests
                 + "call OnClickLeagueTab 0;frames 100;show;call OnClickBackButton;frames 60;call OnClickLeagueSelectReward_RankingButton;frames 100;show;call OnClickBackButton;frames 60;call OnClickBackButton;frames 60;"
                 + "call OnClickLeagueTop_RankingButton;frames 60;"
                 + "call OnClickLeagueSelectRanking_TitleButton;frames 100;call OnClickRankingPlate 0;frames 100;show;call OnClickRankingPlate 2;frames 200;show", asA);
+            Assert.DoesNotContain("Common_ChangeFrameInfoWindow", run);
             string[] rewards = run.Split("[show]");
             Assert.Contains("[page] SceneLeague League_RewardTitle\n", rewards[0]);
             Assert.Contains("leagueLabel: league_name_2\n  rewardValue: league_title_3\n", rewards[1]);

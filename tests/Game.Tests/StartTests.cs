@@ -195,13 +195,12 @@ public class StartTests
             Assert.DoesNotContain("Exception", gacha);
 
             // Home's popups, none of which the runs above (a rank 1 player without those items) opened: at rank 10, with the day's
-            // ticket 3 and limited gem 2, a lottery win and a league frame, Home opens the news, then the daily and the one-time
+            // ticket 3 and limited gem 2 and a lottery win, Home opens the news, then the daily and the one-time
             // descriptions and the win (each close of the three opens the next), then the ticket's and the gem's alerts.
             string state = Path.Combine(folder, "p", "server-state.json");
             File.WriteAllText(state, Regex.Replace(File.ReadAllText(state), "\"player_rank\":[0-9]+", "\"player_rank\":10")
                 .Replace("\"u_g_ticket\":{", "\"u_g_ticket\":{\"3\":{\"g_ticket_id\":3,\"g_ticket_num\":1},").Replace("\"u_jewel_limited\":{", "\"u_jewel_limited\":{\"2\":{\"jewel_limited_id\":2,\"num\":5},")
-                .Replace("\"u_lottery_win\":{}", "\"u_lottery_win\":{\"1\":{\"1\":{\"lottery_id\":1,\"reward_id\":1,\"num\":1}}}")
-                .Replace("\"rtpvp2_frame_info\":{\"rtpvp2_id\":0,\"ranking\":0,\"frame_id\":0}", "\"rtpvp2_frame_info\":{\"rtpvp2_id\":1,\"ranking\":3,\"frame_id\":2}"));
+                .Replace("\"u_lottery_win\":{}", "\"u_lottery_win\":{\"1\":{\"1\":{\"lottery_id\":1,\"reward_id\":1,\"num\":1}}}"));
             const string Close = "call OnClickDescriptionEvent;frames 60;";
             string popups = Run(folder, "call OnClickNextPage;frames 300;call OnClickWebviewClose;frames 60;" + Close + Close + "show;" + Close + "call OnClickDialogYes;frames 60;call OnClickDialogYes;frames 60");
             InOrder(popups, "WebView page: news 1: page 1100", "[call] WebviewPageManager.OnClickWebviewClose", "[page] TutorialManager Tutorial_DescriptionDisplay",
@@ -209,14 +208,11 @@ public class StartTests
                 "[page] CommonManager Common_DialogWindow", "[call] CommonPageManager.OnClickDialogYes", "[page] CommonManager Common_CustumDialogWindow", "[call] CommonPageManager.OnClickDialogYes", "[page] CommonManager Common_In");
             Assert.DoesNotContain("Common_DialogWindow", popups.Substring(0, popups.IndexOf("[show]")));
             Assert.Contains("\"u_lottery_win\":{\"1\":{}}", File.ReadAllText(state));
-            // Seen, they do not open again: the next login opens only the ticket's alert (its date is kept in memory); the league
-            // top shows the new frame's notice once.
-            string again = Run(folder, "call OnClickNextPage;frames 300;call OnClickDialogYes;frames 60;call OnClickLeague;frames 300;call OnClickChangeFrameInfoOk;frames 60;"
-                + "call OnClickBackButton;frames 300;call OnClickLeague;frames 300");
+            // Seen, they do not open again: the next login opens only the ticket's alert (its date is kept in memory).
+            string again = Run(folder, "call OnClickNextPage;frames 300;call OnClickDialogYes;frames 60");
             Assert.DoesNotContain("WebView", again);
             Assert.DoesNotContain("Tutorial_DescriptionDisplay", again);
-            InOrder(again, "[page] CommonManager Common_DialogWindow", "[call] UIManager.OnClickLeague", "[page] CommonManager Common_ChangeFrameInfoWindow", "[call] UIManager.OnClickLeague");
-            Assert.Equal(2, again.Split("Common_ChangeFrameInfoWindow").Length);
+            Assert.Contains("[page] CommonManager Common_DialogWindow", again);
             Assert.DoesNotContain("Exception", popups + again);
         }
         finally
