@@ -47,13 +47,7 @@ namespace GameServer
                 var m = Achievements.FirstOrDefault(x => x.id == key.achievement_id);
                 if (m == null || d.achieved_flag == 0 || d.send_flag != 0) continue;
                 d.send_flag = 1;
-                foreach (var item in m.rewardData.GetRewardItemTypes())
-                {
-                    var box = new BoxData { type = item.itemType, num = item.num };
-                    if (box.ItemType == GameConfig.PresentItemType.Charactor) box.chara_id = item.value;
-                    if (box.ItemType == GameConfig.PresentItemType.GashaTicket) box.g_ticket_id = item.value;
-                    AddBox(a, box, "Achievement reward");
-                }
+                foreach (var box in RewardBoxes(m.rewardData)) AddBox(a, box, "Achievement reward");
             }
             return new NetworkManager.ResAchievementGet { box_hash = Hash(a.box), box_count = (uint)Untaken(a).Count };
         }

@@ -1,8 +1,11 @@
 // Stands in for the game's server: the present box (api/box/list.json, api/box/get.json) and what puts presents in it:
-// the login bonus of a new day (from the startup tables) and the rewards of achievements.
+// the login bonus of a new day (from the startup tables), the rewards of achievements and the prizes of the lottery
+// tickets taken from it (the lotteries are the master data that the game downloads).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text.Json;
 using Net;
 
@@ -27,6 +30,36 @@ namespace GameServer
             a.box[box.box_no.ToString()] = box;
         }
 
+        /// <summary>A reward's items as presents (a limited gem's item carries its count, the reward its id).</summary>
+        static IEnumerable<BoxData> RewardBoxes(RewardCommon reward) => reward.GetRewardItemTypes().Select(item =>
+        {
+            var box = new BoxData { type = item.itemType, num = item.num };
+            switch (box.ItemType)
+            {
+                case GameConfig.PresentItemType.Charactor: box.chara_id = item.value; break;
+                case GameConfig.PresentItemType.GashaTicket: box.g_ticket_id = item.value; break;
+                case GameConfig.PresentItemType.Gem_Limited: box.id = reward.gem_limited_id; break;
+                case GameConfig.PresentItemType.LotteryTicket: box.id = item.value; break;
+            }
+            return box;
+        });
+
+        LotteryTicketListAsset.Contents lotteries;
+        LotteryTicketListAsset.Contents Lotteries => lotteries ??= DataFile(Path.Combine("master", "masterdata", "lotteryticketlistbin", "lotteryticketlist.bytes")).JsonToObject<LotteryTicketListAsset.Contents>();
+
+        /// <summary>Draws a ticket of the lottery: one of its ranks, each as likely, is won (rank 0, the no-prize one, has its
+        /// items too, which the win's message lists). The win is kept for the player's notice at Home (api/player/lotterywinconfirm.json
+        /// ends it) and the rank's items go into the box.</summary>
+        void DrawLottery(Account a, uint id)
+        {
+            if (!Lotteries.rewards.TryGetValue(id.ToString(), out var ranks) || ranks.Count == 0) return;
+            var rank = ranks[RandomNumberGenerator.GetInt32(ranks.Count)];
+            if (!a.player.u_lottery_win.TryGetValue(id.ToString(), out var wins)) a.player.u_lottery_win[id.ToString()] = wins = new Dictionary<string, LotteryWinData>();
+            if (!wins.TryGetValue(rank.lotteryRank.ToString(), out var win)) wins[rank.lotteryRank.ToString()] = win = new LotteryWinData { lottery_id = id, reward_id = rank.lotteryRank };
+            win.num++;
+            foreach (var box in RewardBoxes(rank)) AddBox(a, box, "Lottery prize");
+        }
+
         /// <summary>The login bonus of a new day: the item packages of the startup tables for the player's continuity
         /// and total login counts (the continuity table starts again after its last day) go into the box.</summary>
         (byte continuity, byte total) LoginBonus(Account a)
@@ -49,8 +82,9 @@ namespace GameServer
             box_count = (uint)Untaken(a).Count,
         };
 
-        /// <summary>Takes the presents asked for: jewels (free ones), coin, friend points, gacha tickets and units are
-        /// credited and each box is marked taken. A box that is not there, or taken already, is left out.</summary>
+        /// <summary>Takes the presents asked for: jewels (free ones), coin, friend points, gacha tickets, limited gems and
+        /// units are credited, lottery tickets counted and drawn, and each box is marked taken. A box that is not there, or
+        /// taken already, is left out. The limited gems and the lotteries reach the game with the player at its next login.</summary>
         CommonData BoxGet(JsonElement request, Account a)
         {
             var s = a.player.u_status;
@@ -78,6 +112,17 @@ namespace GameServer
                             a.player.u_g_ticket[key] = ticket = new GashaTicketPossessData { g_ticket_id = box.g_ticket_id };
                         ticket.g_ticket_num += box.num;
                         tickets[key] = ticket;
+                        break;
+                    case GameConfig.PresentItemType.Gem_Limited:
+                        if (!a.player.u_jewel_limited.TryGetValue(box.id.ToString(), out var gem))
+                            a.player.u_jewel_limited[box.id.ToString()] = gem = new JewelLimitedData { jewel_limited_id = box.id };
+                        gem.num += box.num;
+                        break;
+                    case GameConfig.PresentItemType.LotteryTicket:
+                        if (!a.player.u_lottery.TryGetValue(box.id.ToString(), out var lottery))
+                            a.player.u_lottery[box.id.ToString()] = lottery = new LotteryData { lottery_id = box.id };
+                        lottery.count += (ushort)box.num;
+                        for (uint i = 0; i < box.num; i++) DrawLottery(a, box.id);
                         break;
                     default: continue;
                 }

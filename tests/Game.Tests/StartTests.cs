@@ -194,13 +194,18 @@ public class StartTests
             Assert.Contains("[scene] SceneHome", gacha.Substring(gacha.IndexOf("[call] WebviewPageManager.OnClickWebviewClose")));
             Assert.DoesNotContain("Exception", gacha);
 
-            // Home's popups, none of which the runs above (a rank 1 player without those items) opened: at rank 10, with the day's
-            // ticket 3 and limited gem 2, a lottery win and a league frame, Home opens the news, then the daily and the one-time
-            // descriptions and the win (each close of the three opens the next), then the ticket's and the gem's alerts.
+            // Home's popups, none of which the runs above (a rank 1 player without those items) opened. The items come from the
+            // beginner achievement 1009 (a first rare draw): received from the beginner list, then taken from the box, where the
+            // server credits ticket 3 and limited gem 2 (the day's) and draws the lottery ticket, whose win it keeps for the next login.
+            string items = Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 300;"
+                + "drag 300 600 300 100;frames 100;call OpenBeginnerAchievement;frames 200;call OnClickSelectAchievementsReward;frames 100;call OnClickAchievementReceive;frames 100;"
+                + "call OnClickBackButton;frames 60;call OnClickBackButton;until Home_Home;call OnClickPresentBox;frames 200;call OnClickAllGetPresent;frames 100");
+            Assert.Contains("[page] ScenePresentBox PresentBox_AllConfirm", items);
+            // At rank 10, with those items and a league frame, Home opens the news, then the daily and the one-time descriptions and
+            // the win (each close of the three opens the next; the win names the lottery and its prize), then the ticket's and the
+            // gem's alerts.
             string state = Path.Combine(folder, "p", "server-state.json");
             File.WriteAllText(state, Regex.Replace(File.ReadAllText(state), "\"player_rank\":[0-9]+", "\"player_rank\":10")
-                .Replace("\"u_g_ticket\":{", "\"u_g_ticket\":{\"3\":{\"g_ticket_id\":3,\"g_ticket_num\":1},").Replace("\"u_jewel_limited\":{", "\"u_jewel_limited\":{\"2\":{\"jewel_limited_id\":2,\"num\":5},")
-                .Replace("\"u_lottery_win\":{}", "\"u_lottery_win\":{\"1\":{\"1\":{\"lottery_id\":1,\"reward_id\":1,\"num\":1}}}")
                 .Replace("\"rtpvp2_frame_info\":{\"rtpvp2_id\":0,\"ranking\":0,\"frame_id\":0}", "\"rtpvp2_frame_info\":{\"rtpvp2_id\":1,\"ranking\":3,\"frame_id\":2}"));
             const string Close = "call OnClickDescriptionEvent;frames 60;";
             string popups = Run(folder, "call OnClickNextPage;frames 300;call OnClickWebviewClose;frames 60;" + Close + Close + "show;" + Close + "call OnClickDialogYes;frames 60;call OnClickDialogYes;frames 60");
@@ -208,6 +213,7 @@ public class StartTests
                 "[call] TutorialPageManager.OnClickDescriptionEvent", "[call] TutorialPageManager.OnClickDescriptionEvent", "[show]", "[call] TutorialPageManager.OnClickDescriptionEvent",
                 "[page] CommonManager Common_DialogWindow", "[call] CommonPageManager.OnClickDialogYes", "[page] CommonManager Common_CustumDialogWindow", "[call] CommonPageManager.OnClickDialogYes", "[page] CommonManager Common_In");
             Assert.DoesNotContain("Common_DialogWindow", popups.Substring(0, popups.IndexOf("[show]")));
+            InOrder(popups.Substring(popups.IndexOf("[show]")), "lottery_name_1system_1075", "common_name_463", "system_564");
             Assert.Contains("\"u_lottery_win\":{\"1\":{}}", File.ReadAllText(state));
             // Seen, they do not open again: the next login opens only the ticket's alert (its date is kept in memory); the league
             // top shows the new frame's notice once.
