@@ -219,8 +219,8 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// The server ends the mission without reward (giveup.json, a tower's sroad/giveup); from the menu the give-up effect plays first, a lost
-	/// battle's (whose defeat has played) leaves at once.
+	/// The server ends the mission (giveup.json without reward; a tower's sroad/giveup with the rewards of the floors cleared
+	/// before); from the menu the give-up effect plays first, a lost battle's (whose defeat has played) leaves at once.
 	/// </summary>
 	private void GiveUp(MissionGiveUpType type)
 	{
@@ -251,14 +251,23 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// Giving up ends the battle without a reward: a league battle is reported and shown as a loss given up (as its
-	/// end saves a surrender), any other goes home.
+	/// Giving up ends the battle: a league battle is reported and shown as a loss given up (as its end saves a
+	/// surrender), a tower's shows its result (the floors cleared before, as a refused rejoin's), any other goes home.
 	/// </summary>
 	public void GiveUpBattleExit()
 	{
 		if (ed.battleMode == GameConfig.BattleMode.League)
 		{
 			LeagueBattleExit(GameConfig.LeagueResultType.Lose, 1u);
+			return;
+		}
+		if (ed.battleMode == GameConfig.BattleMode.Tower)
+		{
+			ed.sroadResultData.beforeCharas = ed.GetTowerTeamAllCharaDatas();
+			ed.sroadResultData.clearMap = GameManager.instance.mapIndex;
+			ed.sroadResultData.maxHit = GameManager.instance.getMaxCombo;
+			ed.sroadResultData.denyContinue = true;
+			sm.LoadScene(SceneList.SceneBattleResult, TransitMode.BattleResult_MainRewardPrepare);
 			return;
 		}
 		sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);

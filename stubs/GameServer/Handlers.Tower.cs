@@ -40,16 +40,15 @@ namespace GameServer
             var started = Started(request, a);
             if (started == null) return new CommonData { status_code = (int)StatusCode.Conflict };
             var mission = Missions[started.mission_id];
-            var before = a.player.u_sroad?.GetValueOrDefault(started.mission_id.ToString())?.clear_map_max ?? 0;
-            var firstClear = SRoadMapClearRewards.FirstOrDefault(r => r.missionId == started.mission_id)?.rewardList ?? new List<SRoadMapClearRewardData>();
+            var (maps, first) = FloorRewards(a, started.mission_id, mission.mapCount);
             var teams = request.GetProperty("team_order").GetString().Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse);
             var units = teams.SelectMany(t => started.team.Skip((t - 1) * 6).Take(6)).Where(no => a.player.u_chara.ContainsKey(no.ToString()))
                 .Select(no => a.player.u_chara[no.ToString()]).Distinct().ToList();
             foreach (var chara in units) GainExp(chara, (uint)mission.stamina);
             return new NetworkManager.ResResultSRoad
             {
-                map_event_info = MapRewards(a, mission, mission.mapClearReward.Select(r => (r.mapId, (RewardCommon)r.mapClearRewards)), 0),
-                map_first_event_info = MapRewards(a, mission, firstClear.SelectMany(r => r.reward.Select(reward => (r.mapId, reward))), before),
+                map_event_info = maps,
+                map_first_event_info = first,
                 u_sroad = ClearMaps(a, started.mission_id, (ushort)mission.mapCount),
                 u_mission_sub = Cleared(request, a, started, out var subs),
                 mission_sub_event_info = subs,
@@ -64,22 +63,33 @@ namespace GameServer
             };
         }
 
+        /// <summary>The rewards of the mission's floors up to the count cleared: each map's (the mission's mapClearReward) and,
+        /// on the floors never cleared before, the first clear's (sroadmapclearreward).</summary>
+        (Dictionary<string, MapEventInfoData> maps, Dictionary<string, MapEventInfoData> first) FloorRewards(Account a, uint id, int cleared)
+        {
+            var mission = Missions[id];
+            var before = a.player.u_sroad?.GetValueOrDefault(id.ToString())?.clear_map_max ?? 0;
+            var firstClear = SRoadMapClearRewards.FirstOrDefault(r => r.missionId == id)?.rewardList ?? new List<SRoadMapClearRewardData>();
+            return (MapRewards(a, mission, mission.mapClearReward.Select(r => (r.mapId, (RewardCommon)r.mapClearRewards)), 0, cleared),
+                MapRewards(a, mission, firstClear.SelectMany(r => r.reward.Select(reward => (r.mapId, reward))), before, cleared));
+        }
+
         List<SRoadMapClearReward> sroadMapClearRewards;
 
         /// <summary>The tower's first-clear rewards, from the sroadmapclearrewarddata bundle's data file.</summary>
         List<SRoadMapClearReward> SRoadMapClearRewards => sroadMapClearRewards ??= StringUtil.Deserialize<List<SRoadMapClearReward>>(
             DataFile("master/masterdata/sroadmapclearrewarddata/sroadmapclearreward.bytes"), true);
 
-        /// <summary>The rewards of the maps (by map id) on the floors past the first `after` (a map's floor is the first of
+        /// <summary>The rewards of the maps (by map id) on the floors past the first `after` up to `upTo` (a map's floor is the first of
         /// the mission's maps with its id, as the tower page lists them), by floor number: coin and jewels go to the player's
         /// status, the rest to the present box.</summary>
-        static Dictionary<string, MapEventInfoData> MapRewards(Account a, MissionInfo mission, IEnumerable<(uint mapId, RewardCommon reward)> rewards, int after)
+        static Dictionary<string, MapEventInfoData> MapRewards(Account a, MissionInfo mission, IEnumerable<(uint mapId, RewardCommon reward)> rewards, int after, int upTo)
         {
             var maps = new Dictionary<string, MapEventInfoData>();
             foreach (var (mapId, reward) in rewards)
             {
                 var floor = mission.mapList.IndexOf(mapId) + 1;
-                if (floor <= after) continue;
+                if (floor <= after || floor > upTo) continue;
                 var map = maps.TryGetValue(floor.ToString(), out var had) ? had : maps[floor.ToString()] = new MapEventInfoData(mapId, new Dictionary<string, EventInfoData>());
                 foreach (var item in reward.GetRewardItemTypes())
                 {
@@ -106,19 +116,21 @@ namespace GameServer
             chara.chara_exp = chara.chara_level < unit.GetMaxLevel(chara) ? exp : 0;
         }
 
-        /// <summary>Gives the started tower mission up: it ends without reward, keeping the maps cleared before
-        /// (clear_map). Another hash: Conflict.</summary>
+        /// <summary>Gives the started tower mission up: the floors cleared before (clear_map) are kept and pay their rewards as
+        /// a clear's do; the floor given up pays nothing. Another hash: Conflict.</summary>
         CommonData GiveUpSRoad(JsonElement request, Account a)
         {
             var started = Started(request, a);
             if (started == null) return new CommonData { status_code = (int)StatusCode.Conflict };
             a.mission_start = null;
+            var cleared = request.GetProperty("clear_map").GetInt32();
+            var (maps, first) = FloorRewards(a, started.mission_id, cleared);
             return new NetworkManager.ResGiveUpSRoad
             {
-                u_sroad = ClearMaps(a, started.mission_id, (ushort)request.GetProperty("clear_map").GetInt32()),
-                map_event_info = new Dictionary<string, MapEventInfoData>(),
+                u_sroad = ClearMaps(a, started.mission_id, (ushort)cleared),
+                map_event_info = maps,
                 rare_map_event_info = new Dictionary<string, MapEventInfoData>(),
-                map_first_event_info = new Dictionary<string, MapEventInfoData>(),
+                map_first_event_info = first,
                 item_save_info = Saved(a, a.player.u_chara.Values, new uint[0]),
             };
         }

@@ -46,12 +46,16 @@ public class TowerTests
         }
     }
 
+    /// <summary>The player's coin on the server.</summary>
+    static int Coin(string folder) => JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "p", "server-state.json"))).RootElement.EnumerateObject().Single()
+        .Value.GetProperty("player").GetProperty("u_status").GetProperty("coin").GetInt32();
+
     /// <summary>The tower from Home's reel: the first confirm warns and opens the team page; with no team the game's own
     /// check refuses the floor (the empty-team warning); the auto team then fills team 1, and the start, with 5 stamina (the
     /// debug page's), opens the stamina recovery, whose yes spends a jewel and goes back to the team confirmation; its start
     /// has the server (sroad/start) spend the floor's 10 stamina, and the tower battle open with the team's HP (1100: units 1 to 4, the tutorial's draw among them)
     /// on its team picker, whose arrows turn to the next and previous team; both floors played, the result's tower pages, and
-    /// a second run's (no first clear's reward) with team 2 picked by hand, left after its turns and rejoined.</summary>
+    /// a second run's (no first clear's reward) with team 2 picked by hand, left after its turns and rejoined; a last one given up on floor 2.</summary>
     [Fact]
     public void TowerFloorStartsWithTheTeamAfterTheEmptyTeamIsRefused()
     {
@@ -123,6 +127,21 @@ public class TowerTests
             Assert.DoesNotContain("enemy hp 200 ", rejoined.Substring(0, rejoined.IndexOf("[call]")));
             AssertResultPages(run, false);
             AssertServer(folder, 10, 0, 10, 0, 0);
+            // Given up from the battle's menu on floor 2 (floor 1 cleared: the decides wait for floor 2): the result shows
+            // floor 1's map reward, credited once (coin 100), and no first clear's (both floors cleared before).
+            int coin = Coin(folder);
+            run = StartTests.Run(folder, out string errors, "call OnClickNextPage;frames 300;call OnClickTower;until Tower_Top;frames 60;call OnClickTowerTop_ConfirmButton;until Tower_ConfirmTeam;"
+                + "call OnClickTowerConfirmTeam_StartBattleButton;until Battle_Main;frames 300;call ChangeAuto;frames 100;"
+                + string.Concat(Enumerable.Repeat("call OnClickBattleTower_DecideButton;until mapFloorLabel:2/2 150;", 6)) + "frames 200;call OnClickBackButton;frames 30;"
+                + "call OnClickGiveUp;until Battle_GiveUpConfirm;call OnClickDialogYes;until BattleResult_TowerMapReward;frames 30;show;call SetMoveNextScecen;"
+                + "until BattleResult_TowerRareBossReward;call SetMoveNextScecen;until BattleResult_TowerGetCharaExp;call SetMoveNextScecen;until Home_Home");
+            StartTests.InOrder(run, "[page] SceneBattleResult BattleResult_MainReward\n", "[page] SceneBattleResult BattleResult_TowerMapReward\n",
+                "MoneyLabel: 100\n", "rewardItemName0: common_name_72 common_name_463100\n", "[page] SceneBattleResult BattleResult_TowerRareBossReward\n",
+                "[page] SceneBattleResult BattleResult_TowerGetCharaExp\n", "[scene] SceneHome\n");
+            Assert.DoesNotContain("BattleResult_TowerFirstClearReward", run);
+            Assert.DoesNotContain("Exception", run + errors);
+            Assert.Equal(coin + 100, Coin(folder));
+            AssertServer(folder, 0, 0, 10, 0, 0);
         }
         finally
         {
