@@ -153,7 +153,7 @@ namespace GameServer
         public CommonData Answer(string call, JsonElement request)
         {
             CommonData answer;
-            if (call == "base/startup.json") answer = StartUp(request);
+            if (call == "base/startup.json") answer = StartUp();
             else if (call == "base/auth.json") answer = Auth(request);
             else if (call == "player/regist.json") answer = Regist(request);
             else if (call == "transfer/input.json") answer = Input(request);
@@ -185,23 +185,14 @@ namespace GameServer
         // --- base ---
 
         /// <summary>The master tables from startup.json; those that the game's ResStartUp leaves null are there empty,
-        /// so that the game never meets a null; a banner's image at this server. The screens' news (a news entry's page)
-        /// and the descriptions' openings are for the players of the device (uuid) at rank AppealRank and up.</summary>
-        CommonData StartUp(JsonElement request)
+        /// so that the game never meets a null; a banner's image at this server.</summary>
+        CommonData StartUp()
         {
             var answer = DayEnd(StringUtil.Deserialize<NetworkManager.ResStartUp>(startUp, true));
             answer.base_url_assetbundle = assetBundleUrl;
             foreach (var b in answer.m_banner.Values) b.banner_img_url = bannerUrl + b.banner_img_url;
-            if (!accounts.TryGetValue(request.GetProperty("uuid").GetString(), out var a) || a.player.u_status.player_rank < AppealRank)
-            {
-                foreach (var n in answer.m_news.Values) n.page_id = 0;
-                answer.m_description_open.Clear();
-            }
             return answer;
         }
-
-        /// <summary>The rank from which a player gets the screens' news and descriptions.</summary>
-        const uint AppealRank = 10;
 
         /// <summary>A gacha ticket's expiry or a limited gem's open row without an expiry date is the day's: it expires at midnight.</summary>
         static NetworkManager.ResStartUp DayEnd(NetworkManager.ResStartUp tables)

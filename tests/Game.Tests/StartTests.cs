@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 public class StartTests
@@ -67,11 +66,14 @@ public class StartTests
     /// <summary>The in-app first battle played to its clear by drags (the first passes its guide's message if no drag
     /// before did; its enemies' moves are drawn anew each run: 4 or 7
     /// drags clear it in most runs, more at worse draws (a clean-clone CI run left one registration in it after 13); those after the clear do nothing), the downloader's yes and the
-    /// tutorial to its end and Home, whose event demo (a new device's first Home plays it) ends on the event's stages.</summary>
+    /// tutorial to its end and Home, whose event demo (a new device's first Home plays it) ends on the event's stages; back from there, the
+    /// first Home after the tutorial opens its popups, each closed: the news appeal in the web view (a description's close tapped while it
+    /// is open does nothing), then the daily and the one-time descriptions. Seen, they do not open again.</summary>
     internal static readonly string FirstBattleToHome = string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 20)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;"
         + TutorialBattle(Guide0) + "call OnClickTouchEvent;frames 15;" + TutorialBattle(Guide1) + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 3))
         + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 60;"
-        + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;until Mission_Event_Stage";
+        + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;until Mission_Event_Stage;"
+        + "call OnClickBackButton;until Home_Home;frames 100;call OnClickDescriptionEvent;frames 30;call OnClickWebviewClose;frames 60;call OnClickDescriptionEvent;frames 60;call OnClickDescriptionEvent;frames 60";
 
     /// <summary>Asserts that the lines stand in text in this order; other lines may stand between them (a notification that the
     /// clock times, a log that a load's end times).</summary>
@@ -134,6 +136,11 @@ public class StartTests
             }
             // The tutorial's helper rows show their units' name keys (units 10496, then 10023).
             InOrder(first, "nameValue: unit_name_10496\n", "nameValue: unit_name_10023\n");
+            // The first Home after the tutorial (back from the event stages) opens Home's popups: the news whose page is Home in the
+            // web view, where a description's close does nothing, then the daily and the one-time descriptions, each closed in turn.
+            InOrder(first.Substring(first.LastIndexOf("[page] SceneMission Mission_Event_Stage")), "[page] SceneHome Home_Home", "WebView page: news 1: page 1100",
+                "[call] TutorialPageManager.OnClickDescriptionEvent\n[call] WebviewPageManager.OnClickWebviewClose\n[page] TutorialManager Tutorial_DescriptionDisplay\n",
+                "[call] TutorialPageManager.OnClickDescriptionEvent\n", "[call] TutorialPageManager.OnClickDescriptionEvent\n[page] TutorialManager Tutorial_None\n");
 
             // Home's banner reel holds the startup's two banners: the second (the arrow) opens the news in the web view, where
             // the news entry's row opens its detail; the close goes back to Home.
@@ -141,6 +148,7 @@ public class StartTests
                 + "call OpenNewsDetailWebview 1;frames 30;call OnClickWebviewClose;frames 30;call OnClickAchievements;frames 200");
             Assert.Contains("[scene] SceneHome", second);
             Assert.DoesNotContain("Connect_PlayerRegist", second);
+            Assert.DoesNotContain("Tutorial_DescriptionDisplay", second);
             int news = second.IndexOf("/webview/news?"), detail = second.IndexOf("/webview/news/detail?");
             Assert.True(news > 0 && detail > news, second);
             Assert.Contains("news_id=1\nWebView page: news 1: ", second.Substring(detail));
@@ -194,20 +202,20 @@ public class StartTests
             Assert.Contains("[scene] SceneHome", gacha.Substring(gacha.IndexOf("[call] WebviewPageManager.OnClickWebviewClose")));
             Assert.DoesNotContain("Exception", gacha);
 
-            // Home's popups, none of which the runs above (a rank 1 player without those items) opened: at rank 10, with the day's
-            // ticket 3 and limited gem 2, a lottery win and a league frame, Home opens the news, then the daily and the one-time
-            // descriptions and the win (each close of the three opens the next), then the ticket's and the gem's alerts.
+            // Home's popups, none of which the runs above (a player who has seen the news and the descriptions, without those items)
+            // opened: with the day's ticket 3 and limited gem 2, a lottery win and a league frame, Home opens the win (its close goes on
+            // to the descriptions, seen), then the ticket's and the gem's alerts; the news is not opened again.
             string state = Path.Combine(folder, "p", "server-state.json");
-            File.WriteAllText(state, Regex.Replace(File.ReadAllText(state), "\"player_rank\":[0-9]+", "\"player_rank\":10")
+            File.WriteAllText(state, File.ReadAllText(state)
                 .Replace("\"u_g_ticket\":{", "\"u_g_ticket\":{\"3\":{\"g_ticket_id\":3,\"g_ticket_num\":1},").Replace("\"u_jewel_limited\":{", "\"u_jewel_limited\":{\"2\":{\"jewel_limited_id\":2,\"num\":5},")
                 .Replace("\"u_lottery_win\":{}", "\"u_lottery_win\":{\"1\":{\"1\":{\"lottery_id\":1,\"reward_id\":1,\"num\":1}}}")
                 .Replace("\"rtpvp2_frame_info\":{\"rtpvp2_id\":0,\"ranking\":0,\"frame_id\":0}", "\"rtpvp2_frame_info\":{\"rtpvp2_id\":1,\"ranking\":3,\"frame_id\":2}"));
             const string Close = "call OnClickDescriptionEvent;frames 60;";
-            string popups = Run(folder, "call OnClickNextPage;frames 300;call OnClickWebviewClose;frames 60;" + Close + Close + "show;" + Close + "call OnClickDialogYes;frames 60;call OnClickDialogYes;frames 60");
-            InOrder(popups, "WebView page: news 1: page 1100", "[call] WebviewPageManager.OnClickWebviewClose", "[page] TutorialManager Tutorial_DescriptionDisplay",
-                "[call] TutorialPageManager.OnClickDescriptionEvent", "[call] TutorialPageManager.OnClickDescriptionEvent", "[show]", "[call] TutorialPageManager.OnClickDescriptionEvent",
+            string popups = Run(folder, "call OnClickNextPage;frames 300;show;" + Close + "call OnClickDialogYes;frames 60;call OnClickDialogYes;frames 60");
+            InOrder(popups, "[page] TutorialManager Tutorial_DescriptionDisplay", "[show]", "[call] TutorialPageManager.OnClickDescriptionEvent",
                 "[page] CommonManager Common_DialogWindow", "[call] CommonPageManager.OnClickDialogYes", "[page] CommonManager Common_CustumDialogWindow", "[call] CommonPageManager.OnClickDialogYes", "[page] CommonManager Common_In");
             Assert.DoesNotContain("Common_DialogWindow", popups.Substring(0, popups.IndexOf("[show]")));
+            Assert.DoesNotContain("WebView", popups);
             Assert.Contains("\"u_lottery_win\":{\"1\":{}}", File.ReadAllText(state));
             // Seen, they do not open again: the next login opens only the ticket's alert (its date is kept in memory); the league
             // top shows the new frame's notice once.

@@ -15,7 +15,7 @@ public class StoryTests
         try
         {
             string first = StartTests.Register(folder);
-            int home = first.LastIndexOf("[scene] SceneHome\n");
+            int home = first.LastIndexOf("[scene] SceneHome\n", first.LastIndexOf("[scene] SceneMission\n"));
             Assert.True(home > 0, first);
             StartTests.InOrder(first.Substring(home), "[scene] SceneStoryPlayer\n", "[page] SceneStoryPlayer Transit_NONE\n", "[page] SceneStoryPlayer EventDemo");
 
