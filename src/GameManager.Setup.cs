@@ -160,7 +160,7 @@ public partial class GameManager : MonoBehaviour
 		actionMng.SetChainEffectCreate(() => CreateHudEffect(EfChain));
 		actionMng.SetChainEnemyEffectCreate(() => CreateHudEffect(EfChainEnemy));
 		actionMng.SetFollowEffectCreate(() => CreateHudEffect(EfFollow));
-		actionMng.SetCutInLabelCreate(() => new GameObject("cutInLabel", typeof(CutInLabel)).GetComponent<CutInLabel>());
+		actionMng.SetCutInLabelCreate(CreateCutInLabel);
 		actionMng.SetChainCutInEffectCreate(isEnemy => CreateHudEffect(isEnemy ? EfChainEnemy : EfChain));
 		actionMng.SetBlindControl(SkillBeginBlind, SkillEndBlind);
 		actionMng.SetGimmickCreate(CreateSkillGimmick);
@@ -295,6 +295,17 @@ public partial class GameManager : MonoBehaviour
 		GameUtility.SetTransIdentity(msg.transform, parent);
 		msg.label = CreateUILabel(msg.transform);
 		return msg;
+	}
+
+	/// <summary>
+	/// The skill's name over the field, on the HUD as the skill viewer's.
+	/// </summary>
+	private CutInLabel CreateCutInLabel()
+	{
+		CutInLabel cil = new GameObject("cutInLabel", typeof(CutInLabel), typeof(UILabel)).GetComponent<CutInLabel>();
+		GameUtility.SetTransIdentity(cil.transform, container.hudPanelTopRoot);
+		cil.label = cil.GetComponent<UILabel>();
+		return cil;
 	}
 
 	private DamageCountLabel CreateDamageCountLabel(Transform parent)

@@ -12,7 +12,7 @@ public class BattleTests
     /// <summary>A solo start of the first story mission (A, with B's unit as helper, after the shop's stamina recovery and
     /// 90 exp from the debug page), given up from the menu (its settings' volume kept first); an event mission lost, continued and lost again, declined;
     /// then the first again: the battle loads its map, units and enemies, opens its main page and, played by two taps on
-    /// the skill icon (the special attack; one on a unit whose turn it is not first) and drags
+    /// the skill icon (the special attack, whose name shows as it plays; one on a unit whose turn it is not first) and drags
     /// (each turn's unit dragged to the touch area's top edge below the enemies; no auto), goes to its clear and the result
     /// screen without a fault; the result pays the mission's coins, keeps its sub-missions, raises A's rank, shows the
     /// helper met for the first time (after the drop view of the unit dropped and the drop complete's reward dialog), sends
@@ -68,7 +68,7 @@ public class BattleTests
             Assert.Contains("  BgmSlider: 0.25\n", lost);
             Assert.Matches(@"\[page\] SceneBattle Battle_Continue\n(.*\n)*\[call\] CommonPageManager.OnClickDialogNo\n(.*\n)*\[scene\] SceneHome", lost);
             Assert.Contains("\"stone_free\":46,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
-            string run = StartTests.Run(a, start + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 300;show;"
+            string run = StartTests.Run(a, start + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 60;show;frames 240;show;"
                 + string.Concat(Enumerable.Repeat("drag 320 300 290 964;frames 300;", 8))
                 + "call OnClickConfirmDialogYes;frames 30;call OnClickDialog;frames 30;call OnClickStartDropAction;frames 100;" + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 60;", 3))
                 + "until Common_PaymentItem 900;call OnClickPaymentItemOk;frames 30;drag 360 600 360 600 1;frames 60;call OnClickRequestOK;frames 30;call OnClickFriendDialogYes;frames 60;call OnClickConfirmDialogYes;frames 30;call SetMoveNextScecen;frames 100", asA);
@@ -85,7 +85,9 @@ public class BattleTests
             Assert.Contains("  unit hp 1102 at 128 421 (turn), chakra 2, Secret, icon 107 121\n  unit hp 1102 at 256 421, chakra 1, Attack,", inBattle);
             int skill = inBattle.IndexOf("[drag] 128,420 -> 260,964\n");
             string secret = inBattle.Substring(skill, inBattle.IndexOf("[drag]", skill + 1) - skill);
-            Assert.Single(Regex.Matches(secret, "  enemy hp "));
+            // Its name shows over the field as its motion starts.
+            Assert.Contains("  cutInLabel: skill_name_2\n", secret.Substring(0, secret.LastIndexOf("[show]")));
+            Assert.Single(Regex.Matches(secret.Substring(secret.LastIndexOf("[show]")), "  enemy hp "));
             Assert.Matches("chakra [01], Attack, icon 107 121", secret);
             Assert.Contains("[page] SceneBattleResult BattleResult_MainReward", inBattle);
             Assert.DoesNotContain("Exception", inBattle);
