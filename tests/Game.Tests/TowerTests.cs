@@ -132,7 +132,7 @@ public class TowerTests
             int coin = Coin(folder);
             run = StartTests.Run(folder, out string errors, "call OnClickNextPage;frames 300;call OnClickTower;until Tower_Top;frames 60;call OnClickTowerTop_ConfirmButton;until Tower_ConfirmTeam;"
                 + "call OnClickTowerConfirmTeam_StartBattleButton;until Battle_Main;frames 300;call ChangeAuto;frames 100;"
-                + string.Concat(Enumerable.Repeat("call OnClickBattleTower_DecideButton;until mapFloorLabel:2/2 150;", 6)) + "frames 200;call OnClickBackButton;frames 30;"
+                + string.Concat(Enumerable.Repeat("call OnClickBattleTower_DecideButton;until mapFloorLabel:2/2 150;", 12)) + "frames 200;call OnClickBackButton;frames 30;"
                 + "call OnClickGiveUp;until Battle_GiveUpConfirm;call OnClickDialogYes;until BattleResult_TowerMapReward;frames 30;show;call SetMoveNextScecen;"
                 + "until BattleResult_TowerRareBossReward;call SetMoveNextScecen;until BattleResult_TowerGetCharaExp;call SetMoveNextScecen;until Home_Home");
             StartTests.InOrder(run, "[page] SceneBattleResult BattleResult_MainReward\n", "[page] SceneBattleResult BattleResult_TowerMapReward\n",
