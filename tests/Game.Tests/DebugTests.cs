@@ -46,7 +46,7 @@ public class DebugTests
             // The add-chara page's skill viewer plays the typed unit's skill on the viewer's enemy and comes back. Then the story
             // demo's first row opens story stage 1 (the row's number is its public id), its first mission's stories and plays one.
             string viewer = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;"
-                + "call OnClickAddChara;frames 30;input inputCharaId 2;frames 10;call OnClickSkillViewerButton;until Debug_AddChara;"
+                + "call OnClickAddChara;frames 30;input inputCharaId 2;frames 10;call OnClickSkillViewerButton;until SkillViewer_PageSkillView;until Debug_AddChara;"
                 + "call LoadSceneFromString ?scene=SceneDebugAPI&to=90000;frames 100;call OnClickStoryDemo;frames 60;call OnClickStage 0;frames 60;"
                 + "call OnClickMission 0;frames 60;call OnClickStory;frames 60");
             int open = viewer.IndexOf("[page] SceneSkillViewer SkillViewer_PageSkillView");
