@@ -15,7 +15,7 @@ namespace GameServer
 
         Account ByPlayerId(ulong id) => accounts.Values.FirstOrDefault(x => x.player_id == id);
 
-        /// <summary>The partner with his helper unit (the one he set, else his first), and a's relation to him.</summary>
+        /// <summary>The partner with his helper unit (the one he set, else his first) and his league frame, and a's relation to him.</summary>
         static FriendData FriendEntry(Account partner, FriendData relation)
         {
             var p = partner.player;
@@ -30,6 +30,7 @@ namespace GameServer
                 in_date = relation?.in_date ?? default,
                 friend_status = relation?.friend_status ?? (uint)FriendStatus.None,
                 favorite_flag = relation?.favorite_flag ?? 0,
+                rtpvp2_frame_id = LeagueFrame(partner),
             };
         }
 

@@ -1,8 +1,9 @@
 // Stands in for the game's server: the league (rtpvp2) calls. The player's record in each open cycle (made at the
 // first title of the first league past the academy on the first visit), the league team, a started battle (host or
 // guest, against a player or a CPU of the league CPU data), its result (points by the league title master data, the
-// places by ranking points and their frames by the league ranking data) and the log of the cycle's battles; the friend
-// battle's start, result and log.
+// places by ranking points and their frames by the league ranking data, kept once read) and the log of the cycle's
+// battles; the friend battle's start, result and log. The logs, the title ranking and the friend entries show each
+// player with the frame he holds now.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,6 +39,13 @@ namespace GameServer
         List<RTPvPChampTitleData> leagueTitles;
         List<RTPvPChampTitleData> LeagueTitles => leagueTitles ??= StringUtil.Deserialize<List<RTPvPChampTitleData>>(
             DataFile(Path.Combine("master", "masterdata", "leaguetitle", "leaguetitle.bytes")), true).OrderBy(t => t.titlePoint).ToList();
+
+        List<RTPvPChampCombinedRankingData> leagueRankings;
+        List<RTPvPChampCombinedRankingData> LeagueRankings => leagueRankings ??= StringUtil.Deserialize<List<RTPvPChampCombinedRankingData>>(
+            DataFile(Path.Combine("master", "rtpvpchampdatabin", "rtpvpchamprankingdatalist.bytes")), true);
+
+        /// <summary>The frame the player holds now, by his place in the cycle's ranking (none before his first place).</summary>
+        static uint LeagueFrame(Account p) => p?.player.rtpvp2_frame_info?.frame_id ?? 0;
 
         /// <summary>The league CPUs of every region.</summary>
         List<RTPvPChampCPUData> LeagueCPUs => StringUtil.Deserialize<Dictionary<int, List<RTPvPChampCPUData>>>(
@@ -155,12 +163,12 @@ namespace GameServer
         }
 
         /// <summary>Places the cycle's players who hold ranking points by them, as they stand, and gives each the frame that the
-        /// cycle's ranking data names for its place (none past its places), which the player's data carries (rtpvp2_frame_info).</summary>
+        /// cycle's ranking data names for its place (none past its places), which the player's data carries (rtpvp2_frame_info,
+        /// rtpvp2_frame_id) and the lists that show him to others (LeagueFrame).</summary>
         void RankLeague(uint cycle)
         {
             string key = cycle.ToString();
-            var places = StringUtil.Deserialize<List<RTPvPChampCombinedRankingData>>(DataFile(Path.Combine("master", "rtpvpchampdatabin", "rtpvpchamprankingdatalist.bytes")), true)
-                .FirstOrDefault(c => c.rankingId == cycle)?.rankingDatas ?? new List<RTPvPChampRankingData>();
+            var places = LeagueRankings.FirstOrDefault(c => c.rankingId == cycle)?.rankingDatas ?? new List<RTPvPChampRankingData>();
             var ranked = accounts.Values.Where(p => p.rtpvp2.TryGetValue(key, out var r) && r.ranking_pt > 0)
                 .OrderByDescending(p => p.rtpvp2[key].ranking_pt).ToList();
             for (int i = 0; i < ranked.Count; i++)
@@ -168,7 +176,7 @@ namespace GameServer
                 var r = ranked[i].rtpvp2[key];
                 r.ranking = (uint)i + 1;
                 var place = places.FirstOrDefault(d => d.rankingStart <= r.ranking && r.ranking <= d.rankingEnd);
-                ranked[i].player.rtpvp2_frame_info = new RtPvP2FrameInfoData { rtpvp2_id = cycle, ranking = r.ranking, frame_id = place?.frameId ?? 0 };
+                ranked[i].player.rtpvp2_frame_info = new RtPvP2FrameInfoData { rtpvp2_id = cycle, ranking = r.ranking, frame_id = ranked[i].player.rtpvp2_frame_id = place?.frameId ?? 0 };
             }
         }
 
@@ -176,9 +184,16 @@ namespace GameServer
             EndLeagueBattle(a, request.GetProperty("result").GetUInt32(), a.rtpvp2_practice_log) is { practice: true }
                 ? new NetworkManager.ResRtPvP2PracticeResult() : new CommonData { status_code = (int)StatusCode.Conflict };
 
+        /// <summary>The log as the game lists it (seq → entry), each opponent with the frame he holds now (a CPU none).</summary>
+        Dictionary<string, RtPvP2LogCurrentData> LogList(List<RtPvP2LogCurrentData> log)
+        {
+            foreach (var l in log) l.frame_id = LeagueFrame(ByPlayerId(l.player_id));
+            return log.ToDictionary(l => l.seq.ToString());
+        }
+
         CommonData RtPvP2LogCurrent(JsonElement request, Account a) => new NetworkManager.ResRtPvP2LogCurrent
         {
-            log_list = a.rtpvp2_log.ToDictionary(l => l.seq.ToString()),
+            log_list = LogList(a.rtpvp2_log),
         };
 
         /// <summary>The players of the cycle who hold the title, by their title points (player id → entry).</summary>
@@ -193,7 +208,7 @@ namespace GameServer
                 ranking_list = ranked.Select((p, i) => (p, r: p.rtpvp2[cycle], rank: (uint)i + 1)).ToDictionary(x => x.p.player_id.ToString(), x => new RtPvP2RankingData
                 {
                     win_count = x.r.win_count, lose_count = x.r.lose_count, draw_count = x.r.draw_count, ranking = x.rank, player_name = x.p.player.player_name,
-                    rtpvp2_info = LeagueInfo(x.p, x.r),
+                    rtpvp2_info = LeagueInfo(x.p, x.r), frame_id = LeagueFrame(x.p),
                 }),
             };
         }
@@ -214,7 +229,7 @@ namespace GameServer
             win_count = (uint)a.rtpvp2_practice_log.Count(l => l.result == (ushort)GameConfig.LeagueResultType.Win),
             lose_count = (uint)a.rtpvp2_practice_log.Count(l => l.result == (ushort)GameConfig.LeagueResultType.Lose),
             draw_count = (uint)a.rtpvp2_practice_log.Count(l => l.result == (ushort)GameConfig.LeagueResultType.Draw),
-            log_list = a.rtpvp2_practice_log.ToDictionary(l => l.seq.ToString()),
+            log_list = LogList(a.rtpvp2_practice_log),
         };
     }
 }

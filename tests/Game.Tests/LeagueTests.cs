@@ -68,7 +68,8 @@ public class LeagueTests
     /// title points and league coin the league result counts (10 over the first title's 100), and whose place in the cycle's
     /// ranking gives a frame: the next login's league top shows its notice, once. A later run makes the team
     /// the same way (the first run's units chosen, taken out by the clear) and its match is given up: a loss, 5 points
-    /// taken. The record holds both, a row each; the title ranking lists a league's titles and the player's title its players.</summary>
+    /// taken. The record holds both, a row each; the title ranking lists a league's titles and the player's title its players,
+    /// the player's row with the frame he holds.</summary>
     [Fact]
     public void LeagueMatchAgainstTheCpuIsPlayedToItsResult()
     {
@@ -152,6 +153,8 @@ public class LeagueTests
             Assert.Contains(points, run.Substring(players));
             // Its rows, filled before they show, load their icons when they show (the first list, rebuilt at once, is called back by none).
             Assert.Contains("nameLabel: Tester\n", run.Substring(players));
+            // The player's row carries the frame he holds (rtpvp2/trankingtotal's frame_id), as the others' lists show him.
+            Assert.Contains(victory ? "frame (Tester): userinfo_list_frame_01\n" : "frame (Tester): userinfo_list_frame_00\n", run.Substring(players));
             Assert.DoesNotContain("is inactive", errors);
             Assert.DoesNotContain("Exception", errors);
         }
