@@ -909,6 +909,8 @@ public partial class GameManager : MonoBehaviour
                                               SetUpdatePause(false);
                                               eventPause = false;
                                               PlayBossBGM();
+                                              // The story's end wiped in over the battle: it wipes out as the battle shows again.
+                                              cm.TransitionWipeOut();
                                           });
             };
 

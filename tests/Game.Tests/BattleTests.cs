@@ -118,11 +118,17 @@ public class BattleTests
             // where the second unit's drag (128 600) takes it: the team's HP, lowered by the enemies' first answer, is full
             // again before their next.
             string item = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSideStoryButton;frames 100;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;drag 128 420 500 700;frames 300;show;drag 256 420 128 600;frames 40;show", asA);
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;drag 128 420 500 700;frames 300;show;drag 256 420 128 600;frames 40;show;"
+                + "call ChangeAuto;until m_nameText:story_1_name;show;frames 200;show", asA);
             int taken = item.LastIndexOf("[drag] 256,420 -> 128,600");
             Assert.True(taken > 0, item);
             Assert.DoesNotMatch("  unit hp 1102 at 256 421 \\(turn\\)", item.Substring(0, taken));
             Assert.Contains("  unit hp 1102 at 128 600 (turn)", item.Substring(taken));
+            // Its auto battle goes on to map 7, whose boss wave plays the talk (story 1) over the battle; the common wipe that
+            // the talk's end brings in goes out again as the battle goes on.
+            StartTests.InOrder(item.Substring(taken), "[call] GameManager.ChangeAuto\n", "  m_nameText: story_1_name\n", "[show] scene SceneBattle page Battle_Main\n");
+            Assert.DoesNotContain("TransitionWipe", item.Substring(item.LastIndexOf("[show]")));
+            Assert.DoesNotContain("m_nameText", item.Substring(item.LastIndexOf("[show]")));
             Assert.DoesNotContain("Exception", item.Substring(item.IndexOf("[scene] SceneBattle\n")));
         }
         finally
