@@ -27,16 +27,29 @@ public class BattlePageManager : ManagerPageBase
 	{
 		base.Awake();
 		SetParam(SceneList.SceneBattle);
+		pages.AddPage(new PageBattleCharaDetail(this, rootPageBattleCharaDetail));
+	}
+
+	/// <summary>
+	/// The unit detail's page: its root shows while the detail is open.
+	/// </summary>
+	private class PageBattleCharaDetail : PageBase
+	{
+		public PageBattleCharaDetail(ManagerPageBase mpb, Transform root) : base(mpb, root) { }
+
+		public override bool isOnTransitMode(TransitMode transitMode) { return transitMode == TransitMode.Battle_CharaDetail; }
 	}
 
 	/// <summary>
 	/// The battle pauses (GameManager.SetGamePause) while its menu and the pages opened from it are open, and goes on
-	/// once it leaves them: back on its main page, or the give-up's effect.
+	/// once it leaves them: back on its main page, or the give-up's effect. The unit detail is open while its page is
+	/// (ed.isBattleCharaDetail, which holds the field's touches): its back (to the main page) closes it.
 	/// </summary>
 	public override void TransitPage(TransitMode _transitMode)
 	{
 		bool wasMenu = IsMenu(transitMode);
 		base.TransitPage(_transitMode);
+		ed.isBattleCharaDetail = _transitMode == TransitMode.Battle_CharaDetail;
 		if (IsMenu(_transitMode) != wasMenu) GameManager.instance.SetGamePause(!wasMenu);
 	}
 
@@ -52,9 +65,9 @@ public class BattlePageManager : ManagerPageBase
 
 	public void OpenCharaDetail(Net.CharaData charaData, CharacterUnit unit, Skill skill, Skill secret)
 	{
-		dataPageBattleCharaDetail.battleCharaDetail.SetCharaData(charaData, unit, skill, secret);
 		ed.isBattleCharaDetail = true;
 		sm.TransitTo(TransitMode.Battle_CharaDetail);
+		dataPageBattleCharaDetail.battleCharaDetail.SetCharaData(charaData, unit, skill, secret);
 	}
 
 	public void CloseCharaDetail()

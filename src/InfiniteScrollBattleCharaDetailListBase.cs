@@ -194,13 +194,13 @@ public abstract class InfiniteScrollBattleCharaDetailListBase : InfiniteScrollBa
 		// The scrollbar appears only when content is taller than the panel.
 		if (this.table.totalHeight <= this.Panel.height)
 		{
-			this.ScrollBarClass.gameObject.SetActive(false);
+			if (this.ScrollBarClass != null) this.ScrollBarClass.gameObject.SetActive(false);
 		}
 		else
 		{
-			this.ScrollBarClass.gameObject.SetActive(true);
 			if (this.ScrollBarClass != null)
 			{
+				this.ScrollBarClass.gameObject.SetActive(true);
 				this.state = PageMenuSlideIn.State.Start;
 
 				this.ScrollBarClass.Initalize(this.table, this.Panel.height);

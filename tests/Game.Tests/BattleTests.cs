@@ -68,7 +68,8 @@ public class BattleTests
             Assert.Contains("  BgmSlider: 0.25\n", lost);
             Assert.Matches(@"\[page\] SceneBattle Battle_Continue\n(.*\n)*\[call\] CommonPageManager.OnClickDialogNo\n(.*\n)*\[scene\] SceneHome", lost);
             Assert.Contains("\"stone_free\":46,", File.ReadAllText(Path.Combine(folder, "state.json")).Replace(" ", ""));
-            string run = StartTests.Run(a, start + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 60;show;frames 240;show;"
+            string run = StartTests.Run(a, start + "drag 213 121 213 121 20;frames 10;drag 107 121 107 121 20;frames 10;show;drag 320 300 290 964;frames 100;drag 533 121 533 121 20;frames 10;show;call OnClickBackButton;frames 30;"
+                + "drag 533 121 533 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 107 121 107 121 1;frames 5;drag 128 420 260 1100;frames 100;show;drag 128 420 260 964;frames 60;show;frames 240;show;"
                 + string.Concat(Enumerable.Repeat("drag 320 300 290 964;frames 300;", 8))
                 + "call OnClickConfirmDialogYes;frames 30;call OnClickDialog;frames 30;call OnClickStartDropAction;frames 100;" + string.Concat(Enumerable.Repeat("drag 360 600 360 600 1;frames 60;", 3))
                 + "until Common_PaymentItem 900;call OnClickPaymentItemOk;frames 30;drag 360 600 360 600 1;frames 60;call OnClickRequestOK;frames 30;call OnClickFriendDialogYes;frames 60;call OnClickConfirmDialogYes;frames 30;call SetMoveNextScecen;frames 100", asA);
@@ -76,6 +77,14 @@ public class BattleTests
             Assert.True(battle > 0, run);
             string inBattle = run.Substring(battle);
             Assert.Contains("[page] SceneBattle Battle_Main", inBattle);
+            // A long press on a unit's plate opens its detail (its skill and special attack), which holds the field: a drag
+            // there plays no turn, a long press on another plate shows that one's; the back closes it and the battle goes
+            // on. A long press between the plates opens nothing.
+            int detail = inBattle.IndexOf("[page] SceneBattle Battle_CharaDetail\n");
+            Assert.True(detail > inBattle.IndexOf("[drag] 213,121 -> 213,121\n") && inBattle.IndexOf("[drag] 107,121 -> 107,121\n") > detail, inBattle);
+            StartTests.InOrder(inBattle.Substring(detail), "[show] scene SceneBattle page Battle_CharaDetail\n", "charaName: unit_name_3\n", "skillName: skill_name_4\n", "[drag] 320,300 -> 290,964\n",
+                "[show] scene SceneBattle page Battle_CharaDetail\n", "charaName: unit_name_1\n", "skillName: skill_name_1\n", "sSkillName: skill_name_2\n",
+                "unit hp 1102 at 128 421 (turn), chakra 2, Attack, icon 107 121\n", "[call] BattlePageManager.OnClickBackButton\n", "[page] SceneBattle Battle_Main\n", "[drag] 533,121 -> 533,121\n");
             // A drag released outside the touch area is the game's cancel: the front unit (at 128 420) keeps its turn. The
             // next takes it to an enemy, which loses HP; the next drags start
             // on empty ground, which takes the turn's unit. The drag after the victory sends the result and opens the
