@@ -118,12 +118,18 @@ public class BattleTests
             // where the second unit's drag (128 600) takes it: the team's HP, lowered by the enemies' first answer, is full
             // again before their next.
             string item = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSideStoryButton;frames 100;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;drag 128 420 500 700;frames 300;show;drag 256 420 128 600;frames 40;show", asA);
+                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;until damageCount:connect_skill_battle_effect_1:10 300;show;"
+                + "drag 107 121 107 121 20;frames 10;show;drag 320 121 320 121 20;call OnClickCSkillTab;frames 10;show;call CloseCharaDetail;frames 300;drag 128 420 500 700;frames 300;show;drag 256 420 128 600;frames 40;show", asA);
             int taken = item.LastIndexOf("[drag] 256,420 -> 128,600");
             Assert.True(taken > 0, item);
             Assert.DoesNotMatch("  unit hp 1102 at 256 421 \\(turn\\)", item.Substring(0, taken));
             Assert.Contains("  unit hp 1102 at 128 600 (turn)", item.Substring(taken));
             Assert.DoesNotContain("Exception", item.Substring(item.IndexOf("[scene] SceneBattle\n")));
+            // Unit 1's connect skill connects with the team at the start: its battle effect's key shows over it. A held icon opens
+            // the unit's battle detail: unit 3's connect skills are none (the game's notice), unit 1's its connect skill's keys.
+            StartTests.InOrder(item, "[page] SceneBattle Battle_Main\n", "  damageCount: connect_skill_battle_effect_1:10\n", "[drag] 107,121 -> 107,121\n", "  charaName: unit_name_3\n",
+                "  warningLabel: common_name_728\n", "[call] BattleCharaDetail.OnClickCSkillTab\n", "  charaName: unit_name_1\n",
+                "  detailLabel: connect_skill_explanation_1\n  numberLabel: 1\n  titleLabel: connect_skill_name_1\n", "[page] SceneBattle Battle_Main\n", "[drag] 128,420 -> 500,700\n");
         }
         finally
         {

@@ -127,12 +127,14 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         Assert.Equal("4 1 3 2 0", string.Join(" ", new[] { 1, 2, 3, 4, 5 }.Select(i => team.GetProperty("member" + i + "_chara_no").GetInt32())));
     }
 
-    /// <summary>A unit's detail from the list (a unit 1, the third icon) shows its field and buddy skills' name and explanation keys and goes back to the list. The sell: a unit 1 chosen (the first icon, the list sorted by attack, down, as the unit list was), the rare warning and the sell confirmation answered yes; the server pays its
+    /// <summary>A unit's detail from the list (a unit 1, the third icon) shows its field and buddy skills' name and explanation keys and its connect skill's (the window of the units it connects with too) and goes back to the list. The sell: a unit 1 chosen (the first icon, the list sorted by attack, down, as the unit list was), the rare warning and the sell confirmation answered yes; the server pays its
     /// price and the list is rebuilt from the units left. Before it, the unit list sorted by attack.</summary>
     [Fact]
     public void SellPaysForTheChosenUnit()
     {
-        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 2;until UnitDetail_Status;frames 30;show;call OnClickBackButton;until Unit_Top;frames 60;call OnClickSortButton;frames 60;"
+        string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1201;frames 200;call OnClickSelectChara 2;until UnitDetail_Status;frames 30;show;"
+            + "call OnClickConnectSkillButton;frames 30;call OnClickConnectSkillDetail;frames 30;call OnClickTabLeftButton;frames 10;show;call OnClickNested2WindowButton;frames 30;show;call OnClickNested1WindowButton;frames 30;"
+            + "call OnClickBackButton;until Unit_Top;frames 60;call OnClickSortButton;frames 60;"
             + "call OnClickSortCategory 2;call OnClickSortOrderDown;call OnClickSortFilterDecision;frames 60;show;"
             + "call LoadSceneFromString ?scene=SceneUnit&to=1223;frames 200;show;call OnClickSelectChara 0;frames 10;"
             + "call OnClickSellAddMultiCommit;frames 100;call OnClickMixRareConfirmOk;frames 100;call OnClickCharaListConfirmOk;frames 200;show");
@@ -140,6 +142,11 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         Assert.Contains("[page] SceneUnit Unit_Top", run.Substring(run.IndexOf("[page] SceneUnitDetail UnitDetail_Status")));
         StartTests.InOrder(run, "[show] scene SceneUnitDetail page UnitDetail_Status", "beforeMaxLevelLabel: 20\n", "fieldSkillName: field_skill_name_1\n  fieldSkillInfo: field_skill_explanation_1\n");
         StartTests.InOrder(run, "[show] scene SceneUnitDetail page UnitDetail_Status", "buddySkillName: buddy_skill_name_1\n  buddySkillInfo: buddy_skill_explanation_1\n", "[show] scene SceneUnit page Unit_Top");
+        // Its connect skills' window lists the unit's connect skill by its name and explanation keys; the row opens the units
+        // it connects with, headed by its name and state keys and its one tab (range 1), whose left arrow does nothing.
+        StartTests.InOrder(run, "[call] CommonConnectSkillListItem.OnClickConnectSkillDetail", "[call] UnitDetailTabUnitWindowHeader.OnClickTabLeftButton",
+            "  titleLabel: connect_skill_name_1\n  stateLabel: connect_skill_state_explanation_1\n  tabLabel: system_828\n", "[call] CommonPageManager.OnClickNested2WindowButton",
+            "  titleLabel: connect_skill_name_1\n  detailLabel: connect_skill_explanation_1\n", "[call] CommonPageManager.OnClickNested1WindowButton");
         Assert.Contains("sortlabel: 100\n  sortlabel: 100\n  sortlabel: 100\n  sortlabel: 100\n  sortlabel: 80\n  sortlabel: 80\n", run);
         Assert.Contains("haveNum: [ffffff]6[-]/100", run);
         Assert.Contains("[page] SceneUnit Unit_SellConfirm", run);
