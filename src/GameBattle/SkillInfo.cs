@@ -12,6 +12,7 @@ namespace GameBattle {
 			base.MainUpdate();
 			if(!moveEnd || phase != AttackPhase.Attack) return;
 			unit.AnimEx_Action(IsExCounterMode);
+			StartCutIn();
 			StartSkillLabel(string.Empty);
 			foreach(var chain in chainUnits) chain.CheckAll();
 		}
