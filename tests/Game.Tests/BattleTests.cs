@@ -25,8 +25,8 @@ public class BattleTests
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
             StartTests.Run(a, StartTests.StaminaRecovery + ";call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;call OnClickAddPlayerExp;frames 30;input addExpInput 90;call OnClickAddPlayerExpInputOk;frames 60", asA);
-            const string start = "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;";
+            const string start = "call OnClickNextPage;until Home_Home;call OnClickStoryMission;until Mission_Story_Stage_Normal;call OnClickSelectStoryStage;until Mission_Story_Mission_Normal;call OnClickSelectStoryMission;until Mission_PlayMode;"
+                + "call OnClickSoloMode;until Friend_Top_Support;call OnClickSelectFriend;until Location_Top_mission_Solo_Setting;call OnClickMissionStartButton;until Battle_Main;frames 300;";
             // Given up from the menu (the back button), its dialog's no first: the server ends the mission, the game goes
             // home; the stamina is recovered again there. The battle's first back opens the menu, which pauses the battle: a
             // drag changes nothing; back on the main page the battle goes on, and the next drag plays the turn. The menu's
@@ -34,7 +34,7 @@ public class BattleTests
             // The debug page then leaves A one jewel, which the continue below spends.
             string giveUp = StartTests.Run(a, start + "call OnClickBackButton;frames 30;show;drag 128 420 260 964;frames 300;show;call OnClickBackButton;frames 30;drag 128 420 260 964;frames 300;show;"
                 + "call OnClickBackButton;frames 30;call OnClickSetting;frames 30;input BgmSlider 0.25;call OnClickSettingOkButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
-                + "call OnClickDialogYes;frames 300;" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length) + ";" + Jewels(1), asA);
+                + "call OnClickDialogYes;until Home_Home;" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length) + ";" + Jewels(1), asA);
             Assert.Matches(@"\[call\] BattlePageManager.OnClickBackButton\n((?!\[call\]).*\n)*\[page\] SceneBattle Battle_Menu\n", giveUp);
             StartTests.InOrder(giveUp, "[page] SceneBattle Battle_Menu\n", "[drag]", "[call] BattlePageManager.OnClickBackButton\n", "[page] SceneBattle Battle_Main\n", "[drag]");
             var field = Regex.Matches(giveUp, @"(  (unit|enemy) hp .*\n)+");
@@ -50,10 +50,10 @@ public class BattleTests
             // its confirmation's have the server take the jewel and refill the team. Lost again with no jewel, the yes opens
             // the jewel purchase over the battle (its list; a product's purchase is unpaid: the game's cancel dialog), whose
             // close comes back to the confirmation in the same battle; its no gives the mission up.
-            string lost = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickEventMission;frames 200;call OnClickSelectEventStage;frames 100;call OnClickSelectEventMission;frames 100;"
-                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 100;drag 320 300 90 250;until Battle_Continue 900;drag 320 300 90 250;until Battle_Continue 900;call OnClickDialogYes;frames 60;"
+            string lost = StartTests.Run(a, "call OnClickNextPage;until Home_Home;call OnClickEventMission;until Mission_Event_Stage;call OnClickSelectEventStage;until Mission_Event_Mission;call OnClickSelectEventMission;until Mission_PlayMode;"
+                + "call OnClickSoloMode;until Friend_Top_Support;call OnClickSelectFriend;until Location_Top_mission_Solo_Setting;call OnClickMissionStartButton;until Battle_Main;frames 100;drag 320 300 90 250;until Battle_Continue 900;drag 320 300 90 250;until Battle_Continue 900;call OnClickDialogYes;frames 60;"
                 + "call OnClickCustumDialogYes;frames 200;show;drag 320 300 550 250;frames 300;drag 320 300 90 250;until Battle_Continue 900;drag 320 300 90 250;until Battle_Continue 900;call OnClickDialogYes;frames 60;"
-                + "call OnClickCustumDialogYes;frames 200;show;call OnClickSelectPurchase;frames 60;call OnClickConfirmDialogYes;frames 30;call OnClickCancelOKButton;frames 60;show;call OnClickDialogNo;frames 300;"
+                + "call OnClickCustumDialogYes;frames 200;show;call OnClickSelectPurchase;frames 60;call OnClickConfirmDialogYes;frames 30;call OnClickCancelOKButton;frames 60;show;call OnClickDialogNo;until Home_Home;"
                 + Jewels(47) + ";" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length), asA);
             StartTests.InOrder(lost, "[page] SceneBattle Battle_ContinueConfirm\n", "[page] CommonManager Common_CustumDialogWindow\n", "[call] CommonPageManager.OnClickCustumDialogYes\n");
             Assert.Contains("  unit hp 1102 at", lost);

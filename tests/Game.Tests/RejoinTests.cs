@@ -15,8 +15,8 @@ public class RejoinTests
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
             StartTests.Run(a, StartTests.StaminaRecovery, asA);
-            string battle = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickSoloMode;frames 200;call OnClickSelectFriend;frames 200;call OnClickMissionStartButton;until Battle_Main;frames 300;drag 128 420 260 964;frames 300;show", asA);
+            string battle = StartTests.Run(a, "call OnClickNextPage;until Home_Home;call OnClickStoryMission;until Mission_Story_Stage_Normal;call OnClickSelectStoryStage;until Mission_Story_Mission_Normal;call OnClickSelectStoryMission;until Mission_PlayMode;"
+                + "call OnClickSoloMode;until Friend_Top_Support;call OnClickSelectFriend;until Location_Top_mission_Solo_Setting;call OnClickMissionStartButton;until Battle_Main;frames 300;drag 128 420 260 964;frames 300;show", asA);
             string quit = battle.Substring(battle.IndexOf("  unit hp", battle.LastIndexOf("[show]")));
             Assert.Contains("  unit hp 10", quit);
             Assert.Contains(" at 256 421 (turn), ", quit);
