@@ -30,6 +30,16 @@ public class BattlePageManager : ManagerPageBase
 	}
 
 	/// <summary>
+	/// As every scene's manager starts, the fade that the scene change put in (or the wipe that a story's end left in)
+	/// goes out; GameManager opens the main page once its load behind the battle's own wipe is done.
+	/// </summary>
+	private System.Collections.IEnumerator Start()
+	{
+		while (!SceneManager.isInitializeCommon) yield return null;
+		cm.SceneFadeOut(() => isReady = true);
+	}
+
+	/// <summary>
 	/// The battle pauses (GameManager.SetGamePause) while its menu and the pages opened from it are open, and goes on
 	/// once it leaves them: back on its main page, or the give-up's effect.
 	/// </summary>

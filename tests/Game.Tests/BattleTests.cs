@@ -36,6 +36,10 @@ public class BattleTests
                 + "call OnClickBackButton;frames 30;call OnClickSetting;frames 30;input BgmSlider 0.25;call OnClickSettingOkButton;frames 30;call OnClickGiveUp;frames 30;call OnClickDialogNo;frames 30;call OnClickGiveUp;frames 30;"
                 + "call OnClickDialogYes;frames 300;" + StartTests.StaminaRecovery.Substring("call OnClickNextPage;frames 300;".Length) + ";" + Jewels(1), asA);
             Assert.Matches(@"\[call\] BattlePageManager.OnClickBackButton\n((?!\[call\]).*\n)*\[page\] SceneBattle Battle_Menu\n", giveUp);
+            // The prologue's end left the common wipe in; the battle's start takes it out, as every scene's start does.
+            int shown = giveUp.IndexOf("[scene] SceneBattle\n");
+            StartTests.InOrder(giveUp, "[scene] SceneStoryPlayer\n", "[scene] SceneBattle\n", "[show] scene SceneBattle page Battle_Menu\n");
+            Assert.DoesNotContain("TransitionWipe", giveUp.Substring(shown, giveUp.IndexOf("[scene] SceneHome", shown) - shown));
             StartTests.InOrder(giveUp, "[page] SceneBattle Battle_Menu\n", "[drag]", "[call] BattlePageManager.OnClickBackButton\n", "[page] SceneBattle Battle_Main\n", "[drag]");
             var field = Regex.Matches(giveUp, @"(  (unit|enemy) hp .*\n)+");
             Assert.Equal(field[0].Value, field[1].Value);
