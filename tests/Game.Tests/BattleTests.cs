@@ -82,8 +82,8 @@ public class BattleTests
             // on. A long press between the plates opens nothing.
             int detail = inBattle.IndexOf("[page] SceneBattle Battle_CharaDetail\n");
             Assert.True(detail > inBattle.IndexOf("[drag] 213,121 -> 213,121\n") && inBattle.IndexOf("[drag] 107,121 -> 107,121\n") > detail, inBattle);
-            StartTests.InOrder(inBattle.Substring(detail), "[show] scene SceneBattle page Battle_CharaDetail\n", "charaName: unit_name_3\n", "skillName: skill_name_4\n", "[drag] 320,300 -> 290,964\n",
-                "[show] scene SceneBattle page Battle_CharaDetail\n", "charaName: unit_name_1\n", "skillName: skill_name_1\n", "sSkillName: skill_name_2\n",
+            StartTests.InOrder(inBattle.Substring(detail), "[show] scene SceneBattle page Battle_CharaDetail\n", "charaName: unit_name_3\n", "charaName2: unit_name2_3\n", "skillName: skill_name_4\n", "[drag] 320,300 -> 290,964\n",
+                "[show] scene SceneBattle page Battle_CharaDetail\n", "charaName: unit_name_1\n", "charaName2: unit_name2_1\n", "skillName: skill_name_1\n", "sSkillName: skill_name_2\n",
                 "unit hp 1102 at 128 421 (turn), chakra 2, Attack, icon 107 121\n", "[call] BattlePageManager.OnClickBackButton\n", "[page] SceneBattle Battle_Main\n", "[drag] 533,121 -> 533,121\n");
             // A drag released outside the touch area is the game's cancel: the front unit (at 128 420) keeps its turn. The
             // next takes it to an enemy, which loses HP; the next drags start
