@@ -57,9 +57,6 @@ namespace UnityEngine
                 }
                 var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
                 if (postData != null) request.Content = new ByteArrayContent(postData);
-                // Each request on a connection of its own: Unity's WWW does not fail on a kept-alive one that the server closed
-                // meanwhile (the listener closes one idle for 15 s; HttpClient would send on it and get a reset or broken pipe).
-                request.Headers.ConnectionClose = true;
                 foreach (var h in headers ?? new Dictionary<string, string>())
                 {
                     if (h.Key.Equals("Content-Length", StringComparison.OrdinalIgnoreCase)) continue;   // HttpClient sets it
