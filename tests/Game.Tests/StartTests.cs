@@ -69,7 +69,7 @@ public class StartTests
     /// tutorial to its end and Home, whose event demo (a new device's first Home plays it) ends on the event's stages; back from there, the
     /// first Home after the tutorial opens its popups, each closed: the news appeal in the web view (a description's close tapped while it
     /// is open does nothing), then the daily and the one-time descriptions. Seen, they do not open again.</summary>
-    internal static readonly string FirstBattleToHome = string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 20)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;frames 15;"
+    internal static readonly string FirstBattleToHome = string.Concat(Enumerable.Repeat("drag 360 250 360 700 10;frames 300;", 20)) + "call OnClickDialogYes;frames 250;call OnClickBackButton;until Home_Home;"
         + TutorialBattle(Guide0) + "call OnClickTouchEvent;frames 15;" + TutorialBattle(Guide1) + string.Concat(Enumerable.Repeat("call OnClickTouchEvent;frames 15;", 3))
         + "call LoadSceneFromString ?scene=SceneGacha&to=1800;frames 200;call OnClickSelectRareGasha;frames 30;call OnClickGashaStart;frames 60;"
         + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;until Mission_Event_Stage;"
