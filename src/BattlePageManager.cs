@@ -75,14 +75,12 @@ public class BattlePageManager : ManagerPageBase
 
 	public void OpenCharaDetail(Net.CharaData charaData, CharacterUnit unit, Skill skill, Skill secret)
 	{
-		ed.isBattleCharaDetail = true;
 		sm.TransitTo(TransitMode.Battle_CharaDetail);
 		dataPageBattleCharaDetail.battleCharaDetail.SetCharaData(charaData, unit, skill, secret);
 	}
 
 	public void CloseCharaDetail()
 	{
-		ed.isBattleCharaDetail = false;
 		sm.TransitTo(TransitMode.Battle_Main);
 	}
 

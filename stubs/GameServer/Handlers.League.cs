@@ -185,11 +185,8 @@ namespace GameServer
                 ? new NetworkManager.ResRtPvP2PracticeResult() : new CommonData { status_code = (int)StatusCode.Conflict };
 
         /// <summary>The log as the game lists it (seq → entry), each opponent with the frame he holds now (a CPU none).</summary>
-        Dictionary<string, RtPvP2LogCurrentData> LogList(List<RtPvP2LogCurrentData> log)
-        {
-            foreach (var l in log) l.frame_id = LeagueFrame(ByPlayerId(l.player_id));
-            return log.ToDictionary(l => l.seq.ToString());
-        }
+        Dictionary<string, RtPvP2LogCurrentData> LogList(List<RtPvP2LogCurrentData> log) => log.ToDictionary(l => l.seq.ToString(), l => new RtPvP2LogCurrentData
+            { seq = l.seq, player_id = l.player_id, player_name = l.player_name, opponent_info = l.opponent_info, frame_id = LeagueFrame(ByPlayerId(l.player_id)), result = l.result });
 
         CommonData RtPvP2LogCurrent(JsonElement request, Account a) => new NetworkManager.ResRtPvP2LogCurrent
         {
