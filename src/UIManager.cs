@@ -105,7 +105,7 @@ public class UIManager : SingleObject< UIManager >
 
 	#region 画面遷移
 
-	/// <summary> 遷移情報のシーンへ。シーンが無ければ errorCallback </summary>
+	/// <summary> 遷移情報のシーンへ (付加データがあればそのステージを選んで)。シーンが無ければ errorCallback </summary>
 	public void LoadSceneFromTransitParam( TransitParam _param, bool isSetLod = false, Action sucessCallback = null, Action errorCallback = null )
 	{
 		if( _param == null || string.IsNullOrEmpty( _param.scene ) )
@@ -114,6 +114,7 @@ public class UIManager : SingleObject< UIManager >
 			return;
 		}
 		if( isSetLod ){ ed.transitParam = _param; }
+		if( _param.data != 0 ){ SetSelectStageData( 0, ed.GetStageData( (int)_param.data ), null ); }
 		sm.LoadScene( _param, false, false );
 		if( sucessCallback != null ){ sucessCallback(); }
 	}
