@@ -43,19 +43,21 @@ public class BattleInfoConnecter
 	private readonly Action receiveNext;
 	private readonly Action receiveGiveUpCall;
 	private readonly Action<int, int> receiveStamp;
+	private readonly Action<int, Vector2> receivePoint;
 	private bool isMulti = true;
 	private bool isPause;
 	private bool isWaitNext;
 	private int nextCount;
 	private int selectorIndex;
 
-	public BattleInfoConnecter(Action<ConnectInfo> receiveInfo, Action receiveNext, Action receiveGiveUp, Action receiveGiveUpCall, Action receiveContinue, Action<int, int> receiveStamp)
+	public BattleInfoConnecter(Action<ConnectInfo> receiveInfo, Action receiveNext, Action receiveGiveUp, Action receiveGiveUpCall, Action receiveContinue, Action<int, int> receiveStamp, Action<int, Vector2> receivePoint)
 	{
 		this.receiveInfo = receiveInfo;
 		this.receiveNext = receiveNext;
 		this.receiveGiveUpCall = receiveGiveUpCall;
 		this.receiveStamp = receiveStamp;
-		manager.SetReceiveInfoCallback(ReceiveInfo, ReceiveNext, receiveGiveUp, receiveContinue, null, receiveGiveUpCall, null, ReceiveStamp);
+		this.receivePoint = receivePoint;
+		manager.SetReceiveInfoCallback(ReceiveInfo, ReceiveNext, receiveGiveUp, receiveContinue, null, receiveGiveUpCall, ReceivePoint, ReceiveStamp);
 	}
 
 	private static MultiplayManager manager { get { return SingleObject<MultiplayManager>.instance; } }
@@ -235,6 +237,20 @@ public class BattleInfoConnecter
 			if (manager.GetPlayerByIndex(i).UserId == userId)
 			{
 				receiveStamp(i, stampId);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A player's point goes on as its stamp does.
+	/// </summary>
+	private void ReceivePoint(string userId, Vector2 point)
+	{
+		for (int i = 0; i < manager.PlayerCountInRoom; ++i)
+		{
+			if (manager.GetPlayerByIndex(i).UserId == userId)
+			{
+				receivePoint(i, point);
 			}
 		}
 	}

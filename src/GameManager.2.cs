@@ -1363,4 +1363,9 @@ public partial class GameManager : MonoBehaviour
     {
         process.ReceiveStamp(index, stampId);
     }
+
+    void ReceiveMarker(int index, Vector2 point)
+    {
+        process.ReceiveMarker(index, point);
+    }
 }

@@ -66,7 +66,7 @@ public partial class GameManager : MonoBehaviour
 		helpMsg = CreateHelpMessage(container.hudPanelTopRoot);
 		nextTap = CreateHelpMessage(container.hudPanelTopRoot);
 		multiStampMenu = new GameObject("multiStampMenu", typeof(BattleMultiStampMenu)).GetComponent<BattleMultiStampMenu>();
-		connecter = new BattleInfoConnecter(ReceiveInfo, ReceiveNext, ReceiveGiveup, ReceiveGiveUpCall, ReceiveContinue, ReceiveStamp);
+		connecter = new BattleInfoConnecter(ReceiveInfo, ReceiveNext, ReceiveGiveup, ReceiveGiveUpCall, ReceiveContinue, ReceiveStamp, ReceiveMarker);
 
 		mapManager.Setup(this, ed, SingleObject<ResourceManager>.instance, SingleObject<ABRManager>.instance, SingleObject<MapObjSpriteCreate>.instance);
 

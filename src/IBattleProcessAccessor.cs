@@ -35,6 +35,7 @@ public interface IBattleProcessAccessor
 	void PrevFixedUpdate(bool battleUpdate);
 	void FixedUpdate(bool battleUpdate);
 	void ReceiveInfo(BattleInfoConnecter.ConnectInfo info);
+	void ReceiveMarker(int index, Vector2 point);
 	void ReceiveStamp(int index, int stampId);
 	void Next();
 	bool DisconnectCheck();

@@ -17,7 +17,8 @@ public class CoopTests
     /// story's next mission (10101 is cleared) from the standby OK, B's device joins it from the lobby and sends its join
     /// data, which A's standby shows; A's start has the server start the mission for both (A's stamina spent, B's start
     /// kept). In the battle (BattleProcessMulti) each turn waits for B's turn end (a stamp that A taps meanwhile is not sent;
-    /// one at its turn reaches B's device, and B's shows over B's place); A's buddies attack by drags, B's buddy
+    /// one at its turn reaches B's device, and B's shows over B's place; so do the points of a touch in the other's turn,
+    /// one of B's on a unit snapped to it, and one of B's while A waits shows nothing); A's buddies attack by drags, B's buddy
     /// by B's action events, until the clear, whose result goes to the server (mission/resultmultihost: A's mission
     /// cleared), and B's device sends its own (mission/resultmultiguest, with the hash that A's guest info list handed on:
     /// B's mission cleared, its drop held).</summary>
@@ -67,10 +68,14 @@ public class CoopTests
             // one tapped at A's turn reaches B, and B's stamp shows over B's place.
             const string stamps = "call OnClickOpenMultiStampMenu;frames 10;call OnClickMultiStampSelect;frames 10;peer SendNext;frames 100;call OnClickMultiStampSelect 1;frames 10;"
                 + "peer SendStamp 1;frames 5;show;call OnClickOpenMultiStampMenu;frames 10;drag 243 700 243 840 10;frames 400;";
+            // B's first turn: B's point while A waits for its turn end shows nothing, then or after; A's tap in B's turn reaches B;
+            // B's points show on A's field as B's (place 1), on the unit where one falls on one.
+            const string points = "peer SendPoint 75 172;peer SendNext;frames 30;drag 243 840 243 840 1;frames 5;show;peer SendPoint 0 0;frames 5;show;"
+                + "peer SendPoint 75 172;frames 5;show;peer SendInfo 2 0 -90 -320;frames 400;";
             run = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
                 + "call OnClickMultiMode;frames 200;call OnClickOkButton;frames 100;peer as 2 Tester b;peer ConnectStart _0;frames 10;peer JoinRoom Rm;frames 30;"
                 + "peer SendDataJson MultiPlayerList {\"player_id\":2,\"player_name\":\"Peer\",\"u_chara_multi\":[{\"chara_id\":1,\"chara_level\":1},{\"chara_id\":2,\"chara_level\":1}]};until PlayerNameValue1:Peer;show;"
-                + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 600;" + stamps + guestTurn + hostTurn + string.Concat(Enumerable.Repeat(hostTurn + guestTurn + hostTurn, 5)) + "peer resultmultiguest", asA);
+                + "call OnClickMissionTeamConfirmationButton;frames 30;call OnClickDialogYes;frames 600;" + stamps + points + hostTurn + string.Concat(Enumerable.Repeat(hostTurn + guestTurn + hostTurn, 5)) + "peer resultmultiguest", asA);
             int standby = run.IndexOf("[page] SceneLocation Location_Top_mission_Host_standby"), joined = run.IndexOf("[peer] JoinRoom True");
             Assert.True(standby > 0 && joined > standby, run);
             Assert.Contains("PlayerNameValue1: Peer", run.Substring(joined));
@@ -80,6 +85,10 @@ public class CoopTests
             Assert.Contains("[call] MultiStampItemButton.OnClickMultiStampSelect", waited);
             StartTests.InOrder(run.Substring(battle), "[peer] SendNext", "[call] MultiStampItemButton.OnClickMultiStampSelect", "[peer] received stamp 2 from 1\n", "[show]", "  stamp 1 at place 1\n");
             Assert.Equal(1, Regex.Matches(run, @"\[peer\] received stamp").Count);
+            string pointed = run.Substring(run.IndexOf("[peer] SendPoint", battle));
+            StartTests.InOrder(pointed, "[peer] SendNext", "[drag] 243,840 -> 243,840\n[show]", "[peer] SendPoint", "[peer] received point -90.420746 -319.40845 from 1\n[show]",
+                "  point of place 1 at 320 568\n", "[show]", "  point of place 1 at 384 421 on unit\n");
+            Assert.DoesNotContain("  point of", pointed.Substring(0, pointed.IndexOf("[peer] received point")));
             Assert.Contains("[scene] SceneBattleResult", run.Substring(battle));
             Assert.DoesNotContain("Common_NetworkError", run.Substring(battle));
 
