@@ -43,7 +43,9 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
 
     /// <summary>The mix: unit 4 as the base, 5 and 6 as materials; the game asks about the abilities and the rare
     /// materials, the server levels 4 up to its maximum for 100 coins a material and level, adds the materials' luck
-    /// (1 each, of its kind) as the page showed it before the mix, and the materials go. Then the debug page adds two of
+    /// (1 each, of its kind) as the page showed it before the mix, and the materials go; next goes back to the mix page
+    /// (the base's level, its maximum, and the material board shown), over which the game offers the evolution of the
+    /// unit at its maximum level (Common_CharaNextStepWindow), whose yes opens it. Then the debug page adds two of
     /// unit 2, and the mix of one with the other, of its kind and evolution tree, gains an ability: its effect plays and
     /// ends, the level counts up to 20 with the luck 2, and next goes on to the mix page.</summary>
     [Fact]
@@ -52,14 +54,16 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         const string add = "call OnClickAddChara;frames 30;input inputCharaId 2;frames 10;call OnClickAddCharaStart;frames 60;";
         string run = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 3;frames 200;"
             + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 4;call OnClickSelectChara 5;frames 10;call OnClickMixAddMultiCommit;frames 200;show;"
-            + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 300;show;until beforeLevelLabel:system_576;"
+            + "call OnClickMixStartButton;frames 100;call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;frames 300;show;until beforeLevelLabel:system_576;frames 10;"
+            + "call OnClickNext;until Common_CharaNextStepWindow;show;call OnClickCharaNextStepYesButton;until Evolve_Top;"
             + "call LoadSceneFromString ?scene=SceneDebugAPI&to=90002;frames 100;" + add + add + "call LoadSceneFromString ?scene=SceneUnit&to=1217;frames 200;call OnClickSelectChara 4;frames 200;"
             + "call OnClickSelectMaterialCharas;frames 200;call OnClickSelectChara 5;frames 10;call OnClickMixAddMultiCommit;frames 200;call OnClickMixStartButton;frames 100;"
             + "call OnClickDialogYes;frames 100;call OnClickMixRareConfirmOk;until beforeLevelLabel:20;until next:124;frames 10;show;call OnClickNext;until Mix_Top;show");
         Assert.Contains("[page] SceneMix Mix_RareConfirm", run);
         Assert.Contains("[page] SceneUnitDetail UnitDetail_Mix_UXView", run);
         StartTests.InOrder(run, "[show] scene SceneMix page Mix_Top", "LuckLabel: 2\n", "[show] scene SceneUnitDetail page UnitDetail_Status_Mix", "LuckLabel: 2\n",
-            "[show] scene SceneUnitDetail page UnitDetail_Status_Mix", "beforeLevelLabel: 20\n", "LuckLabel: 2\n", "[show] scene SceneMix page Mix_Top");
+            "[page] CommonManager Common_CharaNextStepWindow", "[show] scene SceneMix page Mix_Top", "currentLevel: system_576\n", "ExpLabel: 0\n", "oneDialog_Text: system_1062\n",
+            "[page] SceneEvolve Evolve_Top", "[show] scene SceneUnitDetail page UnitDetail_Status_Mix", "beforeLevelLabel: 20\n", "LuckLabel: 2\n", "[show] scene SceneMix page Mix_Top");
         Assert.DoesNotContain("Common_NetworkError", run);
         var player = Status();
         Assert.Equal(20, player.GetProperty("u_chara").GetProperty("4").GetProperty("chara_level").GetInt32());
