@@ -1044,10 +1044,11 @@ public class LocationPageManager : ManagerPageBase {
 				if (SingleObject<MultiplayManager>.instance.Client.IndexedPlayers != null && SingleObject<MultiplayManager>.instance.MasterPlayer != null) {
 					LocationDeck deck = lpm.locationDecks[roomIndex];
 					for (int n = 0; n < deck.playerDatas.Count; n++) {
-						// The row comparison runs only when the deck's first slot already names
-						// the room master. Otherwise the loop stops at once, and the list is
-						// replaced at line 964 without asking for a reload.
-						if (n == 0 && deck.playerDatas[n].player_name != SingleObject<MultiplayManager>.instance.MasterPlayer.Name) {
+						// The row comparison runs only when the list's first row names the room
+						// master (the host's list has come). Until then the loop stops at once and
+						// the list is replaced without a reload; the list that comes after the page
+						// was drawn differs from the deck and reloads it.
+						if (n == 0 && multiPlayerNameList[n].player_name != SingleObject<MultiplayManager>.instance.MasterPlayer.Name) {
 							break;
 						}
 						// multiPlayerNameList is indexed with the deck's count, so it must have at
