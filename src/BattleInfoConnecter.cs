@@ -232,13 +232,7 @@ public class BattleInfoConnecter
 	/// </summary>
 	private void ReceiveStamp(string userId, int stampId)
 	{
-		for (int i = 0; i < manager.PlayerCountInRoom; ++i)
-		{
-			if (manager.GetPlayerByIndex(i).UserId == userId)
-			{
-				receiveStamp(i, stampId);
-			}
-		}
+		ForPlace(userId, i => receiveStamp(i, stampId));
 	}
 
 	/// <summary>
@@ -246,11 +240,19 @@ public class BattleInfoConnecter
 	/// </summary>
 	private void ReceivePoint(string userId, Vector2 point)
 	{
+		ForPlace(userId, i => receivePoint(i, point));
+	}
+
+	/// <summary>
+	/// The player's place in the room order, handed to received.
+	/// </summary>
+	private static void ForPlace(string userId, Action<int> received)
+	{
 		for (int i = 0; i < manager.PlayerCountInRoom; ++i)
 		{
 			if (manager.GetPlayerByIndex(i).UserId == userId)
 			{
-				receivePoint(i, point);
+				received(i);
 			}
 		}
 	}
