@@ -397,11 +397,14 @@ public class InfiniteScrollDebugBeginnerArchivementList : InfiniteScrollBase
 			{
 				InfiniteScrollDebugBeginnerArchivementListItem.Menu menu = new InfiniteScrollDebugBeginnerArchivementListItem.Menu(mpb.ed.playerParamInfo.getBeginnerArchivementList[j]);
 
-				// Reads components by data index j, so it expects at least as many live rows as
-				// data entries.
-				if(components[j].item.line != null)
+				// Links the sprite of the live row whose listNo matches data index j, if that row
+				// exists.
+				foreach(var row in components)
 				{
-					menu.line = components[j].item.line;
+					if(row.listNo == j && row.item.line != null)
+					{
+						menu.line = row.item.line;
+					}
 				}
 
 				if(menu.line != null)
