@@ -124,6 +124,8 @@ namespace AIPattern
 		private int m_ChangeSubState = -1;
 		/** スキップAI */
 		private int m_AISkip = -1;
+		/** スキップ中に通過したステート */
+		private HashSet<int> m_AISkipVisited = new HashSet<int>();
 		/** 現在のAIタイプ. AIType.Type で保存する */
 		private AIType.Type m_CurrentAIType;
 		/** AIタイプがFloorの場合の攻撃するポイント */
@@ -462,11 +464,13 @@ namespace AIPattern
 			{
 				//AIスキップを開始する
 				m_AISkip = this.m_CurrentState.GetSeqId();
+				m_AISkipVisited.Clear();
+				m_AISkipVisited.Add(m_AISkip);
 				return true;
 			}
 
-			//AIスキップを開始したSEQIDに戻った場合は、スキップを継続しない。
-			return (m_AISkip != this.m_CurrentState.GetSeqId());
+			//AIスキップを開始したSEQIDか、通過済みのSEQIDに戻った場合は、スキップを継続しない。
+			return (m_AISkip != this.m_CurrentState.GetSeqId()) && m_AISkipVisited.Add(this.m_CurrentState.GetSeqId());
 		}
 
 		/** 次ステートへの変更チェック */
