@@ -804,10 +804,10 @@ public class AbilitySkillAssist
 		case AbilitySkillAssist.Param.ResistParalysis:
 		case AbilitySkillAssist.Param.StunTime:
 		{
-			// Works from the formatted text, so "+3" parses to 3. A fractional value such as
-			// "+1.5" fails to parse and leaves cnt at 0, which reads as "shorter".
-			int cnt = 0;
-			int.TryParse(value, out cnt);
+			// Works from the formatted text, so "+3" parses to 3 and a fractional value such as
+			// "+1.5" parses to 1.5.
+			float cnt = 0;
+			float.TryParse(value, out cnt);
 			string s = (cnt > 0) ? "{1}を{2}秒間長くする" : "{1}を{2}秒間短くする";
 				_result = string.Format(s, status, paramType, Mathf.Abs(cnt));
 		}
