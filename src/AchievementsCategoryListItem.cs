@@ -23,6 +23,9 @@ public class AchievementsCategoryListItem : LanguageUtil
 	public GameObject		characterParent;
 
 	AchievementCharaIcon charaIcon = null;
+	bool frameDefaultsSaved = false;
+	Color frameDefaultColor;
+	int frameDefaultDepth;
 
     //------------------------------------
     public void SetData(InfiniteScrollAchievementsCategoryListItem.AchievementsCategory _achievementsCategory)
@@ -71,10 +74,18 @@ public class AchievementsCategoryListItem : LanguageUtil
             // Master colour values run 0 to 255; for example 255,128,0 becomes about 1, 0.5, 0.
             lineSprite.color = new Color(r / 255f, g / 255f, b / 255f);
 
+            if (!frameDefaultsSaved)
+            {
+                frameDefaultColor = FrameSprite.color;
+                frameDefaultDepth = FrameSprite.depth;
+                frameDefaultsSaved = true;
+            }
             // The category unlocks at its rank; below that rank the row is locked and greyed.
             if (ed.getPlayerRank >= _achievementsCategory.data.rank)
             {
                 LockObject.SetActive(false);
+                FrameSprite.color = frameDefaultColor;
+                FrameSprite.depth = frameDefaultDepth;
                 newMark.SetActive(ed.ExistNewAchievementInCategory((int)category));
 
                 int cnt = 0;
@@ -113,8 +124,8 @@ public class AchievementsCategoryListItem : LanguageUtil
                 LockObject.SetActive(true);
                 LockLabel.text = string.Format(ed.GetLanguageData("system_783"), _achievementsCategory.data.rank);
                 FrameSprite.color = new Color(0.3f, 0.3f, 0.3f);
-                // Moving the frame to the lock label's depth changes the draw order; it is never
-                // undone when the same row is reused.
+                // Moving the frame to the lock label's depth changes the draw order; it is
+                // restored when the same row is reused for an unlocked category.
                 FrameSprite.depth = LockLabel.depth;
                 newMark.SetActive(false);
                 badge.SetActive(false);
