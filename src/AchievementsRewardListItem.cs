@@ -20,6 +20,7 @@ public class AchievementsRewardListItem : LanguageUtil {
 
     #region Variable
     private InfiniteScrollAchievementsRewardListItem.AchievementsReward achievementsReward;
+    private int defaultProgressBgWidth = -1;
     #endregion
 
     #region Public
@@ -180,6 +181,11 @@ public class AchievementsRewardListItem : LanguageUtil {
             {
                 isOverTimer = true;
             }
+
+            if (defaultProgressBgWidth < 0) defaultProgressBgWidth = progressBg.width;
+            progressBar.enabled = true;
+            progressSprite.enabled = true;
+            progressBg.width = defaultProgressBgWidth;
 
             // Timers show only when the current transition target is the achievements screen; on
             // completion the bar is hidden and its background narrowed.
