@@ -44,9 +44,9 @@ public class ArenaEnemyDeck : LanguageUtil
         }
 
         var charaData = new Net.CharaData(_opponentData);
-        // The icon is rebuilt only when the unit changes, so repeated refreshes of the same
+        // The icon is rebuilt only when the opponent changes, so repeated refreshes of the same
         // opponent skip the reload.
-        if (this.opponentData.chara_id != _opponentData.chara_id)
+        if (this.opponentData != _opponentData)
         {
             unitIconBase.EditUnitData(true, true, false, charaData, false, false, InfiniteScrollItemBase.SortType.Level, null, null, 1, true, true, -1);
         }
