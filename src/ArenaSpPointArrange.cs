@@ -109,6 +109,12 @@ public class ArenaSpPointArrange
 			Point p0 = this[i];
 			Point p1 = this[i + 1];
 			if (p0.m_RSP >= p1.m_RSP) { p1.m_RSP = p0.m_RSP + 1; }
+		}
+
+		for (int i = m_PointList.Count - 2; i >= 0; --i)
+		{
+			Point p0 = this[i];
+			Point p1 = this[i + 1];
 			if (p0.m_Sec <= p1.m_Sec) { p0.m_Sec = p1.m_Sec + 1; }
 		}
 	}
