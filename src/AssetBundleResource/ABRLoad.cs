@@ -238,8 +238,8 @@ namespace AssetBundleResource
 		{
 			if (succeeded != null)
 			{
-				// Added before the load starts and removed only when the receiver calls finished.
-				// If the receiver never calls it, loading never finishes.
+				// Added before the load starts and removed when the receiver calls finished or the
+				// load fails. If the receiver never calls it, loading never finishes.
 				callbackAssets.Add(loadParam.data.asset_path);
 			}
 
@@ -254,6 +254,10 @@ namespace AssetBundleResource
 				}
 			}, delegate (string name)
 			{
+				if (succeeded != null)
+				{
+					callbackAssets.Remove(loadParam.data.asset_path);
+				}
 				if (failed != null)
 				{
 					failed(loadParam);
