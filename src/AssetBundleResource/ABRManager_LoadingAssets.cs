@@ -493,8 +493,8 @@ namespace AssetBundleResource
             {
                 if (rm.IsDownLoadResourceCache(subAssetName))
                 {
-                    // This throws if an id repeats, because the name is already a key.
-                    textures.Add(subAssetName, rm.GetDownLoadResourceCache(subAssetName));
+                    // A repeated id keeps a single entry under its name.
+                    textures[subAssetName] = rm.GetDownLoadResourceCache(subAssetName);
                 }
                 else
                 {
@@ -1309,10 +1309,19 @@ namespace AssetBundleResource
 
             yield return StartCoroutine(LoadCommonTextureCoroutine(imageId, texture =>
             {
-                // A white or null texture still gets a material. Two concurrent first requests for
-                // one id would both reach Add and the second would throw.
-                material = new ReferencedMaterial(type, texture);
-                commonTextureMaterials.Add(imageId, material);
+                // A white or null texture still gets a material. A request that finishes after
+                // another one for the same id shares the material already stored.
+                ReferencedMaterial existing;
+                if (commonTextureMaterials.TryGetValue(imageId, out existing) && existing != null)
+                {
+                    existing.referencedCount += 1;
+                    material = existing;
+                }
+                else
+                {
+                    material = new ReferencedMaterial(type, texture);
+                    commonTextureMaterials[imageId] = material;
+                }
 
                 if (succeeded != null)
                 {
