@@ -210,7 +210,7 @@ namespace BattleCompute
             if(0 < instantValue)
             {
                 var d = Mathf.Max(0, v - instantValue);
-                instantValue -= v;
+                instantValue = Mathf.Max(0, instantValue - v);
                 v = d;
             }
                 
