@@ -915,9 +915,12 @@ namespace BattleCompute
                 for (int i = this.buffs.Length - 1; 0 <= i; i--)
                     this.buffs[i].Record(status.buffs[i] as MileStoneAccessor);
 
-                // B_Transform is a class, so this copies the reference. The snapshot and the
-                // status share one transformation object, not a copy of it.
-                this.transform = status.transform;
+                // B_Transform is a class, so its values are copied into a separate object. The
+                // snapshot does not share the status's transformation object.
+                MileStoneAccessor.MileStone transStone = new MileStoneAccessor.MileStone();
+                transStone.Record(status.transform);
+                this.transform = new B_Transform();
+                this.transform.Reflect(transStone);
 
                 this.sharedId = status.sharedId;
 
@@ -934,7 +937,9 @@ namespace BattleCompute
                 for (int i = Mathf.Min(status.buffs.Length, this.buffs.Length) - 1; 0 <= i; i--)
                     status.buffs[i].Reflect(this.buffs[i]);
 
-                status.transform = this.transform;
+                MileStoneAccessor.MileStone transStone = new MileStoneAccessor.MileStone();
+                transStone.Record(this.transform);
+                status.transform.Reflect(transStone);
 
                 status.sharedId = this.sharedId;
 
