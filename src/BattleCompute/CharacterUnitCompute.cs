@@ -418,6 +418,8 @@ namespace BattleCompute
 			{
 				t.computeResult.attacker = owner;//カウンター用攻撃者の指定
 				status.dmgRate = counterRate;
+				status.criticalRate = 1f;
+				status.otherRate = 1f;
 				t.computeResult.damage = DamageCalculate(t, status);
 			}
 			
@@ -523,12 +525,16 @@ namespace BattleCompute
 						// Each part of a multi-hit gets the passive boost added on; the main hit
 						// below is still computed afterwards.
 						status.dmgRate = info.dmgBox[i] + otherRate;
+						status.criticalRate = 1f;
+						status.otherRate = 1f;
 						comp.dmgBox[i] = DamageCalculate(target, status);
 					}
 				}
 				
 				status.linkDamage = false;
 				status.dmgRate = info.dmgRate.Value + otherRate;
+				status.criticalRate = 1f;
+				status.otherRate = 1f;
 				comp.damage = DamageCalculate(target, status);
 			}
 			else if (info.dmgFix != null) 		comp.damage	= FixDamageCalculate		(target, info.dmgFix.Value, info.fixUnder, info.protectBreak);
@@ -682,7 +688,10 @@ namespace BattleCompute
 					// When the target counters the main attribute, the after-relief damage times
 					// the rate is recorded as damage back to the attacker, and the main hit itself
 					// is cancelled.
-					owner.computeResult.counterDmg.Add(target, Mathf.FloorToInt(result.mainE * counterRate));
+					if (owner.computeResult.counterDmg.ContainsKey(target))
+						owner.computeResult.counterDmg[target] += Mathf.FloorToInt(result.mainE * counterRate);
+					else
+						owner.computeResult.counterDmg.Add(target, Mathf.FloorToInt(result.mainE * counterRate));
 					result.mainS = 0;
 					result.mainE = 0;
 				}
@@ -710,7 +719,10 @@ namespace BattleCompute
 			{
 				int mainValue = result.mainE;
 				if (result.subE != null) mainValue += result.subE.Value;
-				target.computeResult.absDmg.Add(owner, Mathf.CeilToInt(mainValue * counterRate));
+				if (target.computeResult.absDmg.ContainsKey(owner))
+					target.computeResult.absDmg[owner] += Mathf.CeilToInt(mainValue * counterRate);
+				else
+					target.computeResult.absDmg.Add(owner, Mathf.CeilToInt(mainValue * counterRate));
 				// Returning null here also skips DamageResultAfterCheck, so protect charges,
 				// barrier and chakra gain are not used up by an absorbed hit.
 				return null;
@@ -882,6 +894,7 @@ namespace BattleCompute
 			// Absorption uses the damage left after protect and barrier, so a protected hit heals
 			// nothing.
 			if (absRate <= 0f) return;
+			if (!result.calculate) return;
 			
 			int dmg = result.mainE;
 			if (result.subE != null) dmg += result.subE.Value;
