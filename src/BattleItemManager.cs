@@ -725,6 +725,26 @@ public class BattleItemManager : RoutineManagerBase, IEnumerable<BattleItemPotio
 	public IEnumerator<BattleItemPotion> GetEnumerator() { return itemList.GetEnumerator(); }
 	IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
+	private static ItemStatus CopyStatus(ItemStatus src)
+	{
+		if (src == null) return null;
+		LeagueItemStatus league = src as LeagueItemStatus;
+		ItemStatus dst = (league != null) ? new LeagueItemStatus { item = league.item, speed = league.speed } : new ItemStatus();
+		dst.uniqueId = src.uniqueId;
+		dst.x = src.x;
+		dst.y = src.y;
+		dst.type = src.type;
+		dst.potionType = src.potionType;
+		dst.maxLevel = src.maxLevel;
+		dst.initPos = src.initPos;
+		dst.randPos = src.randPos;
+		dst.turn = src.turn;
+		dst.growth = src.growth;
+		dst.repeat = src.repeat;
+		dst.wait = src.wait;
+		return dst;
+	}
+
 	//==============================================================================
 	/**
 	 * マイルストーン
@@ -777,19 +797,22 @@ public class BattleItemManager : RoutineManagerBase, IEnumerable<BattleItemPotio
 		//==============================================================================
 		public void Reflect(BattleItemManager manager)
 		{
-			// The snapshot array is handed to the list as its backing buffer and is not copied.
-			// Later Adds to statusList write into this array, and the ItemStatus objects are
-			// shared with the snapshot.
-			manager.statusList.buffer = statusList;
+			// The list gets a copy of the snapshot array and of each ItemStatus, so later changes
+			// to statusList leave the snapshot untouched.
+			ItemStatus[] copies = new ItemStatus[statusList.Length];
+			for (int i = 0; i < statusList.Length; ++i) copies[i] = CopyStatus(statusList[i]);
+			manager.statusList.buffer = copies;
 			manager.statusList.size = statusList.Length;
-			// The old potions are cleared without calling Destroy and are not moved to removeList.
-			// Each saved potion is rebuilt through CreatePotion, which is the normal route, even
-			// when it was a league potion.
+			// The old potions are destroyed and cleared, and are not moved to removeList.
+			// Each saved potion is rebuilt through CreateLeaguePotion when its status is a league
+			// status, and through CreatePotion otherwise.
+			for (int i = manager.itemList.size - 1; i >= 0; i--) manager.itemList[i].Destroy();
 			manager.itemList.Clear();
 
 			foreach (var item in itemList)
 			{
-				var itemPotion = manager.CreatePotion(item.status);
+				var leagueStatus = item.status as LeagueItemStatus;
+				var itemPotion = (leagueStatus != null) ? manager.CreateLeaguePotion(leagueStatus) : manager.CreatePotion(item.status);
 				item.Reflect(itemPotion);
 				manager.itemList.Add(itemPotion);
 			}
