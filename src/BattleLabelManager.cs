@@ -262,11 +262,12 @@ public class BattleLabelManager : RoutineManagerBase
 				label.label.UpdateCounter();
 			}
 
-			// t is progress before this tick's step and _t is progress one frame later, both in
-			// 0..1. Example: maxFrame 60 and frame 31 give t about 0.483 and _t 0.5. IsUpdate uses
-			// the pair to check whether the step would cross a stop boundary.
+			// t is progress before this tick's step and _t is progress after the step of
+			// frameCount frames, both in 0..1. Example: maxFrame 60, frame 31 and a step of one
+			// frame give t about 0.483 and _t 0.5. IsUpdate uses the pair to check whether the
+			// step would cross a stop boundary.
 			float t = Mathf.Clamp01(1.0f - label.frame * label.invFrame);
-			float _t = 1.0f - Mathf.Clamp01((label.frame - 1.0f) * label.invFrame);
+			float _t = 1.0f - Mathf.Clamp01((label.frame - frameCount) * label.invFrame);
 
 			// A label advances if the step does not enter a stop phase, or if pausing was
 			// disabled. Otherwise frame is left unchanged and Update still redraws at the same _t,
