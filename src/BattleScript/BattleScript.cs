@@ -1106,7 +1106,7 @@ namespace BattleScript
 		{
 			get
 			{
-				return (2);
+				return (1);
 			}
 		}
 		public override int requiredValueCnt
