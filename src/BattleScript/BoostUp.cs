@@ -106,9 +106,9 @@ namespace BattleScript {
         }
 
         public override string RegexFormat(PassiveType type) {
-            // The value is formatted into the pattern right away, and the pattern matches the same
-            // 回復量 keywords as Script_HealBoost.
-            return "^(?=.*忍術)(?=.*奥義)(?=.*回復量)" + string.Format("(?=.*{0})", Fix(0));
+            // The value is formatted into the pattern right away, and the pattern matches the
+            // ダメージ量 keyword for both skill kinds.
+            return "^(?=.*忍術)(?=.*奥義)(?=.*ダメージ量)" + string.Format("(?=.*{0})", Fix(0));
         }
 
         public override void PassiveUpdate(PassiveType type, PassiveStatus passive) {
@@ -135,9 +135,9 @@ namespace BattleScript {
         }
 
         public override string RegexFormat(PassiveType type) {
-            // Uses the same keywords as Script_SkillHealBoost, with only the embedded value
-            // differing.
-            return "^(?=.*忍術)(?=.*回復量)" + string.Format("(?=.*{0})", Fix(0));
+            // Mirrors the keywords of Script_SkillHealBoost, with ダメージ量 in place of 回復量
+            // and the value embedded.
+            return "^(?=.*忍術)(?=.*ダメージ量)" + string.Format("(?=.*{0})", Fix(0));
         }
 
         public override void PassiveUpdate(PassiveType type, PassiveStatus passive) {
@@ -164,9 +164,9 @@ namespace BattleScript {
         }
 
         public override string RegexFormat(PassiveType type) {
-            // Uses the same keywords as Script_SecretHealBoost, with only the embedded value
-            // differing.
-            return "^(?=.*奥義)(?=.*回復量)" + string.Format("(?=.*{0})", Fix(0));
+            // Mirrors the keywords of Script_SecretHealBoost, with ダメージ量 in place of 回復量
+            // and the value embedded.
+            return "^(?=.*奥義)(?=.*ダメージ量)" + string.Format("(?=.*{0})", Fix(0));
         }
 
         public override void PassiveUpdate(PassiveType type, PassiveStatus passive) {
