@@ -254,8 +254,8 @@ namespace BattleScript
 				foreach (CharacterUnit unit2 in units)
 				{
 					// Matching is by reference to editUnitInfo, so only units whose info went into
-					// the match can be added; unlike the first pass there is no null check here.
-					if (!(unit2 == owner) && array.Containts(unit2.editUnitInfo))
+					// the match can be added; as in the first pass, empty slots are skipped.
+					if (!(unit2 == null) && !(unit2 == owner) && array.Containts(unit2.editUnitInfo))
 					{
 						unitList.Add(unit2);
 					}
