@@ -101,8 +101,8 @@ namespace BattleScript {
     }
 
     /// <summary>
-    /// Registers under the AtkUpHPLessThan type and matches the same text as the attack version,
-    /// but adds its entry to spdUpHpLessThan.
+    /// Registers under the AtkUpHPLessThan type and matches the speed wording, and adds its entry
+    /// to spdUpHpLessThan.
     /// </summary>
     public class Script_SpdUpHPLessThan : ScriptType_Strengthen {
         public override ScriptType type {
@@ -114,7 +114,7 @@ namespace BattleScript {
         }
 
         public override string RegexFormat(PassiveType type) {
-            return "^(?=.*{0}以下)(?=.*攻撃力)(?=.*{1}ターン)" + string.Format("(?=.*{0}%)", BuffStatus.gGetAtkUpRate(Fix(0)));
+            return "^(?=.*{0}以下)(?=.*速度)";
         }
 
         public override void AbilitySetup(AbilityBuff.Info ability) {
