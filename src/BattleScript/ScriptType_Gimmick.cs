@@ -387,9 +387,9 @@ namespace BattleScript
 		public override int isTurnIndex { get { return (int)TurnIndex.LIMIT; } }
 		public override string RegexFormat(PassiveType type)
 		{
-			// Same pattern as the change-bind gimmick, so descriptions cannot tell the two apart
-			// by this text alone.
-			return "^(?=.*{1}ターンの間)(?=.*交代不能)(?=.*発生させ)";
+			// Differs from the change-bind gimmick's pattern only in the bind wording, so
+			// descriptions can tell the two apart by this text.
+			return "^(?=.*{1}ターンの間)(?=.*行動不能)(?=.*発生させ)";
 		}
 		public override bool support { get { return false; } }
 		public override Gimmick.Data gimmick
