@@ -540,9 +540,10 @@ public class BattleTouchManager : RoutineManagerBase {
 		case InputManager.TouchAction.Move:
 			var touchPos = getTouchPos;
 			if (action == InputManager.TouchAction.Touch) {
-				// A new touch counts only when the tutorial allows field touches and it lands
-				// inside the touch area.
-				if (!btm.isCtrlMask(BattleTutorialManager.ControlMask.FieldTouch)
+				// A new touch counts only when a buddy is set, the tutorial allows field touches
+				// and it lands inside the touch area.
+				if (currentBuddy == null
+				    || !btm.isCtrlMask(BattleTutorialManager.ControlMask.FieldTouch)
 				    || !TouchArea.Contains(touchPos - halfScreen + halfMap)) {
 					return;
 				}
