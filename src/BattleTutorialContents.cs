@@ -41,9 +41,9 @@ public static class BattleTutorialContents
 		// key of the step just before it. Keep the two in step when one of them changes.
 		L1_0 = "tutorial_134";
 		L1_1 = "tutorial_141";
-		// L1_2 is set to "tutorial_27", which is the same key as the trailing argument of the step
-		// that reads it. Changing one without the other makes that step disagree with its own
-		// trailing key.
+		// L1_2 is set to "tutorial_27". The step that reads it passes "tutorial_26", the key of the
+		// step just before it, as its trailing argument. Keep the two in step when one of them
+		// changes.
 		L1_2 = "tutorial_27";
 		L1_3 = "tutorial_37";
 		// L1_4 is read by two steps in a row, one under CheckPoint.Event and one under
@@ -81,7 +81,7 @@ public static class BattleTutorialContents
 			new BattleTutorialManager.BattleTutorialEvent(BattleTutorialManager.CheckPoint.Event, 0, L1_1, null, 400, BattleTutorialManager.FocusType.Keep, BattleTutorialManager.CursorType.Keep, BattleTutorialManager.ControlMask.SkillChange ),
 			new BattleTutorialManager.BattleTutorialEvent(BattleTutorialManager.CheckPoint.ChangeSkill, 0, null, "tutorial_25", 400, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.None, BattleTutorialManager.ControlMask.Stop ),
 			new BattleTutorialManager.BattleTutorialEvent(BattleTutorialManager.CheckPoint.Event, 0, null, "tutorial_26", 400, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.None, BattleTutorialManager.ControlMask.Stop ),
-			new BattleTutorialManager.BattleTutorialEvent(BattleTutorialManager.CheckPoint.Event, 3, L1_2, null, 400, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.ToSkill, BattleTutorialManager.ControlMask.FieldAttack, "tutorial_27" ),
+			new BattleTutorialManager.BattleTutorialEvent(BattleTutorialManager.CheckPoint.Event, 3, L1_2, null, 400, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.ToSkill, BattleTutorialManager.ControlMask.FieldAttack, "tutorial_26" ),
 			new BattleTutorialManager.BattleTutorialEvent(BattleTutorialManager.CheckPoint.ActionEnd, 0, null, "tutorial_28", -100, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.None, BattleTutorialManager.ControlMask.Stop ),
 
 			new BattleTutorialManager.BattleTutorialEvent(BattleTutorialManager.CheckPoint.Event, 0, null, "tutorial_29", -100, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.None, BattleTutorialManager.ControlMask.Stop ),
