@@ -123,8 +123,8 @@ public class BattleVSGauge : MonoBehaviour,LifeGaugeAnimator.IGauge
 	
 	public bool SetGaugeSelect(int id)
 	{
-		// The clamp keeps id within 0 to V_COUNT. Zero also hides the back quad.
-		id = Mathf.Clamp(id,0,V_COUNT);
+		// The clamp keeps id within 0 to V_COUNT-1. Zero also hides the back quad.
+		id = Mathf.Clamp(id,0,V_COUNT-1);
 		
 		SetV(2,id+1);
 		SetV(1,0);
