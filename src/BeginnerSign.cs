@@ -162,13 +162,13 @@ public class BeginnerSignData
 		signPosY			= _beginnerSignData.signPosY;
 		signMissionPosX		= _beginnerSignData.signMissionPosX;
 		signMissionPosY		= _beginnerSignData.signMissionPosY;
-		signWidth			= 1;
-		signHeight			= 1;
+		signWidth			= _beginnerSignData.signWidth;
+		signHeight			= _beginnerSignData.signHeight;
 		isEnabld			= _beginnerSignData.isEnabld;
 	}
 
 	/// <summary>
-	/// Unlike the copy constructor, this keeps the source's signWidth and signHeight.
+	/// Like the copy constructor, this keeps the source's signWidth and signHeight.
 	/// </summary>
 	public BeginnerSignData Clone()
 	{
