@@ -140,6 +140,7 @@ public class BrigadeRollListAdviser : RollListAdviser
 	public void SetCenterTeam( int _setTeamIndex = 0 )
 	{
 		int list = ed.userInfo.towerTeams.Count;
+		if( list == 0 ){ return; }
 
 		double setIdx = Math.Round( (double)(panel.clipOffset.x / itemSize), 1 );
 		// Same wrap as UpdateCurrentTeamNo, so a negative offset maps to the last teams.
