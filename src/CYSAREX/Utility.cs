@@ -273,8 +273,8 @@ namespace CYSAREX
             {
                 // UnloadUnusedAssets triggers a full collection and frame hitch, so keep it out of
                 // loops.
-                Resources.UnloadAsset(gobj);
                 GameObject.Destroy(gobj);
+                gobj = null;
                 Resources.UnloadUnusedAssets();
             }
         }
