@@ -909,7 +909,7 @@ public class CharacterEnemy : CharacterUnit
     /// <summary>
     /// Picks a spawn point around the given position. The field is split into a 4x4 grid and the
     /// cell picks an allowed arc from areaRadian, so edge and corner cells aim back into the field.
-    /// The result stays in the space shifted by halfScreen at the start.
+    /// The halfScreen shift added at the start is removed again from the result.
     /// </summary>
     Vector2 GetRandomMapPosition(Vector2 mapPosition, float minRadius, float maxRadius)
     {
@@ -937,6 +937,6 @@ public class CharacterEnemy : CharacterUnit
         // built for this sign.
         float y = -Mathf.Sin(rad) * radius;
 
-        return mapPosition + new Vector2(x, y);
+        return mapPosition + new Vector2(x, y) - GameManager.halfScreen;
     }
 }
