@@ -273,7 +273,10 @@ public class CommonButtonSetting : MonoBehaviour
 		this.SetLightFrame(this.isLightFrame);
 		// Colours and the collider state are applied last, after every layer reference is in
 		// place.
-		this.ChangeGrayOutMode(this.isGray);
+		if (this.pattern != null)
+		{
+			this.ChangeGrayOutMode(this.isGray);
+		}
 		this.doneInvalidate = false;
 	}
 
