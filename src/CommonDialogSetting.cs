@@ -443,8 +443,9 @@ public class CommonDialogSetting
 
 	public virtual void UpdateUI()
 	{
-		// When the outer title box shows the header, headerText is cleared afterwards. This keeps
+		// When the outer title box shows the header, the inner title text is left empty. This keeps
 		// the inner title label and its background empty.
+		var innerHeaderText = headerText;
 		if(useTitleBox && outerTitleBox != null)
 		{
 			if(string.IsNullOrEmpty(headerText))
@@ -459,7 +460,7 @@ public class CommonDialogSetting
 				if(uiLabel != null)
 				{
 					uiLabel.text = headerText.Clone().ToString();
-					headerText = string.Empty;
+					innerHeaderText = string.Empty;
 				}
 			}
 		}
@@ -468,7 +469,7 @@ public class CommonDialogSetting
 			outerTitleBox.SetActive(false);
 		}
 
-		headerLabel.text = headerText;
+		headerLabel.text = innerHeaderText;
 
 		var builder = CYSAREX.Utility.getBuilderInstance();
 		// Forces black body text through NGUI colour markup, whatever colour the label has.
@@ -487,7 +488,7 @@ public class CommonDialogSetting
 
 		if(titleBg != null)
 		{
-			titleBg.enabled = !string.IsNullOrEmpty(headerText);
+			titleBg.enabled = !string.IsNullOrEmpty(innerHeaderText);
 		}
 
 		if(isScrollWindow)
@@ -681,6 +682,7 @@ public class CommonDialogSetting
 
 		GameObject.Destroy(windowObject.gameObject);
 		windowObject = null;
+		windowBg = originalBg;
 
 		windowType = WindowType.None;
 	}
