@@ -57,8 +57,8 @@ public class CommonLabelSetting : MonoBehaviour
   void Start()
   {
     label = GetComponent<UILabel>();
-    // Without a label or a frame nothing is styled, so the frame check below is always true.
-    if (label == null || frame == null) return;
+    // Without a label nothing is styled.
+    if (label == null) return;
     label.pivot = UIWidget.Pivot.Center;
     label.depth = depth;
     if (frame != null)
@@ -118,7 +118,7 @@ public class CommonLabelSetting : MonoBehaviour
       label.effectColor = new Color(0, 0, 0);
       label.effectDistance = new Vector2(2, 2);
 
-      // Button types not listed keep whatever gradient setting they had before.
+      // Button types not listed show no gradient.
       switch (labelType)
       {
         case CommonButtonSetting.ButtonType.beige:
@@ -134,6 +134,10 @@ public class CommonLabelSetting : MonoBehaviour
 
         case CommonButtonSetting.ButtonType.panelOn:
         case CommonButtonSetting.ButtonType.panelOff:
+          label.applyGradient = false;
+          break;
+
+        default:
           label.applyGradient = false;
           break;
       }
