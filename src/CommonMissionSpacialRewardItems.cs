@@ -162,13 +162,14 @@ public class CommonMissionSpacialRewardItems : LanguageUtil {
 
             // Stamps are only created or updated for cleared sub-missions. A stamp left over from
             // an earlier call is not hidden here.
+            if(stampSprites.Count <= index) {
+                stampSprites.Add(null);
+            }
             if(isCleared) {
-                UISprite sprite = null;
-                if(stampSprites.Count <= index) {
+                UISprite sprite = stampSprites[index];
+                if(sprite == null) {
                     sprite = ResourceManager.CreateObject<UISprite>(rewardItemStampPrefab, rewardIconParent[index]);
-                    stampSprites.Add(sprite);
-                } else {
-                    sprite = stampSprites[index];
+                    stampSprites[index] = sprite;
                 }
                 // A fixed depth of 150 keeps the stamp drawn above the reward icon that shares its
                 // parent.
