@@ -940,6 +940,9 @@ public partial class CommonPageManager : ManagerPageBase
         SingleObject<SceneManager>.instance.ClearBackKeyCallback();
 
         _yesCallback( dialog );
+
+        //決定押したら元に戻しておく
+        pageDialogWindow.isAutoScrollWindow = false;
       };
       Action<Action> noAction = ( dialog ) =>
       {
