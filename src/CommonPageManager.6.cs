@@ -264,12 +264,12 @@ public partial class CommonPageManager : ManagerPageBase
 		public override void Start()
 		{
 			base.Start();
-			// The window and buttons are built only on the first Start. onConfirmCallback is read
-			// at that point, so Open must assign it before this page first starts.
+			// The window and buttons are built only on the first Start. The Confirm button reads
+			// onConfirmCallback when clicked, so the handler from the latest Open is used.
 			if (charaListFullDialogWindow.window == null)
 			{
                 charaListFullDialogWindow.CreateWindow(cpm.rootPageCharaListFullDialogWindow);
-                charaListFullDialogWindow.CreateButtons(onClickFulldialogDel, onClickFulldialogExt, onClickFulldialogMix, onConfirmCallback);
+                charaListFullDialogWindow.CreateButtons(onClickFulldialogDel, onClickFulldialogExt, onClickFulldialogMix, () => { if (onConfirmCallback != null) onConfirmCallback(); });
 			}
 			charaListFullDialogWindow.UpdateUI();
 			cpm.dataPageCommon.SystemColliderEnable(true);
@@ -328,6 +328,7 @@ public partial class CommonPageManager : ManagerPageBase
 
         public void onClickFulldialogDel()
         {
+            SingleObject<SceneManager>.instance.ClearBackKeyCallback();
             if (onDelCallback != null)
             {
                 SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
@@ -340,6 +341,7 @@ public partial class CommonPageManager : ManagerPageBase
         }
         public void onClickFulldialogExt()
         {
+            SingleObject<SceneManager>.instance.ClearBackKeyCallback();
             if (onExtCallback != null)
             {
                 SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
@@ -350,6 +352,7 @@ public partial class CommonPageManager : ManagerPageBase
         }
         public void onClickFulldialogMix()
         {
+            SingleObject<SceneManager>.instance.ClearBackKeyCallback();
             if (onMixCallback != null)
             {
                 SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
