@@ -162,10 +162,10 @@ public partial class CommonPageManager : ManagerPageBase
 
             string[] splitText = text.Split(new string[] { "[(2D)" }, StringSplitOptions.RemoveEmptyEntries);
 
-            // Index 0 is taken to be the text before the first marker and is skipped. Only the
-            // part of each later piece before its "]" is an image name, so "Intro[(2D)pic1]More"
-            // gives just "pic1".
-            for (int Num = 1; Num < splitText.Length; Num++)
+            // Index 0 is the text before the first marker and is skipped, unless the text begins
+            // with a marker. Only the part of each later piece before its "]" is an image name,
+            // so "Intro[(2D)pic1]More" gives just "pic1".
+            for (int Num = text.StartsWith("[(2D)", StringComparison.Ordinal) ? 0 : 1; Num < splitText.Length; Num++)
             {
                 string SplitString = splitText[Num].Split(new string[] { "]" }, StringSplitOptions.RemoveEmptyEntries)[0];
 
