@@ -543,7 +543,7 @@ public partial class CommonPageManager : ManagerPageBase
 		public bool						isPasswordEnabele;
 	
 		public RoomSettingData GetSettingData() {
-			return new RoomSettingData(isRoomIdEnabele, roomIdInput.label.text, isPasswordEnabele, passwordInput.label.text, commentInput.label.text);
+			return new RoomSettingData(isRoomIdEnabele, roomIdInput.value, isPasswordEnabele, passwordInput.value, commentInput.value);
 		}
 
 		public bool SetIdDisabeleLabel() {
