@@ -685,8 +685,9 @@ public class CommonTips : LanguageUtil
                 return;
                
         }
-        // Only an Idle operator is re-enabled; an operator that is already sliding keeps running.
-        if(this.uiOperator != null && this.uiOperator.operation == UIOperator.eOperation.Idle)
+        // Only an Idle or stopped operator is re-enabled; an operator that is already sliding keeps running.
+        bool wasStopped = this.uiOperator != null && this.uiOperator.operation == UIOperator.eOperation.Stop;
+        if(this.uiOperator != null && (this.uiOperator.operation == UIOperator.eOperation.Idle || wasStopped))
         {
             this.uiOperator.operation = UIOperator.eOperation.Enable;
         }
@@ -694,9 +695,10 @@ public class CommonTips : LanguageUtil
         {
             return;
         }
-        // The text is replaced and the slide restarted only when the hint actually changes, so
-        // moving between screens that share a hint does not jump the scroll back to the start.
-        if (tipsStr != tips.text)
+        // The text is replaced and the slide restarted only when the hint actually changes or the
+        // slide was stopped, so moving between screens that share a hint does not jump the scroll
+        // back to the start.
+        if (tipsStr != tips.text || wasStopped)
         {
             tips.text = tipsStr;
 
