@@ -251,10 +251,9 @@ public class CriAudioManager : SingleObject<CriAudioManager>
     {
         if (audioCallback != null)
         {
-            // Only one pending callback exists. It is checked against the category used last
-            // through GetAtomSource, so any play or volume call on another category in between
-            // redirects the check.
-            if (GetAtomSource(audioCategory).status == CriAtomSource.Status.PlayEnd)
+            // Only one pending callback exists. It is checked against the VOICE source, so play
+            // or volume calls on other categories do not affect it.
+            if (GetAtomSource(AudioCategory.VOICE).status == CriAtomSource.Status.PlayEnd)
             {
                 audioCallback();
                 audioCallback = null;
@@ -280,8 +279,7 @@ public class CriAudioManager : SingleObject<CriAudioManager>
         {
             source = atomSourceDic[_category];
         }
-        // Side effect: the category touched last becomes the one Update watches for the voice
-        // callback.
+        // Side effect: records the category touched last.
         audioCategory = _category;
         return source;
     }
