@@ -52,7 +52,7 @@ public class CriMovieViewer : MonoBehaviour
     }
     
     public void PlayStop(){
-        if(player.GetStatus() == CriManaPlayer.Status.Playing){
+        if(player.GetStatus() != CriManaPlayer.Status.Stop){
             player.Stop();
         }
     }
