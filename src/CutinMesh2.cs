@@ -130,6 +130,7 @@ public class CutinMesh2 : MonoBehaviour
         this.m_MeshFilter = base.GetComponent<MeshFilter>();
         this.m_MeshRendererer.material = ResourceManager.CreateMaterial(null);
         this.m_Mesh = new Mesh();
+        this.CreateMesh();
     }
 
     public void SetEnable(bool isEnable)
