@@ -232,7 +232,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 								string formatEffect = FixSkillDescription(string.Format(effectLangData, secondScriptParam), "　　　　　　　　　　");
 								buffer.AppendLine("≪ " + "共鳴" + "( " + (j + 1) + " ) ≫");
 								buffer.AppendLine("内容　　　　　　　：" + formatEffect);
-								buffer.AppendLine("発動条件　　　　　：" + string.Format(mpb.ed.GetLanguageData(connectSkill.stateExplantionLangId), mpb.ed.GetScriptParams(connectSkill.effectLangId)));
+								buffer.AppendLine("発動条件　　　　　：" + string.Format(mpb.ed.GetLanguageData(connectSkill.stateExplantionLangId), mpb.ed.GetScriptParams(connectSkill.script)));
 								buffer.AppendLine("スクリプト　　　　：" + connectSkill.script);
 								buffer.AppendLine("セカンドスクリプト：" + connectSkill.secondScript);
 							}
