@@ -34,6 +34,7 @@ public partial class DebugAPIPageManager : ManagerPageBase {
         Queue<string> requestURLQueue = new Queue<string>();
 
         bool isRequest = false;
+        int requestSession;
         int countLabelMax;
         string currentURL;
         public PageCheckBannerURL(ManagerPageBase mpb, Transform root)
@@ -118,11 +119,13 @@ public partial class DebugAPIPageManager : ManagerPageBase {
             requestURLQueue.Enqueue(urlWithParams);
         }
         void RequestConnect(string url){
+            int session = requestSession;
             try
             {
                 SingleObject<HttpConnect>.instance.GETHSC(url,
                 (res) =>
                 {
+                    if (session != requestSession) return;
                     isRequest = false;
                     Debug.Log("return code : " + res);
                     if (res != 200)
@@ -136,6 +139,7 @@ public partial class DebugAPIPageManager : ManagerPageBase {
                 },
                 (failed) =>
                 {
+                    if (session != requestSession) return;
                     isRequest = false;
                     Debug.Log("failed return : " + failed);
                     labelObjectList[countLabelMax - requestURLQueue.Count - 1].SetActive(true);
@@ -165,6 +169,8 @@ public partial class DebugAPIPageManager : ManagerPageBase {
             bannerObjectList.Clear();
             labelObjectList.Clear();
             requestURLQueue.Clear();
+            requestSession++;
+            isRequest = false;
         }
 
 		public override void Update()
