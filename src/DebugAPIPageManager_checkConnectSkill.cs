@@ -28,6 +28,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
         Queue<int> requestIconQueue = new Queue<int>();
         int countObj = 0;
         int requestId;
+        bool iconPending = false;
         int errorCount = 0;
         const int NUM_ERROR_MAX = 60;
 
@@ -38,8 +39,12 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		{
 			base.Start();
             CreateConnectSkillBanner();
-            // Dequeue throws if no team unit has a link skill, because the queue is empty then.
-            requestId = requestIconQueue.Dequeue();
+            // The queue is empty if no team unit has a link skill, and no icon is requested then.
+            iconPending = requestIconQueue.Count > 0;
+            if (iconPending)
+            {
+                requestId = requestIconQueue.Dequeue();
+            }
             pageCheckConnectSkill.ifsDebugItemList.InitializeItemList();
         }
 
@@ -52,11 +57,12 @@ public partial class DebugAPIPageManager : ManagerPageBase
             }
             connectSkillBannerList.Clear();
             requestIconQueue.Clear();
+            iconPending = false;
         }
 
 		public override void Update()
 		{
-            if (requestIconQueue.Count > 0)
+            if (iconPending)
             {
                 IconLoad();
             }
@@ -124,6 +130,10 @@ public partial class DebugAPIPageManager : ManagerPageBase
                             requestId = requestIconQueue.Dequeue();
                             IconLoad();
                         }
+                        else
+                        {
+                            iconPending = false;
+                        }
                     }
                     break;
 
@@ -146,6 +156,10 @@ public partial class DebugAPIPageManager : ManagerPageBase
                     if( requestIconQueue.Count > 0){
                         requestId = requestIconQueue.Dequeue();
                         IconLoad();
+                    }
+                    else
+                    {
+                        iconPending = false;
                     }
                     break;
             }
