@@ -45,8 +45,11 @@ public class DescriptionClickURL : MonoBehaviour {
 
 			// The pending close link is read and then cleared before dispatch, so it is used at
 			// most once.
-			_closeLink = _manager.GetCloseLinkString();
-			_manager.ResetCloseLink();
+			_closeLink = _manager != null ? _manager.GetCloseLinkString() : string.Empty;
+			if(_manager != null)
+			{
+				_manager.ResetCloseLink();
+			}
 
 			UrlWorkFromString(_urlText , _closeLink);
 
