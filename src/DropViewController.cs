@@ -423,15 +423,14 @@ public class DropViewController : MonoBehaviour
 		default:
 			break;
 		case DropPhase.Init:
-			// The UX controllers already loaded from an earlier run are reused, so only the layout
-			// is rebuilt.
-			if (dropUXs != null)
+			// The UX controllers already loaded from an earlier run are reused, and only slots
+			// still missing are loaded before the layout is rebuilt.
+			bool reuse = dropUXs != null;
+			if (!reuse)
 			{
-				SetUp();
-				break;
+				dropUXs = new SSController[cDropUxDatas.Length];
+				dropUxObjs = new SSController[cDropUxDatas.Length];
 			}
-			dropUXs = new SSController[cDropUxDatas.Length];
-			dropUxObjs = new SSController[cDropUxDatas.Length];
 			phase = DropPhase.Sync;
 			for (int num2 = checkLoadList.Length - 1; num2 >= 0; num2--)
 			{
@@ -456,7 +455,17 @@ public class DropViewController : MonoBehaviour
 			}
 			// Starting at -0.5 delays the first marker by half a second; SetUp clamps this to at
 			// most zero so a long load does not skip the fade-in.
-			dropViewTime = -0.5f;
+			if (reuse)
+			{
+				for (int num3 = checkLoadList.Length - 1; num3 >= 0; num3--)
+				{
+					checkLoadList[num3] &= !dropUXs[num3];
+				}
+			}
+			else
+			{
+				dropViewTime = -0.5f;
+			}
 			// Starts the load chain at -1 so the first call stores nothing and begins with slot 0.
 			ReceiveController(-1, dropUXs.Length, null);
 			break;
@@ -470,7 +479,7 @@ public class DropViewController : MonoBehaviour
 	/// </summary>
 	private void ReceiveController(int idx, int length, SSController controller)
 	{
-		if (0 <= idx)
+		if (0 <= idx && checkLoadList[idx])
 		{
 			dropUXs[idx] = controller;
 		}
