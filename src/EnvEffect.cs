@@ -83,6 +83,7 @@ public class EnvEffect : MonoBehaviour
 		// The blend index selects the shader name, so it must lie inside GetBlendShaderNames.
 		Material material = new Material(Shader.Find(EnvEff.GetBlendShaderNames()[envEff.blend]));
 		gameObject.AddComponent<MeshRenderer>();
+		component = GetComponent<Renderer>();
 		component.material = material;
 		Texture2D texture = rm.LoadMapObjTexture(envEff.mapObjId);
 		if (texture != null)
