@@ -181,7 +181,7 @@ namespace ExitGames.Client.MultiplayCode {
 
             LocalMultiPlayer.ClearRoomReference();  //いったんリストから退出
 
-            if (UpdateThread == null) {
+            if (UpdateThread == null || !UpdateThread.IsAlive) {
                 UpdateThread = new Thread(new ThreadStart(UpdateLoop));
             } else if (UpdateThread.IsAlive) {
                 return false;
