@@ -2086,7 +2086,8 @@ namespace ExitGames.Client.MultiplayCode
                     int loop2;
                     for (loop2 = 0; loop2 < Client.IndexedPlayers.Length; ++loop2)
                     {
-                        if (MultiPlayerList[loop1].UserId == Client.IndexedPlayers[loop2].UserId)
+                        if (Client.IndexedPlayers[loop2] != null
+                            && MultiPlayerList[loop1].UserId == Client.IndexedPlayers[loop2].UserId)
                         {
                             break;
                         }
