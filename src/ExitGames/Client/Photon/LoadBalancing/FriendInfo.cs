@@ -30,10 +30,10 @@ namespace ExitGames.Client.Photon.LoadBalancing
 		protected internal set; 
 	}
 
-        /// <summary>If set, flags this player as not being in a room at all.</summary>
+        /// <summary>If set, flags this player as being in a room.</summary>
         public bool IsInRoom
         {
-            get { return String.IsNullOrEmpty(this.Room); }
+            get { return !String.IsNullOrEmpty(this.Room); }
         }
 
         /// <summary>
