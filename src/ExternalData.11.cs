@@ -764,6 +764,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 		get
 		{
 			Net.RtPvP2OpenData rtpvp = getLeagueOpenData;
+			if(rtpvp == null)
+			{
+				return string.Empty;
+			}
 			return string.Format(GetLanguageData("{0}"),TimeUtility.CalcTimeDifference(rtpvp.ed_date_f).ToString("yyyy/MM/dd HH:mm"));
 		}
 	}
