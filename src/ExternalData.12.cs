@@ -111,7 +111,7 @@ public partial class ExternalData : SingleObject<ExternalData>
             // passes when losingStreak is 0 or more.
             var winningStraeak = (leagueTeam.winningStreak <= 0) ? leagueTeam.winningStreak : 0;
             // Example: losingStreak 3 allows streaks down to -3; a streak of -4 returns false.
-            return winningStraeak <= -leagueData.losingStreak;
+            return winningStraeak >= -leagueData.losingStreak;
         }
 
         return false;
