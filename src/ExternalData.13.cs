@@ -492,6 +492,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		var showCount = isJPResion ? d.prelimViewCount : d.prelimViewCount_Global;
 		var cycleFinalCount = isJPResion ? d.prelimCount : d.prelimCount_Global;
 		var info = GetPlayerLeagueData(cycleId);
+		if(info == null) return string.Empty;
 		// The count is clamped at 0 so it never shows a negative remainder when final_count
 		// reaches the limit.
 		int count = Mathf.Clamp((int)(cycleFinalCount - info.final_count),0,int.MaxValue);
@@ -726,6 +727,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	public uint GetPrelimTitlePt(uint cycleId){
 		uint titleId = GetPrelimTitleId(cycleId);
 		var td = GetLeagueTitleData(titleId);
+		if(td == null) return 0;
 		return td.titlePoint;
 	}
 	// 予選称号名
