@@ -794,7 +794,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		}
 		foreach( int missionId in endPointMissions.Keys)
 		{
-			bool is_miss = false;
+			bool is_miss = true;
 			// is_miss ends up true only when no limited entry matches this mission. A mission with
 			// no limit always counts as having uses left, so the method returns true for it.
 			foreach( var item in this.nm.startUpData.m_mission_limited )
