@@ -1757,10 +1757,9 @@ public partial class ExternalData : SingleObject<ExternalData>
 		{
 			if (userInfo != null)
 			{
-				if (userInfo.authData != null)
+				if (userInfo.authData != null && userInfo.playerData != null)
 				{
-					// This checks authData, but reads playerData.public_id, so a null playerData
-					// throws here.
+					// This checks authData and playerData before reading playerData.public_id.
 					return userInfo.playerData.public_id;
 				}
 			}
