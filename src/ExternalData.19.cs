@@ -235,10 +235,9 @@ public partial class ExternalData : SingleObject<ExternalData>
 					Net.PvPData pvpData = getOpenPvPData;
 					if(pvpData != null)
 					{
-						// The int overload of Random.Range excludes its upper bound, so with this
-						// minus one the last tip id is never picked, and a single id always picks
-						// index 0.
-						int rand = UnityEngine.Random.Range(0, splitLangIds.Length - 1);
+						// The int overload of Random.Range excludes its upper bound, so every tip
+						// id can be picked, and a single id always picks index 0.
+						int rand = UnityEngine.Random.Range(0, splitLangIds.Length);
 						DateTime arenaEndDate = pvpData.ed_date;
 						// Minutes are not zero-padded, so 9:05 is shown as "9:5".
 						string endDate = string.Format("{0}/{1}/{2} {3}:{4}",
@@ -626,9 +625,9 @@ public partial class ExternalData : SingleObject<ExternalData>
 		get {
 			try
 			{
-				// This reads the mission team (getCurrentTeamCharaDatas), not the PvP team; slot 0
-				// is taken as leader even if it is null.
-				List<Net.CharaData> charas = new List<Net.CharaData>(getCurrentTeamCharaDatas);
+				// This reads the current PvP team (getCurrentPvPTeamCharaDatas); slot 0 is taken
+				// as leader even if it is null.
+				List<Net.CharaData> charas = new List<Net.CharaData>(getCurrentPvPTeamCharaDatas);
 				if (charas.Count < 1)
 				{
 					return new Net.CharaData();
