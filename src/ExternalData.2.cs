@@ -180,9 +180,9 @@ public partial class ExternalData : SingleObject<ExternalData> {
     /// <returns></returns>
     public int selectHelpMainIndex = -1;
     /// <summary>
-    /// The bounds check runs on the previous selectHelpMainIndex, before the switch may overwrite
-    /// it with helpMaineId. A new out-of-range id is therefore not caught, and neither is a
-    /// negative index such as the starting -1 with HelpType.Non.
+    /// The bounds check runs after the switch may overwrite selectHelpMainIndex with helpMaineId,
+    /// so an out-of-range id, or a negative index such as the starting -1 with HelpType.Non,
+    /// gives null.
     /// </summary>
     public HelpMainDirectory GetHelpMainData() {
         if (rm == null) {
@@ -205,10 +205,6 @@ public partial class ExternalData : SingleObject<ExternalData> {
             return null;
         }
 
-        if (selectHelpMainIndex >= rm.hhdWrapper.GetHelpData2.m_wrapperData.m_mainDirectory.Count) {
-            return null;
-        }
-
         // Help and Description both jump to the id carried by _transitParamHelp. With Non, the
         // last selected index is kept.
         switch (_transitParamHelp.helpButton_state) {
@@ -225,8 +221,12 @@ public partial class ExternalData : SingleObject<ExternalData> {
             }
         }
 
-        // This indexes directly with the possibly updated selectHelpMainIndex, which is not
-        // checked against the list here.
+        if (selectHelpMainIndex < 0 || selectHelpMainIndex >= rm.hhdWrapper.GetHelpData2.m_wrapperData.m_mainDirectory.Count) {
+            return null;
+        }
+
+        // This indexes with the possibly updated selectHelpMainIndex, checked against the list
+        // above.
         return rm.hhdWrapper.GetHelpData2.m_wrapperData.m_mainDirectory[selectHelpMainIndex];
     }
 
@@ -268,8 +268,8 @@ public partial class ExternalData : SingleObject<ExternalData> {
             }
         }
 
-        // Only the upper bound is checked here. An index of -1 would reach the list indexer.
-        if (selectHelpSubDataList == null || selectHelpSubIndex >= selectHelpSubDataList.Count) {
+        // Both bounds are checked here, so an index of -1 gives null.
+        if (selectHelpSubDataList == null || selectHelpSubIndex < 0 || selectHelpSubIndex >= selectHelpSubDataList.Count) {
             return null;
         }
 
