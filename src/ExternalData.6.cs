@@ -33,8 +33,12 @@ public partial class ExternalData : SingleObject<ExternalData>
 		Dictionary<GameConfig.PvPCampaignType, float> campaigns = new Dictionary<GameConfig.PvPCampaignType, float> ();
 
 		foreach( var data in getOpenPvPCampaignListData.Values) {
-			// Add throws ArgumentException when two open campaigns share a campaign type. Unlike
-			// the real-time version below, nothing here skips duplicates.
+			// When two open campaigns share a campaign type, the first one in dictionary order
+			// wins and the rest are skipped, as in the real-time version below.
+			if (campaigns.ContainsKey ((GameConfig.PvPCampaignType)data.campaignType)) {
+				continue;
+			}
+
 			campaigns.Add ((GameConfig.PvPCampaignType)data.campaignType, data.correction);
 		}
 
