@@ -83,7 +83,7 @@ public static class FileUtility
 	/// <summary>更新</summary>
 	public static void Update()
 	{
-		foreach(Request _request in running)
+		foreach(Request _request in running.ToArray())
 		{
 			_request.MoveNext();
 		}
@@ -501,11 +501,9 @@ public static class FileUtility
 		/// <returns>パス</returns>
 		private static string MakeDownloadUrl(string path)
 		{
-			string _url = FileUtility.GetCommonURL() + path;
-			// Caching lookups use this URL with the platform folder capitalized, so "/android/"
-			// and "/ios/" in a path match the cased folders.
-			_url = _url.Replace("/android/", "/Android/");
-			_url = _url.Replace("/ios/", "/iOS/");
+			// Caching lookups use the same URL that Request builds for the download, file suffix
+			// included.
+			string _url = FileUtility.GetCommonURL() + path + ".unity3d";
 			return _url;
 		}
 		/// <summary>ロードして問題ないかチェック</summary>
