@@ -380,6 +380,7 @@ public class FingeringManager : MonoBehaviour {
 	/// </summary>
 	private void CollideFingerings() {
 		var countMax = this.fingerings.Count;
+		var hits = new List<KeyValuePair<FingeringBase, FingeringBase>>();
 		
 		for (var i=0; i<countMax; ++i) {
 			var me = this.fingerings[i];
@@ -400,9 +401,14 @@ public class FingeringManager : MonoBehaviour {
 				}
 				
 				if (me.Collide(other)) {
-					me.CollideCallback(other);
+					hits.Add(new KeyValuePair<FingeringBase, FingeringBase>(me, other));
 				}
 			}
+		}
+		
+		// Callbacks run after all pairs are tested, so a callback cannot hide a hit from the other side.
+		foreach (var hit in hits) {
+			hit.Key.CollideCallback(hit.Value);
 		}
 	}
 }
