@@ -87,6 +87,8 @@ public abstract class FlickMenuBase {
 				if( Mathf.Approximately(dispIndex, index) ){
 					ChangePhase(Phase.Wait);
 				}
+			}else{
+				ChangePhase(Phase.Wait);
 			}
 		}
 	}
