@@ -582,6 +582,11 @@ public class FriendListItem : LanguageUtil
         commonObj.nameValue.text = _friendData.player_name;
         commonObj.rankValue.text = _friendData.player_rank.ToString();
 
+        // The dialog row is finished by the shared setup with isFriendConfirm true, so the
+        // per-screen switch is skipped. It runs before the last-play-time block is set, because
+        // DisableAllFriendIconItem inside it hides that block.
+        SetState( friendData, null, InfiniteScrollItemBase.SortType.Level, true, null, new Unit[] { } );
+
         // The last-play-time block is shown only when the access date converts to a valid time;
         // otherwise its label keeps whatever text it had before.
         bool isLastPlayTime = TimeUtility.isValidTime( TimeUtility.GetUnixTime( _friendData.last_access_date ) );
@@ -592,12 +597,6 @@ public class FriendListItem : LanguageUtil
             lastPlayTimeObj.lastPlayTimeUnitValue.text = ed.GetLastTimeText( _friendData.last_access_date );
         }
 
-        // The dialog row is finished by the shared setup with isFriendConfirm true, so the
-        // per-screen switch is skipped. DisableAllFriendIconItem inside it hides the
-        // last-play-time block set just above, so that block only stays visible if something
-        // re-enables it.
-        SetState( friendData, null, InfiniteScrollItemBase.SortType.Level, true, null, new Unit[] { } );
-    
     }
 
     /// <summary>
