@@ -1666,9 +1666,9 @@ namespace GameBattle
 			{
 				default:
 				case (int)CircleData.RangeType.Circle:
-					// Here param is passed as the half arc unchanged, while SearchCircle and
-					// GradeSearchCircle pass param * 0.5.
-					return IsHitCircle(targetPosition, basePosition, circleInfo.circleAngle, circleInfo.width, circleInfo.param);
+					// Here param * 0.5 is passed as the half arc, as in SearchCircle and
+					// GradeSearchCircle.
+					return IsHitCircle(targetPosition, basePosition, circleInfo.circleAngle, circleInfo.width, circleInfo.param * 0.5f);
 
 				case (int)CircleData.RangeType.Box:
 					return IsHitBox(
