@@ -834,7 +834,7 @@ public partial class GameManager
             {
                 msgForm = ed.GetLanguageData(gm.call_giveup ? "system_794" : "system_796");
                 // A win by disconnect is recorded as a loss when the local side called give-up.
-                _resultCode |= gm.call_giveup ? ResultCode.Lose : ResultCode.Disconnect;
+                _resultCode |= gm.call_giveup ? ResultCode.Lose : ResultCode.EnemyDisconnect;
                 // リーグ戦果データ
                 ed.SetLeagueResultData(
                     _type: (uint)GameConfig.LeagueResultType.Win,
@@ -846,7 +846,7 @@ public partial class GameManager
             else
             {
                 msgForm = ed.GetLanguageData("system_797");
-                _resultCode |= ResultCode.EnemyDisconnect;
+                _resultCode |= ResultCode.Disconnect;
                 // リーグ戦果データ
                 ed.SetLeagueResultData(
                     _type: (uint)GameConfig.LeagueResultType.Lose,
