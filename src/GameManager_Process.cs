@@ -403,6 +403,7 @@ public partial class GameManager
             // The chosen effect is kept in a field because WaitExEffect, GetExEffect,
             // LabelPointCallback and ExCommit all read it later.
             selectExItem = SelectExItem();
+            if (selectExItem == null) { selectOpenExEffect = null; return; }
 
             if (selectExItem.type == BattleItemLeagueData.RandomExType.RandomField)
             {
@@ -456,6 +457,7 @@ public partial class GameManager
 
         private SpriteEffectController GetExEffect()
         {
+            if (selectExItem == null) return null;
             SpriteEffectController effect = gm.CreateExItemEffect(selectExItem.effect);
             if (!effect) return null;
             // The effect starts from its first label, index 0.
@@ -499,6 +501,7 @@ public partial class GameManager
         /// </summary>
         private void LabelPointCallback()
         {
+            if (selectExItem == null) return;
             using (var e = selectExItem.target.GetEnumerator())
             {
                 while (e.MoveNext())
@@ -514,6 +517,7 @@ public partial class GameManager
 
         private void ExCommit()
         {
+            if (selectExItem == null) return;
             // Damage effects are counted only when the picker's defender flag matches isStartHost.
             if (selectExItem.type == BattleItemLeagueData.RandomExType.Damage && currentBuddy.front.isDefender == isStartHost)
             {
