@@ -47,6 +47,7 @@ public class GashaPageManager : ManagerPageBase
 	public DataPageTicketGashaTop dataPageTicketGashaTop;
 	public DataTutorialGashaConfirmData dataTutorialGashaConfirmData;
 	//チュートリアルでも使う
+	private bool isStartDone;
 	#region Start
 	//チュートリアルでも使う.
 	IEnumerator Start()
@@ -100,6 +101,7 @@ public class GashaPageManager : ManagerPageBase
 		SetBannerGashaData();	
 		cm.ConnectClose();
 		ButtonChangeButtonHide();
+		isStartDone = true;
 
 		cm.SceneFadeOut(delegate() {
 			TransitPage(CheckStartTransitMode(TransitMode.Gasha_Top, ed.transitParam));
@@ -436,7 +438,7 @@ public class GashaPageManager : ManagerPageBase
 	void OnEnable() {
 		// On a re-enable the page transit runs again, but only once common setup is done. On a
 		// first load, Start does this instead.
-		if (SceneManager.isInitializeCommon) {
+		if (SceneManager.isInitializeCommon && isStartDone) {
 			cm.SceneFadeOut(delegate() {
 				TransitPage(CheckStartTransitMode(TransitMode.Gasha_Top, ed.transitParam));
 				isReady = true;
@@ -541,7 +543,7 @@ public class GashaPageManager : ManagerPageBase
 		if (TicketGashaDatastate == TicketGashaDataState.False_TicketData) {
 			ButtonChangeButon_Collider.enabled = false;
 			ButtonChangeButonObject.SetActive(false);
-		} else {
+		} else if (ButtonChangeButtonUiPanel.alpha > 0) {
 			ButtonChangeButon_Collider.enabled = true;
 			ButtonChangeButonObject.SetActive(true);
 		}
