@@ -16,6 +16,7 @@ public class GashaResultPageManager : ManagerPageBase
 		}
 		this.cm.pageManager.dataPageCommon.FooterColliderEnable(true);
 		this.pages.AddPage(new GashaResultPageManager.PageGashaResult(this, this.rootPageGashaResult, this.dropView));
+		this.isStarted = true;
 		this.cm.SceneFadeOut(delegate()
 		{
 			base.TransitPage(base.CheckStartTransitMode(TransitMode.GashaResult_Result, this.ed.transitParam));
@@ -30,7 +31,7 @@ public class GashaResultPageManager : ManagerPageBase
 	/// </summary>
 	private void OnEnable()
 	{
-		if (SceneManager.isInitializeCommon)
+		if (this.isStarted && SceneManager.isInitializeCommon)
 		{
 			this.cm.SceneFadeOut(delegate()
 			{
@@ -54,6 +55,8 @@ public class GashaResultPageManager : ManagerPageBase
 	public Transform rootPageGashaResult;
 
 	public DropViewController dropView;
+
+	private bool isStarted;
 
 	public GashaResultPageManager.DataPageGashaResult dataPageGashaResult;
 
