@@ -299,8 +299,8 @@ public class GashaUXManager : MonoBehaviour
 		phase = Phase.sync;
 		syncExit = false;
 
-		// Load flags are rebuilt each play, but prefab arrays already loaded are never reloaded,
-		// so flags only matter on the first play.
+		// Load flags are rebuilt each play; slots already loaded are kept and only flagged slots
+		// that are still empty get loaded.
 		for (int i = branchLoad.Length - 1; 0 <= i; i--)
 		{
 			branchLoad[i] = false;
@@ -372,10 +372,10 @@ public class GashaUXManager : MonoBehaviour
 	}
 	private void LoadBranch()
 	{
-		if (branchPrefab == null)
+		if (branchPrefab == null || NeedLoad(branchPrefab, branchLoad))
 		{
 			int length = cUXBranchNames.Length;
-			branchPrefab = new SSController[length];
+			branchPrefab = branchPrefab ?? new SSController[length];
 			RepeatLoadController(cUXBranchNames, branchPrefab, branchLoad, -1, length, true, null, () => LoadDrop());
 		}
 		else
@@ -385,10 +385,10 @@ public class GashaUXManager : MonoBehaviour
 	}
 	private void LoadDrop()
 	{
-		if (dropPrefab == null)
+		if (dropPrefab == null || NeedLoad(dropPrefab, dropLoad))
 		{
 			int length = cUXDropNames.Length;
-			dropPrefab = new SSController[length];
+			dropPrefab = dropPrefab ?? new SSController[length];
 			RepeatLoadController(cUXDropNames, dropPrefab, dropLoad, -1, length, false, null, () => LoadRareTexture());
 		}
 		else
@@ -398,10 +398,10 @@ public class GashaUXManager : MonoBehaviour
 	}
 	private void LoadRareTexture()
 	{
-		if (rareTextures == null)
+		if (rareTextures == null || NeedLoad(rareTextures, rareLoad))
 		{
 			int length = cUXRareNames.Length;
-			rareTextures = new Texture2D[length];
+			rareTextures = rareTextures ?? new Texture2D[length];
 			RepeatLoadTexture(cUXRareNames, rareTextures, rareLoad, -1, length, null, () =>
 			{
 				syncExit = true;
@@ -423,7 +423,7 @@ public class GashaUXManager : MonoBehaviour
 		
 		if (++idx < length)
 		{
-			if (checker[idx])
+			if (checker[idx] && !result[idx])
 			{
 				if (language)
 				{
@@ -436,7 +436,7 @@ public class GashaUXManager : MonoBehaviour
 			}
 			else
 			{
-				RepeatLoadController(name, result, checker, idx, length, language, null, end);
+				RepeatLoadController(name, result, checker, idx, length, language, result[idx], end);
 			}
 		}
 		else if (end != null)
@@ -454,19 +454,32 @@ public class GashaUXManager : MonoBehaviour
 
 		if (++idx < length)
 		{
-			if (checker[idx])
+			if (checker[idx] && !result[idx])
 			{
 				StartCoroutine(SingleObject<AssetBundleResource.ABRManager>.instance.LoadCommonUXTextureCoroutine(name[idx], t => RepeatLoadTexture(name, result, checker, idx, length, t, end)));
 			}
 			else
 			{
-				RepeatLoadTexture(name, result, checker, idx, length, null, end);
+				RepeatLoadTexture(name, result, checker, idx, length, result[idx], end);
 			}
 		}
 		else if (end != null)
 		{
 			end();
 		}
+	}
+
+	//未ロードの必要スロットがあるか
+	private bool NeedLoad(UnityEngine.Object[] result, bool[] checker)
+	{
+		for (int i = checker.Length - 1; 0 <= i; i--)
+		{
+			if (checker[i] && !result[i])
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	//同期終了
