@@ -99,7 +99,7 @@ namespace Gimmick
 		public bool CheckCurrentGimmick( IGimmick gimmick )
 		{
 			// Before Start no gimmick is current, so every query answers false.
-			if( index < 0 ){ return false; }
+			if( index < 0 || list.size <= index ){ return false; }
 			return list[index] == gimmick;
 		}
 
@@ -120,7 +120,7 @@ namespace Gimmick
 		public void Next()
 		{
 			// Clamped to list.size so repeated calls cannot run past the end; once index equals
-			// size, CheckCurrentGimmick would index past the last entry.
+			// size, CheckCurrentGimmick answers false.
 			index = Mathf.Min( index + 1, list.size );
 		}
 
