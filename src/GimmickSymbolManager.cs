@@ -133,9 +133,9 @@ public class GimmickSymbolManager : LanguageUtil
             float boxW = right - left + gimmickIcons[0].texture.width;
             float boxH = top - bottom + gimmickIcons[0].texture.height;
 
-            // The collider stays centred on the manager, so the box fits a grid laid out around
-            // its origin.
-            this.gimmickCollider.center = Vector3.zero;
+            // The collider is centred on the middle of the icon bounds, so it covers the grid
+            // wherever it is laid out relative to the origin.
+            this.gimmickCollider.center = new Vector3((left + right) / 2, (top + bottom) / 2, 0);
             this.gimmickCollider.size = new Vector3(boxW, boxH, this.gimmickCollider.size.z);
         }
         else
@@ -151,6 +151,7 @@ public class GimmickSymbolManager : LanguageUtil
     {
         foreach (var symbol in gimmickIcons)
         {
+            symbol.transform.parent = null;
             Destroy(symbol.gameObject);
         }
 
