@@ -344,7 +344,7 @@ public class HomeAbilityIconManager : AbilityIconManager
             return INDEX_OUT_OF_RANDE;
 
         var delta2 = (touchPosition.y - rootPosition.y) * -1;
-        var valueInt2 = Mathf.RoundToInt(delta2 / m_Grid.cellWidth);
+        var valueInt2 = Mathf.RoundToInt(delta2 / m_Grid.cellHeight);
 
         if (valueInt2 < 0 || valueInt2 > AbilityCount - 1)
             return INDEX_OUT_OF_RANDE;
