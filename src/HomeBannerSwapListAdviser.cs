@@ -216,7 +216,7 @@ public class HomeBannerSwapListAdviser : MonoBehaviour
 
 	/// <summary>
 	/// Runs when the slide-out finishes: shows only the target banner, then tweens back from swapTo
-	/// to the rest position. With one banner nothing is re-enabled here.
+	/// to the rest position. The target banner is re-enabled whenever the list holds it.
 	/// </summary>
 	public void ReturnBannarTweenMove()
 	{
@@ -228,7 +228,7 @@ public class HomeBannerSwapListAdviser : MonoBehaviour
 			}
 
 		}
-		if (bannerHomes.Count>1)
+		if (bannerHomes.Count > target)
 		{
 			if (bannerHomes[target] != null)
 			{
