@@ -51,8 +51,8 @@ public class HomeGuideIconManager : MonoBehaviour
 		{
 			if (mpb.ed.isExistOpenTower)
 			{
-				// Tower's orientation is worked out from the League index, not the Tower index.
-				SetIconAnchor(HomeGuideIcon.IconType.Tower, GetAnchor(GetTowerIndex(), HomeGuideIcon.IconType.Tower), UIDisplayCheck(GetLeagueIndex(), HomeGuideIcon.IconType.Tower));
+				// Tower's orientation is worked out from the Tower index.
+				SetIconAnchor(HomeGuideIcon.IconType.Tower, GetAnchor(GetTowerIndex(), HomeGuideIcon.IconType.Tower), UIDisplayCheck(GetTowerIndex(), HomeGuideIcon.IconType.Tower));
 			}
 			else
 			{
