@@ -425,9 +425,10 @@ public class InAppGameManager : SingleObject<InAppGameManager>
         {
             yield return null;
         }
-        // If the load fails, data stays empty, and the empty array is still passed to SaveToCache.
+        // If the load fails, data stays empty, and nothing is saved to the cache.
         byte[] data = new byte[] { };
         bool isRequest = true;
+        bool isFailed = false;
         
         string loadPath = GetURL(loadData.asset_path);
         StartCoroutine(LoadLocalFile(true, loadPath, loadData.hash, loadData.crc, true, true, (x) =>
@@ -440,6 +441,7 @@ public class InAppGameManager : SingleObject<InAppGameManager>
         },
         (x) =>
         {
+            isFailed = true;
             isRequest = false;
         }));
         // Either callback clears isRequest, so this wait ends on success or failure.
@@ -447,7 +449,8 @@ public class InAppGameManager : SingleObject<InAppGameManager>
         {
             yield return null;
         }
-        SaveToCache(loadData.asset_name, Hash128.Parse(loadData.hash), loadData.crc, data);
+        if (!isFailed)
+            SaveToCache(loadData.asset_name, Hash128.Parse(loadData.hash), loadData.crc, data);
 
         if (callback != null)
 			callback(loadData);
