@@ -119,7 +119,7 @@ public class InfiniteScrollDebugDialogListItem : InfiniteScrollItemBase
 				break;
 
 			default:
-				break;
+				return;
 		}
 
 		// The current page is switched away before the dialog opens so the dialog is shown on its
@@ -128,8 +128,7 @@ public class InfiniteScrollDebugDialogListItem : InfiniteScrollItemBase
 		{
 			sm.GetNowSceneCache().TransitPage(TransitMode.Transit_NONE);//シーン遷移する
 		}
-		// An id with no matching case leaves action null, so this call throws after the page has
-		// already switched.
+		// An id with no matching case has already returned, so action is set here.
 		action();
 	}
 
