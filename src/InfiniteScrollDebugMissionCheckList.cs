@@ -317,10 +317,9 @@ public class InfiniteScrollDebugMissionCheckList : InfiniteScrollBase
 				}
 
 				// NOTE: Hardを制御する
-				if (flagId == 1 || flagId == 2)
+				if ((flagId == 1 || flagId == 2) && item.stageIds.Length > 1)
 				{
-					// Same rule for Hard; this expects every Story row to have a Hard id at index
-					// 1.
+					// Same rule for Hard; rows without a Hard id at index 1 are skipped.
 					if (item.itemData.menuId < menuId)
 					{
 						modStageProgress[item.stageIds[1]] = true;
@@ -336,7 +335,7 @@ public class InfiniteScrollDebugMissionCheckList : InfiniteScrollBase
 			if (IsNormalHard())
 			{
 				// Hard cannot stay cleared while Normal is off.
-				if (!modStageProgress[item.stageIds[0]])
+				if (!modStageProgress[item.stageIds[0]] && item.stageIds.Length > 1)
 				{
 					modStageProgress[item.stageIds[1]] = false;
 				}
