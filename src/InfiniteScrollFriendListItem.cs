@@ -260,13 +260,13 @@ public partial class InfiniteScrollFriendListItem : InfiniteScrollItemBase {
             int result = (int)(unitB.charaTypes[0] - unitA.charaTypes[0]);
             // When both primary types are 0, a unit that is not a battle unit goes last. This
             // check comes before the result, so it wins even when the types tie. If neither is a
-            // battle unit, it returns 1 for both orders.
+            // battle unit, the later types decide.
             if (unitA.charaTypes[0] == 0u &&
                 unitB.charaTypes[0] == 0u)
             {
-                if (!unitA.IsBattleUnit())
+                if (!unitA.IsBattleUnit() && unitB.IsBattleUnit())
                     return 1;
-                if (!unitB.IsBattleUnit())
+                if (!unitB.IsBattleUnit() && unitA.IsBattleUnit())
                     return -1;
             }
             if (result == 0)
