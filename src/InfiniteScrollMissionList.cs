@@ -44,7 +44,7 @@ public class InfiniteScrollMissionList : InfiniteScrollMissionListBase
 			foreach ( KeyValuePair<int, bool> kvp in SortByMissionList( _missionList, _sortType ) )
 			{
 				// Missions without info are dropped and their row index is reused, so rows stay
-				// contiguous. max still counts them.
+				// contiguous. max is reset to the kept count below.
 				if ( !ed.missionInfoList.ContainsKey( ( uint )kvp.Key ) ) continue;
 
 				var mission = new InfiniteScrollMissionListItem.Mission( viewIndex, ( uint )kvp.Key, ed.GetMissionInfo( ( uint )kvp.Key ), kvp.Value );
@@ -53,6 +53,8 @@ public class InfiniteScrollMissionList : InfiniteScrollMissionListBase
 
 				viewIndex++;
 			}
+
+			max = missions.Count;
 
 			offsetHeight = 50f;
 			SetItemSizeParameter( max );
@@ -97,8 +99,8 @@ public class InfiniteScrollMissionList : InfiniteScrollMissionListBase
 			if ( i < 0 ) continue;
 			if ( i > max - 1 ) continue;
 
-			// There is no missions.Count guard here. If any key was skipped during Initialize, max
-			// exceeds missions.Count near the end of the list.
+			// There is no missions.Count guard here. Initialize sets max to missions.Count, so
+			// the index stays in range.
 			var mission = missions[ i ];
 
 			bool hasData = false;
