@@ -100,10 +100,10 @@ public class InfiniteScrollRecordListListItem : InfiniteScrollItemBase
 	/// </summary>
 	public void OnClickRecordButton()
 	{
-		if (recordList != null)
+		if (recordList != null && recordList.callback != null)
 		{
 			// Reports the arena id; for a record missing from the table the callback is null and
-			// this call throws.
+			// nothing is reported.
 			recordList.callback(recordList.aid);
 		}
 	}
