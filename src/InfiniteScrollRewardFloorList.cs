@@ -215,7 +215,7 @@ public class InfiniteScrollRewardFloorList : InfiniteScrollBase
 
 			// Unlike the other lists, this refresh does not check beforeIdPos, so it runs the row
 			// search every frame.
-			if (i >= max)
+			if (i >= max || i >= floorRewards.Count)
 			{
 				continue;
 			}
