@@ -22,7 +22,8 @@ public class InfiniteScrollStageList : InfiniteScrollBase
 
 		ResetListItems();
 
-		// Throws when stageList is left at its null default.
+		// A stageList left at its null default is treated as empty.
+		if ( stageList == null ) stageList = new Dictionary<int, bool>();
 		max = stageList.Count;
 
 		// Beginner-subcategory stages are shown only while story achievements are not all
