@@ -66,10 +66,11 @@ public class LeagueLeaguePlate : MonoBehaviour
 		leagueLabel.applyGradient = true;
 		//リグの色を変更する処理
 		//（リグを取得出来ない時は、白に戻す）
+		bool hasTitle = titleId != 0;
 		if(titleId == 0)
 		{
-			// A titleId of 0 is replaced by 1 so a league can still be looked up; because of this,
-			// leaguePlateRoot's titleId check never sees 0.
+			// A titleId of 0 is replaced by 1 so a league can still be looked up; the original
+			// value is kept in hasTitle for leaguePlateRoot's check.
 			titleId = 1;
 		}
 
@@ -117,7 +118,7 @@ public class LeagueLeaguePlate : MonoBehaviour
 
 
 		// デフォルト値以外を表示する（titleIdが0を除く
-		leaguePlateRoot.SetActive(leagueId != 0 && titleId != 0);
+		leaguePlateRoot.SetActive(leagueId != 0 && hasTitle);
 
 		//プレートのラベルとスプライトの変更
 		switch (plateType)
