@@ -23,7 +23,7 @@ public class LeagueMatchingVS : MonoBehaviour
     }
     Phase phase;
     const float MaxWaitTime = 1.0f;
-    float waitTime;
+    float waitTime = MaxWaitTime;
     bool isStartUp;
     bool isBattleWait;
     void Awake()
