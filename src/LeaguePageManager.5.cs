@@ -111,7 +111,7 @@ public partial class LeaguePageManager : ManagerPageBase
 				case RTPvPChampSeasonData.SeasonType.Academy:
 					// アカデミー環境では、終了日時を非表示にする
 					dataPageLeagueTop.limitTime.gameObject.SetActive(false);
-					dataPageLeagueTop.nextSeason.text = ed.GetLanguageData( "{0} {1}", ed.GetLanguageData( "system_1118" ), ed.GetOpenLeagueSeasonString(openData) );
+					dataPageLeagueTop.nextSeason.text = string.Format( "{0} {1}", ed.GetLanguageData( "system_1118" ), ed.GetOpenLeagueSeasonString(openData) );
 					// ずらす量を固定値で保持（デバイスによって 'nextSeasonLabel' のポジションが変化する為）
 					dataPageLeagueTop.nextSeason.transform.localPosition = new Vector3(dataPageLeagueTop.nextSeason.transform.localPosition.x, 10.4f, dataPageLeagueTop.nextSeason.transform.localPosition.z);
 					break;
