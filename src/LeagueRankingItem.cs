@@ -54,7 +54,7 @@ public class LeagueRankingItem : LanguageUtil
         nameLabel.text = ranking.playerName;
         playerRankLabel.text = ranking.playerRank.ToString();
         // Rank points are shown only for the Final season; otherwise the value and its caption are
-        // hidden. This method never reactivates them.
+        // hidden, and shown again when the Final season is selected.
         if (ed.selectedSeasonType != RTPvPChampSeasonData.SeasonType.Final)
         {
             playerRankPointLabel.gameObject.SetActive(false);
@@ -62,6 +62,8 @@ public class LeagueRankingItem : LanguageUtil
         }
         else
         {
+            playerRankPointLabel.gameObject.SetActive(true);
+            rankPointString.gameObject.SetActive(true);
             playerRankPointLabel.text = ranking.rankPoint.ToString();
         }
         titlePointLabel.text = ranking.titlePoint.ToString();
