@@ -1422,7 +1422,8 @@ public class LeagueResultPageManager : ManagerPageBase
 			{
 				yield return new WaitForSeconds(0.2f);
 			}
-			MixUXcontroller mixUXcontroller = dataLeagueResultPlayerRankExp.ResultRankUp.GetComponent<MixUXcontroller>() ?? dataLeagueResultPlayerRankExp.ResultRankUp.AddComponent<MixUXcontroller>();
+			MixUXcontroller mixUXcontroller = dataLeagueResultPlayerRankExp.ResultRankUp.GetComponent<MixUXcontroller>();
+			if (mixUXcontroller == null) mixUXcontroller = dataLeagueResultPlayerRankExp.ResultRankUp.AddComponent<MixUXcontroller>();
 			mixUXcontroller.StartUp();
 			dataLeagueResultPlayerRankExp.ResultRankUp.SetActive(true);
 			dataLeagueResultPlayerRankExp.ResultReward.SetActive(true);
@@ -1829,10 +1830,10 @@ public class LeagueResultPageManager : ManagerPageBase
 			switch (mpb.ed.leagueResultData.result)
 			{
 			case GameConfig.LeagueResultType.Win:
-				// The displayed rank gain uses the raw total. rankPoint from the correction is not
-				// read in this branch.
+				// The displayed rank gain uses the corrected total from the ranking point
+				// correction.
 				mpb.ed.GetTokkouValue(mpb.ed.leagueResultData.rankingPointCorrection, mpb.ed.win_result_info.ranking_pt.total_pt, out rankPoint, out rankTokkouRate);
-				getRankPoint = (int)mpb.ed.win_result_info.ranking_pt.total_pt;
+				getRankPoint = (int)rankPoint;
 				mpb.ed.GetTokkouValue(mpb.ed.leagueResultData.leagueCoinCorrection, mpb.ed.win_result_info.jewel_special.total_pt, out getCoinNumber, out cointokkouRate);
 				titleTokkouRate = 1f;
 				// Title points gained are the new server total minus the stored pre-match total.
@@ -2023,7 +2024,8 @@ public class LeagueResultPageManager : ManagerPageBase
 			MixUXcontroller uxEffect = null;
 			if (seasonType == RTPvPChampSeasonData.SeasonType.Academy || seasonType == RTPvPChampSeasonData.SeasonType.Prelim)
 			{
-				uxEffect = (dataLeagueResultReward.uxEffextObject.GetComponent<MixUXcontroller>() ?? dataLeagueResultReward.uxEffextObject.AddComponent<MixUXcontroller>());
+				uxEffect = dataLeagueResultReward.uxEffextObject.GetComponent<MixUXcontroller>();
+				if (uxEffect == null) uxEffect = dataLeagueResultReward.uxEffextObject.AddComponent<MixUXcontroller>();
 				uxEffect.cachedGameObject.SetActive(false);
 				uxEffect.StartUp();
 			}
@@ -2371,7 +2373,7 @@ public class LeagueResultPageManager : ManagerPageBase
 		/// </summary>
 		public void UpdateFinalJoin(uint currentTitlePt)
 		{
-			dataLeagueResultReward.finalJoinTitlePoint.text = mpb.ed.GetLanguageData(pointFormat, finalJoinTitlePoint - currentTitlePt);
+			dataLeagueResultReward.finalJoinTitlePoint.text = string.Format(pointFormat, (finalJoinTitlePoint > currentTitlePt) ? (finalJoinTitlePoint - currentTitlePt) : 0u);
 			dataLeagueResultReward.finalJoinTitleBar.value = finalTitleBarDivValue * (float)currentTitlePt;
 		}
 	}
