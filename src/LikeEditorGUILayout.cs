@@ -30,11 +30,25 @@ public sealed class LikeEditorGUILayout {
     /// </summary>
     static T InternalField<T> (string controlName, T value, Func<T, string, T> safeParser, GUIStyle style, params GUILayoutOption[] options) {
         T result = value;
-        // The text is rebuilt from the value on every call, so between frames only what parsed
-        // survives in the field.
-        buffer = value.ToString();
-        buffer = GUILayout.TextField(buffer, style, options);
-        result = safeParser(value, buffer);
+        // While the named control has focus its raw text is kept between frames; otherwise the
+        // text is rebuilt from the value.
+        string focused = GUI.GetNameOfFocusedControl();
+        string text;
+        if (focused == controlName) {
+            if (lastFocusControlName != controlName) {
+                buffer = value.ToString();
+                lastFocusControlName = controlName;
+            }
+            text = buffer;
+        } else {
+            text = value.ToString();
+        }
+        GUI.SetNextControlName(controlName);
+        text = GUILayout.TextField(text, style, options);
+        if (focused == controlName) {
+            buffer = text;
+        }
+        result = safeParser(value, text);
         return result;
     }
     
@@ -50,6 +64,7 @@ public sealed class LikeEditorGUILayout {
             GUILayout.Label("Y", GUILayout.ExpandWidth(false));
             value.y = FloatField(controlName + ".y", value.y);
         }
+        GUILayout.EndHorizontal();
         return value;
     }
     
@@ -63,6 +78,7 @@ public sealed class LikeEditorGUILayout {
             GUILayout.Label("Z", GUILayout.ExpandWidth(false));
             value.z = FloatField(controlName + ".z", value.z);
         }
+        GUILayout.EndHorizontal();
         return value;
     }
     
@@ -78,6 +94,7 @@ public sealed class LikeEditorGUILayout {
             GUILayout.Label("W", GUILayout.ExpandWidth(false));
             value.w = FloatField(controlName + ".w", value.w);
         }
+        GUILayout.EndHorizontal();
         return value;
     }
 }

@@ -19,6 +19,8 @@ namespace UnityEngine
         public static void Box(Rect position, string text) { }
         public static void Label(Rect position, string text) { }
         public static string TextField(Rect position, string text) => text;
+        public static string GetNameOfFocusedControl() => string.Empty;
+        public static void SetNextControlName(string name) { }
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) => scrollPosition;
         public static void EndScrollView() { }
     }
