@@ -801,8 +801,8 @@ public class LocationPageManager : ManagerPageBase {
 			case TransitMode.Location_Top_ChangePosition_mission_Guest_Setting:
 				break;
 			default:
-				if (missionInfo != null) {
-					// This reads missionDropComplete without a null check, unlike line 737.
+				if (missionInfo != null && missionInfo.missionDropComplete != null) {
+					// This reads missionDropComplete only when it exists, as line 737 does.
 					luckDropRate = missionInfo.missionDropComplete.luckDropRate;
 				}
 				break;
