@@ -258,6 +258,8 @@ public class LocationRollListAdviser : RollListAdviser {
 
                     // Reporting movement keeps listeners treating the list as moving while the
                     // items are refilled.
+                    this.isPrevStatic = true;
+                    this.scrollStopCount = 0;
                     ExecuteItemCallback(true);
 
                     itemList[i].SetItem(itemToDeckIndex);
