@@ -18,6 +18,7 @@ public class LoginBonusItem : LanguageUtil{
     public UILabel getDayLabel;
     public UILabel noGetDayLabel;
     public UILabel numLabel;
+    private string numFormat;
     public GameObject StampAnimationPrefab;
     public GameObject LightAnimationPrefab;
     public float animationSpeed;
@@ -39,9 +40,11 @@ public class LoginBonusItem : LanguageUtil{
 
         if (itemPackageData[0].type == 1){
 			this.unitIconBase.EditUnitData(false, false, false, itemPackageData[0], false, false, InfiniteScrollItemBase.SortType.None);
+            this.unitIconBase.gameObject.SetActive(true);
             this.presentIconBase.gameObject.SetActive(false);
         } else {
             this.presentIconBase.EditItemData(itemPackageData[0]);
+            this.presentIconBase.gameObject.SetActive(true);
             this.unitIconBase.gameObject.SetActive(false);
         }
 
@@ -52,9 +55,10 @@ public class LoginBonusItem : LanguageUtil{
         this.stamp.SetActive(!this.isToday && this.isGet);
 		this.getDayLabel.text = dayString;
 		this.noGetDayLabel.text = dayString;
-		// numLabel.text is used as the format string, so a second Initialize call formats text
-		// that has already been formatted.
-		this.numLabel.text = string.Format(numLabel.text, itemPackageData[0].num);
+		// The original numLabel.text is kept as the format string, so every Initialize call
+		// formats it afresh.
+		if (this.numFormat == null) this.numFormat = numLabel.text;
+		this.numLabel.text = string.Format(this.numFormat, itemPackageData[0].num);
 	}
 
 	/// <summary>
