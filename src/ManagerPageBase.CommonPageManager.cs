@@ -96,7 +96,7 @@ public partial class CommonPageManager : ManagerPageBase
 			StringBuilder builder = CYSAREX.Utility.getBuilderInstance();
 			// system_955 takes the place name as its format argument; stage categories pass the
 			// stage name itself, the others pass a language key.
-			builder.Append(string.Format(mpb.ed.GetLanguageData("system_955"),mpb.ed.GetLanguageData(commonWord)));
+			builder.Append(string.Format(mpb.ed.GetLanguageData("system_955"),isFriendString ? commonWord : mpb.ed.GetLanguageData(commonWord)));
 
 			//フレンドかどうか
 			if(isFriendString)
