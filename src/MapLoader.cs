@@ -153,6 +153,7 @@ public class MapLoader {
                 this.adaptor.map.SetMapChip(mapBgInfo.isChangeMapChip && useBGChip ? mapBgInfo.changeMaps : mapInfo.map);
             } catch (System.Exception e) {
                 Debug.LogException(e);
+                wait = false;
                 return;
             }
             if (this.adaptor.prevMapBgId != this.adaptor.mapInfo.mapBgId) {
@@ -323,9 +324,9 @@ public class MapLoader {
             mapObjSort.mapPosition = vs.FlipY();
 
             // Lookup by id alone can match a SpriteStudio or effect entry with the same id. If
-            // pass one failed to load the texture, this returns null and the next line throws.
+            // pass one failed to load the texture, this returns null and no texture is set.
             ResourceManager.CacheMapObject cacheMapObj = this.adaptor.rm.cacheMapObjects.Find(x => x.mapObjId == mapObj.mapObjId);
-            Texture2D objTexture = cacheMapObj.objTex;
+            Texture2D objTexture = cacheMapObj != null ? cacheMapObj.objTex : null;
             mapObjSort.objTexture.mainTexture = objTexture;
             if (objTexture != null) {
                 int scaleW = this.adaptor.grc.mapBackTexSize;
@@ -485,13 +486,13 @@ public class MapLoader {
                     mapObjSort.mapPosition = vs.FlipY();
 
                     ResourceManager.CacheMapObject cacheMapObj = this.adaptor.rm.cacheMapObjects.Find(x => x.mapObjId == mapObj.mapObjId);
-                    Texture2D objTexture = cacheMapObj.objTex;
+                    Texture2D objTexture = cacheMapObj != null ? cacheMapObj.objTex : null;
                     mapObjSort.objTexture.mainTexture = objTexture;
-                    // objTexture is read here before the null check below, so a missing texture
-                    // throws at this line.
-                    int objTexWidth = (int)(objTexture.width / ImageScale.mapObjImageScaleX);
-                    int objTexHeight = (int)(objTexture.height / ImageScale.mapObjImageScaleY);
+                    // objTexture is read only after the null check below, so a missing texture
+                    // leaves the object unscaled.
                     if (objTexture != null) {
+                        int objTexWidth = (int)(objTexture.width / ImageScale.mapObjImageScaleX);
+                        int objTexHeight = (int)(objTexture.height / ImageScale.mapObjImageScaleY);
                         if (mapObj.isFlip) {
                             mapObjSort.objTexture.transform.localScale = new Vector3(-objTexWidth, objTexHeight, 1);
                             // A negative x scale mirrors the texture around its left edge, so it
