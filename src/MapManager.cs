@@ -132,15 +132,15 @@ public class MapManager
 			seed = mapMng.seed;
 			missionId = mapMng.missionId;
 			mapIndex = mapMng.mapIndex;
-			waveList = mapMng.waveList.ToArray();
-			// Arrays are stored by reference, so later changes to the manager's counters also show
-			// up in this record until they are replaced.
-			waveCreateCount = mapMng.waveCreateCount;
-			waveAttackerCount = mapMng.waveAttackerCount;
+			waveList = CopyWaves(mapMng.waveList.ToArray());
+			// Arrays and waves are copied, so later changes to the manager's counters do not
+			// show up in this record.
+			waveCreateCount = CopyArray(mapMng.waveCreateCount);
+			waveAttackerCount = CopyArray(mapMng.waveAttackerCount);
 			totalAttackerCount = mapMng.totalAttackerCount;
 			waveIndex = mapMng.waveIndex;
 			waveCount = mapMng.waveCount;
-			attackerCreateCounts = mapMng.attackerCreateCounts;
+			attackerCreateCounts = CopyArray(mapMng.attackerCreateCounts);
 			attackerCreateCount = mapMng.attackerCreateCount;
 			attackerDeadCount = mapMng.attackerDeadCount;
 			bossCount = mapMng.bossCount;
@@ -157,26 +157,41 @@ public class MapManager
 			mapMng.seed = seed;
 			mapMng.missionId = missionId;
 			mapMng.mapIndex = mapIndex;
-			mapMng.waveList = new List<Wave>(waveList);
+			mapMng.waveList = new List<Wave>(CopyWaves(waveList));
 			// An empty array means nothing was recorded, so the manager keeps its current array
 			// instead of taking a zero-length one.
 			if (0 < waveCreateCount.Length) {
-				mapMng.waveCreateCount = waveCreateCount;
+				mapMng.waveCreateCount = CopyArray(waveCreateCount);
 			}
 			if (0 < waveAttackerCount.Length) {
-				mapMng.waveAttackerCount = waveAttackerCount;
+				mapMng.waveAttackerCount = CopyArray(waveAttackerCount);
 			}
 			mapMng.totalAttackerCount = totalAttackerCount;
 			mapMng.waveIndex = waveIndex;
 			mapMng.waveCount = waveCount;
 			if (0 < attackerCreateCounts.Length) {
-				mapMng.attackerCreateCounts = attackerCreateCounts;
+				mapMng.attackerCreateCounts = CopyArray(attackerCreateCounts);
 			}
 			mapMng.attackerCreateCount = attackerCreateCount;
 			mapMng.attackerDeadCount = attackerDeadCount;
 			mapMng.bossCount = bossCount;
 			mapMng.bossDeadCount = bossDeadCount;
 			mapMng.isAfterWaitDestroyAll = isAfterWaitDestroyAll;
+		}
+
+		static int[] CopyArray(int[] src)
+		{
+			return src == null ? null : (int[])src.Clone();
+		}
+
+		static Wave[] CopyWaves(Wave[] src)
+		{
+			Wave[] dst = new Wave[src.Length];
+			for (int i = 0; i < src.Length; i++) {
+				Wave s = src[i];
+				dst[i] = s == null ? null : new Wave { wIndex = s.wIndex, waveInfo = s.waveInfo, restCount = s.restCount, turn = s.turn };
+			}
+			return dst;
 		}
 	}
 
