@@ -124,7 +124,7 @@ public class MarkerManager : RoutineManagerBase {
 		{
 			if( _AddPoint( point ) == false )
 			{ return; }
-			lastP = point.FlipY();
+			lastP = details[pMax-1].nextP;
 		}
 		//--------------------------------------------------
 		public void AddPoint( Vector2 point, bool toNext )
@@ -134,7 +134,7 @@ public class MarkerManager : RoutineManagerBase {
 			// With toNext false, lastP stays put, so several arrows can fan out from the same
 			// origin.
 			if( toNext )
-			{ lastP = point.FlipY(); }
+			{ lastP = details[pMax-1].nextP; }
 		}
 		private bool _AddPoint( Vector2 point )
 		{
@@ -200,6 +200,7 @@ public class MarkerManager : RoutineManagerBase {
 				if( data.type != LineType.Arrow )
 				{ continue; }
 				Vector2 dir = data.nextP - point;
+				data.point	= point;
 				data.len	= dir.magnitude;
 				data.rot	= Quaternion.AngleAxis( Mathf.Atan2( dir.y, dir.x ) * Mathf.Rad2Deg, Vector3.forward );
 				return;
@@ -305,10 +306,11 @@ public class MarkerManager : RoutineManagerBase {
 		//--------------------------------------------------
 		public void RemoveLastPoint()
 		{
-			int last = details.Count - 1;
+			int last = pMax - 1;
 			if( 0 <= last )
 			{
 				details.RemoveAt(last);
+				pMax--;
 				last--;
 				lastP = 0 > last ? startP : details[last].point;
 			}
