@@ -198,6 +198,7 @@ public class MixSuccessUXManager : MonoBehaviour, MixUXcontroller.IUXPlayer
 		{
 			InputManager.Delete();
 			input = null;
+			inputCreate = false;
 		}
 
 		if (success)
@@ -264,10 +265,10 @@ public class MixSuccessUXManager : MonoBehaviour, MixUXcontroller.IUXPlayer
 					Destroy(success.cachedGameObject);
 					success = null;
 					successPlayer = null;
+					phase = Phase.End;
 				}
-				// End is reached on the first Exit frame even if the result segment is still
-				// playing; the instance is destroyed only when already stopped.
-				phase = Phase.End;
+				// End is reached once the result segment has stopped, and the instance is
+				// destroyed at that point.
 				break;
 			case Phase.End:
 				break;
