@@ -746,7 +746,10 @@ public class MixUXcontroller : MonoBehaviour
 	{
 		// Reuses the cached manager, then one on this object, and adds one only when neither
 		// exists.
-		blazingUXManager = blazingUXManager ?? GetComponent<BlazingUXManager>() ?? cachedGameObject.AddComponent<BlazingUXManager>();
+		if( blazingUXManager == null )
+			blazingUXManager = GetComponent<BlazingUXManager>();
+		if( blazingUXManager == null )
+			blazingUXManager = cachedGameObject.AddComponent<BlazingUXManager>();
 		blazingUXManager.SetMode( isAdvance );
 
 		if( ed.beforeAwakeCharaData != null )
