@@ -126,7 +126,7 @@ public class MultiLeagueFilter
             {
                 // Wraps around: rooms skipped before startNumber are scanned from the start to
                 // fill the remaining slots.
-                filteredRoomList.AddRange(GetFilteredRoomList(sourceList, this.checkSeasonID, checkTitleIds, listLength - filteredRoomList.Count, 0));
+                filteredRoomList.AddRange(GetFilteredRoomList(sourceList.Take(startNumber).ToDictionary(kv => kv.Key, kv => kv.Value), this.checkSeasonID, checkTitleIds, listLength - filteredRoomList.Count, 0));
             }
         }
         
