@@ -231,6 +231,6 @@ public class MultiRoomFilter
 		// The lower limit never goes below 1. For example, a value of 5 with an under range of 10
 		// gives 1.
 		min = value <= underRange ? 1 : value - underRange;
-		max = uint.MaxValue - value >= overRrange ? uint.MaxValue : value + overRrange;
+		max = uint.MaxValue - value >= overRrange ? value + overRrange : uint.MaxValue;
 	}
 }
