@@ -42,16 +42,30 @@ public class MultiStampListItem : MonoBehaviour
             else
             {
                 multiStampItemButton = multiStampItemButtons[multiStampItemButtonListCount];
+                multiStampItemButton.gameObject.SetActive(true);
             }
 
             multiStampItemButton.SetState(_dataList[i], _intervalCallback);
             multiStampItemButtonListCount++;
         }
+        for (int i = multiStampItemButtonListCount; i < multiStampItemButtons.Count; i++)
+        {
+            multiStampItemButtons[i].gameObject.SetActive(false);
+        }
 
         // 足りない分 EmptyButton を追加
-        for (int i = multiStampItemButtons.Count; i < _MaxItemCount; i++)
+        for (int i = multiStampItemButtonListCount; i < _MaxItemCount; i++)
         {
-            multiStampItemEmptyButtons.Add(ResourceManager.CreateObject<BoxCollider>(multiStampItemEmptyButtonPrefab, grid.transform));
+            var emptyIndex = i - multiStampItemButtonListCount;
+            if (multiStampItemEmptyButtons.Count < emptyIndex + 1)
+            {
+                multiStampItemEmptyButtons.Add(ResourceManager.CreateObject<BoxCollider>(multiStampItemEmptyButtonPrefab, grid.transform));
+            }
+            multiStampItemEmptyButtons[emptyIndex].gameObject.SetActive(true);
+        }
+        for (int i = _MaxItemCount - multiStampItemButtonListCount; i < multiStampItemEmptyButtons.Count; i++)
+        {
+            multiStampItemEmptyButtons[i].gameObject.SetActive(false);
         }
         // Reposition after all children exist so the grid lays out real and empty buttons
         // together.
