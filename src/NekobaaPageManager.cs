@@ -246,7 +246,7 @@ public partial class NekobaaPageManager : ManagerPageBase
 						UpdateListItem(
 						shopType,
 						limitedGemId,
-						dataNowNekobaaContents.pageContents.activeInfoObject.isEnableAttributes);
+						infoObject != null ? infoObject.isEnableAttributes : null);
 				});
 		}
 		else
