@@ -486,6 +486,10 @@ namespace Net
 					convertData.plus_s = _itemPackageData.plus_s[charaIndex];
 					convertData.plus_a = _itemPackageData.plus_a[charaIndex];
 					convertData.plus_d = _itemPackageData.plus_d[charaIndex];
+					if (_itemPackageData.plus_sp.Any())
+					{
+						convertData.plus_sp = _itemPackageData.plus_sp[charaIndex];
+					}
 
 					// exlimit_count and grade may be empty arrays. In that case the values set by
 					// the base initialiser are kept (0 and 1).
