@@ -1565,12 +1565,8 @@ namespace Net
 				final_count = 0;
 		    }
 
-			/// <summary>
-			/// The MemberwiseClone result is a RtPvP2LightData, so the "as RtPvPData" cast yields
-			/// null on every call; a caller that uses the return value gets a null reference.
-			/// </summary>
-			public RtPvPData Clone() {
-				return MemberwiseClone() as RtPvPData;
+			public RtPvP2LightData Clone() {
+				return MemberwiseClone() as RtPvP2LightData;
 			}
 		}
 
