@@ -77,7 +77,10 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             }
                             for (int i = 0; i < 3; i++)
                             {
-                                clearList.Add(ed.userInfo.selectMissionData.subMisisons[i].clear);
+                                if (ed.userInfo.selectMissionData.subMisisons.Count > i)
+                                {
+                                    clearList.Add(ed.userInfo.selectMissionData.subMisisons[i].clear);
+                                }
                             }
 
                             Net.PlayerStatusData playerStatusData = resultMultiGuestData.item_save_info.u_status;
@@ -229,8 +232,11 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             }
                             for (int i = 0; i < 3; i++)
                             {
-                                clearList.Add(ed.userInfo.selectMissionData.subMisisons[i].clear);
-                                subClearList.Add(completeClearIDs.Contains((uint)missionInfo.subMission[i].id));
+                                if (ed.userInfo.selectMissionData.subMisisons.Count > i)
+                                {
+                                    clearList.Add(ed.userInfo.selectMissionData.subMisisons[i].clear);
+                                    subClearList.Add(completeClearIDs.Contains((uint)missionInfo.subMission[i].id));
+                                }
                             }
 
                             Net.PlayerStatusData playerStatusData = resultMultiHostData.item_save_info.u_status;
