@@ -522,9 +522,11 @@ public partial class NetworkManager : SingleObject<NetworkManager> {
 						break;
 					}
 				}
-				// _success is called for every response type here, NetworkError included, and
+				// _success is called for every response type here except NetworkError, and
 				// rankingAroundData is replaced only on success.
-				_success(resData);
+				if (resType != ResponseType.NetworkError) {
+					_success(resData);
+				}
 			}, delegate(string failedText) {
 				cm.OpenNetwokError( delegate() {
 					RankingAround(_pvp_id, _success);
