@@ -39,6 +39,7 @@ public class OtherMenuPageManager : ManagerPageBase
     public PageOtherMenuPrivacyPolicy pageOtherMenuPrivacyPolicy;
     public PageOtherMenuRightsExpression pageOtherMenuRightsExpression; //OtherMenu_権利表記:MDLN-6611 Sprint17_[アプリ_アラート]その他メニューの権利表記がネットワークに繋がらないとWebViewにならないの修正
     private string publishCode;
+    private bool isPagesRegistered;
 
     public DataPageOtherMenuAgreementTop dataPageOtherMenuAgreementTop;
     public DataPageOtherMenuBirthdayConfirm dataPageOtherMenuBirthdayConfirm;
@@ -81,6 +82,7 @@ public class OtherMenuPageManager : ManagerPageBase
         pages.AddPage(pageOtherMenuBithdayConfirm = new PageOtherMenuBirthdayConfirm(this, rootPageOtherMenuBirthdayConfirm));
         pages.AddPage(pageOtherMenuPrivacyPolicy = new PageOtherMenuPrivacyPolicy(this, rootPageOtherMenuPrivacyPolicy));
         pages.AddPage(pageOtherMenuRightsExpression = new PageOtherMenuRightsExpression(this, rootPageOtherMenuRightsExpression));
+        isPagesRegistered = true;
 
         // The first page is chosen from the transit parameter, with the top page as the fallback.
         // isReady is set only once the fade has run.
@@ -93,12 +95,12 @@ public class OtherMenuPageManager : ManagerPageBase
 
     /// <summary>
     /// This covers the object being re-enabled after the shared initialization has already
-    /// happened, where Start does not run again. Right after the first enable the flag is normally
-    /// still false, so Start does the work.
+    /// happened, where Start does not run again. Until Start has registered the pages, Start does
+    /// the work.
     /// </summary>
     private void OnEnable()
     {
-        if (SceneManager.isInitializeCommon)
+        if (SceneManager.isInitializeCommon && isPagesRegistered)
         {
             cm.SceneFadeOut(() =>
             {
