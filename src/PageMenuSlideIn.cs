@@ -140,7 +140,10 @@ public class PageMenuSlideIn : MonoBehaviour
 		cildItem.Clear();
 		slideMode = State.Non;
 		// Restores the camera that Initialize switched off.
-		sm.GetNowSceneCache().SetEnableMainUICamera(true);
+		if (sm.GetNowSceneCache() != null)
+		{
+			sm.GetNowSceneCache().SetEnableMainUICamera(true);
+		}
 	}
 
 	private void LateUpdate()
