@@ -11,6 +11,7 @@ public class PageViewTestPageManager : ManagerPageBase
 	public UnityEngine.Transform rootPageUpSlideAlphaInOpenWindow;
 	public UnityEngine.Transform rootPageRightSlideAlphaOpenWindow;
 	public UnityEngine.Transform rootPageCenterScaleAlphaOpenWindow;
+	private bool hasStarted = false;
 	public override void Awake()
 	{
 		base.Awake();
@@ -35,6 +36,7 @@ public class PageViewTestPageManager : ManagerPageBase
 		pages.AddPage(new PageUpSlideAlphaInOpenWindow(this, rootPageUpSlideAlphaInOpenWindow));
 		pages.AddPage(new PageRightSlideAlphaOpenWindow(this, rootPageRightSlideAlphaOpenWindow));
 		pages.AddPage(new PageCenterScaleOpenAlphaWindow(this, rootPageCenterScaleAlphaOpenWindow));
+		hasStarted = true;
 
 		// The first page is chosen only after the scene fade finishes, and isReady is raised only
 		// then; callers checking isReady see false during the fade.
@@ -49,12 +51,12 @@ public class PageViewTestPageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// Re-enabling the object after the first start repeats the fade and page choice; before common
-	/// initialization this does nothing and Start handles it instead.
+	/// Re-enabling the object after the first start repeats the fade and page choice; before Start has
+	/// registered the pages this does nothing and Start handles it instead.
 	/// </summary>
 	void OnEnable()
 	{
-		if(SceneManager.isInitializeCommon)
+		if(hasStarted && SceneManager.isInitializeCommon)
 		{
 			cm.SceneFadeOut(() => {
 				TransitPage(CheckStartTransitMode(TransitMode.PageViewTest_Main, ed.transitParam));
@@ -127,7 +129,7 @@ public class PageViewTestPageManager : ManagerPageBase
 		public PageCenterScaleOpenWindow(ManagerPageBase mpb, UnityEngine.Transform root) : base(mpb, root) { }
 		public override void Start()
 		{
-			base.Update();
+			base.Start();
 		}
 		public override void Update()
 		{
