@@ -30,7 +30,14 @@ public class ParticleMask : Graphic, ICanvasRaycastFilter
             // hierarchy each call.
             if (_mask == null)
             {
-                _mask = GetComponentInChildren<RectTransform>();
+                foreach (var child in GetComponentsInChildren<RectTransform>())
+                {
+                    if (child != rectTransform)
+                    {
+                        _mask = child;
+                        break;
+                    }
+                }
             }
             return _mask;
         }
