@@ -71,8 +71,10 @@ public class PhotonRoomCollector {
     /// </summary>
     public void UpdatePhoton()
     {
-        if (this.client != null) {
-            this.client.Service();
+        lock (this.clientLock) {
+            if (this.client != null) {
+                this.client.Service();
+            }
         }
 
         if (this.isDone) {
@@ -100,6 +102,7 @@ public class PhotonRoomCollector {
     //---------------------------------------------
 
     private System.Threading.Thread photonThread;
+    private readonly object clientLock = new object();
 
     /// <summary>
     /// Added to each lobby number to keep the lobby ids of each MatchingId apart, indexed in the
@@ -225,9 +228,11 @@ public class PhotonRoomCollector {
 
     private void DestroyClient()
     {
-        if (this.client != null) {
-            this.client.Disconnect();
-            this.client = null;
+        lock (this.clientLock) {
+            if (this.client != null) {
+                this.client.Disconnect();
+                this.client = null;
+            }
         }
     }
 
