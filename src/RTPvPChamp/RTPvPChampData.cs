@@ -269,6 +269,7 @@ namespace RTPvPChamp
             {
                 if (charaData == null) { continue; }
                 Unit unit = ed.GetUnit(charaData.chara_id, GameConfig.BattleMode.Normal);
+                if (unit == null) { continue; }
                 if (sameIdList.Contains(unit.sameId)) { return true; }
                 sameIdList.Add(unit.sameId);
             }
@@ -343,6 +344,7 @@ namespace RTPvPChamp
             {
                 if (charaData == null) { continue; }
                 Unit unit = ed.GetUnit(charaData.chara_id, GameConfig.BattleMode.Normal);
+                if (unit == null) { continue; }
                 if (!attrList.Contains(unit.attr)){ return true; }
             }
             return false;
