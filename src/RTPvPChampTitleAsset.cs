@@ -139,11 +139,12 @@ public class RTPvPChampTitleListAsset : MonoBehaviour
 
 	public static uint GetRTPvPChampTitleId( string file_name )
 	{
-		string delete_string = GetAssetFile();
+		string delete_string = GetPrefix();
 		int delete_string_index = file_name.IndexOf(delete_string);
 		string series_str = file_name.Remove(0,delete_string_index + delete_string.Length);
 		delete_string_index = series_str.IndexOf(".prefab");
-		series_str = series_str.Remove( delete_string_index );
+		if( delete_string_index >= 0 )
+			series_str = series_str.Remove( delete_string_index );
 		return uint.Parse(series_str);
 	}
 }
