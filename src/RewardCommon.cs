@@ -298,7 +298,7 @@ public class RewardCommon
 		if (gemNormal > 0) res.Add(new RewardItemType(3u, (uint)gemNormal));
 		if (gemRare > 0) res.Add(new RewardItemType(4u, (uint)gemRare));
 		if (gemSpecial > 0) res.Add(new RewardItemType(5u, (uint)gemSpecial));
-		if (gem_limited_num > 0) res.Add(new RewardItemType(9u, gem_limited_num));
+		if (gem_limited_num > 0) res.Add(new RewardItemType(9u, gem_limited_id, gem_limited_num));
 		// For tickets, value carries the ticket id and num carries the count. A ticket with a
 		// count of 0 is still reported when its id is set.
 		if (g_ticket_id > 0) res.Add(new RewardItemType(8u, g_ticket_id, g_ticket_num));
