@@ -122,8 +122,8 @@ public class RoomSettingData
 	public ValidateResult validatePassword
 	{
 		get {
-			// This is gated on isRoom, the same flag the ID check uses.
-			if (!isRoom) {
+			// This is gated on isRoom, the same flag the ID check uses, and on isPassword.
+			if (!isRoom || !isPassword) {
 				return ValidateResult.valid;
 			}
 			if (string.IsNullOrEmpty(password)) {
