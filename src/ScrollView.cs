@@ -172,8 +172,9 @@ public class ScrollView
 
 		float	size		= this.size * (this.end - this.start);
 		// Centers the thumb on the touch, as a fraction from 0 to 1: size 400, thumb 200, g 250
-		// gives 0.75. A thumb filling size divides by zero.
-		float	origPos 	= Mathf.Clamp(g - size * 0.5f, 0f, this.size - size) / (this.size - size);
+		// gives 0.75. A thumb filling size gives 0.
+		float	range		= this.size - size;
+		float	origPos 	= (range > 0f) ? Mathf.Clamp(g - size * 0.5f, 0f, range) / range : 0f;
 		
 		y	= this.height * origPos;
 	}
