@@ -225,7 +225,7 @@ public class ShopMenuListItem : LanguageUtil
 	public List<string> GetNekoBaaLimitedSubIconSpriteNameList() {
 		List<NekobaaPageManager.LimitedCoinData> limitedInfo = ed.nm.GetLimitedCoinDataList();
 
-		limitedInfo.Sort( ( NekobaaPageManager.LimitedCoinData a, NekobaaPageManager.LimitedCoinData b ) =>
+		if( limitedInfo != null ) limitedInfo.Sort( ( NekobaaPageManager.LimitedCoinData a, NekobaaPageManager.LimitedCoinData b ) =>
 		{
 			return b.endTime.CompareTo( a.endTime );
 		} );
