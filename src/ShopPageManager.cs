@@ -87,7 +87,7 @@ public class ShopPageManager : ManagerPageBase
                 var limitedCount = mpb.nm.GetNekobaaProductLimitedCount()[(ushort)0];
                 // When the limited shop has expired or sold out since Start, the menu is reloaded.
                 // The reload runs Start again and rebuilds the list without the limited entry.
-                if (gemLimitedExpire < System.DateTime.Now || limitedCount == 0)
+                if (gemLimitedExpire < TimeUtility.GetNow() || limitedCount == 0)
                 {
                     // This moves to the reload page, which then returns to Shop_MenuTop.
                     // isExistLimitedShop is recomputed when this page starts again.
@@ -155,6 +155,9 @@ public class ShopPageManager : ManagerPageBase
     // ショップメニューページの状態を初期化する.
     private PageShopMenuTopReload pageShopMenuTopReload;
 
+    // Start のページ追加が済んだか.
+    private bool isStartDone;
+
     /// <summary>
     /// This is a coroutine. It waits until the shared scene setup is finished, because the pages
     /// and the fade depend on managers created there.
@@ -186,6 +189,7 @@ public class ShopPageManager : ManagerPageBase
 
         // ショップメニューページの状態を初期化する.
         pages.AddPage(this.pageShopMenuTopReload = new PageShopMenuTopReload(this, this.rootPageRecoverArenaPointJewelError));
+        this.isStartDone = true;
 
         // シーン初期化 ------
 
@@ -204,7 +208,7 @@ public class ShopPageManager : ManagerPageBase
     /// </summary>
     void OnEnable()
     {
-        if (SceneManager.isInitializeCommon == true)
+        if (SceneManager.isInitializeCommon == true && this.isStartDone)
         {
             this.cm.SceneFadeOut(() =>
             {
@@ -937,7 +941,7 @@ public class ShopPageManager : ManagerPageBase
 
                                     this.cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.StaminaRecoveryComplete, (System.Action closeDialogOK) =>
                                     {
-                                        closeDialog();
+                                        closeDialogOK();
 
                                         // ショップページ（TOP）へ遷移.
                                         this.mpb.sm.TransitTo(TransitMode.Shop_MenuTop);
@@ -949,7 +953,7 @@ public class ShopPageManager : ManagerPageBase
 
                                     this.cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.StaminaRecoveryFull, (System.Action closeDialogOK) =>
                                     {
-                                        closeDialog();
+                                        closeDialogOK();
 
                                         // ショップページ（TOP）へ遷移.
                                         this.mpb.sm.TransitTo(TransitMode.Shop_MenuTop);
