@@ -34,12 +34,15 @@ public class SkillViewerPageManager : ManagerPageBase
 
 	public Transform rootPageTop;
 
+	bool isStartDone = false;
+
 	IEnumerator Start()
 	{
 		// Waits until common initialisation finishes, because pages and the fade depend on it.
 		while (SceneManager.isInitializeCommon == false) { yield return null; }
 
 		pages.AddPage(new PageTop(this, rootPageTop));
+		isStartDone = true;
 
 		cm.SceneFadeOut(() =>
 		{
@@ -54,7 +57,7 @@ public class SkillViewerPageManager : ManagerPageBase
 	/// </summary>
 	void OnEnable()
 	{
-		if (SceneManager.isInitializeCommon == true)
+		if (isStartDone && SceneManager.isInitializeCommon == true)
 		{
 			cm.SceneFadeOut(() =>
 			{
