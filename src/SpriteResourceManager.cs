@@ -434,6 +434,7 @@ public class SpriteResourceManager : SingleObject<SpriteResourceManager>
 						// A null entry is still added, so the key counts as cached. Later loads
 						// will not retry it, and Get* falls back to the Error* result.
 						cache.Add( key, null );
+						isLoad = true;
 						return;
 					}
 
@@ -458,6 +459,7 @@ public class SpriteResourceManager : SingleObject<SpriteResourceManager>
 				routine	= SingleObject<ABRManager>.instance.LoadAssetBundleCoroutine( ( path + assetName ).ToLower(), assetName.ToLower(), true, false, true, ( asset ) => {
 					if( !( asset ) ) {
 						cache.Add( key, null );
+						isLoad = true;
 						return;
 					}
 
