@@ -442,8 +442,8 @@ namespace SpriteToParticlesAsset
             // How much of the sprite is represented by each particle - calculating using given PixelsPerUnit
             float pixelsPerUnit = this.pixelsPerUnit;
 
-            float width = Texture.width;
-            float height = Texture.height;
+            float width = Texture.mainTexture.width;
+            float height = Texture.mainTexture.height;
 
             int texWidth = (int)width;
 
