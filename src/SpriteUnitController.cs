@@ -363,6 +363,8 @@ public class SpriteUnitController : SpriteController
 	public void PlayHit(bool lastStand)
 	{
 		this.hit.SetLabelToFirst();
+		this.hit.endLabel = this.hit.end;
+		this.hit.playSetting = false;
 		this.PlayAnimation(this.hit, true, false);
 		this.lastStand = lastStand;
 	}
