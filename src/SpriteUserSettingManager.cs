@@ -134,9 +134,9 @@ public static class SpriteUserSettingManager
 					// shifted times.
 					detail.hits.Add(userData.time + FpsInv * 2f);
 					break;
-				case "slash"	: break;
-				case "stick" 	: break;
-				case "stomp" 	: break;
+				case "slash"	: detail.hits.Add(userData.time + FpsInv * 2f); break;
+				case "stick" 	: detail.hits.Add(userData.time + FpsInv * 2f); break;
+				case "stomp" 	: detail.hits.Add(userData.time + FpsInv * 2f); break;
 				case "voice" : break;
 				//カットイン
 				case "cutin":
@@ -652,8 +652,8 @@ public static class SpriteUserSettingManager
 			float r = ((number & 0x00ff0000) >> 16) / 255f;
 			float g = ((number & 0x0000ff00) >> 8) / 255f;
 			float b = ((number & 0x000000ff) >> 0) / 255f;
-			// The channels are passed to Color in the order extracted above.
-			return new Color(a, r, g, b);
+			// The channels are passed to Color in red, green, blue, alpha order.
+			return new Color(r, g, b, a);
 		}else{			
 			// A missing colour argument defaults to white.
 			return Color.white;	
