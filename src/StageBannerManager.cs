@@ -22,7 +22,7 @@ public class StageBannerManager : SingleObject<StageBannerManager>
 	void Awake()
 	{
 		textures = new Dictionary<GameConfig.StageCategory, Dictionary<int, Texture2D>>();
-		loadings = new List<int>();
+		loadings = new List<KeyValuePair<GameConfig.StageCategory, int>>();
 		queue = new Queue<StageBannerLoadQueue>();
 	}
 
@@ -70,9 +70,9 @@ public class StageBannerManager : SingleObject<StageBannerManager>
 	Dictionary<GameConfig.StageCategory, Dictionary<int, Texture2D>> textures;
 
 	/// <summary>
-	/// ロード中イメージIDリスト
+	/// ロード中カテゴリ・イメージIDリスト
 	/// </summary>
-	List<int> loadings;
+	List<KeyValuePair<GameConfig.StageCategory, int>> loadings;
 
 	/// <summary>
 	/// 読み込みキュー
@@ -107,7 +107,7 @@ public class StageBannerManager : SingleObject<StageBannerManager>
 			return State.Loaded;
 		}
 
-		if (loadings.Contains(imageId))
+		if (loadings.Contains(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId)))
 		{
 			return State.Loading;
 		}
@@ -139,7 +139,7 @@ public class StageBannerManager : SingleObject<StageBannerManager>
 		{
 		case State.None:
 			//	ロード開始
-			loadings.Add(imageId);
+			loadings.Add(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId));
 			switch (_category)
 			{
 			case GameConfig.StageCategory.Story:
@@ -153,8 +153,8 @@ public class StageBannerManager : SingleObject<StageBannerManager>
 								// goes straight from Loading to Loaded.
 								SetTexture(_category, imageId, texture);
 
-								if (loadings.Contains(imageId))
-									loadings.Remove(imageId);
+								if (loadings.Contains(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId)))
+									loadings.Remove(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId));
 							}));
 				break;
 			case GameConfig.StageCategory.SideStory:
@@ -165,8 +165,8 @@ public class StageBannerManager : SingleObject<StageBannerManager>
 							{
 								SetTexture(_category, imageId, texture);
 
-								if (loadings.Contains(imageId))
-									loadings.Remove(imageId);
+								if (loadings.Contains(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId)))
+									loadings.Remove(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId));
 							}));
 				break;
 			}
