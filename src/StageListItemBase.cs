@@ -127,19 +127,24 @@ public class StageListItemBase : LanguageUtil
 		// クリア報酬　
 		if ( RewardJewelStagePrefab && ed.playerParamInfo.useStoryStageClearReaward )
 		{
-			// The reward object is created at most once per item and is never refreshed on later
-			// calls, even if the stage changes.
-			if ( !RewardJewelStageObject )
+			// The reward object is created at most once per item and is refreshed on later
+			// calls when the stage changes.
+			// クリア報酬情報取得
+			rewardJewelInfo = ed.GetRewardJewelInfo( _stage.stageData.missionList );
+
+			// クリア報酬宝石の報酬個数が１個以上
+			if ( rewardJewelInfo.groupCount > 0 )
 			{
-				// クリア報酬情報取得
-				rewardJewelInfo = ed.GetRewardJewelInfo( _stage.stageData.missionList );
-	
-				// クリア報酬宝石の報酬個数が１個以上
-				if ( rewardJewelInfo.groupCount > 0 )
+				if ( !RewardJewelStageObject )
 				{
 					RewardJewelStageObject = ResourceManager.CreateObject<StageRewardJewelObject>( RewardJewelStagePrefab, transform );
-					RewardJewelStageObject.SetState( rewardJewelInfo.jewelNow, rewardJewelInfo.jewelTotal );
 				}
+				RewardJewelStageObject.gameObject.SetActive( true );
+				RewardJewelStageObject.SetState( rewardJewelInfo.jewelNow, rewardJewelInfo.jewelTotal );
+			}
+			else if ( RewardJewelStageObject )
+			{
+				RewardJewelStageObject.gameObject.SetActive( false );
 			}
 		}
 	}
