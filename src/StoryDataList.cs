@@ -502,10 +502,16 @@ public class StoryDataList : StoryDataLibrary {
 	/// <param name="callback">Callback.</param>
 	public void SetCallBack( setFinishCallBack callback )
 	{
-		// Each call adds one more end event to the clip, so calling it twice makes AnimeEnd run
-		// twice.
+		// The end event is added to the clip only once, so AnimeEnd runs once per play.
 		m_callback = callback;
 		//再生終了時のイベント
+		foreach( AnimationEvent e in GetAnimationClip().events )
+		{
+			if( e.functionName == "AnimeEnd" )
+			{
+				return;
+			}
+		}
 		AnimationEvent endEvent = new AnimationEvent() ;
 		endEvent.functionName = "AnimeEnd";
 		endEvent.time = GetAnimationClip().length;
