@@ -80,6 +80,7 @@ public class StoryPageManager : ManagerPageBase
 
     public Transform rootPageTop;
     public Transform rootPageEventDemo;
+    bool isPagesAdded;
 
     /// <summary>
     /// Pages are registered only after common initialisation, then the first transition runs inside
@@ -91,6 +92,7 @@ public class StoryPageManager : ManagerPageBase
 
         pages.AddPage(new PageTop(this, rootPageTop));
         pages.AddPage(new PageEventDemo(this, rootPageEventDemo));
+        isPagesAdded = true;
 
         cm.SceneFadeOut(() =>
         {
@@ -105,7 +107,7 @@ public class StoryPageManager : ManagerPageBase
     /// </summary>
     void OnEnable()
     {
-        if (SceneManager.isInitializeCommon == true)
+        if (SceneManager.isInitializeCommon == true && isPagesAdded)
         {
             cm.SceneFadeOut(() =>
             {
