@@ -211,6 +211,7 @@ public class SumiLine : MonoBehaviour {
 
 	// 終了処理
 	private void OnDestroy() {
+		sumiLines.Remove(this);
 		if (meshRenderer) {
 			foreach (var material in meshRenderer.materials) {
 				material.mainTexture = null;
