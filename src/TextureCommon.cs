@@ -118,7 +118,7 @@ public class TextureCommon : MonoBehaviour
 
 			//テクスチャ読み込み
 			GlobalCoroutine.Go ( SingleObject<AssetBundleResource.ABRManager>.instance.LoadCommonTextureCoroutine ( imageID, delegate ( Texture2D target ) {
-				if(target != null)
+				if(target != null && texture != null)
 				{
 					// マテリアル作成
 					texture.mainTexture = target;
