@@ -14,19 +14,27 @@ public class TitleAllCacheButton : LanguageUtil
     private void Awake()
     {
         this.isPlayerData = this.IsExsistPlayerData();
-        this.gameObject.SetActive(this.isPlayerData);
+        this.SetVisible(this.isPlayerData);
+    }
+
+    private void SetVisible(bool visible)
+    {
+        foreach (Transform child in this.transform)
+        {
+            child.gameObject.SetActive(visible);
+        }
     }
 
     /// <summary>
     /// Polls every frame so the button appears or hides as soon as player data is created or
-    /// cleared; SetActive is called only when the state changes.
+    /// cleared; visibility is changed only when the state changes.
     /// </summary>
     private void Update()
     {
         if (this.isPlayerData != this.IsExsistPlayerData())
         {
             this.isPlayerData = this.IsExsistPlayerData();
-            this.gameObject.SetActive(this.isPlayerData);
+            this.SetVisible(this.isPlayerData);
         }
     }
 }
