@@ -74,6 +74,8 @@ public class TowerPageManager : ManagerPageBase
 	//----------------------------------------
 	// function of MonoBehaviour
 
+	bool isStartDone;
+
 	/// <summary>
 	/// 開始
 	/// </summary>
@@ -107,9 +109,9 @@ public class TowerPageManager : ManagerPageBase
 		pages.AddPage(new PageTowerStaminaRecovery(this, null));
 		pages.AddPage(new PageTowerStaminaRecoveryJewelError(this, null));
 		pages.AddPage(new PageTowerHelp(this, null));
+		isStartDone = true;
 
-		// StartPage also runs from OnEnable once common setup is done, so the first page can be
-		// chosen from either entry point.
+		// StartPage runs again from OnEnable when the scene is enabled anew after this.
 		StartPage();
 	}
 
@@ -154,7 +156,7 @@ public class TowerPageManager : ManagerPageBase
 	/// </summary>
 	void OnEnable()
 	{
-		if (SceneManager.isInitializeCommon)
+		if (SceneManager.isInitializeCommon && isStartDone)
 		{
 			StartPage();
 		}
@@ -2337,12 +2339,12 @@ public class TowerPageManager : ManagerPageBase
 						if (dataPageTowerTop.rewardRoot.childCount > 0)
 						{
 							// The existing children are cleared before adding, because this root
-							// can end up with duplicate items. GetComponentsInChildren also
-							// returns the root itself when it matches.
-							var children = dataPageTowerTop.rewardRoot.GetComponentsInChildren<GameObject>(true);
+							// can end up with duplicate items. Only the direct children are
+							// destroyed, not the root itself.
+							var children = dataPageTowerTop.rewardRoot.Cast<Transform>().ToArray();
 							for (int i = 0; i < children.Length; i++)
 							{
-								GameObject.DestroyObject(children[i]);
+								GameObject.DestroyObject(children[i].gameObject);
 							}
 						}
 					}
