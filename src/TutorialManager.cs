@@ -160,11 +160,12 @@ public class TutorialManager : SingleObject<TutorialManager>
     public void PlayTutorialEvent(bool isStartEvent = false)
     {
         nextPage = false;
-        // This branch runs only when tpm is null, and it still reaches the singleton's tpm, so a
-        // null tpm on the singleton itself throws here.
+        // This branch runs only when tpm is null, and it reaches the singleton's tpm only when
+        // that one is set.
         if (tpm == null)
         {
-            SingleObject<TutorialManager>.instance.tpm.touchMaskCollider.enabled = false;
+            var singletonTpm = SingleObject<TutorialManager>.instance.tpm;
+            if (singletonTpm != null) { singletonTpm.touchMaskCollider.enabled = false; }
             return;
         }
         TutorialData data = SingleObject<SceneManager>.instance.getNowPlayTutorialData;
