@@ -55,7 +55,8 @@ public class TutorialMask : MonoBehaviour
         focus.Set(fx_1, fy_1, fx_2, fy_2);
 
         // マスク生成
-        UITexture tex = this.GetComponent<UITexture>() ?? gameObject.AddComponent<UITexture>();
+        UITexture tex = this.GetComponent<UITexture>();
+        if (tex == null) { tex = gameObject.AddComponent<UITexture>(); }
         // The material is created once and reused when SetMask is called again on the same mask.
         tex.material = this.mat = this.mat ?? new Material(Shader.Find("NT/FocusMask"));
         tex.mainTexture = Texture2D.whiteTexture;
