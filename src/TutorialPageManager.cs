@@ -2577,8 +2577,8 @@ public class TutorialPageManager : ManagerPageBase
 			displayKind = DisplayKind.Description;
 			descriptionData = data;
 
-			// Only descriptions with a play count limit are recorded as seen.
-			if (data.count > 0)
+			// Descriptions with a play count limit, or shown only once (count 0), are recorded as seen.
+			if (data.count >= 0)
 			{
 				mpb.ed.userInfo.SetPlayDescriptionNo(descriptionData.id);
 			}
