@@ -73,7 +73,7 @@ public class UnitChakuraGuageBar : MonoBehaviour
 	{
 		// Input is clamped to 0..2*count; the special-skill slot is never reached directly.
 		gauge = Mathf.Clamp(gauge, 0, count * 2);
-		if (this.gauge == gauge)
+		if (this.gauge == gauge || (sskillView && gauge == plateLen - 1 && this.gauge == plateLen))
 			return;
 
 		normal.SetActive(true);
