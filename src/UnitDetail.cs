@@ -268,7 +268,8 @@ public class UnitDetail : MonoBehaviour
 			else skill.skillDetail.SetActive(true);
 			skill.Initialize(skill_unit, isSSkill);
 			// Greyed out when the skill belongs to a later evolution rather than this unit.
-			skill.sSkillDetail.GrayOut(skill_unit.id != unit.id);
+			if (isSSkill) skill.sSkillDetail.GrayOut(skill_unit.id != unit.id);
+			else skill.skillDetail.GrayOut(skill_unit.id != unit.id);
 		}
 		else
 		{
