@@ -9,6 +9,7 @@ public class UnitDetailConnectSkillAffiliationIcon : MonoBehaviour
 
     private uint typeDataId;
 	private UnitDetailAffiliationIcon affiliationIcon;
+    private bool hasTypeDataId;
 
     #region Property
     private ExternalData ed {
@@ -28,11 +29,15 @@ public class UnitDetailConnectSkillAffiliationIcon : MonoBehaviour
         // The child icon is created once in Awake, so SetAffiliationIcon called before Awake only
         // stores the id.
         affiliationIcon = ResourceManager.CreateObject<UnitDetailAffiliationIcon>(affiliationIconPrefab, affiliationIconAnchor);
+        if (hasTypeDataId && affiliationIcon != null) {
+            affiliationIcon.SetAffiliationIcon(typeDataId);
+        }
 	}
 
     public void SetAffiliationIcon(uint typeDataId)
     {
         this.typeDataId = typeDataId;
+        this.hasTypeDataId = true;
 
         if (this.affiliationIcon != null) {
             this.affiliationIcon.SetAffiliationIcon(typeDataId);
