@@ -160,7 +160,7 @@ public class UnitDetailTabUnitWindowHeader : MonoBehaviour
         } else if (type == ExternalData.stateType.Affiliation) {
             var source = ed.GetUnitTypeDataList((uint)stateId);
 			if (source != null) {
-				langId = ed.GetLanguageData (source.charaTypeName);
+				langId = source.charaTypeName;
 			}
         }
 
