@@ -40,7 +40,7 @@ public class UnitDropIconList : MonoBehaviour
 			// Every fifth index starts a new row, so at most five icons share one horizontal grid.
 			// Because i also counts skipped entries, a row can hold fewer than five.
 			int j = i % 5;
-			if(j == 0){
+			if(j == 0 || parentTransform == null){
 				// Re-enabling the previous row's grid makes it lay itself out again once its icons
 				// exist.
 				if(buf_grid){
