@@ -380,7 +380,7 @@ public class UnitIconBase : LongPressBase
                 sortText = GetSortLabelNameFromType(_sortType, _charaData, unit);
                 
                 //new表示のOn/Offに使用
-                isNew = ExternalData.instance.userInfo.IsNewAlbum(id);
+                isNew = ExternalData.instance.userInfo.IsNewAlbum(_charaData.chara_id);
                 break;
             case TransitMode.Unit_SellAddMulti:
                 isSortLabel = true;
@@ -1335,15 +1335,15 @@ public class UnitIconBase : LongPressBase
                 break;
         }
 
-        // id and charaNo are set only after the switch. Code inside the switch that reads the
-        // fields, such as IsNewAlbum(id), sees the previous unit's values.
+        // id and charaNo are set only after the switch. Code inside the switch that read the
+        // fields would see the previous unit's values.
         id = _charaData.chara_id;
         charaNo = _charaData.chara_no;
 
         //SortTypeがダイアログの場合はNewアイコンを非表示
         if (_sortType != InfiniteScrollItemBase.SortType.NextStepDialog)
         {
-            isNew = CheckNewIcon();
+            isNew = isNew || CheckNewIcon();
         }
 
         // An album entry that is not listed is shown as an empty slot through SetEject. The method
@@ -1488,8 +1488,8 @@ public class UnitIconBase : LongPressBase
     {
         if (unitVeryIconUITexture)
         {
-            // Only the UITexture component is destroyed, not its GameObject.
-            DestroyObject(unitVeryIconUITexture);
+            // The whole GameObject of the icon is destroyed.
+            DestroyObject(unitVeryIconUITexture.gameObject);
             unitVeryIconUITexture = null;
         }
     }
