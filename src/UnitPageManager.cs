@@ -40,6 +40,8 @@ public class UnitPageManager : ManagerPageBase
     public PageSellConfirm pageSellConfirm;
     public PageUnitTowerConfirm pageUnitTowerConfirm;
 
+    private bool isStartDone = false;
+
     // 生成
     public IEnumerator Start()
     {
@@ -61,6 +63,7 @@ public class UnitPageManager : ManagerPageBase
         pages.AddPage(pageSellConfirm = new PageSellConfirm(this, rootPageSellConfirm));
         // This page has no root object; its dialog is opened through the common manager.
         pages.AddPage(pageUnitTowerConfirm = new PageUnitTowerConfirm(this, null));
+        isStartDone = true;
 
         // The first page is chosen only after the fade-out finishes, and isReady stays false until
         // then.
@@ -75,7 +78,7 @@ public class UnitPageManager : ManagerPageBase
     {
         // On re-enable before common initialisation has finished, Start is still waiting and makes
         // the transition itself, so nothing is done here.
-        if (SceneManager.isInitializeCommon)
+        if (SceneManager.isInitializeCommon && isStartDone)
         {
             cm.SceneFadeOut(() =>
             {
