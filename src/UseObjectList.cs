@@ -76,9 +76,10 @@ public abstract class UseObjectList<T> : IEnumerable<T> where T : MonoBehaviour 
     /// オブジェクトの表示を消す
     /// </summary>
     public virtual void DisableObject() {
-        // Unlike End, this does not check for destroyed objects.
+        // Like End, this skips destroyed objects.
         for(int i = objs.size - 1; 0 <= i; --i)
-            objs[i].SetActive(false);
+            if(objs[i])
+                objs[i].SetActive(false);
     }
 
     /// <summary>
