@@ -500,7 +500,7 @@ namespace UserCaching
 				(AssetBundleWWW x) =>
 				{
 					// Bytes are saved only when the request was flagged for caching; if it was
-					// not, succeeded is never invoked.
+					// not, succeeded is invoked without saving.
 					if (x.isCache)
 					{
 						try
@@ -519,6 +519,10 @@ namespace UserCaching
 							
 							if (failed != null) failed(x, true);
 						}
+					}
+					else
+					{
+						if (succeeded != null) succeeded(x, true);
 					}
 				},
 				(AssetBundleWWW x) =>
