@@ -1565,8 +1565,8 @@ namespace AssetBundleResource
                                 // The name match ignores case because both sides are lowered.
                                 T asset = assetBundle.LoadAssetWithSubAssets<T>(subAssetName.ToLower()).FirstOrDefault(x => x.name.ToLower() == subAssetName.ToLower());
 
-                                // A duplicate name in the list makes Add throw.
-                                assets.Add(subAssetName, asset);
+                                // A repeated name keeps a single entry.
+                                assets[subAssetName] = asset;
                             }
                         }
 
