@@ -40,7 +40,8 @@ public class BattleRuleTests
     }
 
     /// <summary>Damage with buffs: a skill that raises its user's attack (ATK_UP, the '_' puts it on the user, rank 2 for
-    /// 3 turns) buffs the user before its hit, which then deals 4/3 (the player parameters' rank 2) of the plain attack's.</summary>
+    /// 3 turns) buffs the user before its hit, which then deals 4/3 (the player parameters' rank 2) of the plain attack's; a
+    /// two-hit skill on a target that counters the attribute sends half of each hit back.</summary>
     [Fact]
     public void AttackUpRaisesTheHit()
     {
@@ -61,6 +62,14 @@ public class BattleRuleTests
         compute.DamageComputes(new[] { enemy }, null, false, null, Vector2.zero);
         Assert.Equal(134, enemy.computeResult.damage.mainE);
         Assert.Equal(3, user.buff.GetBuff(BuffType.AtkUp).getTurn);
+
+        // A two-hit skill (AttackLink x1, x1) on a target that counters its attribute (half back): each hit is cancelled
+        // and half of it goes back to the attacker.
+        enemy.ability.attrCounter[0] = 0.5f;
+        compute.SetScriptDetail("AttackLink:1:1");
+        compute.DamageComputes(new[] { enemy }, null, false, null, Vector2.zero);
+        Assert.Equal(0, enemy.computeResult.damage.mainE);
+        Assert.Equal(2 * 67, user.computeResult.counterDmg[enemy]);
     }
 
     /// <summary>A fighter as the damage code reads it: 100 power, no defence, attribute 1, its own buffs and passives.</summary>
