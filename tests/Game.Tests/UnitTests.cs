@@ -167,5 +167,14 @@ public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
         var player = Status();
         Assert.Equal(5, player.GetProperty("u_chara").EnumerateObject().Count());
         Assert.Equal(10300, player.GetProperty("u_status").GetProperty("coin").GetInt32());
+
+        // With the list full (its maximum lowered to the 5 units left), the way to the missions opens the list-full dialog,
+        // whose sell button leads here; back then leaves the sell list as it does when the sell list is opened otherwise.
+        string path = Path.Combine(folder, "p", "server-state.json");
+        File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), "\"chara_list_max\":[0-9]+", "\"chara_list_max\":5"));
+        string full = StartTests.Run(folder, "call OnClickNextPage;frames 300;call LoadSceneFromString ?scene=SceneMission&to=1401;frames 200;"
+            + "call onClickFulldialogDel;frames 200;call OnClickBackButton;frames 200");
+        StartTests.InOrder(full, "[page] CommonManager Common_CharaListFullDialogWindow", "[page] SceneUnit Unit_SellAddMulti",
+            "[call] UnitPageManager.OnClickBackButton", "[page] SceneUnitMenu UnitMenu_Top");
     }
 }
