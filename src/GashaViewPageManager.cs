@@ -7,6 +7,7 @@ public class GashaViewPageManager : ManagerPageBase
 {
     public Transform rootPageGashaViewTop;
     public GashaUXManager gashaUXManager;
+    private bool isStartDone;
 
     /// <summary>
     /// The page is added only after common scene setup has finished, because the page uses the
@@ -20,6 +21,7 @@ public class GashaViewPageManager : ManagerPageBase
         }
 
         pages.AddPage(new PageGashaViewTop(this, rootPageGashaViewTop));
+        isStartDone = true;
 
         cm.SceneFadeOut(() =>
         {
@@ -35,7 +37,7 @@ public class GashaViewPageManager : ManagerPageBase
     /// </summary>
     private void OnEnable()
     {
-        if (SceneManager.isInitializeCommon)
+        if (SceneManager.isInitializeCommon && isStartDone)
         {
             cm.SceneFadeOut(() =>
             {
