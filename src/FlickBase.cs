@@ -87,6 +87,8 @@ public abstract class FlickBase {
 				if( Mathf.Approximately(dispIndex, index) ){
 					ChangePhase(Phase.Wait);
 				}
+			}else{
+				ChangePhase(Phase.Wait);
 			}
 		}
 	}
