@@ -497,7 +497,7 @@ public class BattleEffectStatusManager : MonoBehaviour {
 
 		//縦軸の値を左上からの位置に変換する
 		float iconSubPositionX = (touchPosition.y - rootPosition.y) * -1;
-		int iconSubValueX = Mathf.RoundToInt(iconSubPositionX / grid.cellWidth);
+		int iconSubValueX = Mathf.RoundToInt(iconSubPositionX / grid.cellHeight);
 
 		if( iconSubValueX < 0 || effectStatusCount-1 < iconSubValueX ) {
 			//干渉していない。
