@@ -67,6 +67,8 @@ public class BattleLoaderPageManager : ManagerPageBase
     #endregion
 
     #region - MonoBehaviour関連メソッド -
+    private bool isStartDone;
+
     /// <summary>
     /// 初期化
     /// </summary>
@@ -81,6 +83,7 @@ public class BattleLoaderPageManager : ManagerPageBase
 
         // ページ初期化
         pages.AddPage(new PageBattleLoaderTop(this, rootPageBattleLoaderTop));
+        isStartDone = true;
 
         cm.SceneFadeOut(
             () =>
@@ -92,11 +95,11 @@ public class BattleLoaderPageManager : ManagerPageBase
 
     /// <summary>
     /// Re-enabling after the shared setup has finished repeats the fade and page transition. On the
-    /// first enable the setup is still pending, so Start handles it instead.
+    /// first enable Start has not added the page yet, so Start handles it instead.
     /// </summary>
     void OnEnable()
     {
-        if (SceneManager.isInitializeCommon == false)
+        if (SceneManager.isInitializeCommon == false || isStartDone == false)
         {
             return;
         }
