@@ -42,6 +42,8 @@ public class EvolvePageManager : ManagerPageBase {
 		}}
 	};
 	
+	private bool isStartDone;
+
 	/// <summary>
 	/// Pages are registered only after common scene setup, then the first page is chosen once the
 	/// fade finishes.
@@ -51,6 +53,7 @@ public class EvolvePageManager : ManagerPageBase {
 			yield return null;
 		pages.AddPage(new PageEvolveTop(this, rootPageEvolveTop));
 		pages.AddPage(pageEvolveRareConfirm = new PageEvolveRareConfirm(this, rootPageEvolveRareConfirm));
+		isStartDone = true;
 		cm.SceneFadeOut(delegate() {
 			TransitPage(CheckStartTransitMode(TransitMode.Evolve_Top, ed.transitParam));
 			isReady = true;
@@ -67,7 +70,7 @@ public class EvolvePageManager : ManagerPageBase {
 
 		// On a re-enable after setup, the fade and first transit run again here; on first load
 		// Start does this instead.
-		if (SceneManager.isInitializeCommon)
+		if (SceneManager.isInitializeCommon && isStartDone)
 		{
 			cm.SceneFadeOut(delegate() {
 				TransitPage(CheckStartTransitMode(TransitMode.Evolve_Top, ed.transitParam));
