@@ -37,6 +37,8 @@ public class MixPageManager : ManagerPageBase
 		SetParam(SceneList.SceneMix);
 	}
 
+	private bool isStartDone;
+
 	/// <summary>
 	/// Page registration waits until common initialisation is done, because the pages and the fade
 	/// rely on shared managers.
@@ -52,6 +54,7 @@ public class MixPageManager : ManagerPageBase
 		pages.AddPage(pageMixRareConfirm = new PageMixRareConfirm(this, rootPagePageMixRareConfirm));
 
 		pages.AddPage(pageMixFavoriteConfirm = new PageMixFavoriteConfirm(this, rootPagePageMixFavoriteConfirm));
+		isStartDone = true;
 
 		// フェードイン後に何かするときはここの中に入れる
 		cm.SceneFadeOut(() => {
@@ -73,7 +76,7 @@ public class MixPageManager : ManagerPageBase
 
 		// Only runs when common initialisation has already happened; on first load Start does the
 		// fade instead.
-		if(SceneManager.isInitializeCommon)
+		if(SceneManager.isInitializeCommon && isStartDone)
 		{
 			cm.SceneFadeOut( () =>
 			{
