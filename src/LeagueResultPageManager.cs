@@ -108,6 +108,8 @@ public class LeagueResultPageManager : ManagerPageBase
 
 	public DetailMode detailMode { get; private set; }
 
+	private bool isStartDone;
+
 	/// <summary>
 	/// Coroutine start: the pages depend on shared scene state, so nothing is built until the
 	/// common initialization reports done.
@@ -129,6 +131,7 @@ public class LeagueResultPageManager : ManagerPageBase
 		pages.AddPage(pageLeagueFrienBattleFriendRequest = new PageLeagueFriendBattleResultFriendRequest(this, rootPageLeagueResultFriendBattleFriendRequest));
 		pages.AddPage(new PageLeagueResultResultAdvice(this, null));
 		pages.AddPage(pageLeagueResultPlayerRankExp = new PageLeagueResultPlayerRankExp(this, rootPageLeagueResultPlayerRankExp));
+		isStartDone = true;
 		// The first page is chosen only after the fade finishes, so the reward or friend battle
 		// coroutines start their wait on a visible screen.
 		cm.SceneFadeOut(delegate
@@ -154,7 +157,7 @@ public class LeagueResultPageManager : ManagerPageBase
 	/// </summary>
 	private void OnEnable()
 	{
-		if (SceneManager.isInitializeCommon)
+		if (SceneManager.isInitializeCommon && isStartDone)
 		{
 			cm.SceneFadeOut(delegate
 			{
