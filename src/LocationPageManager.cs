@@ -1293,6 +1293,8 @@ public class LocationPageManager : ManagerPageBase {
 		}
 	}
 
+	private bool isStartDone;
+
 	private IEnumerator Start() {
 		while (!SceneManager.isInitializeCommon) yield return null;
 
@@ -1304,6 +1306,7 @@ public class LocationPageManager : ManagerPageBase {
 		pages.AddPage(new PageLocationConnectOut(this, rootPageLocationConnectOut));
 		pages.AddPage(new PageLocationRoomKickOut(this, rootPageLocationRoomKickOut));
 		pages.AddPage(new PageLocationTopChangePosition(this, rootPageLocationTopChangePosition));
+		isStartDone = true;
 
 		cm.SceneFadeOut(() => {
 			TransitPage(CheckStartTransitMode(TransitMode.Location_Top, ed.transitParam));
@@ -1316,7 +1319,7 @@ public class LocationPageManager : ManagerPageBase {
 	void OnEnable() {
 		// On re-enable the first page is chosen again, but only if common initialization has
 		// already happened. On first enable, Start does this instead.
-		if (SceneManager.isInitializeCommon) {
+		if (SceneManager.isInitializeCommon && isStartDone) {
 			cm.SceneFadeOut(() => {
 				TransitPage(CheckStartTransitMode(TransitMode.Location_Top, ed.transitParam));
 				isReady = true;
