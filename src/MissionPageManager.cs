@@ -78,6 +78,8 @@ public class MissionPageManager : ManagerPageBase
 	#endregion  -  Public Member variable
 
 	#region -Override Method
+	private bool isStartDone;
+
 	/// <summary>
 	/// 初期化処理
 	/// </summary>
@@ -119,6 +121,7 @@ public class MissionPageManager : ManagerPageBase
 		pages.AddPage( new PageMissionStaminaRecoveryJewelError( this, rootPageMissionStaminaRecoveryJewelError ) );
 		pages.AddPage( pageEventStageReload		= new PageEventStageReload( this, rootPageEventStageReload ) );
 		pages.AddPage( pageTokkouButton			= new PageTokkouButton( this, rootPageTokkouButton ) );
+		isStartDone	= true;
 
 		// TransitPage and isReady are set only after the fade-out completes, so input that checks
 		// isReady is ignored until the first page is chosen.
@@ -139,9 +142,9 @@ public class MissionPageManager : ManagerPageBase
 	void OnEnable()
 	{
 
-		// The first enable happens before common setup, and Start handles that case, so this
-		// branch only reruns the entry transition when the object is enabled again later.
-		if( SceneManager.isInitializeCommon )
+		// The first enable happens before Start has added the pages, and Start handles that case, so
+		// this branch only reruns the entry transition when the object is enabled again later.
+		if( SceneManager.isInitializeCommon && isStartDone )
 		{
 			viewMode			= MissionListItem.MissionListViewMode.Main;
 			// viewMode and selectedCategory are reset here, and Start does not reset
