@@ -88,6 +88,8 @@ public partial class NekobaaPageManager : ManagerPageBase
 		}
 	}
 
+	private bool isStartDone;
+
 	/// <summary>
 	/// Waits for common scene setup, registers all pages, then picks which table and entry the
 	/// first contents page shows before fading in.
@@ -151,6 +153,7 @@ public partial class NekobaaPageManager : ManagerPageBase
 		}
 
 		isUpdatingList = false;
+		isStartDone = true;
 
 		cm.SceneFadeOut(() =>
 			{
@@ -165,7 +168,7 @@ public partial class NekobaaPageManager : ManagerPageBase
 	/// </summary>
 	void OnEnable()
 	{
-		if (SceneManager.isInitializeCommon)
+		if (SceneManager.isInitializeCommon && isStartDone)
 		{
 			cm.SceneFadeOut(() =>
 				{
