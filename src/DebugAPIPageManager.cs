@@ -320,6 +320,8 @@ public partial class DebugAPIPageManager : ManagerPageBase
 
 	public DebugAPIPageManager.DataPageGashaCountResetWindow dataPageGashaCountResetWindow;
 
+	private bool isStartDone;
+
 	/// <summary>
 	/// Coroutine entry point. It waits on SceneManager.isInitializeCommon before building pages,
 	/// because the page objects and the fade-out use shared scene state that is only usable after
@@ -391,6 +393,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		pages.AddPage(this.pageModFreeGashaWindow = new DebugAPIPageManager.PageModFreeGashaWindow(this, this.rootPageModFreeGashaWindow));
 		pages.AddPage(this.pageCheckBannerURL = new DebugAPIPageManager.PageCheckBannerURL(this, this.rootPageCheckBannerURL));
 		pages.AddPage(this.pageCheckConnectSkill = new DebugAPIPageManager.PageCheckConnectSkill(this, this.rootPageCheckConnectSkill));
+		isStartDone = true;
 		// The first page transition and isReady are set only inside the fade-out callback, so
 		// isReady stays false until the fade finishes. Code that checks isReady will not act on
 		// this screen while the fade runs.
@@ -412,7 +415,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 	/// </summary>
 	private void OnEnable()
 	{
-		if (SceneManager.isInitializeCommon)
+		if (SceneManager.isInitializeCommon && isStartDone)
 		{
 			this.cm.SceneFadeOut(delegate
 			{
