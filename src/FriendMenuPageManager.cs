@@ -92,6 +92,8 @@ public class FriendMenuPageManager : ManagerPageBase
 		SetParam(SceneList.SceneFriendMenu);
 	}
 	
+	private bool isStartDone;
+
 	/// <summary>
 	/// Waits for common scene setup to finish before adding the page and fading in.
 	/// </summary>
@@ -99,6 +101,7 @@ public class FriendMenuPageManager : ManagerPageBase
 	{
 		while(!SceneManager.isInitializeCommon) yield return null;
 		pages.AddPage(new PageFriendMenuTop(this, rootPageFriendMenuTop));
+		isStartDone = true;
 		// isReady is set only once the fade-out finishes and the page transition has started.
 		cm.SceneFadeOut( () => {
 			TransitPage(CheckStartTransitMode(TransitMode.Friend_Menu_Top, ed.transitParam));
@@ -113,7 +116,7 @@ public class FriendMenuPageManager : ManagerPageBase
 	/// </summary>
 	private void OnEnable()
 	{
-		if(SceneManager.isInitializeCommon)
+		if(SceneManager.isInitializeCommon && isStartDone)
 		{
 			cm.SceneFadeOut( () => {
 				TransitPage(CheckStartTransitMode(TransitMode.Friend_Menu_Top, ed.transitParam));
