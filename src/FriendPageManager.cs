@@ -122,6 +122,8 @@ public class FriendPageManager : ManagerPageBase
         base.Awake();
         SetParam(SceneList.SceneFriend);
     }
+    private bool isStartDone;
+
     // 初期化処理
     IEnumerator Start()
     {
@@ -143,6 +145,7 @@ public class FriendPageManager : ManagerPageBase
         pages.AddPage(pageMailDeleteConfirm = new PageMailDeleteConfirm(this, rootPageMailDeleteConfirm));
         pages.AddPage(pageAcceptDeleteConfirm = new PageAcceptDeleteConfirm(this, rootPageAcceptDeleteConfirm));
         pages.AddPage(pageRequestDeleteConfirm = new PageRequestDeleteConfirm(this, rootPageRequestDeleteConfirm));
+        isStartDone = true;
 
         // isReady is set only inside the fade callback, after the first page transition has been
         // requested.
@@ -161,7 +164,7 @@ public class FriendPageManager : ManagerPageBase
     {
         // OnEnable repeats the fade and first transition only after common setup, because on the
         // first enable the Start coroutine does this once setup completes.
-        if (SceneManager.isInitializeCommon)
+        if (SceneManager.isInitializeCommon && isStartDone)
         {
             cm.SceneFadeOut(() =>
             {
