@@ -117,6 +117,8 @@ public partial class LeaguePageManager : ManagerPageBase {
         }
     }
 
+    private bool isStartDone;
+
     /// <summary>
     /// Pages are built only after the common pre-initialisation is done, because their constructors
     /// may depend on it. StartPage runs last so every page is registered before the first
@@ -158,6 +160,7 @@ public partial class LeaguePageManager : ManagerPageBase {
         pages.AddPage(new PageLeagueSelectFriendBattle(this, rootPageLeagueSelectFriendBattle));
         pages.AddPage(pageLeagueMatchingFriendBattle = new PageLeagueMatchingFriendBattle(this, rootPageLeagueMatchingFriendBattle));
         pages.AddPage(new PageLeagueMask(this, rootPageLeagueMask));
+        isStartDone = true;
         
         StartPage();
     }
@@ -203,7 +206,7 @@ public partial class LeaguePageManager : ManagerPageBase {
     /// </summary>
     void OnEnable()
     {
-        if(SceneManager.isInitializeCommon)
+        if(SceneManager.isInitializeCommon && isStartDone)
         {
             StartPage();
         }
