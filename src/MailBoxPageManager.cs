@@ -87,6 +87,8 @@ public class MailBoxPageManager : ManagerPageBase
 		this.SetParam(SceneList.SceneMailBox);
 	}
 
+	private bool isStartDone;
+
 	IEnumerator Start()
 	{
 		while( !SceneManager.isInitializeCommon ) yield return null;
@@ -94,6 +96,7 @@ public class MailBoxPageManager : ManagerPageBase
 		pages.AddPage( new PageMailEdit( this, this.rootPageMailEdit ) );
 		pages.AddPage( new PageMailEditTop(this, this.rootPageMailEditTop) );
 		pages.AddPage( new PageMailDetail( this, this.rootPageMailDetail ) );
+		isStartDone = true;
 
 		cm.SceneFadeOut( () =>{
 			// Opens the page taken from ed.transitParam, with MailBox_MailEdit given as the
@@ -107,7 +110,7 @@ public class MailBoxPageManager : ManagerPageBase
 	{
 		// On re-enable after first setup, fade in again and re-open the page; the first activation
 		// is handled by Start.
-		if (SceneManager.isInitializeCommon)
+		if (SceneManager.isInitializeCommon && isStartDone)
 		{
 			cm.SceneFadeOut(() =>
 			{
