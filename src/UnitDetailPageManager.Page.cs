@@ -11,6 +11,8 @@ public partial class UnitDetailPageManager : ManagerPageBase
 	
 	PageDetailStatus pageDetailStatus;
 	
+	private bool isStartDone;
+
 	/// <summary>
 	/// Waits for the common scene setup, since the pages and the fade depend on it.
 	/// </summary>
@@ -24,6 +26,7 @@ public partial class UnitDetailPageManager : ManagerPageBase
 		pages.AddPage(                  new PageMixUXView(this,rootPageMixUXView));
 		pages.AddPage(                  new PageEvolveUXView(this,rootPageEvolveUXView));
 		pages.AddPage(                  new PageExceedLimitUXView(this,rootPageExceedLimitUXView));
+		isStartDone = true;
 
 		cm.SceneFadeOut(()=>
 		{
@@ -40,7 +43,7 @@ public partial class UnitDetailPageManager : ManagerPageBase
 	/// </summary>
 	private void OnEnable()
 	{
-		if( SceneManager.isInitializeCommon == true )
+		if( SceneManager.isInitializeCommon == true && isStartDone )
 		{
 			cm.SceneFadeOut(()=>
 			                {
