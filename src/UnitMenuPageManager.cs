@@ -88,6 +88,8 @@ public class UnitMenuPageManager : ManagerPageBase {
     public PageUnitMenuTop		    pageUnitMenuTop;
     public DataPageUnitMenu         dataPageUnitMenu;
 
+	private bool isStartDone;
+
 	/// <summary>
 	/// The page is only added once common setup has finished. isReady becomes true only inside the
 	/// fade-out callback, after the first transition has been requested.
@@ -100,6 +102,7 @@ public class UnitMenuPageManager : ManagerPageBase {
 		}
 		
 		pages.AddPage( pageUnitMenuTop = new PageUnitMenuTop( this, rootPageUnitMenuTop ) );
+		isStartDone = true;
 
         // シーン画層のフェードアウト
         cm.SceneFadeOut( delegate {
@@ -117,7 +120,7 @@ public class UnitMenuPageManager : ManagerPageBase {
     private void OnEnable()
     {
         // 共通機能が初期化した場合のみ
-        if (SceneManager.isInitializeCommon) {
+        if (SceneManager.isInitializeCommon && isStartDone) {
             // シーン画層のフェードアウト
             cm.SceneFadeOut(delegate {
                     // Unity runs Start only once per object. When the object is enabled again
