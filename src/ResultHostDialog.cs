@@ -99,7 +99,8 @@ public class ResultHostDialog : LanguageUtil
 		missionSpacialRewardItems.Initialize((uint)ed.userInfo.selectMissionData.mission_id, missionInfo);
 
 		// ランクUP
-		var ux = (ResultRankUp.GetComponent<MixUXcontroller>() ?? ResultRankUp.AddComponent<MixUXcontroller>());
+		var ux = ResultRankUp.GetComponent<MixUXcontroller>();
+		if (ux == null) ux = ResultRankUp.AddComponent<MixUXcontroller>();
 		{
 			var transform = ResultRankUp.transform;
 			transform.position = UnityEngine.Vector3.zero;
@@ -185,7 +186,8 @@ public class ResultHostDialog : LanguageUtil
 			// スプライト参照
 			UISprite sp = missionSpacialRewardItems.GetSubMissionSprite(i);
 			// サブミッションUI取得
-			subUX[i] = (sp.GetComponent<MixUXcontroller>() ?? sp.cachedGameObject.AddComponent<MixUXcontroller>());
+			subUX[i] = sp.GetComponent<MixUXcontroller>();
+			if (subUX[i] == null) subUX[i] = sp.cachedGameObject.AddComponent<MixUXcontroller>();
 			var mux = subUX[i];
 			mux.StartUp();
 
