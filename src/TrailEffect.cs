@@ -58,8 +58,11 @@ public abstract class TrailEffect : MonoBehaviour
 		_mesh.colors = colors;
 		_mesh.uv = uv;
 		_mesh.triangles = triangles;
-		(GetComponent<MeshFilter>() ?? gameObject.AddComponent<MeshFilter>()).mesh = _mesh;
-		MeshRenderer meshRenderer = GetComponent<MeshRenderer>() ?? gameObject.AddComponent<MeshRenderer>();
+		MeshFilter meshFilter = GetComponent<MeshFilter>();
+		if (meshFilter == null) meshFilter = gameObject.AddComponent<MeshFilter>();
+		meshFilter.mesh = _mesh;
+		MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
+		if (meshRenderer == null) meshRenderer = gameObject.AddComponent<MeshRenderer>();
 		_material = new Material(Shader.Find(shaderPath));
 		meshRenderer.material = _material;
 	}
