@@ -324,7 +324,7 @@ public class MissionListItem : LanguageUtil
     /// </summary>
     private void SetDropComplete(uint missionId, MissionInfo missionInfo)
     {
-        MissionDropCompleteInfo dropCompleteInfo = missionInfo.missionDropComplete;
+        MissionDropCompleteInfo dropCompleteInfo = missionInfo.missionDropComplete ?? new MissionDropCompleteInfo();
         int normalClearCount = 0;
         int luckClearCount = 0;
         ExternalData.DropCompleteData dropCompleteData = ed.GetMissionDropCompleteData(missionId);
