@@ -108,6 +108,8 @@ public class LeagueResultPageManager : ManagerPageBase
 
 	public DetailMode detailMode { get; private set; }
 
+	private bool isStartDone;
+
 	/// <summary>
 	/// Coroutine start: the pages depend on shared scene state, so nothing is built until the
 	/// common initialization reports done.
@@ -129,6 +131,7 @@ public class LeagueResultPageManager : ManagerPageBase
 		pages.AddPage(pageLeagueFrienBattleFriendRequest = new PageLeagueFriendBattleResultFriendRequest(this, rootPageLeagueResultFriendBattleFriendRequest));
 		pages.AddPage(new PageLeagueResultResultAdvice(this, null));
 		pages.AddPage(pageLeagueResultPlayerRankExp = new PageLeagueResultPlayerRankExp(this, rootPageLeagueResultPlayerRankExp));
+		isStartDone = true;
 		// The first page is chosen only after the fade finishes, so the reward or friend battle
 		// coroutines start their wait on a visible screen.
 		cm.SceneFadeOut(delegate
@@ -154,7 +157,7 @@ public class LeagueResultPageManager : ManagerPageBase
 	/// </summary>
 	private void OnEnable()
 	{
-		if (SceneManager.isInitializeCommon)
+		if (SceneManager.isInitializeCommon && isStartDone)
 		{
 			cm.SceneFadeOut(delegate
 			{
@@ -1422,7 +1425,8 @@ public class LeagueResultPageManager : ManagerPageBase
 			{
 				yield return new WaitForSeconds(0.2f);
 			}
-			MixUXcontroller mixUXcontroller = dataLeagueResultPlayerRankExp.ResultRankUp.GetComponent<MixUXcontroller>() ?? dataLeagueResultPlayerRankExp.ResultRankUp.AddComponent<MixUXcontroller>();
+			MixUXcontroller mixUXcontroller = dataLeagueResultPlayerRankExp.ResultRankUp.GetComponent<MixUXcontroller>();
+			if (mixUXcontroller == null) mixUXcontroller = dataLeagueResultPlayerRankExp.ResultRankUp.AddComponent<MixUXcontroller>();
 			mixUXcontroller.StartUp();
 			dataLeagueResultPlayerRankExp.ResultRankUp.SetActive(true);
 			dataLeagueResultPlayerRankExp.ResultReward.SetActive(true);
@@ -1829,10 +1833,10 @@ public class LeagueResultPageManager : ManagerPageBase
 			switch (mpb.ed.leagueResultData.result)
 			{
 			case GameConfig.LeagueResultType.Win:
-				// The displayed rank gain uses the raw total. rankPoint from the correction is not
-				// read in this branch.
+				// The displayed rank gain uses the corrected total from the ranking point
+				// correction.
 				mpb.ed.GetTokkouValue(mpb.ed.leagueResultData.rankingPointCorrection, mpb.ed.win_result_info.ranking_pt.total_pt, out rankPoint, out rankTokkouRate);
-				getRankPoint = (int)mpb.ed.win_result_info.ranking_pt.total_pt;
+				getRankPoint = (int)rankPoint;
 				mpb.ed.GetTokkouValue(mpb.ed.leagueResultData.leagueCoinCorrection, mpb.ed.win_result_info.jewel_special.total_pt, out getCoinNumber, out cointokkouRate);
 				titleTokkouRate = 1f;
 				// Title points gained are the new server total minus the stored pre-match total.
@@ -2023,7 +2027,8 @@ public class LeagueResultPageManager : ManagerPageBase
 			MixUXcontroller uxEffect = null;
 			if (seasonType == RTPvPChampSeasonData.SeasonType.Academy || seasonType == RTPvPChampSeasonData.SeasonType.Prelim)
 			{
-				uxEffect = (dataLeagueResultReward.uxEffextObject.GetComponent<MixUXcontroller>() ?? dataLeagueResultReward.uxEffextObject.AddComponent<MixUXcontroller>());
+				uxEffect = dataLeagueResultReward.uxEffextObject.GetComponent<MixUXcontroller>();
+				if (uxEffect == null) uxEffect = dataLeagueResultReward.uxEffextObject.AddComponent<MixUXcontroller>();
 				uxEffect.cachedGameObject.SetActive(false);
 				uxEffect.StartUp();
 			}
@@ -2371,7 +2376,7 @@ public class LeagueResultPageManager : ManagerPageBase
 		/// </summary>
 		public void UpdateFinalJoin(uint currentTitlePt)
 		{
-			dataLeagueResultReward.finalJoinTitlePoint.text = mpb.ed.GetLanguageData(pointFormat, finalJoinTitlePoint - currentTitlePt);
+			dataLeagueResultReward.finalJoinTitlePoint.text = string.Format(pointFormat, (finalJoinTitlePoint > currentTitlePt) ? (finalJoinTitlePoint - currentTitlePt) : 0u);
 			dataLeagueResultReward.finalJoinTitleBar.value = finalTitleBarDivValue * (float)currentTitlePt;
 		}
 	}
