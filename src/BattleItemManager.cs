@@ -42,6 +42,12 @@ public class BattleItemManager : RoutineManagerBase, IEnumerable<BattleItemPotio
 			set { _wait = value; }
 		}
 
+		/// <summary>A copy of every field, of the same kind (a league status stays one).</summary>
+		public ItemStatus Clone()
+		{
+			return (ItemStatus)MemberwiseClone();
+		}
+
 		/// <summary>
 		/// The conversion does not set maxLevel, uniqueId or wait, so those keep their field
 		/// defaults.
@@ -725,26 +731,6 @@ public class BattleItemManager : RoutineManagerBase, IEnumerable<BattleItemPotio
 	public IEnumerator<BattleItemPotion> GetEnumerator() { return itemList.GetEnumerator(); }
 	IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
-	private static ItemStatus CopyStatus(ItemStatus src)
-	{
-		if (src == null) return null;
-		LeagueItemStatus league = src as LeagueItemStatus;
-		ItemStatus dst = (league != null) ? new LeagueItemStatus { item = league.item, speed = league.speed } : new ItemStatus();
-		dst.uniqueId = src.uniqueId;
-		dst.x = src.x;
-		dst.y = src.y;
-		dst.type = src.type;
-		dst.potionType = src.potionType;
-		dst.maxLevel = src.maxLevel;
-		dst.initPos = src.initPos;
-		dst.randPos = src.randPos;
-		dst.turn = src.turn;
-		dst.growth = src.growth;
-		dst.repeat = src.repeat;
-		dst.wait = src.wait;
-		return dst;
-	}
-
 	//==============================================================================
 	/**
 	 * マイルストーン
@@ -800,7 +786,7 @@ public class BattleItemManager : RoutineManagerBase, IEnumerable<BattleItemPotio
 			// The list gets a copy of the snapshot array and of each ItemStatus, so later changes
 			// to statusList leave the snapshot untouched.
 			ItemStatus[] copies = new ItemStatus[statusList.Length];
-			for (int i = 0; i < statusList.Length; ++i) copies[i] = CopyStatus(statusList[i]);
+			for (int i = 0; i < statusList.Length; ++i) copies[i] = statusList[i]?.Clone();
 			manager.statusList.buffer = copies;
 			manager.statusList.size = statusList.Length;
 			// The old potions are destroyed and cleared, and are not moved to removeList.
