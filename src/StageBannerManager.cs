@@ -135,11 +135,12 @@ public class StageBannerManager : SingleObject<StageBannerManager>
 	{
 		// State is checked again because this method is public; only None starts a coroutine, so
 		// repeated calls are ignored.
+		var loading = new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId);
 		switch (GetState(_category, imageId))
 		{
 		case State.None:
 			//	ロード開始
-			loadings.Add(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId));
+			loadings.Add(loading);
 			switch (_category)
 			{
 			case GameConfig.StageCategory.Story:
@@ -153,8 +154,8 @@ public class StageBannerManager : SingleObject<StageBannerManager>
 								// goes straight from Loading to Loaded.
 								SetTexture(_category, imageId, texture);
 
-								if (loadings.Contains(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId)))
-									loadings.Remove(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId));
+								if (loadings.Contains(loading))
+									loadings.Remove(loading);
 							}));
 				break;
 			case GameConfig.StageCategory.SideStory:
@@ -165,8 +166,8 @@ public class StageBannerManager : SingleObject<StageBannerManager>
 							{
 								SetTexture(_category, imageId, texture);
 
-								if (loadings.Contains(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId)))
-									loadings.Remove(new KeyValuePair<GameConfig.StageCategory, int>(_category, imageId));
+								if (loadings.Contains(loading))
+									loadings.Remove(loading);
 							}));
 				break;
 			}
