@@ -320,8 +320,6 @@ public partial class DebugAPIPageManager : ManagerPageBase
 
 	public DebugAPIPageManager.DataPageGashaCountResetWindow dataPageGashaCountResetWindow;
 
-	private bool isStartDone;
-
 	/// <summary>
 	/// Coroutine entry point. It waits on SceneManager.isInitializeCommon before building pages,
 	/// because the page objects and the fade-out use shared scene state that is only usable after

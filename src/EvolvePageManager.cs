@@ -42,8 +42,6 @@ public class EvolvePageManager : ManagerPageBase {
 		}}
 	};
 	
-	private bool isStartDone;
-
 	/// <summary>
 	/// Pages are registered only after common scene setup, then the first page is chosen once the
 	/// fade finishes.

@@ -92,8 +92,6 @@ public class FriendMenuPageManager : ManagerPageBase
 		SetParam(SceneList.SceneFriendMenu);
 	}
 	
-	private bool isStartDone;
-
 	/// <summary>
 	/// Waits for common scene setup to finish before adding the page and fading in.
 	/// </summary>

@@ -47,7 +47,6 @@ public class GashaPageManager : ManagerPageBase
 	public DataPageTicketGashaTop dataPageTicketGashaTop;
 	public DataTutorialGashaConfirmData dataTutorialGashaConfirmData;
 	//チュートリアルでも使う
-	private bool isStartDone;
 	#region Start
 	//チュートリアルでも使う.
 	IEnumerator Start()

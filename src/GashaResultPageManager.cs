@@ -16,7 +16,7 @@ public class GashaResultPageManager : ManagerPageBase
 		}
 		this.cm.pageManager.dataPageCommon.FooterColliderEnable(true);
 		this.pages.AddPage(new GashaResultPageManager.PageGashaResult(this, this.rootPageGashaResult, this.dropView));
-		this.isStarted = true;
+		this.isStartDone = true;
 		this.cm.SceneFadeOut(delegate()
 		{
 			base.TransitPage(base.CheckStartTransitMode(TransitMode.GashaResult_Result, this.ed.transitParam));
@@ -31,7 +31,7 @@ public class GashaResultPageManager : ManagerPageBase
 	/// </summary>
 	private void OnEnable()
 	{
-		if (this.isStarted && SceneManager.isInitializeCommon)
+		if (this.isStartDone && SceneManager.isInitializeCommon)
 		{
 			this.cm.SceneFadeOut(delegate()
 			{
@@ -55,8 +55,6 @@ public class GashaResultPageManager : ManagerPageBase
 	public Transform rootPageGashaResult;
 
 	public DropViewController dropView;
-
-	private bool isStarted;
 
 	public GashaResultPageManager.DataPageGashaResult dataPageGashaResult;
 

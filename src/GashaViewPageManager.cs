@@ -7,7 +7,6 @@ public class GashaViewPageManager : ManagerPageBase
 {
     public Transform rootPageGashaViewTop;
     public GashaUXManager gashaUXManager;
-    private bool isStartDone;
 
     /// <summary>
     /// The page is added only after common scene setup has finished, because the page uses the

@@ -117,8 +117,6 @@ public partial class LeaguePageManager : ManagerPageBase {
         }
     }
 
-    private bool isStartDone;
-
     /// <summary>
     /// Pages are built only after the common pre-initialisation is done, because their constructors
     /// may depend on it. StartPage runs last so every page is registered before the first

@@ -108,8 +108,6 @@ public class LeagueResultPageManager : ManagerPageBase
 
 	public DetailMode detailMode { get; private set; }
 
-	private bool isStartDone;
-
 	/// <summary>
 	/// Coroutine start: the pages depend on shared scene state, so nothing is built until the
 	/// common initialization reports done.

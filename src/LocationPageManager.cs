@@ -1293,8 +1293,6 @@ public class LocationPageManager : ManagerPageBase {
 		}
 	}
 
-	private bool isStartDone;
-
 	private IEnumerator Start() {
 		while (!SceneManager.isInitializeCommon) yield return null;
 

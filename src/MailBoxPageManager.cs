@@ -87,8 +87,6 @@ public class MailBoxPageManager : ManagerPageBase
 		this.SetParam(SceneList.SceneMailBox);
 	}
 
-	private bool isStartDone;
-
 	IEnumerator Start()
 	{
 		while( !SceneManager.isInitializeCommon ) yield return null;

@@ -32,6 +32,12 @@ public class ManagerPageBase : MonoBehaviour
 	/// <summary> ページ一覧 </summary>
 	public PageList pages = new PageList();
 
+	/// <summary>
+	/// Set by a scene's Start once its pages are added. A scene opened after the common setup gets
+	/// OnEnable before Start, so OnEnable's fade and transit wait for it.
+	/// </summary>
+	protected bool isStartDone;
+
 	/// <summary> 現在の遷移 </summary>
 	[HideInInspector]
 	public TransitMode transitMode = TransitMode.Transit_NONE;

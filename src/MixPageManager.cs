@@ -37,8 +37,6 @@ public class MixPageManager : ManagerPageBase
 		SetParam(SceneList.SceneMix);
 	}
 
-	private bool isStartDone;
-
 	/// <summary>
 	/// Page registration waits until common initialisation is done, because the pages and the fade
 	/// rely on shared managers.

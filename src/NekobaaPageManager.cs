@@ -88,8 +88,6 @@ public partial class NekobaaPageManager : ManagerPageBase
 		}
 	}
 
-	private bool isStartDone;
-
 	/// <summary>
 	/// Waits for common scene setup, registers all pages, then picks which table and entry the
 	/// first contents page shows before fading in.

@@ -39,7 +39,6 @@ public class OtherMenuPageManager : ManagerPageBase
     public PageOtherMenuPrivacyPolicy pageOtherMenuPrivacyPolicy;
     public PageOtherMenuRightsExpression pageOtherMenuRightsExpression; //OtherMenu_権利表記:MDLN-6611 Sprint17_[アプリ_アラート]その他メニューの権利表記がネットワークに繋がらないとWebViewにならないの修正
     private string publishCode;
-    private bool isPagesRegistered;
 
     public DataPageOtherMenuAgreementTop dataPageOtherMenuAgreementTop;
     public DataPageOtherMenuBirthdayConfirm dataPageOtherMenuBirthdayConfirm;
@@ -82,7 +81,7 @@ public class OtherMenuPageManager : ManagerPageBase
         pages.AddPage(pageOtherMenuBithdayConfirm = new PageOtherMenuBirthdayConfirm(this, rootPageOtherMenuBirthdayConfirm));
         pages.AddPage(pageOtherMenuPrivacyPolicy = new PageOtherMenuPrivacyPolicy(this, rootPageOtherMenuPrivacyPolicy));
         pages.AddPage(pageOtherMenuRightsExpression = new PageOtherMenuRightsExpression(this, rootPageOtherMenuRightsExpression));
-        isPagesRegistered = true;
+        isStartDone = true;
 
         // The first page is chosen from the transit parameter, with the top page as the fallback.
         // isReady is set only once the fade has run.
@@ -100,7 +99,7 @@ public class OtherMenuPageManager : ManagerPageBase
     /// </summary>
     private void OnEnable()
     {
-        if (SceneManager.isInitializeCommon && isPagesRegistered)
+        if (SceneManager.isInitializeCommon && isStartDone)
         {
             cm.SceneFadeOut(() =>
             {

@@ -11,7 +11,6 @@ public class PageViewTestPageManager : ManagerPageBase
 	public UnityEngine.Transform rootPageUpSlideAlphaInOpenWindow;
 	public UnityEngine.Transform rootPageRightSlideAlphaOpenWindow;
 	public UnityEngine.Transform rootPageCenterScaleAlphaOpenWindow;
-	private bool hasStarted = false;
 	public override void Awake()
 	{
 		base.Awake();
@@ -36,7 +35,7 @@ public class PageViewTestPageManager : ManagerPageBase
 		pages.AddPage(new PageUpSlideAlphaInOpenWindow(this, rootPageUpSlideAlphaInOpenWindow));
 		pages.AddPage(new PageRightSlideAlphaOpenWindow(this, rootPageRightSlideAlphaOpenWindow));
 		pages.AddPage(new PageCenterScaleOpenAlphaWindow(this, rootPageCenterScaleAlphaOpenWindow));
-		hasStarted = true;
+		isStartDone = true;
 
 		// The first page is chosen only after the scene fade finishes, and isReady is raised only
 		// then; callers checking isReady see false during the fade.
@@ -56,7 +55,7 @@ public class PageViewTestPageManager : ManagerPageBase
 	/// </summary>
 	void OnEnable()
 	{
-		if(hasStarted && SceneManager.isInitializeCommon)
+		if(isStartDone && SceneManager.isInitializeCommon)
 		{
 			cm.SceneFadeOut(() => {
 				TransitPage(CheckStartTransitMode(TransitMode.PageViewTest_Main, ed.transitParam));

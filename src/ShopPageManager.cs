@@ -155,9 +155,6 @@ public class ShopPageManager : ManagerPageBase
     // ショップメニューページの状態を初期化する.
     private PageShopMenuTopReload pageShopMenuTopReload;
 
-    // Start のページ追加が済んだか.
-    private bool isStartDone;
-
     /// <summary>
     /// This is a coroutine. It waits until the shared scene setup is finished, because the pages
     /// and the fade depend on managers created there.

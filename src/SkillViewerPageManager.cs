@@ -34,8 +34,6 @@ public class SkillViewerPageManager : ManagerPageBase
 
 	public Transform rootPageTop;
 
-	bool isStartDone = false;
-
 	IEnumerator Start()
 	{
 		// Waits until common initialisation finishes, because pages and the fade depend on it.

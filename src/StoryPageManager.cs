@@ -80,7 +80,6 @@ public class StoryPageManager : ManagerPageBase
 
     public Transform rootPageTop;
     public Transform rootPageEventDemo;
-    bool isPagesAdded;
 
     /// <summary>
     /// Pages are registered only after common initialisation, then the first transition runs inside
@@ -92,7 +91,7 @@ public class StoryPageManager : ManagerPageBase
 
         pages.AddPage(new PageTop(this, rootPageTop));
         pages.AddPage(new PageEventDemo(this, rootPageEventDemo));
-        isPagesAdded = true;
+        isStartDone = true;
 
         cm.SceneFadeOut(() =>
         {
@@ -107,7 +106,7 @@ public class StoryPageManager : ManagerPageBase
     /// </summary>
     void OnEnable()
     {
-        if (SceneManager.isInitializeCommon == true && isPagesAdded)
+        if (SceneManager.isInitializeCommon == true && isStartDone)
         {
             cm.SceneFadeOut(() =>
             {

@@ -74,8 +74,6 @@ public class TowerPageManager : ManagerPageBase
 	//----------------------------------------
 	// function of MonoBehaviour
 
-	bool isStartDone;
-
 	/// <summary>
 	/// 開始
 	/// </summary>

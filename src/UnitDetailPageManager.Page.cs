@@ -11,8 +11,6 @@ public partial class UnitDetailPageManager : ManagerPageBase
 	
 	PageDetailStatus pageDetailStatus;
 	
-	private bool isStartDone;
-
 	/// <summary>
 	/// Waits for the common scene setup, since the pages and the fade depend on it.
 	/// </summary>

@@ -88,8 +88,6 @@ public class UnitMenuPageManager : ManagerPageBase {
     public PageUnitMenuTop		    pageUnitMenuTop;
     public DataPageUnitMenu         dataPageUnitMenu;
 
-	private bool isStartDone;
-
 	/// <summary>
 	/// The page is only added once common setup has finished. isReady becomes true only inside the
 	/// fade-out callback, after the first transition has been requested.

@@ -40,8 +40,6 @@ public class UnitPageManager : ManagerPageBase
     public PageSellConfirm pageSellConfirm;
     public PageUnitTowerConfirm pageUnitTowerConfirm;
 
-    private bool isStartDone = false;
-
     // 生成
     public IEnumerator Start()
     {
