@@ -75,10 +75,12 @@ public class StartTests
         + "drag 360 900 360 200 10;frames 100;drag 360 600 360 600 1;frames 30;drag 360 600 360 600 1;until Mission_Event_Stage;"
         + "call OnClickBackButton;until Home_Home;frames 100;call OnClickDescriptionEvent;frames 30;call OnClickWebviewClose;frames 60;call OnClickDescriptionEvent;frames 60;call OnClickDescriptionEvent;frames 60";
 
-    /// <summary>Asserts that the lines stand in text in this order; other lines may stand between them (a notification that the
-    /// clock times, a log that a load's end times).</summary>
+    /// <summary>Asserts that the lines stand in text in this order; other lines may stand between them (a log that a load's end
+    /// times). The notifications that the clock times are left out of the text first, so that they may also fall inside a
+    /// line that holds several.</summary>
     internal static void InOrder(string text, params string[] lines)
     {
+        text = System.Text.RegularExpressions.Regex.Replace(text, @"\[notification\][^\n]*\n", "");
         int at = 0;
         foreach (string line in lines)
         {
