@@ -1709,7 +1709,7 @@ public class UserInfo
 			// The reserved values are applied once, and the flag is cleared before saving so that
 			// a second call does nothing.
 			this.playerData.u_status.stamina = (uint)this.reservedStamina;
-			this.playerData.u_status.stamina_recovery_time = (uint)this.reservedLastStaminaTime;
+			this.playerData.u_status.stamina_next_recovery_time = (uint)this.reservedLastStaminaTime;
 			// This saves into the slot the profile was loaded from, not the default slot 0.
 			Save(this.saveSlot);
 		}
@@ -1938,7 +1938,7 @@ public class UserInfo
 		this.leagueFinalStatusDialogSeasonId = new List<uint>();
 		this.leagueTitleResetDialogSeasonId = new List<uint>();
 		this.leagueViolateRuleSeasonId = new List<uint>();
-		Save();
+		Save(this.saveSlot);
 	}
 
 	/// <summary>
@@ -2021,8 +2021,9 @@ public class UserInfo
 		if (_userInfo == null)
 		{
 			_userInfo = new UserInfo();
-			// A missing or unreadable save produces a reset profile, and Reset itself calls Save
-			// into slot 0 whatever slot is being loaded.
+			// A missing or unreadable save produces a reset profile, and Reset saves it into the
+			// slot being loaded.
+			_userInfo.saveSlot = _slotId;
 			_userInfo.Reset();
 		}
 
