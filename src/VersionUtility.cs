@@ -5,7 +5,7 @@ public class VersionUtility
 {
 
     /// <summary>
-    /// ドットを除いた数値としてバージョン情報を比較します.
+    /// ドットで区切った各部を数値としてバージョン情報を比較します.
     /// 右が左以上の場合はtrueを返します.
     /// それ以外や数値に変換できない場合はfalseを返します.
     /// </summary>
@@ -14,22 +14,33 @@ public class VersionUtility
     /// <returns></returns>
     public static bool CompareTo(string _dataVersion, string _romVersion, int _versionCount = 3)
     {
-        // A null argument throws from Replace and ends in false here.
+        // A null argument throws from Split and ends in false here.
         try
         {
-            int dataVersion = 0;
-            int romVersion = 0;
-            if (!int.TryParse(_dataVersion.Replace(".", string.Empty), out dataVersion))
+            string[] dataParts = _dataVersion.Split('.');
+            string[] romParts = _romVersion.Split('.');
+            int count = Math.Max(dataParts.Length, romParts.Length);
+            for (int i = 0; i < count; i++)
             {
-                return false;
+                int dataVersion = 0;
+                int romVersion = 0;
+                if (i < dataParts.Length && !int.TryParse(dataParts[i], out dataVersion))
+                {
+                    return false;
+                }
+
+                if (i < romParts.Length && !int.TryParse(romParts[i], out romVersion))
+                {
+                    return false;
+                }
+
+                if (dataVersion != romVersion)
+                {
+                    return dataVersion < romVersion;
+                }
             }
 
-            if (!int.TryParse(_romVersion.Replace(".", string.Empty), out romVersion))
-            {
-                return false;
-            }
-
-            return dataVersion <= romVersion;
+            return true;
         }
         catch (Exception)
         {
