@@ -134,7 +134,7 @@ public class VirtualResolution : MonoBehaviour , IVirtualResolution
         // This flips screen y so that 0 is the top of the letterboxed area.
         my = (my * invHeight - cameraRect.y) / cameraRect.height * virtualHeight;
         my = virtualHeight - my;
-        if (aspect < vAspect)
+        if (aspect < (virtualHeight / virtualWidth))
         {
             // 横長の画面.
             mx = (mx * invWidth - cameraRect.x) * virtualHeight / aspect;
