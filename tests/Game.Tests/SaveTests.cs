@@ -23,7 +23,7 @@ public sealed class TempPlayerFolder : IDisposable
 [Collection("Singletons")]
 public class SaveTests
 {
-    /// <summary>The save: what is saved comes back in a new load; a corrupted save resets the profile.</summary>
+    /// <summary>The save: what is saved comes back in a new load; a corrupted save resets the profile, in its own slot alone.</summary>
     [Fact]
     public void SaveComesBackAndCorruptSaveResets()
     {
@@ -36,9 +36,14 @@ public class SaveTests
         Assert.Equal(4242ul, loaded.playerId);
         Assert.Equal("0101", loaded.birthDay);
 
+        var other = new UserInfo().Load(0);
+        other.playerId = 77ul;
+        other.Save(0);
         PlayerPrefs.SetString(UserInfo.ConvertSh256Hex("UserInfo", 1), "corrupted");
         var reset = new UserInfo().Load(1);
         Assert.Equal(0ul, reset.playerId);
         Assert.Null(reset.birthDay);
+        Assert.Equal(77ul, new UserInfo().Load(0).playerId);
+        PlayerPrefs.DeleteKey(UserInfo.ConvertSh256Hex("UserInfo", 0));
     }
 }
