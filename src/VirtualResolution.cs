@@ -14,22 +14,16 @@ public class VirtualResolution : MonoBehaviour , IVirtualResolution
     protected float invWidth = 1.0f;
     protected float invHeight = 1.0f;
     protected float aspect = 1.0f;
-    protected float vAspect = 1.0f;
 
     public void Refresh()
     {
         adjustScreenWidth = 0;
     }
 
-    /// <summary>
-    /// vAspect keeps the full design height, because AdjustVirtualSetting later subtracts the
-    /// header from virtualHeight.
-    /// </summary>
     protected void SetVirtualSetting(float width, float height, float header)
     {
         virtualWidth = width;
         virtualHeight = height;
-        vAspect = virtualHeight / virtualWidth;
         headerHeight = header;
     }
 
