@@ -67,7 +67,6 @@ public class BattleLoaderPageManager : ManagerPageBase
     #endregion
 
     #region - MonoBehaviour関連メソッド -
-
     /// <summary>
     /// 初期化
     /// </summary>

@@ -122,7 +122,6 @@ public class FriendPageManager : ManagerPageBase
         base.Awake();
         SetParam(SceneList.SceneFriend);
     }
-
     // 初期化処理
     IEnumerator Start()
     {

@@ -78,7 +78,6 @@ public class MissionPageManager : ManagerPageBase
 	#endregion  -  Public Member variable
 
 	#region -Override Method
-
 	/// <summary>
 	/// 初期化処理
 	/// </summary>
