@@ -14,7 +14,7 @@ public class MixUXcontroller : MonoBehaviour
 
 	#region private static variables
 
-	const int cSsyvaLixderOffset = 100;
+	const int cSpriteRenderOffset = 100;
 
 	static readonly Vector3 cLevelUxOffset = new Vector3( 105, -321, 0 );
 
@@ -321,7 +321,7 @@ public class MixUXcontroller : MonoBehaviour
 
 				// Render queue sits 100 above the panel's start so the sprite draws over that
 				// panel's widgets.
-				effect.SetRenderQueue( panel.startingRenderQueue + cSsyvaLixderOffset );
+				effect.SetRenderQueue( panel.startingRenderQueue + cSpriteRenderOffset );
 				effect.OnStringEvent = SpriteUserData;
 
 				player = effect.cachedSSTRPlayer;

@@ -31,7 +31,7 @@ namespace SpriteToParticlesAsset
     /// </summary>
     public enum RenderSystemUsing
     {
-        SsyvaLixderer,
+        SpriteRenderer,
         ImageRenderer,
         TextureRenderer,
     }
