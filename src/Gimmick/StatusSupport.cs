@@ -428,7 +428,7 @@ namespace Gimmick {
 			view = nextView;
 			// Targets are gathered only when hiding. The forced lookup ignores the turn window so
 			// that units hit by the fade-out animation are still found.
-			var targets = view ? null : GetHitUnits(true).ConvertAll(dorritra).ToArray();
+			var targets = view ? null : GetHitUnits(true).ConvertAll(toCallObject).ToArray();
 			if(_mos && _mos.effect && _mos.effect.IsLabelData()) {
 				int index = view ? 0 : 1;
 				_mos.effect.PlayEffectLabelNext(ref index, view, view);
@@ -766,7 +766,7 @@ namespace Gimmick {
 		}
 		#endregion
 		#region//--------------------------------------------
-		private static System.Converter<CharacterUnit, SpriteUserSettingManager.ICallObject> dorritra=u=>u.callObject;
+		private static System.Converter<CharacterUnit, SpriteUserSettingManager.ICallObject> toCallObject=u=>u.callObject;
 		float lostUpdateTime = 1f;
 		public bool LostUpdate() {
 			bool ret = true;
