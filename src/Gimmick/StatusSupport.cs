@@ -339,8 +339,8 @@ namespace Gimmick {
 			if(_mos && _mos.gimmickLink != null) return;
 			// UI y runs opposite to map y, so the position is flipped, and x is flipped too in a
 			// mirrored world.
-			Vector3 besil = mapPosition.FlipY();
-			if(GameUtility.mirrorWorld)besil.x=-besil.x;
+			Vector3 uiPosition = mapPosition.FlipY();
+			if(GameUtility.mirrorWorld)uiPosition.x=-uiPosition.x;
 			if (!_status.isInfiniteLife) {
 				hpBar = hpBar ?? createHp();
 				hpBar.cachedGameObject.SetActive(true);
@@ -351,7 +351,7 @@ namespace Gimmick {
 				hpBar.depth = 3;
 				// The offset is added to the existing local position, so calling this again on a
 				// reused bar or label shifts it further.
-				hpBar.cachedTransform.localPosition += besil + GameUtility.cHpBarViewOffset;
+				hpBar.cachedTransform.localPosition += uiPosition + GameUtility.cHpBarViewOffset;
 				hpBar.SetProgressColor(color);
 				if(_mos)_mos.gimmickLink = gimmick;
 				_mainTarget = true;
@@ -365,11 +365,11 @@ namespace Gimmick {
 				turnLabel.color = color;
 				turnLabel.cachedGameObject.SetActive(true);
 				if (_ctrl != null) {
-					var pos = besil;
+					var pos = uiPosition;
 					_ctrl.AdjustmentPoint(ref pos);
 					turnLabel.cachedTransform.localPosition = pos;
 					mark=_ctrl.CreateSprite(Utility.GetExpandName(_exType), turnLabel.cachedTransform);
-				}else turnLabel.cachedTransform.localPosition += besil + GameUtility.cTurnLabelViewOffset;
+				}else turnLabel.cachedTransform.localPosition += uiPosition + GameUtility.cTurnLabelViewOffset;
 				if(_mos)_mos.gimmickLink = gimmick;
 				_mainTarget = true;
 			}
@@ -694,7 +694,7 @@ namespace Gimmick {
 		#region//--------------------------------------------
 		public bool HitCallBack(CharacterUnit attacker, SpriteUserSettingManager.HitType hitType, string endLabel, bool lastHit) {
 			bool ret = false;
-			var besil = WaistTopPosition;
+			var uiPosition = WaistTopPosition;
 			var result = computeResult.GetDamageResult(attacker);
 			if (result != null && result.calculate) {
 				hitEmit(attacker, this);
@@ -712,10 +712,10 @@ namespace Gimmick {
 			if (lastHit && !computeResult.viewUnit.Contains(attacker)) {
 				attacker.SimulateCounter(this);
 				if(computeResult.absDmg.ContainsKey(attacker)) {
-					healEmit(computeResult.absDmg[attacker], besil);
+					healEmit(computeResult.absDmg[attacker], uiPosition);
 					ret = true;
 				}
-				if(computeResult.heal != 0) healEmit(computeResult.heal, besil);
+				if(computeResult.heal != 0) healEmit(computeResult.heal, uiPosition);
 				computeResult.viewUnit.Add(attacker);
 				attacker.SimulateAbsoption(this);
 			}
