@@ -17,7 +17,7 @@ public class CommonHeader : LongPressBase
 
 	private UISprite lvTenPlace;
 
-	private UISprite lvthoPlace;
+	private UISprite lvHundredPlace;
 
 	public UILabel coin;
 
@@ -71,13 +71,13 @@ public class CommonHeader : LongPressBase
 
 	private void DestroyRankObject()
 	{
-		if ((bool)lvthoPlace)
+		if ((bool)lvHundredPlace)
 		{
-			UnityEngine.Object.DestroyObject(lvthoPlace.gameObject);
+			UnityEngine.Object.DestroyObject(lvHundredPlace.gameObject);
 			// Detached at once because Destroy only takes effect at frame end, and Reposition
 			// would otherwise still lay out the child.
-			lvthoPlace.gameObject.transform.parent = null;
-			lvthoPlace = null;
+			lvHundredPlace.gameObject.transform.parent = null;
+			lvHundredPlace = null;
 		}
 		if ((bool)lvTenPlace)
 		{
@@ -132,23 +132,23 @@ public class CommonHeader : LongPressBase
 				placeDigits[i + 2] = rankDigits[i];
 			}
 		}
-		char thoDigit = placeDigits[0];
+		char hundredDigit = placeDigits[0];
 		char tenDigit = placeDigits[1];
 		char oneDigit = placeDigits[2];
-		if (!lvthoPlace)
+		if (!lvHundredPlace)
 		{
 			// A sprite is created for each place, then destroyed when the rank has no digit there.
-			lvthoPlace = GameObjectExtension.Instantiate<UISprite>(rankLabelPrefab, rankLabelGrid.transform);
+			lvHundredPlace = GameObjectExtension.Instantiate<UISprite>(rankLabelPrefab, rankLabelGrid.transform);
 		}
-		if ((bool)lvthoPlace && _playerRank >= 100)
+		if ((bool)lvHundredPlace && _playerRank >= 100)
 		{
-			lvthoPlace.spriteName = string.Format(format, thoDigit);
+			lvHundredPlace.spriteName = string.Format(format, hundredDigit);
 		}
 		else
 		{
-			UnityEngine.Object.DestroyObject(lvthoPlace.gameObject);
-			lvthoPlace.gameObject.transform.parent = null;
-			lvthoPlace = null;
+			UnityEngine.Object.DestroyObject(lvHundredPlace.gameObject);
+			lvHundredPlace.gameObject.transform.parent = null;
+			lvHundredPlace = null;
 		}
 		if (!lvTenPlace)
 		{
