@@ -20,7 +20,7 @@ public class OtherMenuPageManager : ManagerPageBase
     public Transform rootPageOtherMenuAgreementTop;                 //Agreement確認用 OtherMenuトップページ
     public Transform rootPageOtherMenuBirthdayConfirm;              //メニューから画面遷移(生年月情報確認)
     public Transform rootPageOtherMenuPrivacyPolicy;                //メニューから画面遷移(プライバシーポリシー)
-    public Transform rootPageOtherMenuRightsExpression;             //OtherMenu_権利表記:MDLN-6611 Sprint17_[アプリ_アラート]その他メニューの権利表記がネットワークに繋がらないとWebViewにならないの修正
+    public Transform rootPageOtherMenuRightsExpression;             //OtherMenu_権利表記:その他メニューの権利表記がネットワークに繋がらないとWebViewにならないの修正
 
     public PageOtherMenuTop pageOtherMenuTop;
     public PageOtherMenuJewelConfirm pageOtherMenuJewelConfirm;
@@ -37,7 +37,7 @@ public class OtherMenuPageManager : ManagerPageBase
     public PageOtherMenuAgreementTop pageOtherMenuAgreementTop;
     public PageOtherMenuBirthdayConfirm pageOtherMenuBithdayConfirm;
     public PageOtherMenuPrivacyPolicy pageOtherMenuPrivacyPolicy;
-    public PageOtherMenuRightsExpression pageOtherMenuRightsExpression; //OtherMenu_権利表記:MDLN-6611 Sprint17_[アプリ_アラート]その他メニューの権利表記がネットワークに繋がらないとWebViewにならないの修正
+    public PageOtherMenuRightsExpression pageOtherMenuRightsExpression; //OtherMenu_権利表記:その他メニューの権利表記がネットワークに繋がらないとWebViewにならないの修正
     private string publishCode;
 
     public DataPageOtherMenuAgreementTop dataPageOtherMenuAgreementTop;
