@@ -757,7 +757,7 @@ public partial class GameManager : MonoBehaviour
     void PlayBGM()
     {
         var trans = new TransitParam();
-        #region 変更 issue2945 !!battle2945
+        #region 変更
 
         trans.scene = SceneList.SceneBattle.ToStringFromEnum();
 
