@@ -139,7 +139,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             // Gained stones are the server's free stones minus the jewels held
                             // before this result is saved. For example, 150 minus 120 gives 30,
                             // and a drop below the held count shows 0.
-                            int totalStone = Mathf.Clamp(((int)playerStatusData.stone_free - (int)ed.getPlayerFreeJewel), 0, (int)int.MaxValue);
+                            int totalStone = Mathf.Clamp(((int)playerStatusData.stone_free - (int)ed.getPlayerFreeJewel), 0, int.MaxValue);
                             // A guest gets no coin, exp, campaign or sub-mission data here. Both
                             // clear lists are the same list (the sub-missions as they stood),
                             // coins and exp are 0, multipliers are 1.0, and the rank before and
@@ -309,7 +309,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             // free jewel count read here, before SavePlayerData stores the new
                             // status. For example, 150 from the server and 120 held gives 30. The
                             // clamp shows 0 when the count fell.
-                            int totalStone = Mathf.Clamp(((int)playerStatusData.stone_free - (int)ed.getPlayerFreeJewel), 0, (int)int.MaxValue);
+                            int totalStone = Mathf.Clamp(((int)playerStatusData.stone_free - (int)ed.getPlayerFreeJewel), 0, int.MaxValue);
                             // Rank before is read from the stored player, and rank after comes
                             // from the server status. Both must be read before SavePlayerData
                             // below overwrites the stored values.
@@ -437,7 +437,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             // that came from luck drops, clamped at zero. For example, 150 after,
                             // 120 before and 10 from luck gives 20. If the luck jewels exceed the
                             // rise, the result is 0 rather than negative.
-                            int totalStone = Mathf.Clamp(((int)playerStatusData.stone_free - (int)ed.getPlayerFreeJewel) - totalJewelOfLuckDrop, 0, (int)int.MaxValue);
+                            int totalStone = Mathf.Clamp(((int)playerStatusData.stone_free - (int)ed.getPlayerFreeJewel) - totalJewelOfLuckDrop, 0, int.MaxValue);
                             ed.missionResultData = new ExternalData.MissionResultData(
                                 clearList,
                                 subClearList,

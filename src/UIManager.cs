@@ -855,7 +855,7 @@ public class UIManager : SingleObject< UIManager >
 		Net.CharaData leader = team.teamCharacters != null && team.teamCharacters.Length > 0 && team.teamCharacters[0] != null ? team.teamCharacters[0] : new Net.CharaData();
 		mm.CreateRoomForLeague( ed.getPlayerRank, leaguefilter.checkSeasonID, ed.GetLeagueId( team.titleId ), team.titleId, team.winningStreak,
 			leader.chara_id, leader.chara_level, (int)leader.exlimit_count, team.totalLevel, (int)ed.selectedLeagueStageId, (int)GameConfig.StageCategory.RTPvPChamp,
-			ed.selectedLeagueMissionId, ed.getTeamTrendPoint, (ushort)leader.grade );
+			ed.selectedLeagueMissionId, ed.getTeamTrendPoint, leader.grade );
 	}
 
 	/// <summary> 好敵手対戦のロビー: 親は合言葉 (無ければ新しく作る) の部屋を作り、子は入力された合言葉の部屋に入る。
@@ -874,7 +874,7 @@ public class UIManager : SingleObject< UIManager >
 		{
 			if( !ed.IsValidFriendBattleId() ){ ed.SetFriendBattleId( UnityEngine.Random.Range( 1000000, 10000000 ).ToString() ); }
 			mm.CreateRoomForLeagueFriendBattle( ed.getPlayerRank, ed.GetLeagueId( team.titleId ), team.titleId, leader.chara_id, leader.chara_level,
-				(int)leader.exlimit_count, ed.userInfo.friendBattleRoomId, ed.getTeamTrendPoint, (ushort)leader.grade );
+				(int)leader.exlimit_count, ed.userInfo.friendBattleRoomId, ed.getTeamTrendPoint, leader.grade );
 			return;
 		}
 		foreach( KeyValuePair< string, ExitGames.Client.Photon.LoadBalancing.RoomInfo > room in mm.RoomInfoList )

@@ -258,7 +258,7 @@ namespace ExitGames.Client.MultiplayCode
             if (targetPlayerID == ID) return false;
 
             Hashtable content;
-            content = new Hashtable { { (byte)MultiplayManager.MultiPlayEventKey.TargetID, (int)targetPlayerID } };
+            content = new Hashtable { { (byte)MultiplayManager.MultiPlayEventKey.TargetID, targetPlayerID } };
             peer.OpRaiseEvent((byte)MultiplayManager.MultiPlayEventCode.RequestLeave, content, true, null);
 
             return true;
