@@ -842,8 +842,7 @@ public class UIManager : SingleObject< UIManager >
 	{
 		if( leaguefilter.isInitialized )
 		{
-			uint titleId; bool isSearch;
-			leaguefilter.SetFilter( ed.myLeagueTeam, mm.CreateRoomCount, isMatching1stTime ? 0 : 1, forceCPUBattle, out titleId, out isSearch, out isMatchingCpu, out isMatchingFinished, out isCPUTimeOut );
+			leaguefilter.SetFilter( ed.myLeagueTeam, mm.CreateRoomCount, isMatching1stTime ? 0 : 1, forceCPUBattle, out _, out _, out isMatchingCpu, out isMatchingFinished, out isCPUTimeOut );
 		}
 		foreach( MultiplayManager.RoomInfoDataLeague room in leaguefilter.GetFilteredRoomList( mm.RoomInfoList ) )
 		{
