@@ -12,9 +12,6 @@ public class InfiniteScrollBase : InfiniteScrollExBase
 	/// <summary> 1行分の高さ (cellHeight + cellPadiding) </summary>
 	protected float contentsHeight;
 
-	public UIManager um { get { return SingleObject< UIManager >.instance; } }
-	public CommonManager cm { get { return SingleObject< CommonManager >.instance; } }
-
 	public virtual void Start()
 	{
 	}
