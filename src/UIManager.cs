@@ -576,8 +576,8 @@ public class UIManager : SingleObject< UIManager >
 				upm.UpdateUnitSellMulti();
 			} );
 		}, back );
-		List< Net.CharaMaterialData > rares = ed.GetSelectRareMaterials( 3 );
-		if( rares.Count > 0 ){ upm.pageSellRareConfirm.Open( rares, title, string.Format( ed.GetLanguageData( "system_791" ), 3 ), confirm, back ); }
+		List< Net.CharaMaterialData > rares = ed.GetSelectRareMaterials( Rare.SR );
+		if( rares.Count > 0 ){ upm.pageSellRareConfirm.Open( rares, title, string.Format( ed.GetLanguageData( "system_791" ), Rare.SR ), confirm, back ); }
 		else{ confirm(); }
 	}
 	/// <summary> 選んだキャラを選択中の塔チームの位置 (1〜6) に置いて (他のチームからは外して) 保存し戻る </summary>
