@@ -352,7 +352,7 @@ public class BattleResultPageManager : ManagerPageBase
 			if (teams == null)
 			{
 				// Six places a team, as the teams' units before the result are listed.
-				teams = CreateItems<ResultTowerTeamItem>(data.teamItemPrefab, data.teamGrid, mpb.ed.sroadResultData.beforeCharas.Count / 6);
+				teams = CreateItems<ResultTowerTeamItem>(data.teamItemPrefab, data.teamGrid, mpb.ed.sroadResultData.beforeCharas.Count / GameConfig.TOWER_BRIGADE_UNIT_MAX);
 				foreach (ResultTowerTeamItem team in teams)
 				{
 					team.InitUnitItems();

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary> 極限Lvの隊のカルーセルの1ページ (使い回され、SetItemで表示する隊が変わる) </summary>
 public class BrigadeListItem : LanguageUtil
 {
-	public BrigadeListItemUnit[] itemUnits = new BrigadeListItemUnit[6];
+	public BrigadeListItemUnit[] itemUnits = new BrigadeListItemUnit[GameConfig.TOWER_BRIGADE_UNIT_MAX];
 
 	[NonSerialized] public ManagerPageBase mpb = null;
 	[NonSerialized] public int itemIndex = 0;

@@ -11,7 +11,7 @@ public class RTPvPChampCPUData
 	public uint titlePoint;
 	// チュートリアル戦用
 	public bool isPractuceGame;
-	public uint[] chara_id = new uint[6];
-	public uint[] chara_level = new uint[6];
-	public uint[] chara_luck = new uint[6];
+	public uint[] chara_id = new uint[GameConfig.LEAGUE_BRIGADE_UNIT_MAX];
+	public uint[] chara_level = new uint[GameConfig.LEAGUE_BRIGADE_UNIT_MAX];
+	public uint[] chara_luck = new uint[GameConfig.LEAGUE_BRIGADE_UNIT_MAX];
 }

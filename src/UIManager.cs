@@ -538,7 +538,7 @@ public class UIManager : SingleObject< UIManager >
 		if( selected && ( mode == TransitMode.Unit_LeagueAddMulti || mode == TransitMode.Unit_LocationAddMulti ) )
 		{
 			// リーグチーム (1〜6)・ミッションチーム (1〜5) は空いている最初の位置へ
-			_index = Enumerable.Range( 1, mode == TransitMode.Unit_LeagueAddMulti ? 6 : 5 ).FirstOrDefault( l => !ed.selectCharaList.Exists( c => c.location_id == l ) );
+			_index = Enumerable.Range( 1, mode == TransitMode.Unit_LeagueAddMulti ? GameConfig.LEAGUE_BRIGADE_UNIT_MAX : GameConfig.LOCATION_UNIT_MAX ).FirstOrDefault( l => !ed.selectCharaList.Exists( c => c.location_id == l ) );
 			if( _index == 0 ){ return false; }
 		}
 		if( selected ){ ed.AddSelectCharaData( _icon, _index ); }
@@ -584,7 +584,7 @@ public class UIManager : SingleObject< UIManager >
 	public void OnClickTowerAddMultiCommit()
 	{
 		ed.RemoveAllTowerTeamCharaNos( ed.currentTowerTeamNo );
-		List< ulong > charaNos = new List< ulong >( new ulong[ 6 ] );
+		List< ulong > charaNos = new List< ulong >( new ulong[ GameConfig.TOWER_BRIGADE_UNIT_MAX ] );
 		ed.selectCharaList.ForEach( chara => { ed.RemoveTowerTeamCharaData( chara.chara_no ); charaNos[ chara.location_id - 1 ] = chara.chara_no; } );
 		ed.SetTowerTeamCharaDatas( charaNos, ed.currentTowerTeamNo );
 		sm.LoadScene();
