@@ -1267,7 +1267,7 @@ public partial class GameManager : MonoBehaviour
             gm.gimmickDead = gm.interruptedData.gimmickDead;
             gm.turnRand = gm.interruptedData.turnRand;
             gm.waveMng.SetCount(gm.interruptedData.waveCount);
-            for (int i = 24; 0 <= i; i--) ed.subMissionAchievementInfo.SetAchievementValue((GameConfig.SubMissionConditionType)i, gm.interruptedData.subMissions[i]);
+            for (int i = (int)GameConfig.SubMissionConditionType.Max - 1; 0 <= i; i--) ed.subMissionAchievementInfo.SetAchievementValue((GameConfig.SubMissionConditionType)i, gm.interruptedData.subMissions[i]);
             combo.Value = gm.interruptedData.maxCombo;
             gm.maxDamage.Value = gm.interruptedData.maxDamage;
             index = gm.interruptedData.selectIndex;

@@ -58,7 +58,7 @@ namespace Net {
         public int lastMapId;
         public int[] bossBoost = new int[0];
         public List<SpecialAttackInputParam> tokkouList = new List<SpecialAttackInputParam>();
-        public int[] subMissions = new int[25];
+        public int[] subMissions = new int[(int)GameConfig.SubMissionConditionType.Max];
         public InterruptedBuddy[] deck = new InterruptedBuddy[0];
         public CharacterUnit.InterruptedUnit[] enemies = new CharacterUnit.InterruptedUnit[0];
         public Gimmick.Status[] gimmicks = new Gimmick.Status[0];
@@ -75,7 +75,7 @@ namespace Net {
             dropsFloor = new int[0];
             drops = new int[0];
             deck = new InterruptedBuddy[0];
-            subMissions = new int[25];
+            subMissions = new int[(int)GameConfig.SubMissionConditionType.Max];
         }
 
         public void SetSelectBuddys(GameManager.BuddyUnit[] buddys) {
