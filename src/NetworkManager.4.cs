@@ -75,7 +75,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             {
                                 meetingCount = 0;
                             }
-                            for (int i = 0; i < 3; i++)
+                            for (int i = 0; i < GameConfig.SUB_MISSION_MAX; i++)
                             {
                                 if (ed.userInfo.selectMissionData.subMisisons.Count > i)
                                 {
