@@ -642,7 +642,7 @@ public partial class ExternalData : SingleObject<ExternalData> {
 
 		// チームを一つも使っていない場合
 		if(this.userInfo.towerUsedTeams.Length == 0) {
-			this.userInfo.towerUsedTeams = new uint[3];
+			this.userInfo.towerUsedTeams = new uint[GameConfig.TOWER_TEAM_MAX];
 			foreach(var teamData in this.userInfo.towerTeams) {
 				if(teamData.ValidTeam()) {
 					UpdateUsedTowerTeam(teamData.teamNo);
