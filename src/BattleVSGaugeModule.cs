@@ -19,7 +19,7 @@ public class BattleVSGaugeModule : LifeGaugeAnimator
 		{
 			return;
 		}
-		bool valid = attribute == Mathf.Clamp(attribute, 1, 5);
+		bool valid = attribute == Mathf.Clamp(attribute, (int)GameConfig.UNIT_ATTRIBUTE.UNIT_ATTRIBUTE_SHIN, (int)GameConfig.UNIT_ATTRIBUTE.UNIT_ATTRIBUTE_CHI);
 		attributeIcon.enabled = valid;
 		if (valid)
 		{
