@@ -33,7 +33,7 @@ namespace SpriteToParticlesAsset
                 return;
             }
 
-            GameObject obj = UnityEngine.Object.Instantiate(prefab) as GameObject;
+            GameObject obj = UnityEngine.Object.Instantiate(prefab);
             obj.transform.parent = parent;
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localScale = Vector3.one;
