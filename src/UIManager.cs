@@ -81,8 +81,6 @@ public class UIManager : SingleObject< UIManager >
 	public bool isEndHomePopupAction { get; private set; }
 	/// <summary> 順番待ちのポップアップ (出し終えたら次を呼ぶ) </summary>
 	private Queue< Action > popupQueue = new Queue< Action >();
-	/// <summary> 出しているポップアップの閉じる処理 </summary>
-	private Action popupClose;
 	/// <summary> 順番待ちを出し始めるところか </summary>
 	private bool isStartPopup;
 
@@ -664,7 +662,6 @@ public class UIManager : SingleObject< UIManager >
 	public void InitializePOPUP()
 	{
 		popupQueue.Clear();
-		popupClose = null;
 	}
 
 	/// <summary> ポップアップを順番待ちに入れる </summary>
@@ -677,7 +674,6 @@ public class UIManager : SingleObject< UIManager >
 	public void DequeuePOPUP_Action( Action _close = null )
 	{
 		if( _close != null ){ _close(); }
-		popupClose = null;
 		if( popupQueue.Count > 0 ){ popupQueue.Dequeue()(); }
 		else { isEndHomePopupAction = true; }
 	}
