@@ -81,8 +81,6 @@ public class UIManager : SingleObject< UIManager >
 	public bool isEndHomePopupAction { get; private set; }
 	/// <summary> 順番待ちのポップアップ (出し終えたら次を呼ぶ) </summary>
 	private Queue< Action > popupQueue = new Queue< Action >();
-	/// <summary> 出しているポップアップの閉じる処理 </summary>
-	private Action popupClose;
 	/// <summary> 順番待ちを出し始めるところか </summary>
 	private bool isStartPopup;
 
@@ -538,7 +536,7 @@ public class UIManager : SingleObject< UIManager >
 		if( selected && ( mode == TransitMode.Unit_LeagueAddMulti || mode == TransitMode.Unit_LocationAddMulti ) )
 		{
 			// リーグチーム (1〜6)・ミッションチーム (1〜5) は空いている最初の位置へ
-			_index = Enumerable.Range( 1, mode == TransitMode.Unit_LeagueAddMulti ? 6 : 5 ).FirstOrDefault( l => !ed.selectCharaList.Exists( c => c.location_id == l ) );
+			_index = Enumerable.Range( 1, mode == TransitMode.Unit_LeagueAddMulti ? GameConfig.LEAGUE_BRIGADE_UNIT_MAX : GameConfig.LOCATION_UNIT_MAX ).FirstOrDefault( l => !ed.selectCharaList.Exists( c => c.location_id == l ) );
 			if( _index == 0 ){ return false; }
 		}
 		if( selected ){ ed.AddSelectCharaData( _icon, _index ); }
@@ -576,15 +574,15 @@ public class UIManager : SingleObject< UIManager >
 				upm.UpdateUnitSellMulti();
 			} );
 		}, back );
-		List< Net.CharaMaterialData > rares = ed.GetSelectRareMaterials( 3 );
-		if( rares.Count > 0 ){ upm.pageSellRareConfirm.Open( rares, title, string.Format( ed.GetLanguageData( "system_791" ), 3 ), confirm, back ); }
+		List< Net.CharaMaterialData > rares = ed.GetSelectRareMaterials( Rare.SR );
+		if( rares.Count > 0 ){ upm.pageSellRareConfirm.Open( rares, title, string.Format( ed.GetLanguageData( "system_791" ), Rare.SR ), confirm, back ); }
 		else{ confirm(); }
 	}
 	/// <summary> 選んだキャラを選択中の塔チームの位置 (1〜6) に置いて (他のチームからは外して) 保存し戻る </summary>
 	public void OnClickTowerAddMultiCommit()
 	{
 		ed.RemoveAllTowerTeamCharaNos( ed.currentTowerTeamNo );
-		List< ulong > charaNos = new List< ulong >( new ulong[ 6 ] );
+		List< ulong > charaNos = new List< ulong >( new ulong[ GameConfig.TOWER_BRIGADE_UNIT_MAX ] );
 		ed.selectCharaList.ForEach( chara => { ed.RemoveTowerTeamCharaData( chara.chara_no ); charaNos[ chara.location_id - 1 ] = chara.chara_no; } );
 		ed.SetTowerTeamCharaDatas( charaNos, ed.currentTowerTeamNo );
 		sm.LoadScene();
@@ -664,7 +662,6 @@ public class UIManager : SingleObject< UIManager >
 	public void InitializePOPUP()
 	{
 		popupQueue.Clear();
-		popupClose = null;
 	}
 
 	/// <summary> ポップアップを順番待ちに入れる </summary>
@@ -677,7 +674,6 @@ public class UIManager : SingleObject< UIManager >
 	public void DequeuePOPUP_Action( Action _close = null )
 	{
 		if( _close != null ){ _close(); }
-		popupClose = null;
 		if( popupQueue.Count > 0 ){ popupQueue.Dequeue()(); }
 		else { isEndHomePopupAction = true; }
 	}
@@ -842,8 +838,7 @@ public class UIManager : SingleObject< UIManager >
 	{
 		if( leaguefilter.isInitialized )
 		{
-			uint titleId; bool isSearch;
-			leaguefilter.SetFilter( ed.myLeagueTeam, mm.CreateRoomCount, isMatching1stTime ? 0 : 1, forceCPUBattle, out titleId, out isSearch, out isMatchingCpu, out isMatchingFinished, out isCPUTimeOut );
+			leaguefilter.SetFilter( ed.myLeagueTeam, mm.CreateRoomCount, isMatching1stTime ? 0 : 1, forceCPUBattle, out _, out _, out isMatchingCpu, out isMatchingFinished, out isCPUTimeOut );
 		}
 		foreach( MultiplayManager.RoomInfoDataLeague room in leaguefilter.GetFilteredRoomList( mm.RoomInfoList ) )
 		{
@@ -855,7 +850,7 @@ public class UIManager : SingleObject< UIManager >
 		Net.CharaData leader = team.teamCharacters != null && team.teamCharacters.Length > 0 && team.teamCharacters[0] != null ? team.teamCharacters[0] : new Net.CharaData();
 		mm.CreateRoomForLeague( ed.getPlayerRank, leaguefilter.checkSeasonID, ed.GetLeagueId( team.titleId ), team.titleId, team.winningStreak,
 			leader.chara_id, leader.chara_level, (int)leader.exlimit_count, team.totalLevel, (int)ed.selectedLeagueStageId, (int)GameConfig.StageCategory.RTPvPChamp,
-			ed.selectedLeagueMissionId, ed.getTeamTrendPoint, (ushort)leader.grade );
+			ed.selectedLeagueMissionId, ed.getTeamTrendPoint, leader.grade );
 	}
 
 	/// <summary> 好敵手対戦のロビー: 親は合言葉 (無ければ新しく作る) の部屋を作り、子は入力された合言葉の部屋に入る。
@@ -874,7 +869,7 @@ public class UIManager : SingleObject< UIManager >
 		{
 			if( !ed.IsValidFriendBattleId() ){ ed.SetFriendBattleId( UnityEngine.Random.Range( 1000000, 10000000 ).ToString() ); }
 			mm.CreateRoomForLeagueFriendBattle( ed.getPlayerRank, ed.GetLeagueId( team.titleId ), team.titleId, leader.chara_id, leader.chara_level,
-				(int)leader.exlimit_count, ed.userInfo.friendBattleRoomId, ed.getTeamTrendPoint, (ushort)leader.grade );
+				(int)leader.exlimit_count, ed.userInfo.friendBattleRoomId, ed.getTeamTrendPoint, leader.grade );
 			return;
 		}
 		foreach( KeyValuePair< string, ExitGames.Client.Photon.LoadBalancing.RoomInfo > room in mm.RoomInfoList )
