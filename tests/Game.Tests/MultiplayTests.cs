@@ -19,7 +19,7 @@ public class MultiplayTests
         Assert.True(done());
     }
 
-    /// <summary>The real-time multiplay job: a room made in a lobby is listed and joined, and position, chat and info events reach the other player.</summary>
+    /// <summary>Real-time multiplay: a room made in a lobby is listed and joined, and position, chat and info events reach the other player.</summary>
     [Fact]
     public void RoomIsListedJoinedAndEventsReachTheOtherPlayer()
     {

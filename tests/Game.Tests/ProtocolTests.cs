@@ -5,7 +5,7 @@ public class ProtocolTests
 {
     static string Encrypt(string json) => GameStateXML.EncryptRJ128(json, "KEY_PLACEHOLDER_", "IV__PLACEHOLDER_");
 
-    /// <summary>The network job: an encrypted server answer is read into its response class; a garbled one gives null.</summary>
+    /// <summary>The network protocol: an encrypted server answer is read into its response class; a garbled one gives null.</summary>
     [Fact]
     public void EncryptedAnswerIsReadAndGarbledAnswerGivesNull()
     {

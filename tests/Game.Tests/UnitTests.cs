@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.Json;
 using Xunit;
 
-/// <summary>The unit jobs, each from a player who registered (the tutorial's draw) and had the debug page add two more units (1, 4, 5
+/// <summary>The unit screens, each from a player who registered (the tutorial's draw) and had the debug page add two more units (1, 4, 5
 /// and 6 of the same kind, 1 in a team; the list's default sort, rarity up, puts 2 and 3 first): the list's taps lead to the mix, whose level-up the server makes, the evolution and the sell.</summary>
 public class UnitTests : IClassFixture<UnitTests.Player>, IDisposable
 {
