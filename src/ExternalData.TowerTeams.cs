@@ -613,7 +613,7 @@ public partial class ExternalData : SingleObject<ExternalData> {
 
 	public void ResetUsedTowerTeams() {
 		// Three slots, one per defeat count 0..2.
-		this.userInfo.towerUsedTeams = new uint[3];
+		this.userInfo.towerUsedTeams = new uint[GameConfig.TOWER_TEAM_MAX];
 		this.userInfo.towerDefeat = 0;
 	}
 

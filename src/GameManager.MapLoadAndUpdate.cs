@@ -303,7 +303,7 @@ public partial class GameManager : MonoBehaviour
         interruptedData.SetSelectBuddys(process.deckList);
 
         // Records sub-mission conditions 0 through 24. subMissions must have at least 25 entries.
-        for (int i = 24; 0 <= i; i--)
+        for (int i = (int)GameConfig.SubMissionConditionType.Max - 1; 0 <= i; i--)
         {
             interruptedData.subMissions[i] = ed.subMissionAchievementInfo.GetAchievementValue((GameConfig.SubMissionConditionType)i);
         }

@@ -230,7 +230,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             {
                                 meetingCount = 0;
                             }
-                            for (int i = 0; i < 3; i++)
+                            for (int i = 0; i < GameConfig.SUB_MISSION_MAX; i++)
                             {
                                 if (ed.userInfo.selectMissionData.subMisisons.Count > i)
                                 {
@@ -406,7 +406,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                             // may be shorter than three. The same index is still read from
                             // missionInfo.subMission, so that list must be at least as long as
                             // subMisisons, up to three.
-                            for (int i = 0; i < 3; i++)
+                            for (int i = 0; i < GameConfig.SUB_MISSION_MAX; i++)
                             {
                                 if (ed.userInfo.selectMissionData.subMisisons.Count > i)
                                 {
