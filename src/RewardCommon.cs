@@ -292,24 +292,24 @@ public class RewardCommon
 
 		// Type codes are the ones the server expects. The two-argument constructor puts the amount
 		// in both value and num.
-		if (jewel > 0) res.Add(new RewardItemType(2u, (uint)jewel));
-		if (coin > 0) res.Add(new RewardItemType(6u, (uint)coin));
-		if (fp > 0) res.Add(new RewardItemType(7u, (uint)fp));
-		if (gemNormal > 0) res.Add(new RewardItemType(3u, (uint)gemNormal));
-		if (gemRare > 0) res.Add(new RewardItemType(4u, (uint)gemRare));
-		if (gemSpecial > 0) res.Add(new RewardItemType(5u, (uint)gemSpecial));
-		if (gem_limited_num > 0) res.Add(new RewardItemType(9u, gem_limited_id, gem_limited_num));
+		if (jewel > 0) res.Add(new RewardItemType((uint)GameConfig.PresentItemType.Jewel, (uint)jewel));
+		if (coin > 0) res.Add(new RewardItemType((uint)GameConfig.PresentItemType.Coin, (uint)coin));
+		if (fp > 0) res.Add(new RewardItemType((uint)GameConfig.PresentItemType.FriendPoint, (uint)fp));
+		if (gemNormal > 0) res.Add(new RewardItemType((uint)GameConfig.PresentItemType.Gem, (uint)gemNormal));
+		if (gemRare > 0) res.Add(new RewardItemType((uint)GameConfig.PresentItemType.Gem_Rare, (uint)gemRare));
+		if (gemSpecial > 0) res.Add(new RewardItemType((uint)GameConfig.PresentItemType.Gem_Special, (uint)gemSpecial));
+		if (gem_limited_num > 0) res.Add(new RewardItemType((uint)GameConfig.PresentItemType.Gem_Limited, gem_limited_id, gem_limited_num));
 		// For tickets, value carries the ticket id and num carries the count. A ticket with a
 		// count of 0 is still reported when its id is set.
-		if (g_ticket_id > 0) res.Add(new RewardItemType(8u, g_ticket_id, g_ticket_num));
-		if (lottery_id > 0) res.Add(new RewardItemType(10u, lottery_id, lottery_num));
+		if (g_ticket_id > 0) res.Add(new RewardItemType((uint)GameConfig.PresentItemType.GashaTicket, g_ticket_id, g_ticket_num));
+		if (lottery_id > 0) res.Add(new RewardItemType((uint)GameConfig.PresentItemType.LotteryTicket, lottery_id, lottery_num));
 		if (units != null && units.Length > 0)
 		{
 			foreach (RewardCommon.Unit unit in units)
 			{
 				if (unit != null && unit.unitId > 0)
 				{
-					res.Add(new RewardItemType(1u, unit.unitId, (uint)unit.unitNum));
+					res.Add(new RewardItemType((uint)GameConfig.PresentItemType.Charactor, unit.unitId, (uint)unit.unitNum));
 				}
 			}
 		}
