@@ -2,7 +2,6 @@
 // mission the player started (startsolo's hash and drops) and the mission master data.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Net;

@@ -3,7 +3,6 @@
 // with the costs and the experience worked out as the game shows them.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Net;

@@ -4,7 +4,6 @@
 // not have offered, or that the player cannot pay for, means the game's data differs from the server's (Conflict).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text.Json;
