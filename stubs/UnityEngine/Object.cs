@@ -1,7 +1,6 @@
 // Stands in for Unity's Object, Component, Behaviour and ScriptableObject: names, instance ids, Instantiate as a deep
 // copy, Destroy at the end of the frame, and `==`/bool that treat a destroyed object as null, as Unity does.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine

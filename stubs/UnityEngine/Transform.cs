@@ -1,6 +1,5 @@
 // Stands in for Unity's Transform and RectTransform: the hierarchy (parent, children, Find, GetChild, SetParent) and
 // local and world position, rotation and scale. A placeholder's Find makes a missing child on the spot.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
