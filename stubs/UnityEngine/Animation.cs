@@ -115,7 +115,7 @@ namespace UnityEngine
                 if (m == null) continue;
                 var ps = m.GetParameters();
                 object arg = ps.Length == 0 ? null : ps[0].ParameterType == typeof(int) ? e.intParameter : ps[0].ParameterType == typeof(float) ? e.floatParameter
-                    : ps[0].ParameterType == typeof(string) ? e.stringParameter : ps[0].ParameterType == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
+                    : ps[0].ParameterType == typeof(string) ? e.stringParameter : ps[0].ParameterType == typeof(AnimationEvent) ? e : e.objectReferenceParameter;
                 Loop.Invoke(mb, m, ps.Length == 0 ? null : new[] { arg });
                 return;
             }
