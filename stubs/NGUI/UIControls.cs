@@ -45,9 +45,6 @@ public class UIInput : MonoBehaviour
 
 	void OnSelect(bool selected) => mSelected = selected;
 
-	/// <summary>The player confirms the text: runs onSubmit.</summary>
-	public void Submit() => EventDelegate.Execute(onSubmit);
-
 	string Validate(string s)
 	{
 		if (validation == Validation.Integer) s = new string(s.Where((c, i) => char.IsAsciiDigit(c) || (c == '-' && i == 0)).ToArray());
