@@ -134,7 +134,7 @@ namespace GameServer
             b.plus_d = Plus(b.plus_d, c => c.plus_d, u => u.dropPlus_d, GameConfig.rarePlusDValues);
             b.plus_sp = Plus(b.plus_sp, c => c.plus_sp, u => u.dropPlus_sp, GameConfig.rarePlusSPValues);
             b.luck = Plus(b.luck, c => Units[c.chara_id].sameId == unit.sameId && Units[c.chara_id].langId2 == unit.langId2 ? c.luck : 0,
-                u => u.type3 == 97 ? PlayerParam.m_luckUpItem.GetLuckUpItemValue(u.id) : 0, GameConfig.rareLuckValues);
+                u => u.type3 == (int)GameConfig.CharaType.LuckUp ? PlayerParam.m_luckUpItem.GetLuckUpItemValue(u.id) : 0, GameConfig.rareLuckValues);
             var tree = EvoAbilityTree.Find(unit.id);
             bool AbilityUp(uint id) => tree.Contains(id) || id >= 1 && unit.albumId >= 1 && Units[id].IsAbilityUpUnit(unit.albumId);
             b.ability_count += Math.Min((uint)(charas.Count(c => AbilityUp(c.chara_id)) + materials.Where(m => AbilityUp(m.Key)).Sum(m => m.Value)), unit.abilityCount - b.ability_count);
@@ -148,9 +148,9 @@ namespace GameServer
         /// <summary>The recipe of an evolution (1), blazing (2) or revert (3) and the unit it turns into.</summary>
         static (uint[] recipe, uint to, uint minLevel) Evolution(Unit unit, uint type, CharaData chara) => type switch
         {
-            1 => (unit.GetRecipe(), unit.evoId, unit.GetMaxLevel(chara)),
-            2 => (unit.GetRecipe2(), unit.evo2Id, 100),
-            3 => (unit.GetRecipe3(), unit.degId, 100),
+            (uint)GameConfig.EvolveType.Evolve => (unit.GetRecipe(), unit.evoId, unit.GetMaxLevel(chara)),
+            (uint)GameConfig.EvolveType.Blazing => (unit.GetRecipe2(), unit.evo2Id, 100),
+            (uint)GameConfig.EvolveType.Revert => (unit.GetRecipe3(), unit.degId, 100),
             _ => (new uint[0], 0, 0),
         };
 
@@ -171,13 +171,13 @@ namespace GameServer
             var materials = Materials(request, "material_chara_id_list", a);
             if (!a.player.u_chara.TryGetValue(no.ToString(), out var b) || materials == null) return new CommonData { status_code = (int)StatusCode.Conflict };
             var (recipe, to, minLevel) = Evolution(Units[b.chara_id], type, b);
-            var cost = 100 * (type == 1 ? minLevel : 100) * (uint)recipe.Count(id => id != 0);
+            var cost = 100 * (type == (uint)GameConfig.EvolveType.Evolve ? minLevel : 100) * (uint)recipe.Count(id => id != 0);
             if (to == 0 || !Units.ContainsKey(to) || b.chara_level < minLevel || !IsRecipe(recipe, materials) || a.player.u_status.coin < cost)
                 return new CommonData { status_code = (int)StatusCode.Conflict };
             Take(a, materials);
             a.player.u_status.coin -= cost;
             b.chara_id = to;
-            if (type == 1) { b.chara_level = 1; b.chara_exp = 0; }
+            if (type == (uint)GameConfig.EvolveType.Evolve) { b.chara_level = 1; b.chara_exp = 0; }
             return new NetworkManager.ResCharaAwake { item_save_info = Saved(a, new[] { b }, materials.Keys) };
         }
 
