@@ -119,7 +119,7 @@ namespace GameServer
         {
             if (!a.friend.TryGetValue(request.GetProperty("partner_player_id").GetUInt64().ToString(), out var f) || f.friend_status != (uint)FriendStatus.Friend)
                 return new CommonData { status_code = (int)StatusCode.NoDataPlayerId };
-            f.favorite_flag = (byte)(request.GetProperty("favorite_type").GetUInt16() == 1 ? 1 : 0);
+            f.favorite_flag = (byte)(request.GetProperty("favorite_type").GetUInt16() == (int)GameConfig.FriendListFavoriteType.On ? 1 : 0);
             return new NetworkManager.ResFavorite();
         }
 
