@@ -42,7 +42,7 @@ namespace GameServer
             var mission = Missions[started.mission_id];
             var (maps, first) = FloorRewards(a, started.mission_id, mission.mapCount);
             var teams = request.GetProperty("team_order").GetString().Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse);
-            var units = teams.SelectMany(t => started.team.Skip((t - 1) * 6).Take(6)).Where(no => a.player.u_chara.ContainsKey(no.ToString()))
+            var units = teams.SelectMany(t => started.team.Skip((t - 1) * GameConfig.TOWER_BRIGADE_UNIT_MAX).Take(GameConfig.TOWER_BRIGADE_UNIT_MAX)).Where(no => a.player.u_chara.ContainsKey(no.ToString()))
                 .Select(no => a.player.u_chara[no.ToString()]).Distinct().ToList();
             foreach (var chara in units) GainExp(chara, (uint)mission.stamina);
             return new NetworkManager.ResResultSRoad
