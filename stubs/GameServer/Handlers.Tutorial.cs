@@ -8,7 +8,7 @@ namespace GameServer
     partial class Handlers
     {
         /// <summary>The tutorial_id at which the tutorial is over.</summary>
-        const int TutorialEnd = 7;
+        const int TutorialEnd = GameConfig.TUTORIAL_MAX_COUNT;
 
         /// <summary>The player has played the in-app first battle.</summary>
         CommonData FirstPlay(JsonElement request, Account a)
