@@ -297,7 +297,7 @@ namespace UnityEngine
     {
         public static bool TryParseHtmlString(string htmlString, out Color color)
         {
-            color = new Color(1, 1, 1, 1);
+            color = Color.white;
             if (string.IsNullOrEmpty(htmlString)) return false;
             string h = htmlString[0] == '#' ? htmlString.Substring(1) : null;
             if (h == null)
