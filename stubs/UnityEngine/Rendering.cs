@@ -92,8 +92,7 @@ namespace UnityEngine
             png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 });
             void Chunk(string type, byte[] body)
             {
-                var head = new byte[] { (byte)(body.Length >> 24), (byte)(body.Length >> 16), (byte)(body.Length >> 8), (byte)body.Length };
-                png.Write(head);
+                png.Write(new byte[] { (byte)(body.Length >> 24), (byte)(body.Length >> 16), (byte)(body.Length >> 8), (byte)body.Length });
                 var tb = System.Text.Encoding.ASCII.GetBytes(type);
                 png.Write(tb);
                 png.Write(body);

@@ -142,8 +142,7 @@ namespace UnityEngine
         // Nothing is drawn: the screen point is taken in the rect's world plane, the camera ignored.
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
-            var local = rect.InverseTransformPoint(screenPoint);
-            return rect.rect.Contains(local);
+            return rect.rect.Contains(rect.InverseTransformPoint(screenPoint));
         }
     }
 }
