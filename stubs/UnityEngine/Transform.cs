@@ -1,6 +1,5 @@
 // Stands in for Unity's Transform and RectTransform: the hierarchy (parent, children, Find, GetChild, SetParent) and
 // local and world position, rotation and scale. A placeholder's Find makes a missing child on the spot.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -143,8 +142,7 @@ namespace UnityEngine
         // Nothing is drawn: the screen point is taken in the rect's world plane, the camera ignored.
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
-            var local = rect.InverseTransformPoint(screenPoint);
-            return rect.rect.Contains(local);
+            return rect.rect.Contains(rect.InverseTransformPoint(screenPoint));
         }
     }
 }
