@@ -125,16 +125,16 @@ namespace GameServer
         void ModDebugItem(Account a, uint type, uint num)
         {
             var s = a.player.u_status;
-            switch (type)
+            switch ((GameConfig.PresentItemType)type)
             {
-                case (uint)GameConfig.PresentItemType.Jewel: s.stone_free = num; break;
-                case (uint)GameConfig.PresentItemType.Gem: s.jewel_normal = num; break;
-                case (uint)GameConfig.PresentItemType.Gem_Rare: s.jewel_rare = num; break;
-                case (uint)GameConfig.PresentItemType.Gem_Special: s.jewel_special = num; break;
-                case (uint)GameConfig.PresentItemType.Coin: s.coin = num; break;
-                case (uint)GameConfig.PresentItemType.FriendPoint: s.friend_point = num; break;
+                case GameConfig.PresentItemType.Jewel: s.stone_free = num; break;
+                case GameConfig.PresentItemType.Gem: s.jewel_normal = num; break;
+                case GameConfig.PresentItemType.Gem_Rare: s.jewel_rare = num; break;
+                case GameConfig.PresentItemType.Gem_Special: s.jewel_special = num; break;
+                case GameConfig.PresentItemType.Coin: s.coin = num; break;
+                case GameConfig.PresentItemType.FriendPoint: s.friend_point = num; break;
                 // The tickets that the ticket gachas take.
-                case (uint)GameConfig.PresentItemType.GashaTicket:
+                case GameConfig.PresentItemType.GashaTicket:
                     foreach (var id in Master.m_gasha_g_ticket.Values.SelectMany(g => new[] { g.type1_g_ticket_id, g.type2_g_ticket_id }).Distinct())
                         a.player.u_g_ticket[id.ToString()] = new GashaTicketPossessData { g_ticket_id = id, g_ticket_num = num };
                     break;
