@@ -101,12 +101,12 @@ namespace BattleScript {
     }
 
     /// <summary>
-    /// Registers under the AtkUpHPLessThan type and matches the speed wording, and adds its entry
+    /// Registers under the SpdUpHPLessThan type and matches the speed wording, and adds its entry
     /// to spdUpHpLessThan.
     /// </summary>
     public class Script_SpdUpHPLessThan : ScriptType_Strengthen {
         public override ScriptType type {
-            get { return ScriptType.AtkUpHPLessThan; }
+            get { return ScriptType.SpdUpHPLessThan; }
         }
 
         public override PassiveType passiveMask {
