@@ -36,7 +36,7 @@ namespace BattleScript
 	{
 		// [解説]クリティカルダメージアップを[0]ランクアップし、[1]ターン間延長する
 
-		public override ScriptType type { get { return ScriptType.CriticalDamageUp; } }
+		public override ScriptType type { get { return ScriptType.AddCriticalDamageUp; } }
 
 		public override string RegexFormat(PassiveType type)
 		{

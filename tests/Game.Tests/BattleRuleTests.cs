@@ -37,9 +37,10 @@ public class BattleRuleTests
         Assert.Equal(0.25f, details[2].Rate(0));
         Assert.True(details[2].current);
         Assert.False(details[0].current);
-        // Each effect reports its own type: the speed-up below a HP share is not the attack-up's.
-        Assert.Equal(new[] { ScriptType.AtkUpHPLessThan, ScriptType.SpdUpHPLessThan },
-            new Param("AtkUpHPLessThan:30%:2&SpdUpHPLessThan:30%:20%").Select(d => d.type));
+        // Each effect reports its own type: the speed-up below a HP share is not the attack-up's, nor the added critical
+        // damage rank the critical damage factor.
+        Assert.Equal(new[] { ScriptType.AtkUpHPLessThan, ScriptType.SpdUpHPLessThan, ScriptType.CriticalDamageUp, ScriptType.AddCriticalDamageUp },
+            new Param("AtkUpHPLessThan:30%:2&SpdUpHPLessThan:30%:20%&CriticalDamageUp:x1.5&AddCriticalDamageUp:1:2").Select(d => d.type));
     }
 
     /// <summary>Damage with buffs: a skill that raises its user's attack (ATK_UP, the '_' puts it on the user, rank 2 for
