@@ -5470,8 +5470,8 @@ public class CharacterUnit : CharacterBase, MarkerManager.IMarkerPoint, ICalcula
         if (healEf)
         {
             healEf.parentLink = controller;
+            healEf.SetActive(!controller.IsStateMask(StateColor.Blind));
         }
-        healEf.SetActive(!controller.IsStateMask(StateColor.Blind));
     }
     public static void GlobalUpdate()
     {
