@@ -75,9 +75,9 @@ public class RollingItemControllerSimple : MonoBehaviour
         this.m_RotDegree = this.m_ItemList.Count <= 0 ? 0 : 65535 / this.m_ItemList.Count;
         this.m_CurrentRot = this.m_RotDegree * this.m_DispIndex;
 
+        var axisValue  = this.GetRotAxisValue();
         if (this.m_IsAutoInitPosition == true)
         {
-            var axisValue  = this.GetRotAxisValue();
             var rotPointValue = new Vector3(0, 0, this.m_RotateDistance);
 
             for (int i = 0; i < this.m_ItemList.Count; i++)
@@ -266,8 +266,8 @@ public class RollingItemControllerSimple : MonoBehaviour
 
     private Vector3 GetRotAxisValue()
     {
-        // Also picks the scale and move functions, so with m_IsAutoInitPosition off they stay null
-        // and the first roll throws.
+        // Also picks the scale and move functions; ReloadItemList calls it whether or not
+        // m_IsAutoInitPosition places the items, so Rolling always has them.
         if ((this.m_RollingAxis & (RollingAxis.XPlus | RollingAxis.XMinus)) > 0)
         {
             this.m_ScaleFunc = this.ScaleFuncX;
