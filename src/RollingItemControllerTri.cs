@@ -82,9 +82,9 @@ public class RollingItemControllerTri : MonoBehaviour
         this.m_RotDegree = this.m_ItemList.Count <= 0 ? 0 : 65535 / this.m_ItemList.Count;
         this.m_CurrentRot = this.m_RotDegree * this.m_DispIndex;
 
+        var axisValue  = this.GetRotAxisValue();
         if (this.m_IsAutoInitPosition == true)
         {
-            var axisValue  = this.GetRotAxisValue();
             var rotPointValue = new Vector3(0, 0, this.m_RotateDistance);
 
             for (int i = 0; i < this.m_ItemList.Count; i++)
@@ -252,8 +252,8 @@ public class RollingItemControllerTri : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the scale and move delegates as a side effect, so Rolling needs this to have run once
-    /// through ReloadItemList with auto placement on.
+    /// Sets the scale and move delegates as a side effect; ReloadItemList runs it with auto
+    /// placement on or off, so Rolling always has them.
     /// </summary>
     private Vector3 GetRotAxisValue()
     {
