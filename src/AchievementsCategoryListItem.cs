@@ -130,14 +130,15 @@ public class AchievementsCategoryListItem : LanguageUtil
                 newMark.SetActive(false);
                 badge.SetActive(false);
             }
-            // The character icon is created only once per row, so a row reused for another
-            // category keeps the first icon.
-            if (charaIcon == null)
+            // A row reused for another category drops the icon it showed before and makes the
+            // new category's, at that category's position.
+            if (charaIcon != null)
             {
-                charaIcon = AchievementCharaIcon.Create(_achievementsCategory.data.category,
-                                                    this.transform, this.gameObject.layer,
-                                                    _achievementsCategory.data.posX, _achievementsCategory.data.posY);
+                Destroy(charaIcon.gameObject);
             }
+            charaIcon = AchievementCharaIcon.Create(_achievementsCategory.data.category,
+                                                this.transform, this.gameObject.layer,
+                                                _achievementsCategory.data.posX, _achievementsCategory.data.posY);
         }
         catch (UnityEngine.UnityException){}
 	}
