@@ -139,14 +139,12 @@ public class MailBoxPageManager : ManagerPageBase
 	public void OnClickCancelButton()
 	{
 		SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_CANCEL_AUDIO, SingleObject<ExternalData>.instance.getSEVolume);
-		// The draft is cleared before the dialog opens, so choosing No still leaves the text
-		// empty.
-		ed.mailText = string.Empty;
-		mailLabel.text = string.Empty;
-
 		cm.OpenCommonDialog(CommonManager.CommonDialogType.MailCancel,
 			(closeDialogYes) =>
 			{
+				// The draft is cleared only once Yes confirms the cancel; No leaves it as typed.
+				ed.mailText = string.Empty;
+				mailLabel.text = string.Empty;
 				// Choosing Yes returns to the screen the mail was started from, picked by the
 				// current play mode.
 				switch (ed.GetMissionPlayMode())
