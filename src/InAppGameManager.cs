@@ -487,17 +487,24 @@ public class InAppGameManager : SingleObject<InAppGameManager>
         }
 
         string json = string.Empty;
+        bool isRequest = true;
 
-        // Synchronous read from a path relative to the process working directory. It throws if the
-        // file does not exist.
-        string filePath = Path.Combine("Assets/StreamingAssets/AssetBundle", CRCListFileName);
+        // Read from the app's streaming assets, as the other loads are: a built player has no
+        // project folder to read it from.
+        LoadLocalFile(false, GetURL(CRCListFileName), false, false, (x) =>
+            {
+                json = x.www.text;
+                isRequest = false;
+            },
+            (x) =>
+            {
+                isRequest = false;
+            });
 
-        using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
-        using (StreamReader reader = new StreamReader(fs))
+        while (isRequest)
         {
-            json = reader.ReadToEnd();
+            yield return null;
         }
-        yield return null;
 
         // This replaces the whole cache list with the file's contents.
         inAppGameCaches = JsonUtility.FromJson<AssetBundleCaches>(json);
