@@ -1088,8 +1088,12 @@ public partial class ExternalData : SingleObject<ExternalData>
 
         foreach (GrowthCampaignData _campaign in getOpenGrowthCampaignListData.Values)
         {
-            // Add throws if two open growth campaigns share the same type.
-            growthCampaignTypeToCorrection.Add((GameConfig.GrowthCampaignType)_campaign.campaignType, _campaign.correction);
+            // When two open growth campaigns share a type, the first one in dictionary order wins
+            // and the rest are skipped, as with the PvP campaigns.
+            if (!growthCampaignTypeToCorrection.ContainsKey((GameConfig.GrowthCampaignType)_campaign.campaignType))
+            {
+                growthCampaignTypeToCorrection.Add((GameConfig.GrowthCampaignType)_campaign.campaignType, _campaign.correction);
+            }
         }
 
         return growthCampaignTypeToCorrection;

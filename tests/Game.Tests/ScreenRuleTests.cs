@@ -33,6 +33,26 @@ public class ScreenRuleTests
         Assert.True(ed.IsCloseDateTime(TimeUtility.GetNow().AddSeconds(-1)));
     }
 
+    /// <summary>Growth campaigns: two open at once of one type (cost cut) count once, with the first's correction (in thousandths).</summary>
+    [Fact]
+    public void GrowthCampaignsOfOneTypeCountOnce()
+    {
+        var ed = SingleObject<ExternalData>.instance;
+        var now = TimeUtility.GetNow();
+        Net.GrowthCampData Cut(uint id, ushort correction) => new Net.GrowthCampData { camp_growth_id = id, camp_growth_type = (ushort)GameConfig.GrowthCampaignType.CostCutCampaign,
+            correction = correction, op_date = now.AddDays(-1), ed_date = now.AddDays(1) };
+        ed.SetGrowthCampaignListData(new() { ["1"] = Cut(1, 500), ["2"] = Cut(2, 800) });
+        try
+        {
+            Assert.Single(ed.GetGrowthCampaigns());
+            Assert.Equal(0.5f, ed.getOpenGrowthCampaignValue(GameConfig.GrowthCampaignType.CostCutCampaign));
+        }
+        finally
+        {
+            ed.growthCampaignListData.Clear();
+        }
+    }
+
     /// <summary>The name check at registration: an NG word, a space, an empty name or an unsupported character is refused.</summary>
     [Fact]
     public void NgNameIsRefused()
