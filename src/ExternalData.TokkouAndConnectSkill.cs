@@ -718,12 +718,11 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 	public void HitStateCheck(List<uint> _StateParamIds, uint[] _UnitParamCheckID, ref bool HitState)
 	{
+		// HitState is reset once, so a hit on any of the state ids is kept to the return and later
+		// ids are not checked.
+		HitState = false;
 		for (int i = 0; i < _StateParamIds.Count; i++)
 		{
-			// HitState is reset for each state id, so the value left on return comes from the last
-			// id only.
-			HitState = false;
-
 			if (!HitState)
 			{
 				for (int j = 0; j < _UnitParamCheckID.Length; j++)

@@ -39,6 +39,19 @@ public class BattleRuleTests
         Assert.False(details[0].current);
     }
 
+    /// <summary>A connect skill whose units must have none of its states (limited 3, "other than"; here attributes 1 and 2):
+    /// units of attributes 3 and 4 pass; a unit of either attribute stops it, the first listed as the last.</summary>
+    [Fact]
+    public void OtherThanConnectSkillStopsOnAnyOfItsStates()
+    {
+        var ed = SingleObject<ExternalData>.instance;
+        var skill = new ConnectSkill { id = 1, stateType = 2, stateParamId = "1,2", limited = 3 };
+        Unit Of(int attr) => new Unit { id = 1, attr = attr };
+        Assert.Equal(2, ed.ConnectSkillMatch(skill, Of(3), Of(4)).Length);
+        Assert.Empty(ed.ConnectSkillMatch(skill, Of(3), Of(2)));
+        Assert.Empty(ed.ConnectSkillMatch(skill, Of(3), Of(1)));
+    }
+
     /// <summary>Damage with buffs: a skill that raises its user's attack (ATK_UP, the '_' puts it on the user, rank 2 for
     /// 3 turns) buffs the user before its hit, which then deals 4/3 (the player parameters' rank 2) of the plain attack's; a
     /// two-hit skill on a target that counters the attribute sends half of each hit back.</summary>
