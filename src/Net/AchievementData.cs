@@ -1055,8 +1055,8 @@ namespace Net
 		/// </summary>
 		public CharaUnitData(ItemPackageData _packageData)
 		{
-			// At least one element is required in each of these arrays, exlimit_count included.
-			// plus_sp and grade may be empty, leaving plus_sp 0 and grade 0.
+			// At least one element is required in each of these arrays. plus_sp, exlimit_count and
+			// grade may be empty, leaving plus_sp 0, exlimit_count 0 and grade 0.
 			this.chara_id = _packageData.chara_id[0];
 			this.chara_level = _packageData.chara_level[0];
 			this.skill_level = _packageData.skill_level[0];
@@ -1069,7 +1069,10 @@ namespace Net
 			{
 				this.plus_sp = _packageData.plus_sp[0];
 			}
-			this.exlimit_count = _packageData.exlimit_count[0];
+			if(_packageData.exlimit_count.Length > 0)
+			{
+				this.exlimit_count = _packageData.exlimit_count[0];
+			}
 			if(_packageData.grade.Length > 0){
 				this.grade = _packageData.grade[0];
 			}

@@ -19,8 +19,9 @@ public class PresentBoxTests
         return before;
     }
 
-    /// <summary>A login on a new day shows the login bonus page and puts the bonus in the box; the box receives one (Home's
-    /// count falls), then the rest: the server credits the jewels, the coin and the unit and marks the boxes taken.</summary>
+    /// <summary>A login on a new day shows the login bonus page (its third total day a unit whose package gives no exlimit_count)
+    /// and puts the bonus in the box; the box receives one (Home's count falls), then the rest: the server credits the jewels,
+    /// the coin and the unit and marks the boxes taken.</summary>
     [Fact]
     public void NewDayLoginBonusIsReceivedFromTheBox()
     {
