@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public partial class DebugAPIPageManager : ManagerPageBase
@@ -759,13 +760,16 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		// The last chunk is added here because the loop only closes a chunk when a further unit
 		// overflows it.
 		charaList.Add(array[index]);
-		// The three AddChara requests are chained so each chunk is sent only after the previous
-		// one succeeds; the first failure stops the chain and shows the failure result. Exactly
-		// charaList[0], [1] and [2] are read: with fewer units the chunks left are sent empty.
+		// The AddChara requests are chained so each chunk is sent only after the previous
+		// one succeeds; the first failure stops the chain and shows the failure result.
+		// charaList[0], [1] and [2] are always sent: with fewer units the chunks left are sent
+		// empty; with more, the chunks past the third follow the third in turn.
 		while (charaList.Count < 3)
 		{
 			charaList.Add(new Dictionary<string, Net.EventInfoData>());
 		}
+		int nextChunk = 3;
+		Action<Net.CommonData> onChunkSent = null;
 		this.nm.AddChara(charaList[0], delegate(Net.CommonData res)
 		{
 			StatusCode status_code = (StatusCode)res.status_code;
@@ -784,18 +788,22 @@ public partial class DebugAPIPageManager : ManagerPageBase
 					}
 					else
 					{
-						this.nm.AddChara(charaList[2], delegate(Net.CommonData res2)
+						this.nm.AddChara(charaList[2], onChunkSent = delegate(Net.CommonData res2)
 						{
 							StatusCode status_code3 = (StatusCode)res2.status_code;
 							if (status_code3 != StatusCode.OK)
 							{
 								this.OpenDialogAddCharaResult(true, false);
 							}
+							else if (nextChunk < charaList.Count)
+							{
+								this.nm.AddChara(charaList[nextChunk++], onChunkSent);
+							}
 							else
 							{
 								// After the last chunk, owned characters are walked from the end
 								// of userCharas and marked new until as many have been marked as
-								// were sent in all three chunks. This assumes the newly granted
+								// were sent in all the chunks. This assumes the newly granted
 								// characters sit at the end of that collection.
 								Net.CharaData[] array2 = new Net.CharaData[this.ed.userCharas.Values.Count];
 								this.ed.userCharas.Values.CopyTo(array2, 0);
@@ -804,7 +812,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 								{
 									this.ed.userInfo.AddNewChara(array2[j]);
 									num3++;
-									if (num3 >= charaList[0].Count + charaList[1].Count + charaList[2].Count)
+									if (num3 >= charaList.Sum(chunk => chunk.Count))
 									{
 										break;
 									}
