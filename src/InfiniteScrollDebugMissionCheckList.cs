@@ -75,9 +75,8 @@ public class InfiniteScrollDebugMissionCheckList : InfiniteScrollBase
 		var buttons = debugAPIPageManager.dataPageModMissionIndividual.categoryButtons;
 		for (int i = 0; i < buttons.Length; ++i)
 		{
-			// The active button is the one after the category index, wrapping; with 4 buttons,
-			// category 3 lights button 0.
-			buttons[i].SetActive(i == (category + 1) % buttons.Length);
+			// Only the selected category's button is lit.
+			buttons[i].SetActive(i == category);
 		}
 
 		// リストアイテム生成
