@@ -19,8 +19,8 @@ public class LeagueRewardTitleLeagueTab : MonoBehaviour {
     }
 
     /// <summary>
-    /// The icon is created only on the first call. Later calls update the manager and id but keep
-    /// the first icon.
+    /// The icon is created only on the first call. Later calls update the manager, the id and the
+    /// icon's league.
     /// </summary>
     public void SetLeagueTab(LeaguePageManager manager, uint seasonId, uint leagueId)
     {
@@ -29,8 +29,8 @@ public class LeagueRewardTitleLeagueTab : MonoBehaviour {
         if (leagueIcon == null)
         {
             leagueIcon = ResourceManager.CreateObject<LeagueLeagueIcon>(leagueIconPrefab, leagueIconAnchor);
-            leagueIcon.SetLeagueIcon(seasonId, leagueId);
         }
+        leagueIcon.SetLeagueIcon(seasonId, leagueId);
     }
 
     /// <summary>
