@@ -148,9 +148,9 @@ public partial class NekobaaPageManager
 					mpb.ed.userInfo.pointShopFilter[oldStrModeName] = Enumerable.Repeat(true, GameConfig.UNIT_ATTRIBUTE_MAX).ToArray();
 				}
 
-				// The stored filter is taken only once per contents page; later entries keep the
-				// array already held.
-				if (dataNekobaaContents.attributeFilter == null || dataNekobaaContents.attributeFilter.Length == 0)
+				// The stored filter is taken whenever the contents page holds none or another shop's
+				// (Main and Sub take turns, so a page is reused for other shops).
+				if (dataNekobaaContents.attributeFilter != mpb.ed.userInfo.pointShopFilter[oldStrModeName])
 				{
 					dataNekobaaContents.attributeFilter = mpb.ed.userInfo.pointShopFilter[oldStrModeName];
 					pointShopinfo.InitAttributeButtons(dataNekobaaContents.attributeFilter);
