@@ -84,17 +84,17 @@ public class InfiniteScrollMultiRoomListItem : InfiniteScrollItemBase
 				MultiplayPlayer.ActionStateCode.InLobby)
 			{
 				//連結先プレイヤーネーム以下のルームを検索   
-				string playerId = this.multiRoomList.friendData.player_id.ToString();
+				ulong playerId = this.multiRoomList.friendData.player_id;
 				var roomList = SingleObject<MultiplayManager>.instance.RoomInfoList;
 				foreach (RoomInfo info in roomList.Values)
 				{
-					// A room matches when its name contains the friend's player id after the first
-					// character. The first match wins.
-					if (info.Name.IndexOf(playerId) > 0)
+					// A room matches when the player id in its name is the friend's. The first match
+					// wins.
+					var roomInfo = MultiplayManager.GetRoomInfoData(info);
+					if (roomInfo.player_id == playerId)
 					{
 						found = true;
 						SingleObject<MultiplayManager>.instance.toEntryRoom = info;
-						var roomInfo = MultiplayManager.GetRoomInfoData(info);
 						// The mission id is taken from the friend data, not from the room.
 						ed.missionId = this.multiRoomList.friendData.missionId;
 						

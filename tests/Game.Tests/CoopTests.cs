@@ -30,11 +30,14 @@ public class CoopTests
         {
             var (a, asA) = StartTests.RegisterTwo(folder);
             // From the play mode (A's stamina short of the mission's: the recovery's no goes on to it): the guest's team page,
-            // whose OK opens the room list of that mission, where the reload lists B's room and its tap joins it.
+            // whose OK opens the room list of that mission, where the reload lists B's room (after player 12's) and its row's tap joins it.
             string join = StartTests.Run(a, "call OnClickNextPage;frames 300;call OnClickStoryMission;frames 200;call OnClickSelectStoryStage;frames 100;call OnClickSelectStoryMission;frames 100;"
-                + "call OnClickDialogNo;until Mission_PlayMode;frames 30;call OnClickMultiGuestMode;frames 200;call OnClickOkButton;until Common_ConfirmDialogWindow;frames 10;call OnClickConfirmDialogYes;frames 10;peer as 2 Tester;peer ConnectStart _0;frames 5;"
-                + "peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;call OpenReloadRoom;frames 200;call OnClickMultiRoom;until Location_Top_mission_Guest_mode_standby", asA);
+                + "call OnClickDialogNo;until Mission_PlayMode;frames 30;call OnClickMultiGuestMode;frames 200;call OnClickOkButton;until Common_ConfirmDialogWindow;frames 10;call OnClickConfirmDialogYes;frames 10;"
+                + "peer as 12 Other;peer ConnectStart _0;frames 5;peer SetCreateRoom Rm_u12_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_7 3;frames 5;peer as 2 Tester;peer ConnectStart _0;frames 5;"
+                + "peer SetCreateRoom Rm_u2_r1_c1_l1_e0_csl1_cl1_ca0_cps0_cpa0_cpd0_cpsp0_s1_t0_m10101_fi0_tp0_g1_5 3;frames 5;call OpenReloadRoom;frames 200;call OnClickMultiRoom 1;until Location_Top_mission_Guest_mode_standby;peer GetAndResetLeaveCause", asA);
             Assert.Contains("[page] SceneLocation Location_Top_mission_Guest_mode_standby", join.Substring(join.IndexOf("OpenReloadRoom")));
+            // B's row (the second, after player 12's room) joins B's room, not the other whose name holds a 2 too.
+            Assert.Contains("2 in its room", join.Substring(join.IndexOf("[peer] GetAndResetLeaveCause")));
 
             var asB = new[] { asA[0], ("UNITY_DEVICE_ID", "b") };
             StartTests.Run(Path.Combine(folder, "b"), StartTests.StaminaRecovery, asB);
